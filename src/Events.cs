@@ -2,7 +2,6 @@ using System;
 
 namespace CyroTro.WinForms
 {
-	public delegate void BeforeLookupEventHandler(object sender, BeforeLookupEventArgs e);
 	public delegate void BindingSourceEventHandler(object sender, BindingSourceEventArgs e);
 	/// <summary>
 	/// Collection callbacks receive the index and the tab page involved; CollectionClear passes
@@ -13,13 +12,11 @@ namespace CyroTro.WinForms
 	public delegate void ConfirmDeleteEventHandler(object sender, ConfirmDeleteEventArgs e);
 	public delegate void ConfirmDeletionEventHandler(object sender, ConfirmDeletionEventArgs e);
 	public delegate void CustomFindStructLevelEventHandler(object sender, CustomFindStructLevelEventArgs e);
-	public delegate void CustomizingNodeEventHandler(object sender, CustomizingNodeEventArgs e);
 	public delegate void CustomModifiedEventHandler(object sender, CustomModifiedEventArgs e);
 	public delegate void DataChangedEventHandler(object sender, DataChangedEventArgs e);
 	public delegate void DataGridPrefsEventHandler(object sender, DataGridPrefsEventArgs e);
 	public delegate void DataGridViewPreferencesEventHandler(object sender, DataGridViewPreferencesEventArgs e);
 	public delegate void FilteringActionHandler(object sender, FilteringActionEventArgs e);
-	public delegate void InitializeTreeViewEventHandler(object sender, InitializeTreeViewEventArgs e);
 	/// <summary>
 	/// Passes the previous value so a handler can compare it with the new one for the given
 	/// Property.

@@ -7,7 +7,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Drawing;
 using CyroTro.WinForms.Properties;
-using CyroTro.WinForms.Resources;
 
 #endregion
 
@@ -36,9 +35,9 @@ namespace CyroTro.WinForms
 
             menu.Items.Add("-");
             _menuCopy = CreateMenu(menu, Properties.Resources.SLibCaptionCopyPasteRecCopiar, Keys.C);
-            _menuCopy.Image = global::CyroTro.WinForms.Resources.RM_Lib_WinForms_Resources.CopyImage;
+            _menuCopy.Image = global::CyroTro.WinForms.Properties.RM_Lib_WinForms_Resources.CopyImage;
             _menuPaste = CreateMenu(menu, Properties.Resources.SLibCaptionCopyPasteRecColar, Keys.V);
-            _menuPaste.Image = global::CyroTro.WinForms.Resources.RM_Lib_WinForms_Resources.PasteImage;
+            _menuPaste.Image = global::CyroTro.WinForms.Properties.RM_Lib_WinForms_Resources.PasteImage;
             _copiedValues = new ArrayList();
         }
 

@@ -1,4 +1,4 @@
-namespace CyroTro.WinForms.Resources {
+namespace CyroTro.WinForms.Properties {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>
