@@ -148,12 +148,12 @@ namespace CyroTro.WinForms
             string msgErro;
 
             IRMSLoginServer login = SOLRITRABroker.CreateServerLogin();
-			bool blValid = login.CheckInstantPermissionWindows(userName, password, Dns.GetHostName(), securityId, executeId, GlobalContext.CodColigada, GlobalContext.CodSistema, out erro, out msgErro);
+			bool blValid = login.CheckInstantPermissionWindows(userName, password, Dns.GetHostName(), securityId, executeId, SOLRITRASession.Context.CodColigada, SOLRITRASession.Context.CodSistema, out erro, out msgErro);
 
 			if (validarSupervisor && erro == SOLRITRALoginErrorCode.ErroSecurityRestrictive)
 			{
 				IRMSSecurityUtilsServer security = SOLRITRABroker.CreateServer<IRMSSecurityUtilsServer>("SOLRITRASecurityUtilsServer");
-				bool isSupervisor = security.IsSupervisor(GlobalContext.CodSistema, GlobalContext.CodColigada, userName);
+				bool isSupervisor = security.IsSupervisor(SOLRITRASession.Context.CodSistema, SOLRITRASession.Context.CodColigada, userName);
 				if (isSupervisor)
 					erro = SOLRITRALoginErrorCode.Ok;
 			}

@@ -43,10 +43,10 @@ namespace CyroTro.WinForms
       String message;
       // The host name is sent with the credentials; the principal is stored even when login fails.
       _principal = LoginServer.ExecuteWindows(alias, userName, password, Dns.GetHostName(), out error, out message);
-      if (error != SOLRITRALoginErrorCode.Success)
+      if (error != SOLRITRALoginErrorCode.Ok)
         MessageBox.Show(message, "Erro", MessageBoxButtons.OK, MessageBoxIcon.Error);
       
-      return error == SOLRITRALoginErrorCode.Success;
+      return error == SOLRITRALoginErrorCode.Ok;
     }
 
     public CorporePrincipal Principal

@@ -272,11 +272,29 @@ namespace CyroTro.WinForms.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Campos Complementares.
+        /// </summary>
+        internal static string SLibCaptionActionCamposComplementares {
+            get {
+                return ResourceManager.GetString("SLibCaptionActionCamposComplementares", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Editar alertas.
         /// </summary>
         internal static string SLibCaptionActionEditarAlertas {
             get {
                 return ResourceManager.GetString("SLibCaptionActionEditarAlertas", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Executar Ação.
+        /// </summary>
+        internal static string SLibCaptionActionExecution {
+            get {
+                return ResourceManager.GetString("SLibCaptionActionExecution", resourceCulture);
             }
         }
         
@@ -290,11 +308,29 @@ namespace CyroTro.WinForms.Properties {
         }
         
         /// <summary>
+        ///   Looks up a localized string similar to Tabelas Dinâmicas.
+        /// </summary>
+        internal static string SLibCaptionActionTabelasDinamicas {
+            get {
+                return ResourceManager.GetString("SLibCaptionActionTabelasDinamicas", resourceCulture);
+            }
+        }
+        
+        /// <summary>
         ///   Looks up a localized string similar to Visão.
         /// </summary>
         internal static string SLibCaptionActionVisao {
             get {
                 return ResourceManager.GetString("SLibCaptionActionVisao", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Visualizar Alertas.
+        /// </summary>
+        internal static string SLibCaptionActionVisualizarAlertas {
+            get {
+                return ResourceManager.GetString("SLibCaptionActionVisualizarAlertas", resourceCulture);
             }
         }
         
@@ -700,6 +736,15 @@ namespace CyroTro.WinForms.Properties {
         internal static string SLibCaptionVisao {
             get {
                 return ResourceManager.GetString("SLibCaptionVisao", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Visualizar Dados na Agenda.
+        /// </summary>
+        internal static string SLibCaptionVisualizarDadosNaAgenda {
+            get {
+                return ResourceManager.GetString("SLibCaptionVisualizarDadosNaAgenda", resourceCulture);
             }
         }
         
@@ -1834,6 +1879,15 @@ namespace CyroTro.WinForms.Properties {
         internal static string SLibValidValorNaoCorrespondeMascara {
             get {
                 return ResourceManager.GetString("SLibValidValorNaoCorrespondeMascara", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Gráfico Instantâneo.
+        /// </summary>
+        internal static string SLibinstantChartCaption {
+            get {
+                return ResourceManager.GetString("SLibinstantChartCaption", resourceCulture);
             }
         }
         

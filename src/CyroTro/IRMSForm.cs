@@ -1,0 +1,9 @@
+namespace CyroTro
+{
+	/// <summary>
+	/// Marca os formulários e partes da aplicação.
+	/// </summary>
+	public interface IRMSForm
+	{
+	}
+}

@@ -1,0 +1,103 @@
+// Stand-in for the application server: the data store. One SQLite database per alias, in the
+// data folder named by the configuration; the alias list (DbConfig) is a file in the same folder.
+using System;
+using System.Configuration;
+using System.Data;
+using System.IO;
+using Mono.Data.Sqlite;
+
+namespace CyroTro.Server
+{
+	public static class SOLRITRAServerData
+	{
+		public static string DataFolder
+		{
+			get
+			{
+				string folder = ConfigurationManager.AppSettings["DataFolder"];
+				if (string.IsNullOrEmpty(folder))
+					folder = "data";
+				folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, folder);
+				Directory.CreateDirectory(folder);
+				return folder;
+			}
+		}
+
+		private static string AliasFile
+		{
+			get { return Path.Combine(DataFolder, "DbConfig.xml"); }
+		}
+
+		/// <summary>
+		/// A lista de aliases; vazia quando o arquivo ainda não existe.
+		/// </summary>
+		public static DataSet LoadAliasData()
+		{
+			DataSet data = new DataSet("DbConfig");
+			DataTable table = data.Tables.Add("DbConfig");
+			foreach (string name in new string[] { "Alias", "DbType", "DbProvider", "DbServer", "DbName", "UserName", "Password" })
+				table.Columns.Add(name, typeof(string));
+			foreach (string name in new string[] { "RunService", "JobServerEnabled", "JobServerLocalOnly", "ChartAlertEnabled", "ChartHistoryEnabled", "RSSReaderMailEnabled" })
+				table.Columns.Add(name, typeof(bool));
+			foreach (string name in new string[] { "JobServerMaxThreads", "ChartAlertPollingInterval", "ChartHistoryPollingInterval", "RSSReaderMailPollingInterval" })
+				table.Columns.Add(name, typeof(int));
+			if (File.Exists(AliasFile))
+				data.ReadXml(AliasFile, XmlReadMode.IgnoreSchema);
+			data.AcceptChanges();
+			return data;
+		}
+
+		public static void SaveAliasData(DataSet data)
+		{
+			data.Tables["DbConfig"].WriteXml(AliasFile);
+		}
+
+		public static DataRow FindAlias(string alias)
+		{
+			foreach (DataRow row in LoadAliasData().Tables["DbConfig"].Rows)
+				if (string.Equals(row["Alias"] as string, alias, StringComparison.OrdinalIgnoreCase))
+					return row;
+			return null;
+		}
+
+		/// <summary>
+		/// Abre o banco do alias; um banco novo recebe o usuário indicado na configuração.
+		/// </summary>
+		public static SqliteConnection Open(string alias)
+		{
+			if (string.IsNullOrEmpty(alias) || alias.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
+				throw new ArgumentException(string.Format("Alias inválido: \"{0}\".", alias));
+			SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(DataFolder, alias + ".db"));
+			connection.Open();
+			Execute(connection, "CREATE TABLE IF NOT EXISTS GUSUARIO (CODUSUARIO TEXT PRIMARY KEY, SENHA TEXT, SUPERVISOR INTEGER NOT NULL DEFAULT 0)");
+			if (Convert.ToInt32(Scalar(connection, "SELECT COUNT(*) FROM GUSUARIO")) == 0)
+				Execute(connection, "INSERT INTO GUSUARIO (CODUSUARIO, SENHA, SUPERVISOR) VALUES (@user, @password, 1)",
+					"@user", ConfigurationManager.AppSettings["FirstUser"],
+					"@password", ConfigurationManager.AppSettings["FirstUserPassword"]);
+			return connection;
+		}
+
+		public static int Execute(SqliteConnection connection, string sql, params object[] parameters)
+		{
+			using (SqliteCommand command = Command(connection, sql, parameters))
+				return command.ExecuteNonQuery();
+		}
+
+		public static object Scalar(SqliteConnection connection, string sql, params object[] parameters)
+		{
+			using (SqliteCommand command = Command(connection, sql, parameters))
+				return command.ExecuteScalar();
+		}
+
+		/// <summary>
+		/// Os parâmetros vêm em pares: nome, valor.
+		/// </summary>
+		private static SqliteCommand Command(SqliteConnection connection, string sql, object[] parameters)
+		{
+			SqliteCommand command = new SqliteCommand(sql, connection);
+			for (int i = 0; i < parameters.Length; i += 2)
+				command.Parameters.AddWithValue((string)parameters[i], parameters[i + 1] ?? DBNull.Value);
+			return command;
+		}
+	}
+}
