@@ -181,8 +181,8 @@ namespace CyroTro.WinForms
 
     private void linkLabel1_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
     {
-      // A link is added on every click; the opened target comes from the clicked link's data.
-      linkLabel1.Links.Add(6, 4, "www.partner-site.example");
+      // The clicked link opens the partner site.
+      e.Link.LinkData = "www.partner-site.example";
       System.Diagnostics.Process.Start(e.Link.LinkData.ToString());
     }
   }

@@ -13,6 +13,7 @@ namespace CyroTro.Client
 		private string _codSistema = "G";
 		private int _codColigada = 0;
 		private DateTime _dataSistema = DateTime.Today;
+		private SOLRITRAEnvironment _environment = SOLRITRAEnvironment.WinForms;
 
 		public string Alias
 		{
@@ -42,6 +43,12 @@ namespace CyroTro.Client
 		{
 			get { return _dataSistema; }
 			set { _dataSistema = value; }
+		}
+
+		public SOLRITRAEnvironment Environment
+		{
+			get { return _environment; }
+			set { _environment = value; }
 		}
 	}
 }
