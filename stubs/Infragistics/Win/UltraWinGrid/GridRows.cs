@@ -36,7 +36,7 @@ namespace Infragistics.Win.UltraWinGrid
     public class UltraGridRow
     {
         private readonly UltraGrid grid;
-        private readonly object listObject;
+        private object listObject;
         private readonly CellsCollection cells;
 
         internal UltraGridRow(UltraGrid grid, object listObject)
@@ -62,9 +62,11 @@ namespace Infragistics.Win.UltraWinGrid
             get { return grid; }
         }
 
+        /// <summary>The item; a view may hand out a new wrapper (DataRowView) for the same row.</summary>
         internal object ListObject
         {
             get { return listObject; }
+            set { listObject = value; }
         }
     }
 

@@ -215,7 +215,9 @@ namespace Infragistics.Win.UltraWinGrid
                 foreach (object item in list)
                 {
                     UltraGridRow row;
-                    if (!old.TryGetValue(Identity(item), out row) || !object.Equals(row.ListObject, item))
+                    if (old.TryGetValue(Identity(item), out row))
+                        row.ListObject = item;
+                    else
                         row = new UltraGridRow(this, item);
                     built.Add(row);
                 }
