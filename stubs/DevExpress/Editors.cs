@@ -1,5 +1,6 @@
 // Stand-in for the DevExpress WinForms suite: only the members this project calls, built on standard Windows Forms.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -292,6 +293,23 @@ namespace DevExpress.XtraEditors.Repository
         public string DisplayMember { get; set; }
 
         public string ValueMember { get; set; }
+
+        /// <summary>Text of the DisplayMember of the list item whose ValueMember equals <paramref name="value"/>, or null.</summary>
+        internal string GetDisplayText(object value)
+        {
+            IList list = DataSource != null ? ListBindingHelper.GetList(DataSource) as IList : null;
+            if (list == null)
+                return null;
+            PropertyDescriptorCollection properties = ListBindingHelper.GetListItemProperties(list);
+            PropertyDescriptor valueProperty = properties.Find(ValueMember ?? "", true);
+            PropertyDescriptor displayProperty = properties.Find(DisplayMember ?? "", true);
+            if (valueProperty == null || displayProperty == null)
+                return null;
+            foreach (object item in list)
+                if (DevExpress.XtraGrid.StyleFormatCondition.ValuesEqual(valueProperty.GetValue(item), value))
+                    return Convert.ToString(displayProperty.GetValue(item));
+            return null;
+        }
     }
 
     /// <summary>Shows the image of the item whose value equals the field's value.</summary>

@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Windows.Forms;
 using DevExpress.Data;
 using DevExpress.Utils;
@@ -98,29 +99,29 @@ namespace DevExpress.XtraGrid.Columns
                     Visible = false;
                     return;
                 }
-                List<GridColumn> visible = new List<GridColumn>();
+                // Display order of the other columns, with this one put before the value-th visible one.
+                List<DataGridViewColumn> order = new List<DataGridViewColumn>();
                 foreach (GridColumn column in _view.ColumnList)
-                    if (column != this && column._column.Visible)
-                        visible.Add(column);
-                visible.Sort(delegate(GridColumn a, GridColumn b) { return a._column.DisplayIndex.CompareTo(b._column.DisplayIndex); });
-                int target;
-                if (visible.Count == 0)
-                    target = 0;
-                else if (value < visible.Count)
+                    if (column != this)
+                        order.Add(column._column);
+                order.Sort(delegate(DataGridViewColumn a, DataGridViewColumn b) { return a.DisplayIndex.CompareTo(b.DisplayIndex); });
+                int position = order.Count;
+                int visibleCount = 0;
+                for (int i = 0; i < order.Count; i++)
                 {
-                    target = visible[value]._column.DisplayIndex;
-                    if (_column.DisplayIndex < target)
-                        target--;
+                    if (!order[i].Visible)
+                        continue;
+                    if (visibleCount == value)
+                    {
+                        position = i;
+                        break;
+                    }
+                    visibleCount++;
+                    position = i + 1;
                 }
-                else
-                {
-                    target = visible[visible.Count - 1]._column.DisplayIndex;
-                    if (_column.DisplayIndex > target)
-                        target++;
-                }
+                order.Insert(position, _column);
                 _column.Visible = true;
-                if (_column.DataGridView != null)
-                    _column.DisplayIndex = Math.Min(Math.Max(target, 0), _column.DataGridView.Columns.Count - 1);
+                _view.ApplyDisplayOrder(order);
                 _view.RaiseColumnChanged(this);
             }
         }
@@ -255,7 +256,7 @@ namespace DevExpress.XtraGrid.Columns
         private static DataGridViewColumn CreateGridViewColumn(RepositoryItem edit)
         {
             if (edit is RepositoryItemCheckEdit)
-                return new DataGridViewCheckBoxColumn();
+                return new DataGridViewCheckBoxColumn { CellTemplate = new CheckEditCell() };
             if (edit is RepositoryItemGridLookUpEdit)
                 return new DataGridViewComboBoxColumn();
             if (edit is RepositoryItemImageComboBox)
@@ -265,13 +266,6 @@ namespace DevExpress.XtraGrid.Columns
 
         private void ConfigureGridViewColumn(RepositoryItem edit)
         {
-            DataGridViewCheckBoxColumn check = _column as DataGridViewCheckBoxColumn;
-            if (check != null)
-            {
-                RepositoryItemCheckEdit checkEdit = (RepositoryItemCheckEdit)edit;
-                check.TrueValue = checkEdit.ValueChecked;
-                check.FalseValue = checkEdit.ValueUnchecked;
-            }
             DataGridViewComboBoxColumn combo = _column as DataGridViewComboBoxColumn;
             if (combo != null)
             {
@@ -296,6 +290,38 @@ namespace DevExpress.XtraGrid.Columns
             _column.Tag = this;
             _column.SortMode = DataGridViewColumnSortMode.Programmatic;
             ConfigureGridViewColumn(RealColumnEdit);
+        }
+    }
+
+    /// <summary>A check box cell that shows and stores the ValueChecked / ValueUnchecked of its column's editor.</summary>
+    internal class CheckEditCell : DataGridViewCheckBoxCell
+    {
+        private RepositoryItemCheckEdit Edit
+        {
+            get
+            {
+                GridColumn column = OwningColumn != null ? OwningColumn.Tag as GridColumn : null;
+                return column != null ? column.RealColumnEdit as RepositoryItemCheckEdit : null;
+            }
+        }
+
+        protected override object GetFormattedValue(object value, int rowIndex, ref DataGridViewCellStyle cellStyle,
+            TypeConverter valueTypeConverter, TypeConverter formattedValueTypeConverter, DataGridViewDataErrorContexts context)
+        {
+            RepositoryItemCheckEdit edit = Edit;
+            if (edit != null)
+                value = StyleFormatCondition.ValuesEqual(value, edit.ValueChecked);
+            return base.GetFormattedValue(value, rowIndex, ref cellStyle, valueTypeConverter, formattedValueTypeConverter, context);
+        }
+
+        public override object ParseFormattedValue(object formattedValue, DataGridViewCellStyle cellStyle,
+            TypeConverter formattedValueTypeConverter, TypeConverter valueTypeConverter)
+        {
+            RepositoryItemCheckEdit edit = Edit;
+            if (edit == null)
+                return base.ParseFormattedValue(formattedValue, cellStyle, formattedValueTypeConverter, valueTypeConverter);
+            bool isChecked = formattedValue is CheckState ? (CheckState)formattedValue == CheckState.Checked : (formattedValue is bool && (bool)formattedValue);
+            return isChecked ? edit.ValueChecked : edit.ValueUnchecked;
         }
     }
 

@@ -187,15 +187,21 @@ namespace DevExpress.XtraGrid
 
         internal bool Matches(object value)
         {
+            return ValuesEqual(value, Value1);
+        }
+
+        /// <summary>Compares a field value with a given one, converting the given one to the field's type.</summary>
+        internal static bool ValuesEqual(object value, object given)
+        {
             if (value == null || value == DBNull.Value)
-                return Value1 == null;
-            if (Value1 == null)
+                return given == null || given == DBNull.Value;
+            if (given == null)
                 return false;
-            if (Equals(value, Value1))
+            if (Equals(value, given))
                 return true;
             try
             {
-                return Equals(value, Convert.ChangeType(Value1, value.GetType()));
+                return Equals(value, Convert.ChangeType(given, value.GetType(), System.Globalization.CultureInfo.InvariantCulture));
             }
             catch (Exception)
             {

@@ -238,7 +238,15 @@ namespace DevExpress.XtraGrid.Views.Grid
         public bool ColumnAutoWidth
         {
             get { return _view.Grid.AutoSizeColumnsMode == DataGridViewAutoSizeColumnsMode.Fill; }
-            set { _view.Grid.AutoSizeColumnsMode = value ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None; }
+            set
+            {
+                bool wasFill = ColumnAutoWidth;
+                _view.Grid.AutoSizeColumnsMode = value ? DataGridViewAutoSizeColumnsMode.Fill : DataGridViewAutoSizeColumnsMode.None;
+                // Widths squeezed to fit the grid are given back their default.
+                if (wasFill && !value)
+                    foreach (DataGridViewColumn column in _view.Grid.Columns)
+                        column.Width = 100;
+            }
         }
 
         /// <summary>Shows the text of the view's PreviewFieldName under each row.</summary>
@@ -279,6 +287,8 @@ namespace DevExpress.XtraGrid.Views.Grid
         private string _previewFieldName;
         private int _focusedRowHandle = InvalidRowHandle;
         private bool _populating;
+        /// <summary>Data item of the row whose cells were changed and that is not validated yet.</summary>
+        private object _editedItem;
 
         public GridView()
         {
@@ -447,7 +457,14 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             if (GridControl == null || GridControl.DataSource == null || string.IsNullOrEmpty(fieldName))
                 return null;
-            return ListBindingHelper.GetListItemProperties(GridControl.DataSource, GridControl.DataMember ?? "", null).Find(fieldName, true);
+            return FieldProperties().Find(fieldName, true);
+        }
+
+        /// <summary>Fields of the bound list's items.</summary>
+        private PropertyDescriptorCollection FieldProperties()
+        {
+            IList list = BoundList;
+            return list != null ? ListBindingHelper.GetListItemProperties(list) : PropertyDescriptorCollection.Empty;
         }
 
         internal override void OnDataSourceChanged()
@@ -467,7 +484,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             _populating = true;
             try
             {
-                foreach (PropertyDescriptor property in ListBindingHelper.GetListItemProperties(GridControl.DataSource, GridControl.DataMember ?? "", null))
+                foreach (PropertyDescriptor property in FieldProperties())
                 {
                     // Child relations appear as list-valued fields; they are not columns.
                     if (typeof(IList).IsAssignableFrom(property.PropertyType))
@@ -482,6 +499,30 @@ namespace DevExpress.XtraGrid.Views.Grid
             {
                 _populating = false;
             }
+        }
+
+        /// <summary>Puts the grid's columns in <paramref name="order"/> (every column, first to last).</summary>
+        internal void ApplyDisplayOrder(List<DataGridViewColumn> order)
+        {
+            if (_grid.IsCurrentCellInEditMode)
+                _grid.EndEdit();
+            for (int i = 0; i < order.Count; i++)
+                order[i].DisplayIndex = i;
+            bool ordered = true;
+            for (int i = 0; i < order.Count; i++)
+                ordered &= order[i].DisplayIndex == i;
+            if (ordered)
+                return;
+            // Mono's DataGridView orders columns of equal display index by their index, so the
+            // indexes are lined up with the wanted order before the display indexes are set again.
+            for (int i = 0; i < order.Count; i++)
+                if (order[i].Index != i)
+                {
+                    _grid.Columns.Remove(order[i]);
+                    _grid.Columns.Insert(i, order[i]);
+                }
+            for (int i = 0; i < order.Count; i++)
+                order[i].DisplayIndex = i;
         }
 
         private GridColumn ColumnOf(int columnIndex)
@@ -782,7 +823,20 @@ namespace DevExpress.XtraGrid.Views.Grid
                 e.Value = ((RepositoryItemImageComboBox)edit).GetImage(e.Value);
                 e.FormattingApplied = true;
             }
-            else if (!(edit is RepositoryItemCheckEdit) && !(edit is RepositoryItemGridLookUpEdit))
+            else if (edit is RepositoryItemCheckEdit)
+            {
+                // The check box cell maps the field's values itself (see CheckEditCell).
+            }
+            else if (edit is RepositoryItemGridLookUpEdit && e.Value != null && e.Value != DBNull.Value)
+            {
+                string display = ((RepositoryItemGridLookUpEdit)edit).GetDisplayText(e.Value);
+                if (display != null)
+                {
+                    e.Value = display;
+                    e.FormattingApplied = true;
+                }
+            }
+            else
             {
                 if (e.Value == null || e.Value == DBNull.Value)
                 {
@@ -814,13 +868,14 @@ namespace DevExpress.XtraGrid.Views.Grid
             if (column == null || e.RowIndex < 0)
                 return;
             object value = _grid.Rows[e.RowIndex].Cells[e.ColumnIndex].Value;
+            _editedItem = _grid.Rows[e.RowIndex].DataBoundItem;
             if (CellValueChanged != null)
                 CellValueChanged(this, new CellValueChangedEventArgs(e.RowIndex, column, value));
             RepositoryItemCheckEdit checkEdit = column.RealColumnEdit as RepositoryItemCheckEdit;
             if (checkEdit != null)
             {
                 CheckEdit editor = new CheckEdit(checkEdit);
-                editor.SetChecked(Equals(value, checkEdit.ValueChecked));
+                editor.SetChecked(StyleFormatCondition.ValuesEqual(value, checkEdit.ValueChecked));
                 checkEdit.RaiseCheckedChanged(editor, EventArgs.Empty);
             }
         }
@@ -834,23 +889,44 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         private void Grid_RowValidating(object sender, DataGridViewCellCancelEventArgs e)
         {
-            if (ValidateRow == null || e.RowIndex < 0 || e.RowIndex >= _grid.Rows.Count)
-                return;
-            DataGridViewRow row = _grid.Rows[e.RowIndex];
-            object item = row.DataBoundItem;
-            DataRowView rowView = item as DataRowView;
-            if (!_grid.IsCurrentRowDirty && (rowView == null || !(rowView.IsNew || rowView.IsEdit)))
-                return;
-            ValidateRowEventArgs args = new ValidateRowEventArgs(item);
-            ValidateRow(this, args);
-            row.ErrorText = args.Valid ? "" : (args.ErrorText ?? "");
-            if (!args.Valid)
+            if (_editedItem != null && e.RowIndex >= 0 && e.RowIndex < _grid.Rows.Count
+                && _grid.Rows[e.RowIndex].DataBoundItem == _editedItem && !ValidateEditedRow(e.RowIndex))
                 e.Cancel = true;
+        }
+
+        /// <summary>Raises ValidateRow for the changed row; false when the answer is invalid.</summary>
+        private bool ValidateEditedRow(int rowIndex)
+        {
+            ValidateRowEventArgs args = new ValidateRowEventArgs(_editedItem);
+            if (ValidateRow != null)
+                ValidateRow(this, args);
+            if (rowIndex >= 0 && rowIndex < _grid.Rows.Count)
+                _grid.Rows[rowIndex].ErrorText = args.Valid ? "" : (args.ErrorText ?? "");
+            if (args.Valid)
+                _editedItem = null;
+            return args.Valid;
         }
 
         private void Grid_CurrentCellChanged(object sender, EventArgs e)
         {
             int handle = _grid.CurrentCell != null ? _grid.CurrentCell.RowIndex : InvalidRowHandle;
+            // Runtimes that do not validate rows on their own (Mono) are covered here: the focus is
+            // put back on a changed row that its handlers reject.
+            if (_editedItem != null && handle != InvalidRowHandle && _grid.Rows[handle].DataBoundItem != _editedItem)
+            {
+                IList list = BoundList;
+                int edited = list != null ? list.IndexOf(_editedItem) : -1;
+                if (!ValidateEditedRow(edited) && edited >= 0)
+                {
+                    int column = _grid.CurrentCell.ColumnIndex;
+                    _grid.BeginInvoke(new MethodInvoker(delegate
+                    {
+                        if (edited < _grid.Rows.Count && column < _grid.Columns.Count)
+                            _grid.CurrentCell = _grid.Rows[edited].Cells[column];
+                    }));
+                    return;
+                }
+            }
             if (handle == _focusedRowHandle)
                 return;
             int previous = _focusedRowHandle;
