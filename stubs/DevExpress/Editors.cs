@@ -19,10 +19,6 @@ namespace DevExpress.XtraEditors
         private readonly RepositoryItemCheckEdit _properties;
         private bool _silent;
 
-        public CheckEdit() : this(new RepositoryItemCheckEdit())
-        {
-        }
-
         internal CheckEdit(RepositoryItemCheckEdit properties)
         {
             _properties = properties;

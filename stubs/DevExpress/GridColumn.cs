@@ -43,13 +43,6 @@ namespace DevExpress.XtraGrid.Columns
         public string FieldName
         {
             get { return _column.DataPropertyName; }
-            set
-            {
-                _column.DataPropertyName = value;
-                _column.Name = value;
-                UpdateHeader();
-                _view.RaiseColumnChanged(this);
-            }
         }
 
         /// <summary>Header text; when empty the header shows the field name.</summary>

@@ -540,6 +540,11 @@ namespace DevExpress.XtraGrid.Views.Grid
             {
                 if (GridControl == null || GridControl.DataSource == null)
                     return null;
+                // The list the DataGridView shows: its currency manager's, once the grid is on a form.
+                CurrencyManager manager = _grid.BindingContext != null && _grid.DataSource != null
+                    ? _grid.BindingContext[_grid.DataSource, _grid.DataMember] as CurrencyManager : null;
+                if (manager != null)
+                    return manager.List;
                 return ListBindingHelper.GetList(GridControl.DataSource, GridControl.DataMember ?? "") as IList;
             }
         }

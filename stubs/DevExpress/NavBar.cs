@@ -174,7 +174,7 @@ namespace DevExpress.XtraNavBar
 
         internal NavBarControl NavBar { get; set; }
 
-        public string Caption { get; set; }
+        internal string Caption { get; private set; }
 
         public string Name { get; set; }
 
