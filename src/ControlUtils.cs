@@ -7,7 +7,6 @@ using System.Drawing.Design;
 using System.IO;
 using System.Windows.Forms;
 using CyroTro;
-using CyroTro.UI;
 
 namespace CyroTro.WinForms
 {

@@ -34,7 +34,7 @@ namespace CyroTro.WinForms
 
     public interface IRMSMashup
     {
-        void Initialize(SOLRITRAFormData formData, ToolBarButton formButton);
+        void Initialize(Form formData, ToolBarButton formButton);
     }
 
     public interface ISupportToolTip

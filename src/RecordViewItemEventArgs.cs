@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Reflection;
 using System.ComponentModel;
-using CyroTro.Utils;
 
 namespace CyroTro.WinForms
 {

@@ -363,7 +363,7 @@ namespace CyroTro.WinForms {
                 Metatype tipo = MetadataProvider.GetMetatype(propName);
                 // Only image cells get a tooltip from the metadata hint. A null hint leaves the
                 // default tooltip in place.
-                if (tipo == Metatype.Imagem) {
+                if (tipo == Metatype.Image) {
                     DataGridViewCell cell = Rows[e.RowIndex].Cells[e.ColumnIndex];
                     string tip = MetadataProvider.GetHint(propName, cell.Value);
                     if (tip != null)
@@ -424,7 +424,7 @@ namespace CyroTro.WinForms {
                 case Metatype.CheckBox:
                     dgvc = ChangeColumnType(dgvc, typeof(DataGridViewCheckBoxColumn));
                     break;
-                case Metatype.Imagem:
+                case Metatype.Image:
                     dgvc = ChangeColumnType(dgvc, typeof(DataGridViewImageColumn));
                     break;
                 case Metatype.PickList:

@@ -26,7 +26,7 @@ namespace CyroTro.WinForms
         /// Starts as the null character, not the '_' named in the DefaultValue attribute, until
         /// PromptChar is assigned.
         /// </summary>
-        char promptChar;
+        char promptChar = '_';
         Type validatingType;
         /// <summary>
         /// Construtor da coluna
@@ -234,7 +234,7 @@ namespace CyroTro.WinForms
             {
                 // Ensure that the cell used for the template is a SOLRITRADataGridViewMaskedTextBoxCell.
                 if ((value != null) &&
-                    !value.GetType().IsAssignableFrom(typeof(SOLRITRADataGridViewMaskedTextBoxCell)))
+                    !(value is SOLRITRADataGridViewMaskedTextBoxCell))
                 {
                     string message = Resources.SLibInfoTipoCelulaClasseHerdadaSOLRITRAMaskedTextBoxCell;
                     throw new InvalidCastException(message);
@@ -250,14 +250,13 @@ namespace CyroTro.WinForms
         public override object Clone()
         {
             // base.Clone copies the column but not these fields, so they are assigned again.
-            // ValidatingType is not copied here, so a clone keeps it null unless the caller sets
-            // it.
             SOLRITRADataGridViewMaskedTextBoxColumn col = (SOLRITRADataGridViewMaskedTextBoxColumn)base.Clone();
             
             // These setters also push the values into the cloned template; a freshly cloned column
             // has no grid, so no rows are visited.
             col.Mask = mask;
             col.PromptChar = promptChar;
+            col.ValidatingType = validatingType;
 
             return col;
         }

@@ -103,7 +103,7 @@ namespace CyroTro.WinForms
       switch (keyData & Keys.KeyCode)
       { 
         case Keys.Right:
-          if (SelectionLength != 0 || SelectionStart != ToString().Length)
+          if (SelectionLength != 0 || SelectionStart != Text.Length)
           {
             return true;
           }
@@ -116,7 +116,7 @@ namespace CyroTro.WinForms
           break;
         case Keys.Home:
         case Keys.End:
-          if (SelectionLength != ToString().Length)
+          if (SelectionLength != Text.Length)
           {
             return true;
           }
@@ -129,7 +129,7 @@ namespace CyroTro.WinForms
           }
           break;
         case Keys.Delete:
-          if (SelectionLength > 0 || SelectionStart < ToString().Length)
+          if (SelectionLength > 0 || SelectionStart < Text.Length)
           {
             return true;
           }
@@ -150,7 +150,7 @@ namespace CyroTro.WinForms
       }
       else
       {
-        SelectionStart = ToString().Length;
+        SelectionStart = Text.Length;
       }
     }
 

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Data;
-using CyroTro.Localization;
 using CyroTro.Designers;
 
 namespace CyroTro.WinForms

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Drawing.Design;
 using System.Drawing.Text;
-using CyroTro.Utils;
 
 namespace CyroTro.WinForms
 {

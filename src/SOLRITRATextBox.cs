@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Data;
 using System.Diagnostics.CodeAnalysis;
-using CyroTro.Utils;
 using System.ComponentModel;
 using CyroTro.Designers;
 using CyroTro.WinForms.Properties;
@@ -195,7 +194,7 @@ namespace CyroTro.WinForms
 
                 // A maximum string size of zero or less leaves MaxLength unchanged, so a column
                 // without a size limit keeps the current limit.
-                int lenghtString = (int)DataProps.GetProps(MainColumn, ColProps.MaxTamanhoString);
+                int lenghtString = (int)DataProps.GetProps(MainColumn, ColProps.Length);
                 if ((lenghtString > 0) && (this.MaxLength != lenghtString))
                     this.MaxLength = lenghtString;
 

@@ -2,10 +2,8 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Data;
-using CyroTro.Utils;
 using CyroTro.WinForms;
 using CyroTro.Designers;
-using CyroTro.Report;
 
 namespace CyroTro.WinForms {
     /// <summary>
@@ -554,7 +552,7 @@ namespace CyroTro.WinForms {
 
             // The TimeType mapping only applies to columns marked as time controls; the input mask
             // below applies to any column.
-            CyroTro.ControlType controlType = (CyroTro.ControlType)DataProps.GetProps(col, CyroTro.ColProps.CONTROL_TYPE);
+            CyroTro.ControlType controlType = (CyroTro.ControlType)DataProps.GetProps(col, CyroTro.ColProps.ControlType);
 
             if (controlType == CyroTro.ControlType.RMSTIMEPROV) {
 
@@ -569,7 +567,7 @@ namespace CyroTro.WinForms {
             }
 
             //atualiza a mascara de acordo com o inputType
-            string newUserMask = (string)DataProps.GetProps(col, CyroTro.ColProps.INPUT_MASK);
+            string newUserMask = (string)DataProps.GetProps(col, CyroTro.ColProps.Mask);
             // An empty metadata mask keeps the previous user mask, so once set it is never cleared
             // by this method.
             if (!string.IsNullOrEmpty(newUserMask)) {

@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows.Forms;
+
+namespace CyroTro.WinForms
+{
+	/// <summary>
+	/// Campo de lookup: mostra o campo de exibição do resultado (LookupField) e grava a chave
+	/// (LookupKeyFields do resultado) nos KeyFields do registro corrente do BindingSource.
+	/// </summary>
+	public class SOLRITRALookup : SOLRITRALookupBase
+	{
+		private TextBox _textBox;
+		private Dictionary<string, object> _result = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+		private string _action;
+		private string _lookupKeyFields;
+		private string _lookupResultFields;
+		private string _lookupField;
+		private string _filter;
+		private SOLRITRAStringList _lookupKeyConst;
+		private object _ownerData;
+
+		/// <summary>
+		/// Disparado depois que um resultado de lookup é aplicado.
+		/// </summary>
+		public event EventHandler AfterLookup;
+
+		public SOLRITRALookup()
+		{
+			_textBox = new TextBox();
+			_textBox.Dock = DockStyle.Fill;
+			_textBox.ReadOnly = true;
+			Controls.Add(_textBox);
+			Height = _textBox.Height;
+		}
+
+		#region Propriedades
+		/// <summary>
+		/// Nome da action de lookup.
+		/// </summary>
+		[DefaultValue(null)]
+		public string Action
+		{
+			get { return _action; }
+			set { _action = value; }
+		}
+
+		/// <summary>
+		/// Campos chave do resultado, na ordem dos KeyFields.
+		/// </summary>
+		[DefaultValue(null)]
+		public string LookupKeyFields
+		{
+			get { return _lookupKeyFields; }
+			set { _lookupKeyFields = value; }
+		}
+
+		/// <summary>
+		/// Campos lidos do resultado, por exemplo "CODCLIENTE;DESCRICAO".
+		/// </summary>
+		[DefaultValue(null)]
+		public string LookupResultFields
+		{
+			get { return _lookupResultFields; }
+			set { _lookupResultFields = value; }
+		}
+
+		/// <summary>
+		/// Campo do resultado mostrado no controle.
+		/// </summary>
+		[DefaultValue(null)]
+		public string LookupField
+		{
+			get { return _lookupField; }
+			set { _lookupField = value; }
+		}
+
+		[DefaultValue(null)]
+		public string Filter
+		{
+			get { return _filter; }
+			set { _filter = value; }
+		}
+
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public SOLRITRAStringList LookupKeyConst
+		{
+			get { return _lookupKeyConst; }
+			set { _lookupKeyConst = value; }
+		}
+
+		[Browsable(false)]
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+		public object OwnerData
+		{
+			get { return _ownerData; }
+			set { _ownerData = value; }
+		}
+
+		[DefaultValue(false)]
+		public bool ReadOnly
+		{
+			get { return !Enabled; }
+			set { Enabled = !value; }
+		}
+		#endregion
+
+		#region Resultado
+		/// <summary>
+		/// Valor do campo no último resultado; sem resultado, o campo chave vem do registro
+		/// corrente.
+		/// </summary>
+		public object GetLookupResultData(string field)
+		{
+			object value;
+			if (!string.IsNullOrEmpty(field) && _result.TryGetValue(field, out value))
+				return value;
+			string keyField = GetKeyField(field);
+			if (keyField != null && BindingSource != null && BindingSource.Row != null && BindingSource.Table.Columns.Contains(keyField))
+				return BindingSource.Row[keyField];
+			return DBNull.Value;
+		}
+
+		/// <summary>
+		/// Aplica a chave como resultado do lookup: grava-a no registro corrente e a mostra. DBNull
+		/// limpa o campo.
+		/// </summary>
+		public void SetLookupValues(object value)
+		{
+			_result.Clear();
+			string[] keys = Split(_lookupKeyFields);
+			string[] fields = Split(KeyFields);
+			if (keys.Length > 0)
+				_result[keys[keys.Length - 1]] = value;
+			if (!string.IsNullOrEmpty(_lookupField))
+				_result[_lookupField] = value;
+			if (fields.Length > 0 && BindingSource != null && BindingSource.Row != null)
+				BindingSource.SetFieldValue(fields[fields.Length - 1], value);
+			ShowText();
+			if (AfterLookup != null)
+				AfterLookup(this, EventArgs.Empty);
+		}
+		#endregion
+
+		#region Auxiliares
+		protected override void OnBindingSourceChanged()
+		{
+			_result.Clear();
+			ShowText();
+		}
+
+		private void ShowText()
+		{
+			object value = GetLookupResultData(_lookupField);
+			_textBox.Text = value == DBNull.Value ? "" : Convert.ToString(value);
+		}
+
+		/// <summary>
+		/// Campo do registro que corresponde ao campo do resultado (mesma posição em KeyFields).
+		/// </summary>
+		private string GetKeyField(string field)
+		{
+			string[] keys = Split(_lookupKeyFields);
+			string[] fields = Split(KeyFields);
+			for (int i = 0; i < keys.Length && i < fields.Length; i++)
+				if (string.Compare(keys[i], field, true) == 0)
+					return fields[i];
+			return null;
+		}
+
+		private static string[] Split(string fields)
+		{
+			return string.IsNullOrEmpty(fields) ? new string[0] : fields.Split(';');
+		}
+		#endregion
+	}
+}
