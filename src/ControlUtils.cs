@@ -7,6 +7,7 @@ using System.Drawing.Design;
 using System.IO;
 using System.Windows.Forms;
 using CyroTro;
+using CyroTro.UI;
 
 namespace CyroTro.WinForms
 {

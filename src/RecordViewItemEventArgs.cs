@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Reflection;
 using System.ComponentModel;
+using CyroTro.Utils;
 
 namespace CyroTro.WinForms
 {

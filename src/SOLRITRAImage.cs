@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Data;
+using CyroTro.Localization;
 using CyroTro.Designers;
 
 namespace CyroTro.WinForms

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Data;
+using CyroTro.Utils;
 
 namespace CyroTro.WinForms
 {

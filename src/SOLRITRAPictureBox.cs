@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Data;
+using CyroTro.Localization;
 using CyroTro.Designers;
 
 namespace CyroTro.WinForms

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
+using CyroTro.Utils;
 
 namespace CyroTro.WinForms
 {

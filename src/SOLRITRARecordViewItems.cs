@@ -4,6 +4,7 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Drawing.Design;
 using System.Drawing.Text;
+using CyroTro.Utils;
 
 namespace CyroTro.WinForms
 {

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Data;
 using System.Diagnostics.CodeAnalysis;
+using CyroTro.Utils;
 using System.ComponentModel;
 using CyroTro.Designers;
 using CyroTro.WinForms.Properties;

@@ -2,8 +2,10 @@ using System;
 using System.Windows.Forms;
 using System.ComponentModel;
 using System.Data;
+using CyroTro.Utils;
 using CyroTro.WinForms;
 using CyroTro.Designers;
+using CyroTro.Report;
 
 namespace CyroTro.WinForms {
     /// <summary>
