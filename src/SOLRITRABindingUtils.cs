@@ -49,7 +49,7 @@ namespace CyroTro.WinForms
         string tableName = GetTableName(dataBinding.DataSource, null);
         if (dataBinding.DataSource is SOLRITRABindingSource && tableName != null)
         {
-          fieldName = Convert.ToString(DataProps.GetProps(((SOLRITRABindingSource)dataBinding.DataSource).Table.Columns[dataBinding.BindingMemberInfo.BindingMember], ColProps.Field));
+          fieldName = Convert.ToString(DataProps.GetProps(((SOLRITRABindingSource)dataBinding.DataSource).Table.Columns[dataBinding.BindingMemberInfo.BindingField], ColProps.Field));
           if (!fieldName.Contains(".")) return FormatFieldName(tableName, fieldName);
           else return fieldName;
         }

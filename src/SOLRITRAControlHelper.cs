@@ -73,9 +73,9 @@ namespace CyroTro.WinForms
                             break;
                         }
 
-                    // A column is marked required when it is not NotNull, or when its NotNull flag
-                    // came from a type change, and a primary key column is always marked.
-                    control.Label.Required = !((bool)DataProps.GetProps(Column, ColProps.NotNull) && ! (bool)DataProps.GetProps(Column, ColProps.NotNullTypeChanged)) || IsPrimaryKey;
+                    // A column is marked required when it is NotNull, unless that flag came from a
+                    // type change, and a primary key column is always marked.
+                    control.Label.Required = ((bool)DataProps.GetProps(Column, ColProps.NotNull) && ! (bool)DataProps.GetProps(Column, ColProps.NotNullTypeChanged)) || IsPrimaryKey;
                     #endregion
                     #region Caption
                     string Caption = DataProps.GetControlCaption(Column);

@@ -111,11 +111,11 @@ namespace CyroTro.WinForms
 
             // Only control characters and non-numeric types pass unchecked. A fraction of -1 lets
             // float types take a decimal part, and 0 keeps integer types whole.
-            if (!char.IsControl(e.KeyChar) && SOLRITRAUtils.IsType(dataType, typeof(int), typeof(uint), typeof(short), typeof(int), typeof(long), typeof(double), typeof(decimal)))
+            if (!char.IsControl(e.KeyChar) && SOLRITRAUtils.IsType(dataType, typeof(int), typeof(uint), typeof(short), typeof(float), typeof(long), typeof(double), typeof(decimal)))
             {
                 keyChar = e.KeyChar;
                 fraction = 0;
-                if (SOLRITRAUtils.IsType(dataType, typeof(double), typeof(decimal)))
+                if (SOLRITRAUtils.IsType(dataType, typeof(float), typeof(double), typeof(decimal)))
                     fraction = -1;
                 if (SOLRITRAUtils.ValidateKeyPress(currentText, ref keyChar, position, fraction))
                     e.KeyChar = keyChar;

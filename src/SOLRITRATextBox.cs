@@ -343,7 +343,7 @@ namespace CyroTro.WinForms
                 if (_inputType == TextBoxInputType.eMail)
                     System.Diagnostics.Process.Start(string.Format("mailto:{0}", Text));
                 else if (_inputType == TextBoxInputType.URL)
-                    System.Diagnostics.Process.Start(string.Format("{0}{1}", (Text.Contains("http://") ? "" : "http://"), Text));
+                    System.Diagnostics.Process.Start(string.Format("{0}{1}", (Text.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || Text.StartsWith("https://", StringComparison.OrdinalIgnoreCase) ? "" : "http://"), Text));
                 else if (_inputType == TextBoxInputType.SkypeLink)
                     System.Diagnostics.Process.Start(string.Format("skype:{0}?call", Text));
                 else if (HyperlinkClicked != null)

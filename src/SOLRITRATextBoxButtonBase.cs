@@ -49,7 +49,7 @@ namespace CyroTro.WinForms
             _linkedLabel = new SOLRITRALinkedLabel(this);
 
             _label = new PropertyLabel(_linkedLabel);
-            new SOLRITRAControlHelper(this, "Tag", null, null);
+            new SOLRITRAControlHelper(this, "Text", null, null);
             // Runs after InitializeComponent. It sets TabStop to true on innerEdit as well,
             // replacing the false the designer assigns to it.
             UpdateTabStop();
@@ -302,6 +302,7 @@ namespace CyroTro.WinForms
             // Recomputes the layout on every size change, which keeps the button at the right edge
             // and the height at BaseHeight.
             OnUpdateControls();
+            base.OnResize(e);
         }
 
         /// <summary>

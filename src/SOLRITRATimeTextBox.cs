@@ -253,6 +253,9 @@ namespace CyroTro.WinForms {
                 // back.
                 if (minInFormat < 0) minInFormat *= -1;
                 e.Value = BindFormatByTypeTime(textBox.TimeType, textBox.Mask.Length, horaInFormat, minInFormat);
+                // From -59 to -1 minutes the hours are 0 and carry no sign, so it is put in front: "-00:30".
+                if (hora < 0 && horaInFormat == 0)
+                    e.Value = ("-" + ((string)e.Value).TrimStart()).PadLeft(((string)e.Value).Length);
             }
         }
 
