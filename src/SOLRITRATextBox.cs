@@ -195,7 +195,7 @@ namespace CyroTro.WinForms
 
                 // A maximum string size of zero or less leaves MaxLength unchanged, so a column
                 // without a size limit keeps the current limit.
-                int lenghtString = (int)DataProps.GetProps(MainColumn, ColProps.MaxTamanhoString);
+                int lenghtString = (int)DataProps.GetProps(MainColumn, ColProps.Length);
                 if ((lenghtString > 0) && (this.MaxLength != lenghtString))
                     this.MaxLength = lenghtString;
 
@@ -343,7 +343,7 @@ namespace CyroTro.WinForms
                 if (_inputType == TextBoxInputType.eMail)
                     System.Diagnostics.Process.Start(string.Format("mailto:{0}", Text));
                 else if (_inputType == TextBoxInputType.URL)
-                    System.Diagnostics.Process.Start(string.Format("{0}{1}", (Text.Contains("http://") ? "" : "http://"), Text));
+                    System.Diagnostics.Process.Start(string.Format("{0}{1}", (Text.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || Text.StartsWith("https://", StringComparison.OrdinalIgnoreCase) ? "" : "http://"), Text));
                 else if (_inputType == TextBoxInputType.SkypeLink)
                     System.Diagnostics.Process.Start(string.Format("skype:{0}?call", Text));
                 else if (HyperlinkClicked != null)

@@ -253,6 +253,9 @@ namespace CyroTro.WinForms {
                 // back.
                 if (minInFormat < 0) minInFormat *= -1;
                 e.Value = BindFormatByTypeTime(textBox.TimeType, textBox.Mask.Length, horaInFormat, minInFormat);
+                // From -59 to -1 minutes the hours are 0 and carry no sign, so it is put in front: "-00:30".
+                if (hora < 0 && horaInFormat == 0)
+                    e.Value = ("-" + ((string)e.Value).TrimStart()).PadLeft(((string)e.Value).Length);
             }
         }
 
@@ -554,7 +557,7 @@ namespace CyroTro.WinForms {
 
             // The TimeType mapping only applies to columns marked as time controls; the input mask
             // below applies to any column.
-            CyroTro.ControlType controlType = (CyroTro.ControlType)DataProps.GetProps(col, CyroTro.ColProps.CONTROL_TYPE);
+            CyroTro.ControlType controlType = (CyroTro.ControlType)DataProps.GetProps(col, CyroTro.ColProps.ControlType);
 
             if (controlType == CyroTro.ControlType.RMSTIMEPROV) {
 
@@ -569,7 +572,7 @@ namespace CyroTro.WinForms {
             }
 
             //atualiza a mascara de acordo com o inputType
-            string newUserMask = (string)DataProps.GetProps(col, CyroTro.ColProps.INPUT_MASK);
+            string newUserMask = (string)DataProps.GetProps(col, CyroTro.ColProps.Mask);
             // An empty metadata mask keeps the previous user mask, so once set it is never cleared
             // by this method.
             if (!string.IsNullOrEmpty(newUserMask)) {
