@@ -1,0 +1,62 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+using CyroTro.Client;
+using CyroTro.WinForms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace CyroTro.Tests
+{
+	public class TesteStartAction : SOLRITRAAction
+	{
+		internal static string Executada;
+
+		protected override void DoExecute()
+		{
+			Executada = "sem parâmetros";
+		}
+
+		protected override void DoExecuteWithParams(string parameters)
+		{
+			if (parameters == "cancelar")
+				throw new SOLRITRAAbortException();
+			Executada = parameters;
+		}
+	}
+
+	public class StartTests
+	{
+		public StartTests()
+		{
+			// Already logged in: SOLRITRAApplication.Initialize asks for no login.
+			Thread.CurrentPrincipal = new CorporePrincipal("mestre", "TESTE");
+		}
+
+		[Fact]
+		public void Execute_RunsTheActionNamed_WithOrWithoutParameters_AndReportsAnUnknownName()
+		{
+			SOLRITRAApplication.Execute("TesteStartAction", "a=1");
+			Assert.Equal("a=1", TesteStartAction.Executada);
+			SOLRITRAApplication.Execute("TesteStartAction");
+			Assert.Equal("sem parâmetros", TesteStartAction.Executada);
+			SOLRITRAApplication.Execute("TesteStartAction", "cancelar");
+
+			SOLRITRAApplicationException e = Assert.Throws<SOLRITRAApplicationException>(() => SOLRITRAApplication.Execute("NaoExisteAction"));
+			Assert.Contains("NaoExisteAction", e.Message);
+		}
+
+		[Fact]
+		public void UnhandledException_IsShownInTheErrorDialog_AndACancelIsSilent()
+		{
+			SOLRITRAApplication.Execute("TesteStartAction");
+
+			string shown = ModalDialogs.CloseNext(() => Application.OnThreadException(new InvalidOperationException("Falha na ação", new Exception("Causa interna"))));
+			Assert.Contains("Falha na ação", shown);
+			Assert.Contains("Causa interna", shown);
+
+			Assert.Null(ModalDialogs.CloseNext(() => Application.OnThreadException(new SOLRITRAAbortException())));
+		}
+	}
+}
