@@ -45,6 +45,33 @@ namespace CyroTro.WinForms
 			DoExecute();
 		}
 
+		/// <summary>
+		/// A action consome uma licença ao ser executada.
+		/// </summary>
+		public bool MustConsumeLicence { get; set; }
+
+		public void ReleaseLicence()
+		{
+			// The licence call is joined by the licence gate.
+		}
+
+		/// <summary>
+		/// Verifica se o usuário pode executar a action; lança uma exceção quando não pode. O
+		/// projeto não tem servidor de permissões por action: todas são permitidas.
+		/// </summary>
+		public void CheckPermission()
+		{
+		}
+
+		/// <summary>
+		/// Verificação feita antes de executar um processo: a permissão do usuário.
+		/// </summary>
+		protected bool CheckExecution()
+		{
+			CheckPermission();
+			return true;
+		}
+
 		public string Caption
 		{
 			get

@@ -78,6 +78,14 @@ namespace CyroTro
 			return (T)CreateRemoteObject(typeof(T), serverName);
 		}
 
+		/// <summary>
+		/// O servidor de dados de nome serverName.
+		/// </summary>
+		public static IRMSDataServer CreateDataServer(string serverName)
+		{
+			return CreateServer<IRMSDataServer>(serverName);
+		}
+
 		public static IRMSLoginServer CreateServerLogin()
 		{
 			return CreateServerLogin("SOLRITRALoginServer");

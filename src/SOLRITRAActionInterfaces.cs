@@ -1,0 +1,23 @@
+namespace CyroTro.WinForms
+{
+	/// <summary>
+	/// Action que abre a visão (lista) de um servidor de dados.
+	/// </summary>
+	public interface IRMSActionView
+	{
+	}
+
+	/// <summary>
+	/// Action de processo, executada sobre as linhas selecionadas.
+	/// </summary>
+	public interface IRMSActionServ
+	{
+	}
+
+	/// <summary>
+	/// Formulário de edição de um registro.
+	/// </summary>
+	public interface IRMSFormEdit
+	{
+	}
+}
