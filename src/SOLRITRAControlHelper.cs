@@ -111,12 +111,21 @@ namespace CyroTro.WinForms
                     // format and parse handlers as part of the form.
                     if (!ControlUtils.DesignMode(Binding.Control))
                     {
+                        // Mono raises Add twice for one binding; detaching first keeps one handler each.
+                        if (Binding.DataSource is SOLRITRABindingSource)
+                            ((SOLRITRABindingSource)Binding.DataSource).UpdateFromMetaData -= new EventHandler(BindingSourceUpdateFromMetaData);
+                        Binding.Parse -= OnParse;
+                        Binding.Format -= OnFormat;
                         if (Binding.DataSource is SOLRITRABindingSource)
                             ((SOLRITRABindingSource)Binding.DataSource).UpdateFromMetaData += new EventHandler(BindingSourceUpdateFromMetaData);
                         if (OnParse != null)
                             Binding.Parse += OnParse;
                         if (OnFormat != null)
                             Binding.Format += OnFormat;
+                        // A binding added to a control already on a form has shown its value
+                        // before the handlers were attached; it is read again through them.
+                        if (OnFormat != null && Binding.IsBinding)
+                            Binding.ReadValue();
                     }
                 }
                 else if (e.Action == System.ComponentModel.CollectionChangeAction.Remove)

@@ -807,7 +807,8 @@ namespace CyroTro.WinForms
                         Text = newText;
                 }
 
-                if (!MaskCompleted)
+                // Text kept without the mask because it does not fit it is refused on exit.
+                if (!MaskCompleted || (ValidateOnExit && !TextValid))
                     e.Cancel = true;
                 if (!e.Cancel && ValidatingType != null && ValidateText() == null)
                     e.Cancel = true;
