@@ -236,7 +236,7 @@ namespace CyroTro.WinForms
 			if (CustomInsert != null)
 				CustomInsert(this, EventArgs.Empty);
 			else
-				AddNew();
+				Position = IndexOf(AddNew());
 			if (AfterInsert != null)
 				AfterInsert(this, EventArgs.Empty);
 		}

@@ -393,7 +393,6 @@ namespace CyroTro.WinForms {
             newColumn.HeaderText = oldColumn.HeaderText;
             newColumn.ReadOnly = oldColumn.ReadOnly;
             newColumn.Visible = oldColumn.Visible;
-            newColumn.Selected = oldColumn.Selected;
             newColumn.Frozen = oldColumn.Frozen;
             newColumn.FillWeight = oldColumn.FillWeight;
             newColumn.Resizable = oldColumn.Resizable;
@@ -406,6 +405,7 @@ namespace CyroTro.WinForms {
 
             //Adiciona a nova coluna
             Columns.Insert(columnIndex, newColumn);
+            newColumn.Selected = oldColumn.Selected;
             // DisplayIndex is set after the insert. Insert assigns its own display position, and
             // the new column has to sit where the old one was shown.
             newColumn.DisplayIndex = displayIndex;

@@ -40,7 +40,7 @@ namespace CyroTro.WinForms
             System.Data.DataColumn column = table.Columns[dataColumnName];
 
             if (column != null)
-                return (bool)DataProps.GetProps(column, ColProps.Visivel) && (bool)DataProps.GetProps(column, ColProps.Visualizar);
+                return (bool)DataProps.GetProps(column, ColProps.Visible) && (bool)DataProps.GetProps(column, ColProps.View);
             else
                 return false;
         }
@@ -233,8 +233,6 @@ namespace CyroTro.WinForms
                     //limpa os estilos salvos (volta as configs defaults)
                     if (dataGridView is SOLRITRADataGridView)
                         ((SOLRITRADataGridView)dataGridView).CreateColumns(false);
-                    else if (dataGridView is SOLRITRADataGridViewOLD)
-                        ((SOLRITRADataGridViewOLD)dataGridView).CreateColumns(false);
                     else if (devGridView != null)
                     {
                         DataTable table = SOLRITRABindingUtils.GetDataTable(devGridView.GridControl.DataSource, devGridView.GridControl.DataMember);
@@ -250,8 +248,6 @@ namespace CyroTro.WinForms
                     // chosen columns are numbered from 1.
                     if (dataGridView is SOLRITRADataGridCheckList)
                         displayIndex = ((SOLRITRADataGridCheckList)dataGridView).ShowCheckColumn ? 1 : 0;
-                    else if (dataGridView is SOLRITRADataGridViewOLD)
-                        displayIndex = ((SOLRITRADataGridViewOLD)dataGridView).MultiSelectCheck ? 1 : 0;
                     else if (devGridView != null)
                     {
                         // Uses Columns[0] without a check, so the DevExpress grid needs at least

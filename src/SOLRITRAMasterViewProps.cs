@@ -105,9 +105,9 @@ namespace CyroTro.WinForms
 
                     Metatype metatype = metadataProvider.GetMetatype(fieldName);
 
-                    if (metatype == Metatype.Flag)
+                    if (metatype == Metatype.CheckBox)
                         ConfigCheckBoxColumn(gridColumn, fieldName, metadataProvider.GetTrueValue(fieldName), metadataProvider.GetFalseValue(fieldName));
-                    else if (metatype == Metatype.Pointer)
+                    else if (metatype == Metatype.PickList)
                         ConfigLookupColumn(gridColumn, fieldName, metadataProvider.GetPickListTable(fieldName));
                     else if (metatype == Metatype.Image)
                         ConfigImageColumn(gridColumn, fieldName, metadataProvider);

@@ -51,7 +51,7 @@ namespace CyroTro
 		/// <summary>
 		/// Tabela com as colunas "Key" e "Description" da lista de valores.
 		/// </summary>
-		public abstract object GetPickListTable(string prop);
+		public abstract DataTable GetPickListTable(string prop);
 		public abstract object GetTrueValue(string prop);
 		public abstract object GetFalseValue(string prop);
 		public abstract IEnumerable<KeyValuePair<object, Image>> GetImages(string prop);
@@ -146,7 +146,7 @@ namespace CyroTro
 			return Convert.ToString(DataProps.GetProps(Column(prop), ColProps.Mask));
 		}
 
-		public override object GetPickListTable(string prop)
+		public override DataTable GetPickListTable(string prop)
 		{
 			DataColumn col = Column(prop);
 			DataTable list = new DataTable();

@@ -226,5 +226,53 @@ namespace CyroTro.Tests
                 Assert.Equal(DBNull.Value, data.Value);
             }
         }
+        [Fact]
+        public void Grid_ArrangesItsColumnsFromMetadata_AndTheCheckListKeepsItsCheckedRows()
+        {
+            DataTable t = Clientes();
+            DataProps.SetProps(t.Columns["NOME"], ColProps.Caption, "Nome");
+            DataProps.SetProps(t.Columns["VIP"], ColProps.Visible, false);
+            SOLRITRABindingSource bs = new SOLRITRABindingSource { DataSource = t };
+            SOLRITRADataGridCheckList grid = new SOLRITRADataGridCheckList();
+            using (Form form = Host(grid))
+            {
+                grid.DataSource = bs;
+                form.Show();
+
+                Assert.Equal("Nome", grid.Columns["NOME"].HeaderText);
+                Assert.False(grid.Columns["VIP"].Visible);
+                Assert.IsType<DataGridViewComboBoxColumn>(grid.Columns["SITUACAO"]);
+                Assert.IsType<SOLRITRADataGridViewMaskedTextBoxColumn>(grid.Columns["CEP"]);
+                Assert.Equal("00000-000", ((SOLRITRADataGridViewMaskedTextBoxColumn)grid.Columns["CEP"]).Mask);
+
+                grid.AddCheckedRow(t.Rows[1]);
+                Assert.True(grid.HasCheckedRows);
+                Assert.Equal(new[] { t.Rows[1] }, grid.CheckedRows);
+            }
+        }
+
+        [Fact]
+        public void BindingSource_InsertsPostsAndSaves_AndKnowsWhenThereAreChanges()
+        {
+            DataTable t = Clientes();
+            SOLRITRABindingSource bs = new SOLRITRABindingSource { DataSource = t };
+            bs.Insert();
+            Assert.Equal(DataRowState.Detached, bs.Row.RowState);
+            Assert.True(bs.HasChanges());
+            bs.SetFieldValue("CODIGO", 3);
+            bs.SetFieldValue("NOME", "Carla");
+            bs.Save();
+            Assert.False(bs.HasChanges());
+            Assert.Equal(3, t.Rows.Count);
+            Assert.Equal(new object[] { 3 }, bs.GetPKValues());
+            Assert.Equal(new object[] { "CODIGO = :CODIGO", 3 }, bs.GetPKFilter(bs.Row));
+
+            bool asked = false;
+            bs.ConfirmDeletion = delegate(object sender, ConfirmDeletionEventArgs e) { asked = true; e.CanDelete = false; };
+            bs.Delete();
+            Assert.True(asked);
+            Assert.Equal(3, bs.Count);
+        }
     }
 }
+
