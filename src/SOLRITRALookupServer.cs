@@ -966,7 +966,7 @@ namespace CyroTro.WinForms
 							// Columns are matched by name, ignoring case, or by their FIELD
 							// property, so a column that is aliased still resolves.
 							if (String.Compare(col.ColumnName, fl, true) == 0 ||
-								 (String.Compare(Convert.ToString(DataProps.GetProps(col, ColProps.FIELD)), fl, true) == 0))
+								 (String.Compare(Convert.ToString(DataProps.GetProps(col, ColProps.Field)), fl, true) == 0))
 							{
 								lookupResultData[fl] = rows[0][col];
 								break;
@@ -1167,7 +1167,7 @@ namespace CyroTro.WinForms
 			foreach (DataColumn col in table.Columns)
 			{
 				if (String.Compare(col.ColumnName, field, true) == 0 ||
-					 (String.Compare(Convert.ToString(DataProps.GetProps(col, ColProps.FIELD)), field, true) == 0))
+					 (String.Compare(Convert.ToString(DataProps.GetProps(col, ColProps.Field)), field, true) == 0))
 				{
 					return table.Rows[selectedRow][col];
 				}

@@ -273,6 +273,27 @@ namespace CyroTro.Tests
             Assert.True(asked);
             Assert.Equal(3, bs.Count);
         }
+        [Fact]
+        public void RecordView_ShowsOneEditorPerItem_BoundToTheCurrentRecord()
+        {
+            SOLRITRABindingSource bs = new SOLRITRABindingSource { DataSource = Clientes() };
+            SOLRITRARecordView view = new SOLRITRARecordView();
+            using (Form form = Host(view))
+            {
+                view.BindingSource = bs;
+                view.BeginUpdate();
+                view.Items.Add(new SOLRITRARecordViewItem { Name = "NOME", Caption = "Nome" });
+                view.Items.Add(new SOLRITRARecordViewItem { Name = "NASCIMENTO", Caption = "Nascimento", Type = SOLRITRARecordViewItemType.Date });
+                view.EndUpdate();
+                form.Show();
+
+                Assert.Equal("Ana", view.Items[0].Value);
+                Assert.Equal(new DateTime(1990, 5, 17), view.Items[1].Value);
+                bs.MoveNext();
+                Assert.Equal("Bia", view.Items[0].Value);
+                Assert.Equal(DBNull.Value, view.Items[1].Value);
+            }
+        }
     }
 }
 
