@@ -39,6 +39,7 @@ namespace CyroTro.WinForms
       // InitializeComponent runs.
       this._linkedLabel = new SOLRITRALinkedLabel(this);
       _label = new PropertyLabel(_linkedLabel);
+      new SOLRITRAControlHelper(this, "Image", null, null);
       InitializeComponent();
     }
 

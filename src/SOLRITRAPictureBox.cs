@@ -23,6 +23,7 @@ namespace CyroTro.WinForms
     {
       this._linkedLabel = new SOLRITRALinkedLabel(this);
       _label = new PropertyLabel(_linkedLabel);
+      new SOLRITRAControlHelper(this, "Image", null, null);
     }
 
     #region IRMSControl Members

@@ -47,43 +47,14 @@ namespace CyroTro.Tests
         }
 
         /// <summary>
-        /// Runs the control's validation; a warning box it shows is closed, and its caption and
-        /// buttons are returned (null when none was shown).
+        /// Runs the control's validation; returns whether it refused, and the warning box it showed
+        /// (closed at once; null when none).
         /// </summary>
         private static bool Refuses(Control control, out string warning)
         {
-            string shown = null;
-            Timer timer = new Timer { Interval = 50 };
-            timer.Tick += delegate
-            {
-                foreach (Form f in Application.OpenForms)
-                    if (f.Modal)
-                    {
-                        shown = GetAllText(f);
-                        f.Close();
-                        return;
-                    }
-            };
-            timer.Start();
             CancelEventArgs e = new CancelEventArgs();
-            try
-            {
-                control.GetType().GetMethod("OnValidating", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e });
-            }
-            finally
-            {
-                timer.Dispose();
-            }
-            warning = shown;
+            warning = ModalDialogs.CloseNext(() => control.GetType().GetMethod("OnValidating", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { e }));
             return e.Cancel;
-        }
-
-        private static string GetAllText(Control control)
-        {
-            string text = control.Text;
-            foreach (Control child in control.Controls)
-                text += " " + GetAllText(child);
-            return text;
         }
 
         [Fact]

@@ -123,6 +123,7 @@ namespace CyroTro.Designers
             this.listView.ShowGroups = false;
             this.listView.UseCompatibleStateImageBehavior = false;
             this.listView.View = System.Windows.Forms.View.Details;
+            this.listView.ContextMenu = this.contextMenuControls;
             // 
             // Controle
             // 
@@ -247,15 +248,13 @@ namespace CyroTro.Designers
                 if (control is IRMSControl)
                     controleCaption = ((IRMSControl)control).Label.Caption;
                 controleName = control.Name;
-                // The site name is read here but the list item below shows control.Name, so the
-                // site name is not what appears.
                 if (control.Site != null && !String.IsNullOrEmpty(control.Site.Name))
                     controleName = control.Site.Name;
                          
                 // Adiciona os componentes, aos Items do ListView na caixa de dialogo
                 // Para aparecer, os checked
                 listViewItem = new ListViewItem();
-                listViewItem.Text = control.Name;
+                listViewItem.Text = controleName;
                 listViewItem.SubItems.Add(controleCaption);
                 listViewItem.Tag = control;
                 listViewItem.Checked = controleSelecionado;
