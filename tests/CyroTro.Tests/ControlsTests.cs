@@ -63,13 +63,16 @@ namespace CyroTro.Tests
             SOLRITRABindingSource bs = new SOLRITRABindingSource { DataSource = Clientes() };
             SOLRITRATextBox nome = new SOLRITRATextBox();
             SOLRITRAMaskedTextBox cep = new SOLRITRAMaskedTextBox();
-            using (Form form = Host(nome, cep))
+            SOLRITRATextBoxButton botao = new SOLRITRATextBoxButton();
+            using (Form form = Host(nome, cep, botao))
             {
                 nome.DataBindings.Add("Text", bs, "NOME");
                 cep.DataBindings.Add("Text", bs, "CEP");
                 form.Show();
+                botao.DataBindings.Add("Text", bs, "NOME");
 
                 Assert.Equal("Nome do cliente", nome.Label.Caption);
+                Assert.Equal("Nome do cliente", botao.Label.Caption);
                 Assert.True(nome.Label.Required);
                 Assert.Equal(40, nome.MaxLength);
                 Assert.Equal("00000-000", cep.Mask);
