@@ -1,0 +1,67 @@
+using System.Data;
+using System.Windows.Forms;
+using CyroTro.Server;
+using CyroTro.WinForms;
+using Xunit;
+
+namespace CyroTro.Tests
+{
+	public class LoginTests
+	{
+		private readonly SOLRITRALoginServer server = new SOLRITRALoginServer();
+
+		[Fact]
+		public void Login_RefusesAWrongPassword_AndAcceptsTheFirstUserOfANewAlias()
+		{
+			AddAlias("LOGIN");
+			using (SOLRITRAFormLogin form = new SOLRITRAFormLogin())
+			{
+				form.LoginServer = server;
+				bool accepted = true;
+				string shown = ModalDialogs.CloseNext(() => accepted = form.Login("LOGIN", "mestre", "errada"));
+				Assert.False(accepted);
+				Assert.StartsWith("Erro", shown);
+
+				Assert.True(form.Login("LOGIN", "mestre", "mestre"));
+				Assert.Equal("mestre", form.Principal.Identity.Name);
+				Assert.True(form.Principal.Identity.IsAuthenticated);
+			}
+		}
+
+		[Fact]
+		public void AliasManager_AddsTestsAndSavesAnAlias_ThatTheLoginThenLists()
+		{
+			DataSet data = server.LoadAliasData();
+			foreach (DataRow row in data.Tables["DbConfig"].Select("Alias = 'NOVOALIAS'"))
+				row.Delete();
+			server.SaveAliasData(data);
+
+			using (SOLRITRAFormAliasManager form = new SOLRITRAFormAliasManager())
+			{
+				form.LoginServer = server;
+				form.Show();
+				BindingNavigator navigator = (BindingNavigator)form.Controls.Find("dbNavigator", true)[0];
+				navigator.Items["bindingNavigatorAddNewItem"].PerformClick();
+				form.Controls.Find("cAlias", true)[0].Text = "NOVOALIAS";
+				form.ValidateChildren();
+
+				string shown = ModalDialogs.CloseNext(() => ((Button)form.Controls.Find("btnTestar", true)[0]).PerformClick());
+				Assert.StartsWith("Teste de conexão", shown);
+
+				((Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
+				Assert.Equal(DialogResult.OK, form.DialogResult);
+			}
+			Assert.Contains("NOVOALIAS", server.GetAlias());
+		}
+
+		private void AddAlias(string alias)
+		{
+			DataSet data = server.LoadAliasData();
+			if (data.Tables["DbConfig"].Select("Alias = '" + alias + "'").Length == 0)
+			{
+				data.Tables["DbConfig"].Rows.Add(alias, "SqlServer", "SqlClient", "", alias);
+				server.SaveAliasData(data);
+			}
+		}
+	}
+}
