@@ -57,7 +57,6 @@ namespace CyroTro.WinForms
       // btnOK
       // 
       this.btnOK.BackColor = System.Drawing.SystemColors.ButtonFace;
-      this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
       resources.ApplyResources(this.btnOK, "btnOK");
       this.btnOK.Name = "btnOK";
       this.btnOK.UseVisualStyleBackColor = false;

@@ -141,10 +141,9 @@ namespace CyroTro.WinForms
 
 		private void btnOK_Click(object sender, System.EventArgs e)
 		{
-			// On failure DialogResult is reset to None so the OK button's preset result does not
-			// close the dialog.
+			// Only a successful login closes the dialog with OK; on failure it stays open.
 			if (Login(this.cAlias.Text, this.cUser.Text, this.cPassword.Text))
-				this.Close();
+				this.DialogResult = DialogResult.OK;
 			else
 				this.DialogResult = DialogResult.None;
 		}
