@@ -72,6 +72,13 @@ namespace CyroTro.WinForms
 			return true;
 		}
 
+		/// <summary>
+		/// Chamado antes de um lookup desta action; a action pode acrescentar valores às colunas.
+		/// </summary>
+		public virtual void BeforeLookup(BeforeLookupArgs args)
+		{
+		}
+
 		public string Caption
 		{
 			get

@@ -191,6 +191,15 @@ namespace CyroTro.WinForms
 		}
 
 		/// <summary>
+		/// Verdadeiro no primeiro registro ou sem registros.
+		/// </summary>
+		[Browsable(false)]
+		public bool BOF
+		{
+			get { return Count == 0 || Position <= 0; }
+		}
+
+		/// <summary>
 		/// Verdadeiro no último registro ou sem registros.
 		/// </summary>
 		[Browsable(false)]
@@ -310,6 +319,38 @@ namespace CyroTro.WinForms
 				Table.AcceptChanges();
 			if (AfterSave != null)
 				AfterSave(this, EventArgs.Empty);
+		}
+
+		public void First()
+		{
+			MoveFirst();
+		}
+
+		public void Last()
+		{
+			MoveLast();
+		}
+
+		/// <summary>
+		/// Vai ao próximo registro (ou ao primeiro, com fromStart) cujo campo tem o valor, sem
+		/// diferenciar maiúsculas; pelo CustomSearch quando houver. Falso quando não acha.
+		/// </summary>
+		public bool Locate(string field, string value, bool fromStart)
+		{
+			if (CustomSearch != null)
+				return CustomSearch(this, new CustomSearchEventArgs(field, value, fromStart));
+			if (Table == null || !Table.Columns.Contains(field))
+				return false;
+			for (int i = fromStart ? 0 : Position + 1; i < Count; i++)
+			{
+				DataRowView view = List[i] as DataRowView;
+				if (view != null && string.Compare(Convert.ToString(view[field]), value, true) == 0)
+				{
+					Position = i;
+					return true;
+				}
+			}
+			return false;
 		}
 
 		public void Prior()

@@ -363,7 +363,7 @@ namespace CyroTro.WinForms
             {
                 if (!(Value is DateTime))
                 {
-                    SOLRITRAMessage.ShowWarning(String.Format(Lib.WinForms.Properties.Resources.SLibFilterParamValorInvalido, Caption));
+                    SOLRITRAMessage.ShowWarning(String.Format(Properties.Resources.SLibFilterParamValorInvalido, Caption));
                     this.Control.Focus();
                     e.Cancel = true;
                 }
@@ -396,7 +396,7 @@ namespace CyroTro.WinForms
                     form.Calendar.SelectionEnd = dtParse;
                 }
                 else
-                    throw new Exception(String.Format(Lib.WinForms.Properties.Resources.SLibValidDataInvalidaMenorQue, minDate.Date));
+                    throw new Exception(String.Format(Properties.Resources.SLibValidDataInvalidaMenorQue, minDate.Date));
             }
             form.Show();
         }
@@ -835,7 +835,7 @@ namespace CyroTro.WinForms
             if (_value != null && !String.IsNullOrEmpty(Convert.ToString(_value)))
                 return _value;
             else
-                return Lib.WinForms.Properties.Resources.SLibFilterInValuesTextParams;
+                return Properties.Resources.SLibFilterInValuesTextParams;
         }
 
         protected override void SetValue(object value)

@@ -31,7 +31,7 @@ namespace CyroTro.WinForms {
             this.lbNomeSentenca = new System.Windows.Forms.Label();
             this.lbSentenca = new System.Windows.Forms.Label();
             this.splitParams = new System.Windows.Forms.SplitContainer();
-            this.gridParamsUsr = new CyroTro.WinForms.SOLRITRADataGridViewOLD();
+            this.gridParamsUsr = new CyroTro.WinForms.SOLRITRADataGridView();
             this.Nome = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.Valor = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.Tipo = new System.Windows.Forms.DataGridViewTextBoxColumn();

@@ -57,7 +57,7 @@ namespace CyroTro.WinForms
         private System.Windows.Forms.ToolBarButton btnExport;
         public System.Windows.Forms.RichTextBox tbSentenca;
         public System.Windows.Forms.Panel pnSentenca;
-        public SOLRITRADataGridViewOLD gridParamsUsr;
+        public SOLRITRADataGridView gridParamsUsr;
         public System.Windows.Forms.Panel pnParametros;
         public SOLRITRABindingSource bindingSourceData;
         private System.Windows.Forms.SplitContainer splitParams;

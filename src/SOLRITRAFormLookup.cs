@@ -16,13 +16,13 @@ namespace CyroTro.WinForms
 
         protected override DataGridView CreateDataGridView()
         {
-            return new SOLRITRADataGridViewOLD();
+            return new SOLRITRADataGridView();
         }
 
         protected override void ConfigureDataGrid()
         {
             dataGrid.ReadOnly = true;
-            ((SOLRITRADataGridViewOLD)dataGrid).FormatFromMetaData = true;
+            ((SOLRITRADataGridView)dataGrid).FormatFromMetaData = true;
             dataGrid.AllowUserToAddRows = false;
             dataGrid.AllowUserToDeleteRows = false;
             dataGrid.MultiSelect = false;
@@ -32,7 +32,7 @@ namespace CyroTro.WinForms
 
         private void SOLRITRAFormLookup_CustomizeGridView(object sender, System.EventArgs e)
         {
-            ((SOLRITRADataGridViewOLD)dataGrid).CreateColumns();
+            ((SOLRITRADataGridView)dataGrid).CreateColumns();
         }
 
         /// <summary>

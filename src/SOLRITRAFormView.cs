@@ -262,7 +262,7 @@ namespace CyroTro.WinForms {
           bindingSource.CustomInsert = new EventHandler(InsertDetail);
           bindingSource.CustomEdit = new EventHandler(EditDetail);
           bindingSource.CustomDelete = new EventHandler(DeleteDetail);
-					bindingSource.ConfirmDeletion = new CyroTro.Utils.ConfirmDeletionEventHandler(ConfirmDeletion);
+					bindingSource.ConfirmDeletion = new ConfirmDeletionEventHandler(ConfirmDeletion);
         }
         else {
           toolBar.AllowInsert = false;
@@ -283,7 +283,7 @@ namespace CyroTro.WinForms {
           toolBar.AllowEdit = false;
 
         bindingSource.CustomDelete = new EventHandler(DeleteDetail);
-				bindingSource.ConfirmDeletion = new CyroTro.Utils.ConfirmDeletionEventHandler(ConfirmDeletion);
+				bindingSource.ConfirmDeletion = new ConfirmDeletionEventHandler(ConfirmDeletion);
       }
 
       if (!Action.AllowEdit && !Action.AllowInsert) {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Data;
 using System.Windows.Forms;
 
 namespace CyroTro.WinForms
@@ -15,7 +16,6 @@ namespace CyroTro.WinForms
 		private Dictionary<string, object> _result = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 		private string _action;
 		private string _lookupKeyFields;
-		private string _lookupResultFields;
 		private string _lookupField;
 		private string _filter;
 		private SOLRITRAStringList _lookupKeyConst;
@@ -26,8 +26,21 @@ namespace CyroTro.WinForms
 		/// </summary>
 		public event EventHandler AfterLookup;
 
+		private SOLRITRALinkedLabel _linkedLabel;
+		private PropertyLabel _label;
+		private bool _active = true;
+		private string _dataServer;
+		private DataTable _dataTable;
+		private object[] _filterEx;
+		private string _lookupSearchField;
+		private int _autoCompleteWaitTime = 1;
+		private int _autoCompleteMinWidth = 300;
+		private int _autoCompleteFilterMinChars = 3;
+
 		public SOLRITRALookup()
 		{
+			_linkedLabel = new SOLRITRALinkedLabel(this);
+			_label = new PropertyLabel(_linkedLabel);
 			_textBox = new TextBox();
 			_textBox.Dock = DockStyle.Fill;
 			_textBox.ReadOnly = true;
@@ -36,6 +49,95 @@ namespace CyroTro.WinForms
 		}
 
 		#region Propriedades
+		[DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		public PropertyLabel Label
+		{
+			get { return _label; }
+		}
+
+		/// <summary>
+		/// Desligado, o controle não faz lookup.
+		/// </summary>
+		[DefaultValue(true)]
+		public bool Active
+		{
+			get { return _active; }
+			set { _active = value; }
+		}
+
+		/// <summary>
+		/// Servidor de dados do lookup, quando não vem da action.
+		/// </summary>
+		[DefaultValue(null)]
+		public string DataServer
+		{
+			get { return _dataServer; }
+			set { _dataServer = value; }
+		}
+
+		/// <summary>
+		/// Tabela de onde o lookup escolhe, quando não vem de um servidor.
+		/// </summary>
+		[DefaultValue(null)]
+		public DataTable DataTable
+		{
+			get { return _dataTable; }
+			set { _dataTable = value; }
+		}
+
+		/// <summary>
+		/// Filtro somado ao do lookup ({ expressão, valores... }).
+		/// </summary>
+		[DefaultValue(null)]
+		public object[] FilterEx
+		{
+			get { return _filterEx; }
+			set { _filterEx = value; }
+		}
+
+		/// <summary>
+		/// Campo em que o diálogo de lookup começa a pesquisa.
+		/// </summary>
+		[DefaultValue(null)]
+		public string LookupSearchField
+		{
+			get { return _lookupSearchField; }
+			set { _lookupSearchField = value; }
+		}
+
+		[DefaultValue(32767)]
+		public int MaxLength
+		{
+			get { return _textBox.MaxLength; }
+			set { _textBox.MaxLength = value; }
+		}
+
+		/// <summary>
+		/// Segundos sem digitar antes de o autocompletar pesquisar.
+		/// </summary>
+		[DefaultValue(1)]
+		public int AutoCompleteWaitTime
+		{
+			get { return _autoCompleteWaitTime; }
+			set { _autoCompleteWaitTime = value; }
+		}
+
+		[DefaultValue(300)]
+		public int AutoCompleteMinWidth
+		{
+			get { return _autoCompleteMinWidth; }
+			set { _autoCompleteMinWidth = value; }
+		}
+
+		/// <summary>
+		/// Mínimo de caracteres digitados para o autocompletar pesquisar.
+		/// </summary>
+		[DefaultValue(3)]
+		public int AutoCompleteFilterMinChars
+		{
+			get { return _autoCompleteFilterMinChars; }
+			set { _autoCompleteFilterMinChars = value; }
+		}
 		/// <summary>
 		/// Nome da action de lookup.
 		/// </summary>
@@ -54,16 +156,6 @@ namespace CyroTro.WinForms
 		{
 			get { return _lookupKeyFields; }
 			set { _lookupKeyFields = value; }
-		}
-
-		/// <summary>
-		/// Campos lidos do resultado, por exemplo "CODCLIENTE;DESCRICAO".
-		/// </summary>
-		[DefaultValue(null)]
-		public string LookupResultFields
-		{
-			get { return _lookupResultFields; }
-			set { _lookupResultFields = value; }
 		}
 
 		/// <summary>
@@ -144,6 +236,23 @@ namespace CyroTro.WinForms
 		#endregion
 
 		#region Auxiliares
+		/// <summary>
+		/// Título e tamanho do campo lidos dos metadados da primeira coluna de KeyFields.
+		/// </summary>
+		public void UpdateFromMetaData()
+		{
+			if (BindingSource == null || BindingSource.Table == null || string.IsNullOrEmpty(KeyFields))
+				return;
+			DataColumn column = BindingSource.Table.Columns[KeyFields.Split(';')[0]];
+			if (column == null)
+				return;
+			string caption = DataProps.GetControlCaption(column);
+			if (caption != null)
+				Label.Caption = caption;
+			if (column.MaxLength > 0)
+				MaxLength = column.MaxLength;
+		}
+
 		protected override void OnBindingSourceChanged()
 		{
 			_result.Clear();

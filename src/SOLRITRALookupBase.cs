@@ -11,6 +11,7 @@ namespace CyroTro.WinForms
 	{
 		private SOLRITRABindingSource _bindingSource;
 		private string _keyFields;
+		private string _lookupResultFields;
 
 		/// <summary>
 		/// Fonte cujo registro corrente recebe a chave escolhida; null desliga o controle.
@@ -37,6 +38,16 @@ namespace CyroTro.WinForms
 		{
 			get { return _keyFields; }
 			set { _keyFields = value; }
+		}
+
+		/// <summary>
+		/// Campos lidos do resultado, por exemplo "CODCLIENTE;DESCRICAO".
+		/// </summary>
+		[DefaultValue(null)]
+		public string LookupResultFields
+		{
+			get { return _lookupResultFields; }
+			set { _lookupResultFields = value; }
 		}
 
 		/// <summary>

@@ -212,12 +212,6 @@ namespace CyroTro.WinForms
 				
 				// refresh
 				bool dispararRefresh = true;
-				// Asynchronous process actions skip the refresh here.
-				if (action is SOLRITRAActionProc) 
-				{
-					if (((SOLRITRAActionProc)action).IsAsyncExecute)
-						dispararRefresh = false;
-				}
 
 				if (dispararRefresh) 
 				{

@@ -2278,7 +2278,7 @@ namespace CyroTro.WinForms
 
 		private void mnuExpToAgenda_Click(object sender, EventArgs e)
 		{
-			SOLRITRAActionProc actionCalendar = (SOLRITRAActionProc) SOLRITRABroker.CreateAction("SOLRITRAActionAppointmentProvider");
+			SOLRITRAActionServ actionCalendar = (SOLRITRAActionServ) SOLRITRABroker.CreateAction("SOLRITRAActionAppointmentProvider");
 			actionCalendar.OwnerData = FindForm();
 			
 			actionCalendar.Execute();

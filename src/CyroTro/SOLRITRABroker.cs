@@ -86,6 +86,19 @@ namespace CyroTro
 			return CreateServer<IRMSDataServer>(serverName);
 		}
 
+		/// <summary>
+		/// Há uma classe com esse nome.
+		/// </summary>
+		public static bool IsObjectValid(string name)
+		{
+			return GetObjectType(name) != null;
+		}
+
+		public static IRMSFilterServer CreateFilterServer(string serverName)
+		{
+			return CreateServer<IRMSFilterServer>(serverName);
+		}
+
 		public static IRMSLoginServer CreateServerLogin()
 		{
 			return CreateServerLogin("SOLRITRALoginServer");

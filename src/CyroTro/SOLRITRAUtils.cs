@@ -58,6 +58,16 @@ namespace CyroTro
 		}
 
 		/// <summary>
+		/// O nome da action: o da classe, ou o próprio texto quando é um nome.
+		/// </summary>
+		public static string GetNameAction(object action)
+		{
+			if (action == null)
+				return "";
+			return action is string ? (string)action : action.GetType().Name;
+		}
+
+		/// <summary>
 		/// Verdadeiro quando o processo é o designer do Visual Studio.
 		/// </summary>
 		public static bool DesignMode()
