@@ -6,7 +6,7 @@ using CyroTro.Client;
 namespace CyroTro.WinForms
 {
 	/// <summary>
-	/// Tipo de um campo complementar (coluna TIPO das definições).
+	/// Tipo de um campo complementar (coluna TIPO das definições: T, I, F, D, M).
 	/// </summary>
 	public enum SOLRITRAUserFieldType
 	{
@@ -64,7 +64,7 @@ namespace CyroTro.WinForms
 				SOLRITRAUserField field = new SOLRITRAUserField();
 				field.FieldName = Convert.ToString(row["NOMECOLUNA"]);
 				field.Caption = Convert.ToString(row["DESCRICAO"]);
-				field.FieldType = (SOLRITRAUserFieldType)SOLRITRAConvert.ToInt32(row["TIPO"]);
+				field.FieldType = (SOLRITRAUserFieldType)Math.Max(0, "TIFDM".IndexOf(SOLRITRAConvert.ToString(row["TIPO"])));
 				field.Size = SOLRITRAConvert.ToInt32(row["TAMANHO"]);
 				field.Active = SOLRITRAConvert.ToBoolean(row["ATIVO"], true);
 				Add(field);

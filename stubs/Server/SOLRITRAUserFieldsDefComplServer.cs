@@ -27,9 +27,14 @@ namespace CyroTro.Server
 			dataSet = Schema();
 		}
 
+		/// <summary>
+		/// O esquema; uma definição nova é da coligada da sessão.
+		/// </summary>
 		public DataSet ReadSchema(SOLRITRAContext context, object ownerData)
 		{
-			return Schema();
+			DataSet dataSet = Schema();
+			dataSet.Tables[TableName].Columns["CODCOLIGADA"].DefaultValue = context.CodColigada;
+			return dataSet;
 		}
 
 		public DataSet ReadView(SOLRITRAContext context, object[] filter, object ownerData)
@@ -187,7 +192,7 @@ namespace CyroTro.Server
 			SqliteConnection connection = SOLRITRAServerData.Open(context.Alias);
 			SOLRITRAServerData.Execute(connection, "CREATE TABLE IF NOT EXISTS " + TableName + " (" +
 				"CODCOLIGADA INTEGER NOT NULL, APLICACAO TEXT NOT NULL, TABDADOS TEXT NOT NULL, NOMECOLUNA TEXT NOT NULL, " +
-				"DESCRICAO TEXT, TIPO INTEGER NOT NULL DEFAULT 0, TAMANHO INTEGER NOT NULL DEFAULT 0, ATIVO INTEGER NOT NULL DEFAULT 1, " +
+				"DESCRICAO TEXT, TIPO TEXT NOT NULL DEFAULT 'T', TAMANHO INTEGER NOT NULL DEFAULT 0, ATIVO INTEGER NOT NULL DEFAULT 1, " +
 				"PRIMARY KEY (CODCOLIGADA, APLICACAO, TABDADOS, NOMECOLUNA))");
 			return connection;
 		}
@@ -207,7 +212,9 @@ namespace CyroTro.Server
 				AddColumn(table, "TABDADOS", typeof(string), "Tabela", true, null);
 				AddColumn(table, "NOMECOLUNA", typeof(string), "Nome do Campo", true, null);
 				AddColumn(table, "DESCRICAO", typeof(string), "Descrição", true, null);
-				AddColumn(table, "TIPO", typeof(int), "Tipo", false, 0);
+				AddColumn(table, "TIPO", typeof(string), "Tipo", true, "T");
+				DataProps.SetProps(table.Columns["TIPO"], ColProps.ControlType, ControlType.List,
+					ColProps.ListItems, "Texto;Inteiro;Decimal;Data;Memo", ColProps.ListValues, "T;I;F;D;M");
 				AddColumn(table, "TAMANHO", typeof(int), "Tamanho", false, 0);
 				AddColumn(table, "ATIVO", typeof(bool), "Ativo", false, true);
 				List<DataColumn> keys = new List<DataColumn>();
@@ -224,7 +231,8 @@ namespace CyroTro.Server
 			DataColumn column = table.Columns.Add(name, type);
 			if (defaultValue != null)
 				column.DefaultValue = defaultValue;
-			DataProps.SetProps(column, ColProps.Caption, caption, ColProps.Required, required);
+			column.AllowDBNull = !required;
+			DataProps.SetProps(column, ColProps.Caption, caption);
 		}
 	}
 }
