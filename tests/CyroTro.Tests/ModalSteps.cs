@@ -1,0 +1,66 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+
+namespace CyroTro.Tests
+{
+	/// <summary>
+	/// Enquanto a ação roda, cada diálogo modal novo que aparece recebe o próximo passo (na
+	/// ordem); o passo clica, preenche ou fecha o diálogo.
+	/// </summary>
+	internal static class ModalSteps
+	{
+		public static void Run(Action action, params Action<Form>[] steps)
+		{
+			List<Form> handled = new List<Form>();
+			foreach (Form form in Application.OpenForms)
+				handled.Add(form);
+			int next = 0;
+			Timer timer = new Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				if (next >= steps.Length)
+					return;
+				foreach (Form form in Application.OpenForms)
+					if (!handled.Contains(form) && form.Modal && form.Visible)
+					{
+						handled.Add(form);
+						steps[next++](form);
+						return;
+					}
+			};
+			timer.Start();
+			try
+			{
+				action();
+			}
+			finally
+			{
+				timer.Stop();
+				timer.Dispose();
+			}
+			if (next < steps.Length)
+				throw new InvalidOperationException(string.Format("Só {0} de {1} diálogos apareceram.", next, steps.Length));
+		}
+
+		public static T Find<T>(Control parent, string name) where T : Control
+		{
+			Control[] found = parent.Controls.Find(name, true);
+			return found.Length > 0 ? found[0] as T : null;
+		}
+
+		public static Button FindButton(Control parent, string text)
+		{
+			foreach (Control child in parent.Controls)
+			{
+				if (child is Button && child.Text == text)
+					return (Button)child;
+				Button inner = FindButton(child, text);
+				if (inner != null)
+					return inner;
+			}
+			return null;
+		}
+	}
+}
