@@ -51,8 +51,9 @@ namespace CyroTro.Server
 		}
 
 		/// <summary>
-		/// Outro usuário autoriza uma operação: vale para um supervisor ou para quem tem a
-		/// permissão (GPERMISSAO) do id de segurança e de execução.
+		/// Outro usuário autoriza uma operação: vale para quem tem a permissão (GPERMISSAO) do id
+		/// de segurança e de execução. Um supervisor sem ela recebe ErroSecurityRestrictive; quem
+		/// chama decide se o supervisor passa (SOLRITRAFormInstantPermission).
 		/// </summary>
 		public bool CheckInstantPermissionWindows(string userName, string password, string hostName, int securityId, int executeId, int codColigada, string codSistema, out SOLRITRALoginErrorCode error, out string message)
 		{
@@ -65,7 +66,7 @@ namespace CyroTro.Server
 				object granted = SOLRITRAServerData.Scalar(connection,
 					"SELECT COUNT(*) FROM GPERMISSAO WHERE CODUSUARIO = @user AND CODCOLIGADA = @coligada AND CODSISTEMA = @sistema AND IDSEGURANCA = @seguranca AND IDEXECUCAO = @execucao",
 					"@user", userName, "@coligada", codColigada, "@sistema", codSistema, "@seguranca", securityId, "@execucao", executeId);
-				if (Convert.ToInt32(granted) > 0 || IsSupervisor(connection, userName))
+				if (Convert.ToInt32(granted) > 0)
 					return true;
 			}
 			error = SOLRITRALoginErrorCode.ErroSecurityRestrictive;
@@ -99,11 +100,6 @@ namespace CyroTro.Server
 			error = SOLRITRALoginErrorCode.Ok;
 			message = "";
 			return true;
-		}
-
-		private static bool IsSupervisor(SqliteConnection connection, string userName)
-		{
-			return Convert.ToInt32(SOLRITRAServerData.Scalar(connection, "SELECT SUPERVISOR FROM GUSUARIO WHERE CODUSUARIO = @user", "@user", userName)) != 0;
 		}
 	}
 }

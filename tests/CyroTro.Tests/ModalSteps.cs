@@ -10,12 +10,17 @@ namespace CyroTro.Tests
 	/// </summary>
 	internal static class ModalSteps
 	{
+		/// <summary>
+		/// Lança InvalidOperationException quando um passo falha ou quando nem todos os diálogos
+		/// apareceram.
+		/// </summary>
 		public static void Run(Action action, params Action<Form>[] steps)
 		{
 			List<Form> handled = new List<Form>();
 			foreach (Form form in Application.OpenForms)
 				handled.Add(form);
 			int next = 0;
+			Exception failure = null;
 			Timer timer = new Timer();
 			timer.Interval = 100;
 			timer.Tick += delegate
@@ -26,7 +31,9 @@ namespace CyroTro.Tests
 					if (!handled.Contains(form) && form.Modal && form.Visible)
 					{
 						handled.Add(form);
-						steps[next++](form);
+						Action<Form> step = steps[next++];
+						// Fora do Tick: um passo que abre outro diálogo não prende o timer.
+						form.BeginInvoke((MethodInvoker)delegate { try { step(form); } catch (Exception e) { failure = e; form.Close(); } });
 						return;
 					}
 			};
@@ -40,6 +47,8 @@ namespace CyroTro.Tests
 				timer.Stop();
 				timer.Dispose();
 			}
+			if (failure != null)
+				throw new InvalidOperationException("Falha num passo do diálogo.", failure);
 			if (next < steps.Length)
 				throw new InvalidOperationException(string.Format("Só {0} de {1} diálogos apareceram.", next, steps.Length));
 		}
@@ -48,6 +57,14 @@ namespace CyroTro.Tests
 		{
 			Control[] found = parent.Controls.Find(name, true);
 			return found.Length > 0 ? found[0] as T : null;
+		}
+
+		public static string TextOf(Control control)
+		{
+			string text = control.Text + "|";
+			foreach (Control child in control.Controls)
+				text += TextOf(child);
+			return text;
 		}
 
 		public static Button FindButton(Control parent, string text)
