@@ -307,7 +307,10 @@ namespace CyroTro.WinForms
                     DataSet ds = context.ContextServer.GetPropertyOptions(context, prop, module);
                     DataTable tabopt = ds.Tables["Options"];
                     if (tabopt.Rows.Count == 1)
+                    {
                         SetContextValue(context, prop, tabopt.Rows[0][0]);
+                        SetContextValue(newcontext, prop, tabopt.Rows[0][0]);
+                    }
                     else
                         defenderultimocontexto = false;
                 }
