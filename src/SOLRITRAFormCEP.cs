@@ -10,7 +10,7 @@ namespace CyroTro.WinForms
 {
   public class SOLRITRAFormCEP : SOLRITRAFormData
   {
-    public SOLRITRADataGridViewOLD dataGrid;
+    public SOLRITRADataGridView dataGrid;
     private Panel panelButtons;
     private Button buttonOk;
     private Button buttonCancel;
@@ -52,7 +52,7 @@ namespace CyroTro.WinForms
       this.panelButtons = new System.Windows.Forms.Panel();
       this.buttonCancel = new System.Windows.Forms.Button();
       this.buttonOk = new System.Windows.Forms.Button();
-      this.dataGrid = new CyroTro.WinForms.SOLRITRADataGridViewOLD();
+      this.dataGrid = new CyroTro.WinForms.SOLRITRADataGridView();
       this.panel1 = new System.Windows.Forms.Panel();
       this.buttonPesq = new System.Windows.Forms.Button();
       this.textBoxLogradouro = new SOLRITRATextBox();
