@@ -711,7 +711,7 @@ namespace CyroTro.WinForms {
             DataTable detailTable = SOLRITRABindingUtils.GetDataTable(detailPanel.DataSource, detailPanel.DataMember);
             DetailMode detailMode = (DetailMode)DataProps.GetProps(detailTable, TabProps.DetailMode);
             string tabCaption = (string)DataProps.GetProps(detailTable, TabProps.Caption);
-            if (detailMode == DetailMode.ReadOnly)
+            if (detailMode != DetailMode.ReadOnly)
                 formView.dataGrid.ColumnsReadOnly = false;
             formView.Action = Action;
 			formView.toolBar.AllowProcess = false;
@@ -914,7 +914,7 @@ namespace CyroTro.WinForms {
                     }
                     var sourceRemove = false;
                     // Only the last key field is checked; a "Table.Column" entry for another table
-                    // stops the whole scan through break, not just this control.
+                    // skips this control.
                     var lastKey = keyFields[keyFields.Length - 1];
                     var detailColumnName = "";
                     if (lastKey.Contains(".")) {
@@ -922,7 +922,7 @@ namespace CyroTro.WinForms {
                         var detailTableName = tableColumn[0];
                         if (string.Compare(this.bindingSource.MasterBindingSource.Table.TableName, detailTableName, true) != 0) {
                             sourceRemove = false;
-                            break;
+                            continue;
                         }
                         detailColumnName = tableColumn[1];
                     } else

@@ -523,7 +523,7 @@ namespace CyroTro.WinForms {
         AddImageToCustomToolBar(image);
 
       ToolBarButton btn = new ToolBarButton();
-      btn.ImageIndex = toolBar.CustomToolBar.ImageList.Images.Count - 1;
+      btn.ImageIndex = image != null ? toolBar.CustomToolBar.ImageList.Images.Count - 1 : -1;
       btn.ToolTipText = action.Caption;
       btn.Tag = actionFamily;
       toolBar.CustomToolBar.Buttons.Add(btn);

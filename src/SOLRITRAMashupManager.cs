@@ -21,7 +21,7 @@ namespace CyroTro.WinForms
         public SOLRITRAMashupManager(SOLRITRAFormData form)
         {
             formData = form;
-            button = form.toolBar.btnProcess;
+            button = form.toolBar.btnMashups;
         }
 
         private static Assembly GetMashupSDKAssembly()

@@ -2079,6 +2079,7 @@ namespace CyroTro.WinForms
 					else if (e.ClickedItem == itmEdit)     ToolBarEdit();
 					else if (e.ClickedItem == itmDelete)   ToolBarDelete();
 					else if (e.ClickedItem == itmSave)     ToolBarSave();
+					else if (e.ClickedItem == itmCancel)   ToolBarCancel();
 					else if (e.ClickedItem == itmRefresh)  ToolBarRefresh();
 					else if (e.ClickedItem == itmFirst)    ToolBarFist();
 					else if (e.ClickedItem == itmPrior)    ToolBarPrior();
