@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Threading;
 using System.Windows.Forms;
 using CyroTro.Client;
 using CyroTro.WinForms;
@@ -118,16 +117,15 @@ namespace CyroTro.Tests
 		{
 			Seed("CAMPO1");
 			Seed("CAMPO2");
-			// Under Mono the list's grid does not build its columns yet (SOLRITRADataGridView), so
-			// the action's row painting fails; that error must not end the dialog's loop.
-			ThreadExceptionEventHandler paintError = delegate { };
-			Application.ThreadException += paintError;
 			SOLRITRAUserFieldsDefComplAction action = new SOLRITRAUserFieldsDefComplAction();
 			action.Execute(Parameters);
 			SOLRITRAFormView view = action.FormView;
 			try
 			{
 				Assert.Equal(2, view.bindingSource.Count);
+				// Under Mono the list's grid does not build its columns yet (SOLRITRADataGridView),
+				// so the action's row painting would fail: the list stays hidden while it deletes.
+				view.Hide();
 				((SOLRITRADataGridCheckList)view.toolBar.DataGridView).AddCheckedRow(view.bindingSource.Table.Rows[0]);
 				string asked = null;
 				ModalSteps.Run(() => view.bindingSource.Delete(), f =>
@@ -144,7 +142,6 @@ namespace CyroTro.Tests
 			finally
 			{
 				view.Close();
-				Application.ThreadException -= paintError;
 			}
 		}
 	}
