@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using CyroTro.Client;
 
 namespace CyroTro.WinForms
 {
@@ -15,7 +16,8 @@ namespace CyroTro.WinForms
 		{
 			try
 			{
-				DoExecute();
+				if (CheckExecution())
+					DoExecute();
 			}
 			catch (SOLRITRAAbortException)
 			{
@@ -26,7 +28,8 @@ namespace CyroTro.WinForms
 		{
 			try
 			{
-				DoExecuteWithParams(parameters);
+				if (CheckExecution())
+					DoExecuteWithParams(parameters);
 			}
 			catch (SOLRITRAAbortException)
 			{
@@ -50,26 +53,65 @@ namespace CyroTro.WinForms
 		/// </summary>
 		public bool MustConsumeLicence { get; set; }
 
-		public void ReleaseLicence()
+		private bool _licenceHeld;
+		private int _licenceLoginId;
+
+		/// <summary>
+		/// Pede a licença do módulo da action ao servidor de licenças; uma recusa passa pelo
+		/// diálogo de licenças (SOLRITRAFormValrelinLicenceMan), que cancela a action quando não
+		/// resolve. Devolve falso quando a action não pode seguir.
+		/// </summary>
+		private bool ConsumeLicence()
 		{
-			// The licence call is joined by the licence gate.
+			if (!MustConsumeLicence || _licenceHeld)
+				return true;
+			SOLRITRAContext context = SOLRITRASession.Context;
+			ActionInfoAttribute info = ActionInfoAttribute.GetInstanceAttribute(GetType());
+			string module = info != null ? info.Module : context.CodSistema;
+			int returnCode = 0;
+			string message = "";
+			int loginId = SOLRITRALicence.GetLicence(context.CodColigada, module, context.CodUsuario, "WinForms", ref returnCode, ref message);
+			if (returnCode < 0 && !SOLRITRAFormValrelinLicenceMan.Execute(out loginId, module, ref returnCode, ref message))
+				return false;
+			_licenceLoginId = loginId;
+			_licenceHeld = true;
+			return true;
 		}
 
 		/// <summary>
-		/// Verifica se o usuário pode executar a action; lança uma exceção quando não pode. O
-		/// projeto não tem servidor de permissões por action: todas são permitidas.
+		/// Devolve a licença consumida pela action, quando há uma.
+		/// </summary>
+		public void ReleaseLicence()
+		{
+			if (_licenceHeld)
+			{
+				_licenceHeld = false;
+				SOLRITRALicence.ReleaseLicence(_licenceLoginId);
+			}
+		}
+
+		/// <summary>
+		/// Verifica se o usuário pode ver a action (id de segurança do ActionInfo); lança uma
+		/// exceção quando não pode.
 		/// </summary>
 		public void CheckPermission()
 		{
+			ActionInfoAttribute info = ActionInfoAttribute.GetInstanceAttribute(GetType());
+			if (info == null)
+				return;
+			SOLRITRAContext context = SOLRITRASession.Context;
+			if (!new SOLRITRASecurity(context.CodColigada, context.CodUsuario, info.SecurityId, context.CodSistema, 0).AllowView)
+				throw new SOLRITRAApplicationException(string.Format("O usuário {0} não tem permissão para executar \"{1}\".", context.CodUsuario, Caption));
 		}
 
 		/// <summary>
-		/// Verificação feita antes de executar um processo: a permissão do usuário.
+		/// Verificação feita antes de executar: a permissão do usuário e a licença, quando a
+		/// action consome uma.
 		/// </summary>
 		protected bool CheckExecution()
 		{
 			CheckPermission();
-			return true;
+			return ConsumeLicence();
 		}
 
 		/// <summary>

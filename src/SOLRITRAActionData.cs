@@ -152,7 +152,8 @@ namespace CyroTro.WinForms
 		{
 			try
 			{
-				DoExecute(pk);
+				if (CheckExecution())
+					DoExecute(pk);
 			}
 			catch (SOLRITRAAbortException)
 			{

@@ -559,7 +559,7 @@ namespace CyroTro.WinForms
                 {
                     #region StartPassWord
                     // This fallback is used when the check throws, so the failure counts as having
-                    // no start password. Only a positive day count grants use.
+                    // no start password. A day count of zero (the last day) or more grants use.
                     int startPswDays = -10;
                     try
                     {
@@ -572,7 +572,7 @@ namespace CyroTro.WinForms
                                          SOLRITRAException.GetExceptionText(ex), SOLRITRAException.GetInnerMessages(ex)));                        
                     }
                     
-                    if (startPswDays > 0)
+                    if (startPswDays >= 0)
                     {                        
                         returnCode = (int)SOLRITRALicenceReturn.SuccessfulLicenceUsing;
                         message = string.Empty;
@@ -771,9 +771,9 @@ namespace CyroTro.WinForms
         /// </summary>
         private void UpdateStatusButtons()
         {
-            // OK is allowed on success, or in licence-server mode while MigrationDays is not
-            // negative. The initial -1 keeps it disabled until days are loaded.
-            btnOK.Enabled = ((ReturnCode >= 0) || (SOLRITRALicence.UseValrelinLicenceServer() && MigrationDays >= 0));
+            // OK is allowed on success, or in licence-server mode while migration days remain.
+            // The initial -1 keeps it disabled until days are loaded.
+            btnOK.Enabled = ((ReturnCode >= 0) || (SOLRITRALicence.UseValrelinLicenceServer() && MigrationDays > 0));
             // A test is only offered while no licence has been obtained.
             btnTest.Enabled = ReturnCode < 0;
         }

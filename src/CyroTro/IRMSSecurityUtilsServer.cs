@@ -12,6 +12,8 @@ namespace CyroTro
 
 		bool IsBaseVazia(int codColigada, string codSistema);
 
+		bool CheckPermission(int codColigada, string codUsuario, string codSistema, int securityId, int executeId);
+
 		int VldStartPsw();
 
 		int VldStartPsw(string key, string cgc);

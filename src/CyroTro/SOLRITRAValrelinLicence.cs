@@ -45,11 +45,16 @@ namespace CyroTro
 		}
 
 		/// <summary>
-		/// Modo servidor de licenças, guardado com o endereço.
+		/// Modo servidor de licenças, guardado com o endereço; sem nada guardado vale o da
+		/// configuração (UseLicenceServer).
 		/// </summary>
 		internal static bool UseLicenceServer
 		{
-			get { return true.Equals(StorageAppData.Read(FileName)["UseLicenceServer"]); }
+			get
+			{
+				object stored = StorageAppData.Read(FileName)["UseLicenceServer"];
+				return stored is bool ? (bool)stored : string.Equals(ConfigurationManager.AppSettings["UseLicenceServer"], "true", StringComparison.OrdinalIgnoreCase);
+			}
 			set
 			{
 				Hashtable stored = StorageAppData.Read(FileName);

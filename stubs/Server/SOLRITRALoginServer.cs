@@ -62,11 +62,7 @@ namespace CyroTro.Server
 				return false;
 			using (SqliteConnection connection = SOLRITRAServerData.Open(alias))
 			{
-				SOLRITRAServerData.Execute(connection, "CREATE TABLE IF NOT EXISTS GPERMISSAO (CODUSUARIO TEXT, CODCOLIGADA INTEGER, CODSISTEMA TEXT, IDSEGURANCA INTEGER, IDEXECUCAO INTEGER)");
-				object granted = SOLRITRAServerData.Scalar(connection,
-					"SELECT COUNT(*) FROM GPERMISSAO WHERE CODUSUARIO = @user AND CODCOLIGADA = @coligada AND CODSISTEMA = @sistema AND IDSEGURANCA = @seguranca AND IDEXECUCAO = @execucao",
-					"@user", userName, "@coligada", codColigada, "@sistema", codSistema, "@seguranca", securityId, "@execucao", executeId);
-				if (Convert.ToInt32(granted) > 0)
+				if (SOLRITRAServerData.HasPermission(connection, userName, codColigada, codSistema, securityId, executeId))
 					return true;
 			}
 			error = SOLRITRALoginErrorCode.ErroSecurityRestrictive;

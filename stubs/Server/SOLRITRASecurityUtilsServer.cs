@@ -27,6 +27,16 @@ namespace CyroTro.Server
 				return Convert.ToInt32(SOLRITRAServerData.Scalar(connection, "SELECT COUNT(*) FROM sqlite_master WHERE type = 'table' AND name NOT IN ('GUSUARIO', 'GPERMISSAO', 'LICENCEUSO')")) == 0;
 		}
 
+		/// <summary>
+		/// Um supervisor tem todos os direitos; os outros usuários, os de GPERMISSAO.
+		/// </summary>
+		public bool CheckPermission(int codColigada, string codUsuario, string codSistema, int securityId, int executeId)
+		{
+			using (SqliteConnection connection = SOLRITRAServerData.Open(SOLRITRASession.Context.Alias))
+				return IsSupervisor(codSistema, codColigada, codUsuario)
+					|| SOLRITRAServerData.HasPermission(connection, codUsuario, codColigada, codSistema, securityId, executeId);
+		}
+
 		public int VldStartPsw()
 		{
 			return InvalidKey;

@@ -77,6 +77,18 @@ namespace CyroTro.Server
 			return connection;
 		}
 
+		/// <summary>
+		/// O usuário tem o direito quando há uma linha em GPERMISSAO com o id de segurança e de
+		/// execução.
+		/// </summary>
+		public static bool HasPermission(SqliteConnection connection, string codUsuario, int codColigada, string codSistema, int securityId, int executeId)
+		{
+			Execute(connection, "CREATE TABLE IF NOT EXISTS GPERMISSAO (CODUSUARIO TEXT, CODCOLIGADA INTEGER, CODSISTEMA TEXT, IDSEGURANCA INTEGER, IDEXECUCAO INTEGER)");
+			return Convert.ToInt32(Scalar(connection,
+				"SELECT COUNT(*) FROM GPERMISSAO WHERE CODUSUARIO = @user AND CODCOLIGADA = @coligada AND CODSISTEMA = @sistema AND IDSEGURANCA = @seguranca AND IDEXECUCAO = @execucao",
+				"@user", codUsuario, "@coligada", codColigada, "@sistema", codSistema, "@seguranca", securityId, "@execucao", executeId)) > 0;
+		}
+
 		public static int Execute(SqliteConnection connection, string sql, params object[] parameters)
 		{
 			using (SqliteCommand command = Command(connection, sql, parameters))
