@@ -31,7 +31,7 @@ namespace CyroTro.Tests
 
 		public bool GetComponentSelected(object component)
 		{
-			return ((IList)new ArrayList(Selected)).Contains(component);
+			return new ArrayList(Selected).Contains(component);
 		}
 
 		public ICollection GetSelectedComponents()
