@@ -20,4 +20,18 @@ namespace CyroTro.WinForms
 	public interface IRMSFormEdit
 	{
 	}
+
+	/// <summary>
+	/// Janela que lista os alertas disparados para o usuário.
+	/// </summary>
+	public interface IRMSFormAlertsView
+	{
+	}
+
+	/// <summary>
+	/// Janela de edição dos alertas.
+	/// </summary>
+	public interface IRMSFormAlertsEdit
+	{
+	}
 }

@@ -12,8 +12,8 @@ namespace CyroTro.WinForms
 {
 	public class SOLRITRAFormAlertsView : SOLRITRAForm, IRMSFormAlertsView
 	{
-		private SOLRITRADataGridViewOLD gridAlerts;
-		private SOLRITRADataGridViewOLD gridDetails;
+		private SOLRITRADataGridView gridAlerts;
+		private SOLRITRADataGridView gridDetails;
 		private System.Windows.Forms.BindingNavigator bindingNavigatorAlerts;
 		private System.Windows.Forms.ToolStripLabel bindingNavigatorCountItem;
 		private System.Windows.Forms.ToolStripButton bindingNavigatorMoveFirstItem;
@@ -60,7 +60,7 @@ namespace CyroTro.WinForms
 		{
 			this.components = new System.ComponentModel.Container();
 			System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SOLRITRAFormAlertsView));
-			this.gridAlerts = new CyroTro.WinForms.SOLRITRADataGridViewOLD();
+			this.gridAlerts = new CyroTro.WinForms.SOLRITRADataGridView();
 			this.codAlertaDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.descricaoDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
 			this.actionDataGridViewTextBoxColumn = new System.Windows.Forms.DataGridViewTextBoxColumn();
@@ -70,7 +70,7 @@ namespace CyroTro.WinForms
 			this.CodAlertaColumn = new System.Data.DataColumn();
 			this.DescricaoColumn = new System.Data.DataColumn();
 			this.ActionColumn = new System.Data.DataColumn();
-			this.gridDetails = new CyroTro.WinForms.SOLRITRADataGridViewOLD();
+			this.gridDetails = new CyroTro.WinForms.SOLRITRADataGridView();
 			this.bindingSourceDetails = new System.Windows.Forms.BindingSource(this.components);
 			this.bindingNavigatorAlerts = new System.Windows.Forms.BindingNavigator(this.components);
 			this.bindingNavigatorCountItem = new System.Windows.Forms.ToolStripLabel();
@@ -128,8 +128,8 @@ namespace CyroTro.WinForms
 			// 
 			// bindingSourceAlerts
 			// 
-			this.bindingSourceAlerts.DataMember = "TableAlerts";
 			this.bindingSourceAlerts.DataSource = this.dataSetAlerts;
+			this.bindingSourceAlerts.DataMember = "TableAlerts";
 			this.bindingSourceAlerts.PositionChanged += new System.EventHandler(this.bindingSourceAlerts_PositionChanged);
 			// 
 			// dataSetAlerts
@@ -345,6 +345,8 @@ namespace CyroTro.WinForms
 					this.bindingSourceDetails.DataSource = alert.Data;
 					this.bindingSourceDetails.DataMember = alert.Data.Tables[0].TableName;
 
+					// Rebinding from null makes the grid generate the columns of the new data.
+					this.gridDetails.DataSource = null;
 					this.gridDetails.AutoGenerateColumns = true;
 					this.gridDetails.DataSource = this.bindingSourceDetails;
 				}

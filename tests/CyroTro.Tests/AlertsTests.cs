@@ -1,0 +1,103 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Reflection;
+using System.Security.Principal;
+using System.Windows.Forms;
+using CyroTro.Client;
+using CyroTro.WinForms;
+using Xunit;
+
+namespace CyroTro.Tests
+{
+	/// <summary>
+	/// Action de visão que o duplo clique de um alerta abre; guarda a chave recebida.
+	/// </summary>
+	public class AlertsTestRecordAction : SOLRITRAActionGridView
+	{
+		internal static object[] OpenedKey;
+
+		public AlertsTestRecordAction()
+		{
+			MustConsumeLicence = false;
+		}
+
+		protected override void DoExecute(object[] pk)
+		{
+			OpenedKey = pk;
+		}
+	}
+
+	public class AlertsTests : IDisposable
+	{
+		public AlertsTests()
+		{
+			TestDatabase.UseAlias("ALERTAS");
+			SOLRITRASession.Context.CodUsuario = "mestre";
+			CyroTro.SOLRITRAContextManager.Principal = new GenericPrincipal(new GenericIdentity("mestre"), new string[0]);
+			TestDatabase.Run("CREATE TABLE IF NOT EXISTS CLIENTE (CODCLIENTE INTEGER, NOME TEXT, ATRASO INTEGER)");
+			TestDatabase.Run("DELETE FROM CLIENTE");
+			TestDatabase.Run("INSERT INTO CLIENTE (CODCLIENTE, NOME, ATRASO) VALUES (1, 'Ana', 0), (2, 'Bruno', 12), (3, 'Carla', 40)");
+		}
+
+		public void Dispose()
+		{
+			foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+				if (form is SOLRITRAFormAlertsView || form is SOLRITRAFormAlertsEdit)
+					form.Close();
+		}
+
+		private static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+		}
+
+		private static T OpenForm<T>(SOLRITRAAction action) where T : Form
+		{
+			action.Execute();
+			Application.DoEvents();
+			return Application.OpenForms.OfType<T>().Last();
+		}
+
+		/// <summary>
+		/// Alertas gravados pelo editor: o do usuário cuja sentença traz linhas aparece com elas;
+		/// o de outro usuário e o que não traz linhas, não.
+		/// </summary>
+		[Fact]
+		public void AlertsSavedInTheEditor_AreListedWithTheirRows_AndARowOpensItsRecord()
+		{
+			SOLRITRAFormAlertsEdit editor = OpenForm<SOLRITRAFormAlertsEdit>(new SOLRITRAActionAlertsEdit());
+			DataSet alerts = Field<DataSet>(editor, "dataAlerts");
+			alerts.Clear();
+			alerts.Tables["GALERTA"].Rows.Add(1, "Clientes em atraso", "AlertsTestRecordAction", "SELECT CODCLIENTE, NOME FROM CLIENTE WHERE ATRASO > 10 ORDER BY CODCLIENTE", "CODCLIENTE");
+			alerts.Tables["GALERTA"].Rows.Add(2, "Atraso de outro usuário", "AlertsTestRecordAction", "SELECT * FROM CLIENTE", "CODCLIENTE");
+			alerts.Tables["GALERTA"].Rows.Add(3, "Sem linhas", "AlertsTestRecordAction", "SELECT * FROM CLIENTE WHERE ATRASO > 100", "CODCLIENTE");
+			alerts.Tables["GALERTAUSUARIO"].Rows.Add(1, "mestre");
+			alerts.Tables["GALERTAUSUARIO"].Rows.Add(2, "outro");
+			alerts.Tables["GALERTAUSUARIO"].Rows.Add(3, "mestre");
+			editor.Save();
+			editor.Close();
+
+			SOLRITRAFormAlertsView view = OpenForm<SOLRITRAFormAlertsView>(new SOLRITRAActionAlertsView());
+			DataGridView gridAlerts = Field<DataGridView>(view, "gridAlerts");
+			DataGridView gridDetails = Field<DataGridView>(view, "gridDetails");
+			Assert.Equal(1, gridAlerts.Rows.Count);
+			Assert.Equal("Clientes em atraso", gridAlerts.Rows[0].Cells["Descricao"].Value);
+			Assert.Equal(new[] { "Bruno", "Carla" }, gridDetails.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["NOME"].Value).ToArray());
+
+			Field<BindingSource>(view, "bindingSourceDetails").Position = 1;
+			typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(gridDetails, new object[] { EventArgs.Empty });
+			Assert.Equal(new object[] { 3L }, AlertsTestRecordAction.OpenedKey);
+		}
+
+		[Fact]
+		public void NoFiredAlert_LeavesTheListEmpty()
+		{
+			DataSet alerts = SOLRITRAAlertClient.ReadAlerts();
+			alerts.Tables["GALERTAUSUARIO"].Clear();
+			SOLRITRAAlertClient.SaveAlerts(alerts);
+			SOLRITRAFormAlertsView view = OpenForm<SOLRITRAFormAlertsView>(new SOLRITRAActionAlertsView());
+			Assert.Equal(0, Field<BindingSource>(view, "bindingSourceAlerts").Count);
+		}
+	}
+}
