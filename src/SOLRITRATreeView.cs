@@ -862,10 +862,10 @@ namespace CyroTro.WinForms
             {
                 // Moves the children of a structured node up to its parent before removal, so
                 // sub-codes stay visible.
-                foreach (SOLRITRATreeNode filho in node.Nodes)
+                foreach (SOLRITRATreeNode filho in new List<TreeNode>(System.Linq.Enumerable.Cast<TreeNode>(node.Nodes)))
                 {
                     filho.Parent.Nodes.Remove(filho);
-                    node.Parent.Nodes.Add(filho);
+                    (node.Parent != null ? node.Parent.Nodes : this.Nodes).Add(filho);
                 }
             }
 
