@@ -24,6 +24,8 @@ namespace CyroTro.WinForms
         protected override void DoExecuteWithParams(string parameters) {
             if (parameters == "MODAL")
                 ShowModal = true;
+            else if (!string.IsNullOrEmpty(parameters))
+                MasterAction = parameters;
             DoExecute();
         }
         /// <summary>

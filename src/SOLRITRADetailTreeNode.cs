@@ -177,7 +177,8 @@ namespace CyroTro.WinForms
 
         private void dataGrid_DoubleClick(object sender, EventArgs e)
         {
-            _tabControl.SelectedTab = _formEditTabPage;
+            if (_formEditTabPage != null)
+                _tabControl.SelectedTab = _formEditTabPage;
         }
 
         /// <summary>
@@ -207,7 +208,7 @@ namespace CyroTro.WinForms
             // Reset first so a stale key from an earlier read is never used when the edit form has
             // no row.
             _lastPK = null;
-            if (FormEdit.bindingSource.Row != null)
+            if (FormEdit != null && FormEdit.bindingSource.Row != null)
             {
                 _lastPK = FormEdit.bindingSource.GetPKValues();
             }
@@ -237,10 +238,10 @@ namespace CyroTro.WinForms
             if (_formView.bindingSource.Count > 0)
             {
                 _formView.bindingSource.Edit();
-                if (this.Initialized)
+                if (this.Initialized && FormEdit != null)
                     SOLRITRAControls.ProtectControls(FormEdit);
             }
-            else
+            else if (FormEdit != null)
             {
                 ClearTable(FormEdit.bindingSource.Table);
                 SOLRITRAControls.ProtectControls(FormEdit);
@@ -277,7 +278,7 @@ namespace CyroTro.WinForms
             {
                 if (_formView.bindingSource.Count > 0)
                 {
-                     if ((FormEdit.bindingSource != null)
+                     if ((FormEdit != null) && (FormEdit.bindingSource != null)
                      && (FormEdit.bindingSource.HasChanges()))
                     {
                         String caption = Resources.SLibCaptionFormEditConfirma;
@@ -303,7 +304,7 @@ namespace CyroTro.WinForms
                     ResetUpdated();
                 }
             }
-            else
+            else if (FormEdit != null)
                 FormEdit.DoRefreshData = true;
         }
 
@@ -319,11 +320,14 @@ namespace CyroTro.WinForms
                 if (_lockNavigation = value)
                 {
                     
-                    FormEdit.toolBar.enableNavigation = false;
-                    FormEdit.toolBar.enableRefresh = false;
-                    FormEdit.toolBar.AllowSearch = false;
-                    FormEdit.toolBar.enableDeleteButton = false;
-                    FormEdit.toolBar.enableInsertButton = false;
+                    if (FormEdit != null)
+                    {
+                        FormEdit.toolBar.enableNavigation = false;
+                        FormEdit.toolBar.enableRefresh = false;
+                        FormEdit.toolBar.AllowSearch = false;
+                        FormEdit.toolBar.enableDeleteButton = false;
+                        FormEdit.toolBar.enableInsertButton = false;
+                    }
 
                     _formView.toolBar.enableNavigation = false;
                     _formView.toolBar.enableRefresh = false;
@@ -334,11 +338,14 @@ namespace CyroTro.WinForms
                 }
                 else
                 {
-                    FormEdit.toolBar.enableNavigation = true;
-                    FormEdit.toolBar.enableRefresh = true;
-                    FormEdit.toolBar.AllowSearch = true;
-                    FormEdit.toolBar.enableDeleteButton = true;
-                    FormEdit.toolBar.enableInsertButton = true;
+                    if (FormEdit != null)
+                    {
+                        FormEdit.toolBar.enableNavigation = true;
+                        FormEdit.toolBar.enableRefresh = true;
+                        FormEdit.toolBar.AllowSearch = true;
+                        FormEdit.toolBar.enableDeleteButton = true;
+                        FormEdit.toolBar.enableInsertButton = true;
+                    }
 
                     _formView.toolBar.enableNavigation = true;
                     _formView.toolBar.enableRefresh = true;
@@ -363,6 +370,8 @@ namespace CyroTro.WinForms
 
         private void UpdateFormEditStatus()
         {
+            if (FormEdit == null)
+                return;
             FormEdit.toolBar.enableInsertButton = (_currentMode != CurrentModeEnum.Inserting);
             // Any unsaved change on the edit form locks navigation on both forms.
             LockNavigation = FormEdit.bindingSource.HasChanges();

@@ -25,6 +25,30 @@ namespace CyroTro.Tests
 		}
 	}
 
+	/// <summary>
+	/// Mestre e detalhe da árvore mestre/detalhe: as definições, e as da mesma aplicação.
+	/// </summary>
+	public class TreeMasterTestAction : SOLRITRAActionGridView
+	{
+		public TreeMasterTestAction()
+		{
+			MustConsumeLicence = false;
+			DataServerName = "SOLRITRAUserFieldsDefComplServer";
+			UseFilter = false;
+			DetailActions.Add("TreeDetailTestAction", "APLICACAO", "APLICACAO");
+		}
+	}
+
+	public class TreeDetailTestAction : SOLRITRAActionGridView
+	{
+		public TreeDetailTestAction()
+		{
+			MustConsumeLicence = false;
+			DataServerName = "SOLRITRAUserFieldsDefComplServer";
+			UseFilter = false;
+		}
+	}
+
 	public class TreeViewTests : IDisposable
 	{
 		private readonly string _alias = "ARVORE" + Guid.NewGuid().ToString("N").Substring(0, 8);
@@ -50,7 +74,7 @@ namespace CyroTro.Tests
 
 		public void Dispose()
 		{
-			foreach (Form form in Application.OpenForms.OfType<SOLRITRAFormTreeView>().ToArray())
+			foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f is SOLRITRAFormTreeView || f is SOLRITRAFormDetailTreeView).ToArray())
 				form.Close();
 			File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata", _alias + ".db"));
 		}
@@ -92,6 +116,28 @@ namespace CyroTro.Tests
 				tree.DeleteNode(table.Rows[0]);
 				Assert.Equal("1.1 1.2 1.3", Texts(tree.Nodes));
 			}
+		}
+
+		/// <summary>
+		/// A árvore tem o mestre e o seu detalhe; o nó de detalhe, sem formulário de edição, abre a
+		/// lista do detalhe.
+		/// </summary>
+		[Fact]
+		public void TheDetailTree_OpensTheSelectedNodesList()
+		{
+			SOLRITRAActionDetailTreeView action = new SOLRITRAActionDetailTreeView();
+			action.Execute("TreeMasterTestAction");
+			Application.DoEvents();
+			SOLRITRAFormDetailTreeView form = Application.OpenForms.OfType<SOLRITRAFormDetailTreeView>().Last();
+			TreeView tree = form.Controls.OfType<SplitContainer>().First().Panel1.Controls.OfType<TreeView>().First();
+			Assert.Equal(1, tree.Nodes.Count);
+			SOLRITRADetailTreeNode detail = (SOLRITRADetailTreeNode)tree.Nodes[0].Nodes[0];
+			Assert.IsType<TreeDetailTestAction>(detail.Action);
+
+			tree.SelectedNode = detail;
+			Application.DoEvents();
+			Assert.Equal(3, detail.FormView.bindingSource.Count);
+			Assert.True(detail.FormView.Visible);
 		}
 	}
 }
