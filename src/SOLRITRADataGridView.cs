@@ -154,11 +154,45 @@ namespace CyroTro.WinForms {
             if (AutoGenerateColumns && !DesignModeInicializing) {
                 try {
                     _autoGenerateArrangeColumns = true;
+                    GenerateColumnsOnMono();
                     ArrangeColumns();
                 }
                 finally {
                     _autoGenerateArrangeColumns = false;
                 }
+            }
+        }
+
+        private bool _rebinding = false;
+        private bool _columnsPending = false;
+
+        /// <summary>
+        /// Mono's grid makes its columns only when it binds, not when AutoGenerateColumns turns on,
+        /// so there the grid is bound again; and it drops them when its handle is created, so
+        /// then they are made once more.
+        /// </summary>
+        private void GenerateColumnsOnMono() {
+            if (Type.GetType("Mono.Runtime") == null || DataSource == null || _rebinding)
+                return;
+            _columnsPending = !IsHandleCreated;
+            object dataSource = DataSource;
+            string dataMember = DataMember;
+            try {
+                _rebinding = true;
+                DataSource = null;
+                DataMember = dataMember;
+                DataSource = dataSource;
+            }
+            finally {
+                _rebinding = false;
+            }
+        }
+
+        protected override void OnHandleCreated(EventArgs e) {
+            base.OnHandleCreated(e);
+            if (_columnsPending) {
+                _columnsPending = false;
+                CreateColumns();
             }
         }
 
@@ -168,7 +202,7 @@ namespace CyroTro.WinForms {
         /// <param name="e">An <see cref="T:System.EventArgs"/> that contains the event data.</param>
         protected override void OnDataSourceChanged(EventArgs e) {
             base.OnDataSourceChanged(e);
-            if (DataSource == null) {
+            if (DataSource == null && !_rebinding) {
                 _currentList = null;
                 ListChanged();
             }

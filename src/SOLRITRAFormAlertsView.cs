@@ -345,8 +345,6 @@ namespace CyroTro.WinForms
 					this.bindingSourceDetails.DataSource = alert.Data;
 					this.bindingSourceDetails.DataMember = alert.Data.Tables[0].TableName;
 
-					// Rebinding from null makes the grid generate the columns of the new data.
-					this.gridDetails.DataSource = null;
 					this.gridDetails.AutoGenerateColumns = true;
 					this.gridDetails.DataSource = this.bindingSourceDetails;
 				}
