@@ -15,6 +15,20 @@ namespace CyroTro.WinForms
 	}
 
 	/// <summary>
+	/// Action de processo executado como job pelo servidor de jobs.
+	/// </summary>
+	public interface IRMSActionProc : IRMSActionServ
+	{
+	}
+
+	/// <summary>
+	/// Formulário (wizard) dos parâmetros de um processo.
+	/// </summary>
+	public interface IRMSFormParamsProc
+	{
+	}
+
+	/// <summary>
 	/// Formulário de edição de um registro.
 	/// </summary>
 	public interface IRMSFormEdit

@@ -79,6 +79,22 @@ namespace CyroTro
 		}
 
 		/// <summary>
+		/// O servidor de nome serverName, pela interface de servidor (IRMSServer).
+		/// </summary>
+		public static object CreateServer(string serverName)
+		{
+			return CreateRemoteObject(typeof(IRMSServer), serverName);
+		}
+
+		/// <summary>
+		/// O servidor do processo de nome processServerName.
+		/// </summary>
+		public static IRMSProcess CreateProcessServer(string processServerName)
+		{
+			return CreateServer<IRMSProcess>(processServerName);
+		}
+
+		/// <summary>
 		/// O servidor de dados de nome serverName.
 		/// </summary>
 		public static IRMSDataServer CreateDataServer(string serverName)

@@ -350,7 +350,7 @@ namespace CyroTro.WinForms.Jobs {
 
             // Registers a read-only descriptor for the whole parameter type, so the property grid
             // cannot edit any SOLRITRAParamsProc.
-            System.ComponentModel.TypeDescriptor.AddProvider( new CyroTro.WinForms.Jobs.SOLRITRAReadOnlyTypeDescriptionProvider( typeof( CyroTro.Jobs.SOLRITRAParamsProc ) ), typeof( CyroTro.Jobs.SOLRITRAParamsProc ) );
+            System.ComponentModel.TypeDescriptor.AddProvider( new CyroTro.WinForms.Jobs.SOLRITRAReadOnlyTypeDescriptionProvider( typeof( CyroTro.SOLRITRAParamsProc ) ), typeof( CyroTro.SOLRITRAParamsProc ) );
         }
 
 
@@ -399,7 +399,7 @@ namespace CyroTro.WinForms.Jobs {
         }
 
         void BindParams( CyroTro.Jobs.SOLRITRAJobInfo job ) {
-            CyroTro.Jobs.SOLRITRAParamsProc param = job.Parametros;
+            CyroTro.SOLRITRAParamsProc param = job.Parametros;
             // Also registers a read-only descriptor on this one parameter instance; each rebind
             // adds another provider for the new instance.
             System.ComponentModel.TypeDescriptor.AddProvider( new CyroTro.WinForms.Jobs.SOLRITRAReadOnlyTypeDescriptionProvider( param ), param );
