@@ -120,7 +120,7 @@ namespace CyroTro.WinForms
                 object[] parameters = action.MasterFilter;
                 // MasterFilter holds the filter text at index 0 and its parameters after it. With
                 // one element or fewer, Filter stays empty and Parameters are left untouched.
-                if (action.MasterFilter.Length > 1)
+                if (action.MasterFilter != null && action.MasterFilter.Length > 1)
                 {
                     object[] filterParameters = new object[action.MasterFilter.Length - 1];
                     for (int i = 0; i < action.MasterFilter.Length - 1; i++)

@@ -122,9 +122,10 @@ namespace CyroTro.WinForms.Calendar
 
             if (offset == 30)
             {
-                // Steps by the active month's length. From a day in a 31-day month the step is 31,
-                // from a day in February 28 or 29, so the move lands in the adjacent month.
-                offset = DateTime.DaysInMonth(CalendarInfo.ActiveDay.Date.Year, CalendarInfo.ActiveDay.Date.Month);
+                // Steps to the same day of the adjacent month, or to its last day when it is
+                // shorter, so from 31 March back lands on the last day of February.
+                DateTime day = CalendarInfo.ActiveDay.Date;
+                offset = Math.Abs((day.AddMonths(back ? -1 : 1) - day).Days);
             }
             else if (offset == 1)
             {
