@@ -158,9 +158,8 @@ namespace CyroTro.WinForms.Calendar
         {
             lbDateGrid.Text = lbDateDay.Text = CalendarInfo.ActiveDay.Date.ToLongDateString();
 
-            // The week label always starts on Monday, while the week tab selection starts on
-            // CalendarInfo.FirstDayOfWeekResolved.
-            DateTime weekStarts = GetFirstDayOfWeek(CalendarInfo.ActiveDay.Date, DayOfWeek.Monday);
+            // The week label names the same seven days the week tab selects.
+            DateTime weekStarts = GetFirstDayOfWeek(CalendarInfo.ActiveDay.Date, CalendarInfo.FirstDayOfWeekResolved);
             DateTime weekEnds = weekStarts.AddDays(6);
             // Only the day number is shown for the start. The month appears once, taken from the
             // end date.
