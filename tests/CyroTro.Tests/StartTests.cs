@@ -26,6 +26,17 @@ namespace CyroTro.Tests
 		}
 	}
 
+	[ActionInfo("Ação com segurança", "G", 900001)]
+	public class TesteSegurancaAction : SOLRITRAAction
+	{
+		internal static int Execucoes;
+
+		protected override void DoExecute()
+		{
+			Execucoes++;
+		}
+	}
+
 	public class StartTests
 	{
 		public StartTests()
@@ -45,6 +56,23 @@ namespace CyroTro.Tests
 
 			SOLRITRAApplicationException e = Assert.Throws<SOLRITRAApplicationException>(() => SOLRITRAApplication.Execute("NaoExisteAction"));
 			Assert.Contains("NaoExisteAction", e.Message);
+		}
+
+		[Fact]
+		public void Execute_RefusesAnActionTheUserHasNoPermissionFor()
+		{
+			TestDatabase.UseAlias("PERMISSAO");
+			TestDatabase.Run("INSERT OR REPLACE INTO GUSUARIO (CODUSUARIO, SENHA, SUPERVISOR) VALUES ('comum', 'x', 0)");
+			TesteSegurancaAction.Execucoes = 0;
+
+			SOLRITRASession.Context.CodUsuario = "comum";
+			SOLRITRAApplicationException e = Assert.Throws<SOLRITRAApplicationException>(() => SOLRITRAApplication.Execute("TesteSegurancaAction"));
+			Assert.Contains("permissão", e.Message);
+			Assert.Equal(0, TesteSegurancaAction.Execucoes);
+
+			SOLRITRASession.Context.CodUsuario = "mestre";
+			SOLRITRAApplication.Execute("TesteSegurancaAction");
+			Assert.Equal(1, TesteSegurancaAction.Execucoes);
 		}
 
 		[Fact]
