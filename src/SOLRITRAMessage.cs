@@ -10,7 +10,7 @@ namespace CyroTro.WinForms
 	{
 		public static void ShowMessage(string message)
 		{
-			MessageBox.Show(message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
+			MessageBox.Show(message, SOLRITRAApplication.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
 		}
 
 		public static void ShowMessage(string format, params object[] args)
@@ -20,17 +20,17 @@ namespace CyroTro.WinForms
 
 		public static void ShowWarning(string message)
 		{
-			MessageBox.Show(message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+			MessageBox.Show(message, SOLRITRAApplication.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 		}
 
 		public static void ShowError(string message)
 		{
-			MessageBox.Show(message, Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
+			MessageBox.Show(message, SOLRITRAApplication.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
 		public static bool ConfirmYES(string message)
 		{
-			return MessageBox.Show(message, Application.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
+			return MessageBox.Show(message, SOLRITRAApplication.ProductName, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes;
 		}
 	}
 }
