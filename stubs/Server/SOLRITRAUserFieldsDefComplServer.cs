@@ -211,7 +211,7 @@ namespace CyroTro.Server
 				AddColumn(table, "APLICACAO", typeof(string), "Aplicação", true, null);
 				AddColumn(table, "TABDADOS", typeof(string), "Tabela", true, null);
 				AddColumn(table, "NOMECOLUNA", typeof(string), "Nome do Campo", true, null);
-				AddColumn(table, "DESCRICAO", typeof(string), "Descrição", true, null);
+				AddColumn(table, "DESCRICAO", typeof(string), "Descrição", false, null);
 				AddColumn(table, "TIPO", typeof(string), "Tipo", true, "T");
 				DataProps.SetProps(table.Columns["TIPO"], ColProps.ControlType, ControlType.List,
 					ColProps.ListItems, "Texto;Inteiro;Decimal;Data;Memo", ColProps.ListValues, "T;I;F;D;M");

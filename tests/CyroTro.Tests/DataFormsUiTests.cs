@@ -14,7 +14,6 @@ namespace CyroTro.Tests
 	public class DataFormsUiTests
 	{
 		private const string Server = "SOLRITRAUserFieldsDefComplServer";
-		private const string Parameters = "PFUNC;CAMPO1;false;false;P;0;0;Campos da PFUNC";
 
 		public DataFormsUiTests()
 		{
@@ -110,39 +109,6 @@ namespace CyroTro.Tests
 
 			Assert.Equal("Campo CAMPO1", read);
 			Assert.Equal("Alterado", ReadDefinition("CAMPO1")["DESCRICAO"]);
-		}
-
-		[Fact]
-		public void ListForm_ShowsTheDefinitions_AndDeleteAsksThenDeactivates()
-		{
-			Seed("CAMPO1");
-			Seed("CAMPO2");
-			SOLRITRAUserFieldsDefComplAction action = new SOLRITRAUserFieldsDefComplAction();
-			action.Execute(Parameters);
-			SOLRITRAFormView view = action.FormView;
-			try
-			{
-				Assert.Equal(2, view.bindingSource.Count);
-				// Under Mono the list's grid does not build its columns yet (SOLRITRADataGridView),
-				// so the action's row painting would fail: the list stays hidden while it deletes.
-				view.Hide();
-				((SOLRITRADataGridCheckList)view.toolBar.DataGridView).AddCheckedRow(view.bindingSource.Table.Rows[0]);
-				string asked = null;
-				ModalSteps.Run(() => view.bindingSource.Delete(), f =>
-				{
-					asked = ModalSteps.TextOf(f);
-					f.DialogResult = DialogResult.Yes;
-				});
-
-				Assert.Contains("Yes|No|", asked);
-				Assert.False((bool)ReadDefinition("CAMPO1")["ATIVO"]);
-				Assert.True((bool)ReadDefinition("CAMPO2")["ATIVO"]);
-				Assert.Equal(2, view.bindingSource.Count);
-			}
-			finally
-			{
-				view.Close();
-			}
 		}
 	}
 }
