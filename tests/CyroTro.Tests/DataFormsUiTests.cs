@@ -123,6 +123,8 @@ namespace CyroTro.Tests
 			ThreadExceptionEventHandler paintError = delegate { };
 			Application.ThreadException += paintError;
 			SOLRITRAUserFieldsDefComplAction action = new SOLRITRAUserFieldsDefComplAction();
+			// The test begins behind the licence gate (the licence server always refuses).
+			action.MustConsumeLicence = false;
 			action.Execute(Parameters);
 			SOLRITRAFormView view = action.FormView;
 			try

@@ -39,6 +39,7 @@ namespace CyroTro.Tests
 				row["CODCOLIGADA"] = 1;
 				row["APLICACAO"] = "P";
 				row["NOMECOLUNA"] = field[0];
+				row["DESCRICAO"] = "Campo " + field[0];
 				row["TAMANHO"] = field[1];
 				dataSet.Tables[0].Rows.Add(row);
 				client.SaveRecord(dataSet, null);

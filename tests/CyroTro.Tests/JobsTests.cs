@@ -68,6 +68,7 @@ namespace CyroTro.Tests
 			row["CODCOLIGADA"] = 1;
 			row["APLICACAO"] = "P";
 			row["NOMECOLUNA"] = field;
+			row["DESCRICAO"] = "Campo " + field;
 			dataSet.Tables[0].Rows.Add(row);
 			client.SaveRecord(dataSet, null);
 			DataSet record = new DataSet();
