@@ -261,6 +261,7 @@ namespace CyroTro.WinForms
         private void OnReadParamsProc(out SOLRITRAParamsProc parameters, IRMSProcess processServer)
         {
             ReadParamsProcEventArgs args = new ReadParamsProcEventArgs();
+            args.OwnerData = OwnerData;
             if (ReadParamsProc != null)
                 ReadParamsProc(this, args);
 

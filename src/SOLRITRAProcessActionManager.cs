@@ -83,6 +83,7 @@ namespace CyroTro.WinForms
 							mnuAction = new MenuItemEx();
 							mnuAction.Text = action.Caption;
 							mnuAction.Image = p.Image;
+							mnuAction.Shortcut = p.Shortcut;
 							mnuAction.Click += new EventHandler(ExecuteProcess);
 							mnuAction.Tag = action;
 							menu.MenuItems.Add(mnuAction);
@@ -211,7 +212,7 @@ namespace CyroTro.WinForms
 				action.Execute(rows);
 				
 				// refresh
-				bool dispararRefresh = true;
+				bool dispararRefresh = !(action is SOLRITRAActionProc && ((SOLRITRAActionProc) action).IsAsyncExecute);
 
 				if (dispararRefresh) 
 				{

@@ -129,10 +129,12 @@ namespace CyroTro.WinForms.Jobs
 
 		private void SOLRITRAFormJobView_Load(object sender, System.EventArgs e)
 		{
+			timer.Start();
 		}
 
 		private void SOLRITRAFormJobView_FormClosed(object sender, System.Windows.Forms.FormClosedEventArgs e)
 		{
+			timer.Stop();
 		}
 
 		private ToolBarButton btnStart;

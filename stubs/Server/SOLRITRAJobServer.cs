@@ -46,7 +46,17 @@ namespace CyroTro.Server
 					return;
 				_running = true;
 				_finalizing = false;
-				_scheduler = new Timer(delegate { RunDueJobs(); }, null, 0, SchedulerInterval);
+				_scheduler = new Timer(delegate
+				{
+					try
+					{
+						RunDueJobs();
+					}
+					catch (Exception)
+					{
+						// A lista de aliases ilegível agora é lida de novo na próxima verificação.
+					}
+				}, null, 0, SchedulerInterval);
 			}
 		}
 

@@ -27,6 +27,17 @@ namespace CyroTro.Tests
 	}
 
 	/// <summary>
+	/// A mesma action, com agendamento permitido.
+	/// </summary>
+	public class TestAgendarCamposAction : TestAtivarCamposAction
+	{
+		public TestAgendarCamposAction()
+		{
+			AllowSchedule = true;
+		}
+	}
+
+	/// <summary>
 	/// Processos executados como jobs pelo servidor de jobs do alias: o wizard, o resultado, o
 	/// agendamento, a interrupção e a lista de jobs.
 	/// </summary>
@@ -134,6 +145,85 @@ namespace CyroTro.Tests
 			Assert.Equal(SOLRITRAJobStatus.Concluido, job.Status);
 			Assert.Equal(2, job.IDExecucao);
 			Assert.Contains("1 campo(s) complementar(es) ativado(s).", again);
+		}
+
+		[Fact]
+		public void Wizard_WithSchedule_GoesFromParametersToRecurrence_AndTheJobRunsWhenDue()
+		{
+			DataRow selected = DeactivatedDefinition("CAMPO2");
+			TestAgendarCamposAction action = new TestAgendarCamposAction();
+			string first = null, second = null;
+			ModalSteps.Run(() => action.Execute(new DataRow[] { selected }), wizard =>
+			{
+				first = ModalSteps.TextOf(wizard);
+				ModalSteps.FindButton(wizard, "Avançar").PerformClick();
+				second = ModalSteps.TextOf(wizard);
+				ModalSteps.Find<CheckBox>(wizard, "chkScheduled").Checked = true;
+				ModalSteps.Find<DateTimePicker>(wizard, "dtpStart").Value = DateTime.Now.AddSeconds(2);
+				ModalSteps.Find<CheckBox>(wizard, "chkRepeat").Checked = true;
+				ModalSteps.FindButton(wizard, "Executar").PerformClick();
+			});
+
+			Assert.DoesNotContain("Agendamento do processo", first);
+			Assert.Contains("Agendamento do processo", second);
+			Assert.DoesNotContain("Executando processo", second);
+			Assert.Null(action.JobId);
+			DataRow row = SOLRITRAJobServer.Read(_alias, "").Rows[0];
+			SOLRITRAJobInfo job = new SOLRITRAJobInfo();
+			job.LoadFromRow(row);
+			Assert.Equal(SOLRITRAJobStatus.NotRunning, job.Status);
+			Assert.Equal(RecurrenceUnit.Dias, SOLRITRAJobUtils.GetRecurrencePattern(job).Unit);
+			DateTime scheduled = job.DataProgramada;
+			Assert.False((bool)ReadDefinitions().Rows[0]["ATIVO"]);
+
+			Assert.True(WaitFor(() => Job(job.JobID).IDExecucao == 1 && Job(job.JobID).Status != SOLRITRAJobStatus.Running, 15000));
+			Assert.True((bool)ReadDefinitions().Rows[0]["ATIVO"]);
+			SOLRITRAJobInfo ran = Job(job.JobID);
+			Assert.Equal(SOLRITRAJobStatus.NotRunning, ran.Status);
+			Assert.Equal(scheduled.AddDays(1), ran.DataProgramada);
+			Assert.Equal("1 campo(s) complementar(es) ativado(s).", ran.MensagemStatus);
+		}
+
+		[Fact]
+		public void WaitingJob_IsDisabledEnabledAndKilled_AndAFinishedOneRestarts()
+		{
+			DataRow selected = DeactivatedDefinition("CAMPO3");
+			SOLRITRAParamsProc parameters = new SOLRITRAParamsProc();
+			parameters.ServerName = "SOLRITRAUserFieldsAtivarProcServer";
+			parameters.PrimaryKeyList.Add(new object[] { 1, "P", "PFUNC", "CAMPO3" });
+			SOLRITRAJobID id = SOLRITRAJobClient.SubmitJob(parameters, DateTime.Now.AddHours(1), null);
+
+			SOLRITRAJobClient.DisableJob(id);
+			Assert.Equal(SOLRITRAJobStatus.Disabled, Job(id).Status);
+			Assert.Throws<SOLRITRAException>(() => SOLRITRAJobClient.DisableJob(id));
+			SOLRITRAJobClient.EnableJob(id);
+			Assert.Equal(SOLRITRAJobStatus.NotRunning, Job(id).Status);
+			SOLRITRAJobClient.KillJob(id);
+			Assert.Equal(SOLRITRAJobStatus.Interrompido, Job(id).Status);
+			Assert.False((bool)ReadDefinitions().Rows[0]["ATIVO"]);
+
+			SOLRITRAJobClient.RestartJob(id);
+			Assert.True(WaitFor(() => Job(id).Status == SOLRITRAJobStatus.Concluido, 10000));
+			Assert.True((bool)ReadDefinitions().Rows[0]["ATIVO"]);
+		}
+
+		[Fact]
+		public void Process_WithoutRows_EndsWithTheProcessError_InItsMessageAndLog()
+		{
+			SOLRITRAParamsProc parameters = new SOLRITRAParamsProc();
+			parameters.ServerName = "SOLRITRAUserFieldsAtivarProcServer";
+			SOLRITRAJobID id = SOLRITRAJobClient.ExecuteJob(parameters, false);
+			using (SOLRITRAJobNotification notification = SOLRITRAJobNotification.GetNotification(id))
+			{
+				bool finished = false;
+				notification.Finished += delegate { finished = true; };
+				notification.Start();
+				Assert.True(WaitFor(() => finished, 10000));
+			}
+			SOLRITRAJobInfo job = Job(id);
+			Assert.Equal(SOLRITRAJobStatus.Erro, job.Status);
+			Assert.Equal("Nenhum campo complementar foi selecionado.", job.MensagemStatus);
+			Assert.Equal(new[] { "Erro" }, new SOLRITRAUserFieldsAtivarProcServer().GetLogList(job.Parametros));
 		}
 	}
 }

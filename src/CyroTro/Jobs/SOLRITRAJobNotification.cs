@@ -89,7 +89,7 @@ namespace CyroTro.Jobs
 				finished = true;
 			}
 			if (changed && ProgressChanged != null)
-				ProgressChanged(this, EventArgs.Empty);
+				Raise(ProgressChanged);
 			lock (this)
 			{
 				if (_timer == null)
@@ -104,7 +104,21 @@ namespace CyroTro.Jobs
 					_timer.Change(PollInterval, Timeout.Infinite);
 			}
 			if (finished && Finished != null)
-				Finished(this, EventArgs.Empty);
+				Raise(Finished);
+		}
+
+		/// <summary>
+		/// Um erro de quem recebe o evento não derruba a thread do timer (e o programa).
+		/// </summary>
+		private void Raise(EventHandler handler)
+		{
+			try
+			{
+				handler(this, EventArgs.Empty);
+			}
+			catch (Exception)
+			{
+			}
 		}
 
 		private SOLRITRAJobInfo GetJob(out bool changed)
