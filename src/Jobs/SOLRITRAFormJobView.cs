@@ -112,7 +112,7 @@ namespace CyroTro.WinForms.Jobs
 		{
 			// Assumes a Status column exists; the indexer returns null without one, and reading
 			// Index then throws.
-			if (e.ColumnIndex == dataGrid.Columns["Status"].Index)
+			if (dataGrid.Columns["Status"] != null && e.ColumnIndex == dataGrid.Columns["Status"].Index)
 			{
 				// Centralizar e mudar valor da coluna de status
 				DataGridView grid = (DataGridView)sender;

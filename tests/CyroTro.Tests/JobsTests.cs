@@ -225,5 +225,41 @@ namespace CyroTro.Tests
 			Assert.Equal("Nenhum campo complementar foi selecionado.", job.MensagemStatus);
 			Assert.Equal(new[] { "Erro" }, new SOLRITRAUserFieldsAtivarProcServer().GetLogList(job.Parametros));
 		}
+
+		[Fact]
+		public void JobList_ShowsTheJobsWithTheirStatus_AndTheRecordShowsItsResult()
+		{
+			SOLRITRAParamsProc parameters = new SOLRITRAParamsProc();
+			parameters.ServerName = "SOLRITRAUserFieldsAtivarProcServer";
+			parameters.ProcessName = "Ativar campos";
+			SOLRITRAJobID id = SOLRITRAJobClient.ExecuteJob(parameters, false);
+			Assert.True(WaitFor(() => Job(id).Status == SOLRITRAJobStatus.Erro, 10000));
+
+			SOLRITRAActionJob action = new SOLRITRAActionJob();
+			action.MustConsumeLicence = false;
+			action.UseFilter = false;
+			action.ShowView(null);
+			SOLRITRAFormJobView view = null;
+			foreach (Form form in Application.OpenForms)
+				if (form is SOLRITRAFormJobView)
+					view = (SOLRITRAFormJobView)form;
+			try
+			{
+				Assert.NotNull(view);
+				Assert.True(WaitFor(() => view.bindingSource.Count == 1, 2000));
+				DataRow row = view.bindingSource.Table.Rows[0];
+				Assert.Equal("Ativar campos", row["Nome"]);
+				Assert.Equal("Concluído com erro", SOLRITRAJobUtils.GetStatusName((SOLRITRAJobStatus)row["Status"]));
+
+				string record = ModalDialogs.CloseNext(() => view.Action.Execute(new object[] { id.IDJob }));
+				Assert.Contains("Resultado da execução", record);
+				Assert.Contains("Nenhum campo complementar foi selecionado.", record);
+			}
+			finally
+			{
+				if (view != null)
+					view.Close();
+			}
+		}
 	}
 }
