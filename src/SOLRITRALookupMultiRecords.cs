@@ -79,6 +79,30 @@ namespace CyroTro.WinForms
 			get { return _formView.bindingSource; }
 		}
 
+		/// <summary>
+		/// Action de lookup, pelo nome (Initialize a cria).
+		/// </summary>
+		public string ActionName { get; set; }
+
+		public object[] Filter { get; set; }
+
+		public string KeyFields { get; set; }
+
+		public string LookupKeyFields { get; set; }
+
+		public string LookupSearchField { get; set; }
+
+		public string MapFields { get; set; }
+
+		/// <summary>
+		/// Cria a action de ActionName, quando há uma com esse nome.
+		/// </summary>
+		public void Initialize()
+		{
+			if (_action == null && SOLRITRABroker.IsObjectValid(ActionName))
+				_action = SOLRITRABroker.CreateAction(ActionName) as SOLRITRAActionView;
+		}
+
 		public LookupFilter GetLookupFilter()
 		{
 			return new LookupFilter();
