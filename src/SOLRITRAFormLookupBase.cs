@@ -81,7 +81,7 @@ namespace CyroTro.WinForms
 
     private void InitializeComponent()
     {
-      System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SOLRITRAFormLookup));
+      System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(SOLRITRAFormLookupBase));
       this.panelButtons = new System.Windows.Forms.Panel();
       this.buttonLimpar = new System.Windows.Forms.Button();
       this.buttonCancel = new System.Windows.Forms.Button();

@@ -47,10 +47,15 @@ namespace CyroTro.WinForms
 			}
 		}
 
+		/// <summary>
+		/// O trabalho roda na thread desta janela, depois de ela aparecer: quem chama mexe nos
+		/// próprios controles dentro dele (a árvore do wizard de importação).
+		/// </summary>
 		private void SOLRITRAWaitForm_Shown(object sender, EventArgs e)
 		{
-			Thread thread = new Thread(delegate()
+			BeginInvoke(new MethodInvoker(delegate
 			{
+				Refresh();
 				try
 				{
 					_work(this, EventArgs.Empty);
@@ -59,10 +64,8 @@ namespace CyroTro.WinForms
 				{
 					_error = error;
 				}
-				BeginInvoke(new MethodInvoker(Close));
-			});
-			thread.IsBackground = true;
-			thread.Start();
+				Close();
+			}));
 		}
 	}
 }

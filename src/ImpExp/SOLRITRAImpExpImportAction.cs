@@ -51,7 +51,6 @@ namespace CyroTro.WinForms.ImpExp
     /// </summary>
     protected override void DoExecuteWithParams(String parameters)
     {
-      base.DoExecuteWithParams(parameters);
       SOLRITRAImpExpImportProcParam procParam = (SOLRITRAImpExpImportProcParam)ReadParams();
       String[] files = parameters.Split(new char[]{';'});
       // Split always gives at least one part, so this runs even for an empty string.
