@@ -8,7 +8,6 @@ namespace CyroTro.Localization { }
 namespace CyroTro.Report { }
 namespace CyroTro.Reports { }
 namespace CyroTro.Retaguarda { }
-namespace CyroTro.SOLRITRAParts { }
 namespace CyroTro.UI { }
 namespace CyroTro.UserInfo { }
 namespace CyroTro.Utils { }

@@ -1,6 +1,8 @@
 using System;
 using System.Diagnostics;
 using System.Globalization;
+using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Windows.Forms;
 
 namespace CyroTro
@@ -82,6 +84,32 @@ namespace CyroTro
 		public static bool IsRemoteSession
 		{
 			get { return SystemInformation.TerminalServerSession; }
+		}
+
+		/// <summary>
+		/// O objeto (serializável) em bytes, para ser guardado no banco.
+		/// </summary>
+		public static byte[] ObjectToBytes(object value)
+		{
+			if (value == null)
+				return null;
+			using (MemoryStream stream = new MemoryStream())
+			{
+				new BinaryFormatter().Serialize(stream, value);
+				return stream.ToArray();
+			}
+		}
+
+		/// <summary>
+		/// O objeto guardado por ObjectToBytes; os bytes trazem o próprio tipo (os chamadores passam
+		/// o tipo do valor guardado, byte[], que não serve para escolhê-lo).
+		/// </summary>
+		public static object BytesToObject(byte[] bytes, Type type)
+		{
+			if (bytes == null || bytes.Length == 0)
+				return null;
+			using (MemoryStream stream = new MemoryStream(bytes))
+				return new BinaryFormatter().Deserialize(stream);
 		}
 	}
 }

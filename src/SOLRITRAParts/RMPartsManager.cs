@@ -280,7 +280,7 @@ namespace CyroTro.WinForms.SOLRITRAParts
                 }
                 else
                 {
-                    if (CyroTro.WinForms.SOLRITRAPartsFormError.Show(ex, msg, "") == DialogResult.Yes)
+                    if (CyroTro.WinForms.SOLRITRAParts.SOLRITRAPartsFormError.Show(ex, msg, "") == DialogResult.Yes)
                         removeBug = true;
                 }
 
