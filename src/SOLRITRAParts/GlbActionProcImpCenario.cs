@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.Windows.Forms;
 using CyroTro.Client;
@@ -8,8 +7,8 @@ using CyroTro.SOLRITRAParts;
 namespace CyroTro.WinForms.SOLRITRAParts
 {
 	/// <summary>
-	/// Importa um cenário exportado por GlbActionProcExpCenario: suas guias são acrescentadas ao
-	/// painel do usuário com códigos novos (de guia e de RMPart), sem tocar nas que ele já tem; o
+	/// Importa um cenário exportado por GlbActionProcExpCenario: as guias, RMParts e parâmetros do
+	/// arquivo passam a ser o painel do usuário (o painel aberto é lido de novo depois); o
 	/// parâmetro, quando dado, é o arquivo.
 	/// </summary>
 	public class GlbActionProcImpCenario : SOLRITRAActionWinForms
@@ -44,44 +43,21 @@ namespace CyroTro.WinForms.SOLRITRAParts
 			SOLRITRAContext context = SOLRITRASession.Context;
 			IRMSDataServer server = SOLRITRABroker.CreateDataServer("SOLRITRAPartsServer");
 			SOLRITRAPartsDetail parts = (SOLRITRAPartsDetail)server.ReadRecord(context, null, null);
-			int codGuia = NextCode(parts.GPartsUsr, "CODGUIA");
-			int codPart = NextCode(parts.GPartsUsrPart, "CODPART");
-			foreach (SOLRITRAPartsDetail.GPartsUsrRow guia in cenario.GPartsUsr.Rows)
-			{
-				SOLRITRAPartsDetail.GPartsUsrRow novaGuia = parts.GPartsUsr.NewGPartsUsrRow();
-				novaGuia.ItemArray = guia.ItemArray;
-				novaGuia.CODCOLIGADA = context.CodColigada;
-				novaGuia.CODUSUARIO = context.CodUsuario;
-				novaGuia.CODGUIA = codGuia++;
-				novaGuia.PINDEX = parts.GPartsUsr.Count;
-				parts.GPartsUsr.Rows.Add(novaGuia);
-				foreach (SOLRITRAPartsDetail.GPartsUsrPartRow part in guia.GetGPartsUsrPartRows())
+			// As filhas antes das mães.
+			for (int i = parts.Tables.Count - 1; i >= 0; i--)
+				foreach (DataRow row in parts.Tables[i].Select())
+					row.Delete();
+			foreach (DataTable table in cenario.Tables)
+				foreach (DataRow row in table.Rows)
 				{
-					SOLRITRAPartsDetail.GPartsUsrPartRow novaPart = parts.GPartsUsrPart.NewGPartsUsrPartRow();
-					novaPart.ItemArray = part.ItemArray;
-					novaPart.SetParentRow(novaGuia);
-					novaPart.CODPART = codPart++;
-					parts.GPartsUsrPart.Rows.Add(novaPart);
-					foreach (SOLRITRAPartsDetail.GPartsUsrPartParamRow param in part.GetGPartsUsrPartParamRows())
-					{
-						SOLRITRAPartsDetail.GPartsUsrPartParamRow novoParam = parts.GPartsUsrPartParam.NewGPartsUsrPartParamRow();
-						novoParam.ItemArray = param.ItemArray;
-						novoParam.SetParentRow(novaPart);
-						parts.GPartsUsrPartParam.Rows.Add(novoParam);
-					}
+					DataRow novaLinha = parts.Tables[table.TableName].NewRow();
+					novaLinha.ItemArray = row.ItemArray;
+					novaLinha["CODCOLIGADA"] = context.CodColigada;
+					novaLinha["CODUSUARIO"] = context.CodUsuario;
+					parts.Tables[table.TableName].Rows.Add(novaLinha);
 				}
-			}
 			DataSet data = parts;
 			server.SaveRecord(context, ref data, null);
-		}
-
-		private static int NextCode(DataTable table, string column)
-		{
-			int next = 1;
-			foreach (DataRow row in table.Rows)
-				if ((int)row[column] >= next)
-					next = (int)row[column] + 1;
-			return next;
 		}
 	}
 }

@@ -174,8 +174,6 @@ namespace CyroTro.WinForms.SOLRITRAParts
             SOLRITRALayoutTabPage tabPage = new SOLRITRALayoutTabPage(gGuia);
             _selectedTabPage = tabPage;
             
-            FocusTabPage(false);
-
             tabPage.AutoScroll = true;
             tabPage.BackColor = SystemColors.Window;
             tabPage.Name = gGuia.CODGUIA.ToString();
@@ -185,6 +183,16 @@ namespace CyroTro.WinForms.SOLRITRAParts
 
             _form.tabControl.TabPages.Insert(i, tabPage);
             tabPage.InicializeCols();
+            // Mono keeps the selected index when a tab is inserted before the selected one, while
+            // the page shown is still the one that was selected: that one is selected again first.
+            if (_form.tabControl.SelectedIndex == i)
+            {
+                bool initializing = Initializing;
+                Initializing = true;
+                _form.tabControl.SelectedIndex = i + 1;
+                Initializing = initializing;
+            }
+            FocusTabPage(false);
             
             if (newTab)
                 tabPage.Inicialized = true;
@@ -366,8 +374,18 @@ namespace CyroTro.WinForms.SOLRITRAParts
         
         internal void RemoveTab()
         {
+            int index = _form.tabControl.TabPages.IndexOf(_selectedTabPage);
             DeleteGuia(_selectedTabPage.Guia);
+            // The removal must not select "Novo Cenário..." (that asks for a new tab): the tab before
+            // the removed one is shown, or a new tab when none is left, as Initialize does.
+            Initializing = true;
             _form.tabControl.Controls.Remove(_selectedTabPage);
+            _form.tabControl.SelectedIndex = _form.tabControl.TabPages.Count - 1;
+            Initializing = false;
+            if (_form.tabControl.TabPages.Count == 1)
+                NewTabPage("Indicadores");
+            else
+                FocusTabPage((SOLRITRALayoutTabPage)_form.tabControl.TabPages[Math.Max(0, index - 1)]);
         }
 
         internal string GetTabPageName()
