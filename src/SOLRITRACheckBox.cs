@@ -19,6 +19,7 @@ namespace CyroTro.WinForms
 		private bool _formatFromMetaData = true;
 		private object _valueChecked = true;
 		private object _valueUnchecked = false;
+		private object _assignedValue;
 
 		/// <summary>
 		/// Disparado quando Value muda (o Binding de "Value" o usa para gravar).
@@ -40,7 +41,11 @@ namespace CyroTro.WinForms
 		public object Value
 		{
 			get { return ToColumnType(Checked ? _valueChecked : _valueUnchecked); }
-			set { Checked = ValuesEqual(value, _valueChecked); }
+			set
+			{
+				_assignedValue = value;
+				Checked = ValuesEqual(value, _valueChecked);
+			}
 		}
 
 		[Category("GARMEREL Sistemas")]
@@ -48,7 +53,13 @@ namespace CyroTro.WinForms
 		public object ValueChecked
 		{
 			get { return _valueChecked; }
-			set { _valueChecked = value; }
+			set
+			{
+				_valueChecked = value;
+				// O designer grava Value antes de ValueChecked: o valor já dado é comparado de novo.
+				if (_assignedValue != null)
+					Checked = ValuesEqual(_assignedValue, _valueChecked);
+			}
 		}
 
 		[Category("GARMEREL Sistemas")]
@@ -57,6 +68,12 @@ namespace CyroTro.WinForms
 		{
 			get { return _valueUnchecked; }
 			set { _valueUnchecked = value; }
+		}
+
+		protected override void OnClick(EventArgs e)
+		{
+			_assignedValue = null;
+			base.OnClick(e);
 		}
 
 		protected override void OnCheckedChanged(EventArgs e)
