@@ -313,6 +313,8 @@ namespace CyroTro.WinForms.SOLRITRAParts
             }
             this.Parent = _currentParent;
             this.Dock = DockStyle.Top;
+            // Mono does not lay the title and content out again when the docked part grows back.
+            this.PerformLayout();
             Manager.Update();
 
         }

@@ -162,7 +162,9 @@ namespace CyroTro.Server
 
 		private static void Fill(SqliteConnection connection, DataTable table, SOLRITRAContext context)
 		{
-			string order = string.Join(", ", KeyColumns(table.TableName));
+			// The parts come in layout order (column, then row): the layout places each part in the
+			// row it was saved in, counting the rows the parts before it left.
+			string order = table.TableName == "GPartsUsrPart" ? "Y, X, CODPART" : string.Join(", ", KeyColumns(table.TableName));
 			using (SqliteCommand command = new SqliteCommand("SELECT * FROM " + table.TableName.ToUpper() +
 				" WHERE CODCOLIGADA = @coligada AND CODUSUARIO = @usuario ORDER BY " + order, connection))
 			{

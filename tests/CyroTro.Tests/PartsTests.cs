@@ -111,6 +111,18 @@ namespace CyroTro.Tests
 			};
 		}
 
+		/// <summary>
+		/// Arrasta a parte pelo título (os eventos do mouse que o título recebe), dy pixels abaixo.
+		/// </summary>
+		private static void Drag(SOLRITRAPartControl part, int dy)
+		{
+			Control title = part.Controls.Find("titlePanel", true)[0];
+			foreach (string handler in new string[] { "titlePanel_MouseDown", "titlePanel_MouseMove", "titlePanel_MouseUp" })
+				typeof(SOLRITRAPartControl).GetMethod(handler, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(part,
+					new object[] { title, new MouseEventArgs(MouseButtons.Left, 1, 10, handler == "titlePanel_MouseMove" ? 10 + dy : 10, 0) });
+			Application.DoEvents();
+		}
+
 		private static void Key(Form form, Keys key)
 		{
 			typeof(Form).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(form, new object[] { new KeyEventArgs(key) });
@@ -140,14 +152,22 @@ namespace CyroTro.Tests
 				standard.Checked = false;
 				Click(dialog, "btnOk");
 			});
+			AddPart(form);
+			SOLRITRAPartControl second = Parts(form).Find(p => p != part);
+			Assert.True(part.Parent.Top < second.Parent.Top);
+			Drag(part, part.Height + second.Height + 20);
+			Assert.True(part.Parent.Top > second.Parent.Top);
 			part.btnMinimize.PerformClick();
 			Close(form);
 
 			form = Open();
 			Assert.Equal("[Indicadores], Vendas do mês, Novo Cenário...", Tabs(form));
 			form.tabControl.SelectedIndex = 1;
-			part = Assert.Single(Parts(form));
+			Assert.Equal(2, Parts(form).Count);
+			part = Parts(form).Find(p => p.PartRow.CODPART == 1);
+			second = Parts(form).Find(p => p.PartRow.CODPART == 2);
 			Assert.IsType<TestePart>(part);
+			Assert.True(part.Parent.Top > second.Parent.Top);
 			Assert.Equal(Color.Red, part._cfgAppear.ColorTitle1);
 			Assert.Equal(28, part.Height);
 
