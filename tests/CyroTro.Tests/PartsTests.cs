@@ -264,5 +264,32 @@ namespace CyroTro.Tests
 			Close(form);
 			Assert.Empty(((SOLRITRAPartsDetail)new SOLRITRAPartsServer().ReadRecord(SOLRITRASession.Context, null, null)).GPartsUsrPart.Rows);
 		}
+
+		[Fact]
+		public void EachUserHasTheirOwnDashboard_AndAFileWithoutTabsIsNotImported()
+		{
+			SOLRITRAPartsFormView form = Open();
+			ModalSteps.Run(() => form.tabControl.SelectedIndex = 1, TabName("Do mestre"));
+			Close(form);
+			SOLRITRASession.Context.CodUsuario = "outro";
+			try
+			{
+				form = Open();
+				Assert.Equal("[Indicadores], Novo Cenário...", Tabs(form));
+				Close(form);
+
+				string file = Path.Combine(Path.GetTempPath(), "cenario-vazio.xml");
+				File.WriteAllText(file, "<SOLRITRAPartsDetail />");
+				SOLRITRAApplicationException e = Assert.Throws<SOLRITRAApplicationException>(() => new GlbActionProcImpCenario().Execute(file));
+				Assert.Contains("não contém guias", e.Message);
+			}
+			finally
+			{
+				SOLRITRASession.Context.CodUsuario = "mestre";
+			}
+			form = Open();
+			Assert.Equal("[Indicadores], Do mestre, Novo Cenário...", Tabs(form));
+			Close(form);
+		}
 	}
 }
