@@ -6,7 +6,6 @@ namespace CyroTro.Jobs.Common { }
 namespace CyroTro.Localization { }
 namespace CyroTro.Reports { }
 namespace CyroTro.Retaguarda { }
-namespace CyroTro.SOLRITRAParts { }
 namespace CyroTro.UI { }
 namespace CyroTro.UserInfo { }
 namespace CyroTro.Utils { }
