@@ -17,7 +17,7 @@ namespace CyroTro.WinForms
 	{
 		#region Form designer
         private SOLRITRATextBox textBoxTableName;
-        private SOLRITRADataGridViewOLD gridTable;
+        private SOLRITRADataGridView gridTable;
         private Button buttonOK;
 		private Button buttonCancel;
 		private Button buttonDel;
@@ -50,7 +50,7 @@ namespace CyroTro.WinForms
             this.menuDelTable = new System.Windows.Forms.ToolStripMenuItem();
             this.menuCopyTable = new System.Windows.Forms.ToolStripMenuItem();
             this.textBoxDescricao = new SOLRITRATextBox();
-            this.gridTable = new SOLRITRADataGridViewOLD();
+            this.gridTable = new SOLRITRADataGridView();
             this.textBoxTableName = new SOLRITRATextBox();
             this.contextMenu.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.gridTable)).BeginInit();

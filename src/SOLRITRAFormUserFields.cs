@@ -307,7 +307,7 @@ namespace CyroTro.WinForms
 				this.radioTipo.Values.Add(SOLRITRAUserFieldType.DateTime);
 				this.radioTipo.Values.Add(SOLRITRAUserFieldType.Float);
 				this.radioTipo.Values.Add(SOLRITRAUserFieldType.Memo);
-				this.radioTipo.Values.Add(SOLRITRAUserFieldType.Int);
+				this.radioTipo.Values.Add(SOLRITRAUserFieldType.Integer);
 			}
 			finally
 			{

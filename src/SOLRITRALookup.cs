@@ -26,6 +26,11 @@ namespace CyroTro.WinForms
 		/// </summary>
 		public event EventHandler AfterLookup;
 
+		/// <summary>
+		/// Disparado antes que um resultado de lookup seja aplicado.
+		/// </summary>
+		public event BeforeLookupEventHandler BeforeLookup;
+
 		private SOLRITRALinkedLabel _linkedLabel;
 		private PropertyLabel _label;
 		private bool _active = true;
@@ -220,6 +225,8 @@ namespace CyroTro.WinForms
 		/// </summary>
 		public void SetLookupValues(object value)
 		{
+			if (BeforeLookup != null)
+				BeforeLookup(this, new BeforeLookupEventArgs(_ownerData));
 			_result.Clear();
 			string[] keys = Split(_lookupKeyFields);
 			string[] fields = Split(KeyFields);

@@ -12,6 +12,4 @@ namespace CyroTro.SOLRITRAParts { }
 namespace CyroTro.UI { }
 namespace CyroTro.UserInfo { }
 namespace CyroTro.Utils { }
-namespace CyroTro.Version { }
 namespace CyroTro.WinForms.Controls { }
-namespace CyroTro.WinForms.Service { }

@@ -1,0 +1,11 @@
+using DevExpress.XtraGrid.Localization;
+
+namespace CyroTro.WinForms
+{
+	/// <summary>
+	/// Textos do grid em português (os do menu de coluna que o form mestre procura pelo texto).
+	/// </summary>
+	public class RMSXTraGridLocalizer : GridLocalizer
+	{
+	}
+}
