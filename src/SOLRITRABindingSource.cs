@@ -236,7 +236,9 @@ namespace CyroTro.WinForms
 		{
 			if (BeforeInsert != null)
 				BeforeInsert(this, EventArgs.Empty);
-			if ((Table == null || Table.Columns.Count == 0) && CustomGetSchema != null)
+			// The schema is read again for every insert: the server gives the metadata and the
+			// defaults of a new record.
+			if (CustomGetSchema != null)
 			{
 				CustomGetSchema(this, EventArgs.Empty);
 				ResetBindings(true);

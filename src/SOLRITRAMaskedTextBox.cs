@@ -796,6 +796,20 @@ namespace CyroTro.WinForms
         /// nothing has failed yet. On failure the base handler is skipped and a warning is shown:
         /// the format's own message if it gave one, otherwise a generic message using the caption.
         /// </summary>
+        /// <summary>
+        /// ValidateText, or the text converted to ValidatingType where the runtime (Mono) does not
+        /// implement it; null when it does not convert.
+        /// </summary>
+        private object ValidateTypedText()
+        {
+            try { return ValidateText(); }
+            catch (NotImplementedException)
+            {
+                try { return Convert.ChangeType(Text, ValidatingType); }
+                catch (Exception) { return null; }
+            }
+        }
+
         protected override void OnValidating(CancelEventArgs e)
         {
             if (!IsNull && !ReadOnly)
@@ -810,7 +824,7 @@ namespace CyroTro.WinForms
                 // Text kept without the mask because it does not fit it is refused on exit.
                 if (!MaskCompleted || (ValidateOnExit && !TextValid))
                     e.Cancel = true;
-                if (!e.Cancel && ValidatingType != null && ValidateText() == null)
+                if (!e.Cancel && ValidatingType != null && ValidateTypedText() == null)
                     e.Cancel = true;
                 if (!e.Cancel)
                 {

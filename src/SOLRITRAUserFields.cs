@@ -89,7 +89,7 @@ namespace CyroTro.WinForms
 				SOLRITRAUserField field = new SOLRITRAUserField();
 				field.FieldName = Convert.ToString(row["NOMECOLUNA"]);
 				field.Caption = Convert.ToString(row["DESCRICAO"]);
-				field.FieldType = (SOLRITRAUserFieldType)Math.Max(0, TypeCodes.IndexOf(SOLRITRAConvert.ToString(row["TIPO"])));
+				field.FieldType = TypeOf(row["TIPO"]);
 				field.Size = SOLRITRAConvert.ToInt32(row["TAMANHO"]);
 				field.Active = SOLRITRAConvert.ToBoolean(row["ATIVO"], true);
 				if (table.Columns.Contains("CODTABELA"))
@@ -103,6 +103,18 @@ namespace CyroTro.WinForms
 				field.IsNew = false;
 				Add(field);
 			}
+		}
+
+		/// <summary>
+		/// O tipo pela letra da coluna TIPO (ou pelo número, quando a coluna é numérica).
+		/// </summary>
+		private static SOLRITRAUserFieldType TypeOf(object tipo)
+		{
+			string text = SOLRITRAConvert.ToString(tipo);
+			int index = TypeCodes.IndexOf(text);
+			if (index < 0 && !int.TryParse(text, out index))
+				index = 0;
+			return (SOLRITRAUserFieldType)Math.Max(0, Math.Min(index, TypeCodes.Length - 1));
 		}
 
 		/// <summary>
@@ -131,7 +143,7 @@ namespace CyroTro.WinForms
 					table.Rows.Add(row);
 				}
 				row["DESCRICAO"] = field.Caption;
-				row["TIPO"] = TypeCodes[(int)field.FieldType].ToString();
+				row["TIPO"] = table.Columns["TIPO"].DataType == typeof(string) ? (object)TypeCodes[(int)field.FieldType].ToString() : (int)field.FieldType;
 				row["TAMANHO"] = field.Size;
 				row["ATIVO"] = field.Active;
 				if (table.Columns.Contains("CODTABELA"))

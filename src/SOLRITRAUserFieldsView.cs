@@ -103,6 +103,9 @@ namespace CyroTro.WinForms
                                 case SOLRITRAUserFieldType.Memo:
                                     item.Type = SOLRITRARecordViewItemType.Memo;
                                     break;
+                                case SOLRITRAUserFieldType.DateTime:
+                                    item.Type = SOLRITRARecordViewItemType.DateTime;
+                                    break;
                                 // Types not listed keep the item's default editor type.
                                 default:
                                     break;

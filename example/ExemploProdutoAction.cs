@@ -1,0 +1,17 @@
+using CyroTro.WinForms;
+
+namespace CyroTro.Example
+{
+	/// <summary>
+	/// A lista dos produtos (servidor ExemploProdutoServer), editados em ExemploProdutoForm.
+	/// </summary>
+	[ActionInfo("Produtos", "X", 0)]
+	public class ExemploProdutoAction : SOLRITRAActionGridView
+	{
+		public ExemploProdutoAction()
+		{
+			DataServerName = "ExemploProdutoServer";
+			FormName = "ExemploProdutoForm";
+		}
+	}
+}

@@ -1,0 +1,123 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Windows.Forms;
+using CyroTro.Client;
+using CyroTro.Example;
+using CyroTro.WinForms;
+using Xunit;
+
+namespace CyroTro.Tests
+{
+	/// <summary>
+	/// Os campos complementares da tabela do exemplo na aba do seu formulário de edição, e as
+	/// tabelas dinâmicas que um campo usa.
+	/// </summary>
+	public class UserFieldsTests : IDisposable
+	{
+		private readonly string _alias = "CAMPOS" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+		public UserFieldsTests()
+		{
+			TestDatabase.UseAlias(_alias);
+			SOLRITRASession.Context.CodUsuario = "mestre";
+		}
+
+		public void Dispose()
+		{
+			SOLRITRASession.Context.CodColigada = 0;
+			File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata", _alias + ".db"));
+		}
+
+		private static void Define(params object[] fields)
+		{
+			SOLRITRAUserFields userFields = new SOLRITRAUserFields(SOLRITRASession.Context);
+			userFields.CodAplicacao = "X";
+			userFields.TableName = "EXPRODUTOCOMPL";
+			for (int i = 0; i < fields.Length; i += 2)
+			{
+				SOLRITRAUserField field = new SOLRITRAUserField();
+				field.FieldName = (string)fields[i];
+				field.Caption = "Campo " + fields[i];
+				field.FieldType = (SOLRITRAUserFieldType)fields[i + 1];
+				userFields.Add(field);
+			}
+			userFields.SaveFields();
+		}
+
+		private static T Find<T>(Control parent) where T : Control
+		{
+			foreach (Control child in parent.Controls)
+			{
+				if (child is T)
+					return (T)child;
+				T found = Find<T>(child);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		private static Dictionary<string, SOLRITRARecordViewItemBase> Items(Form form)
+		{
+			Dictionary<string, SOLRITRARecordViewItemBase> items = new Dictionary<string, SOLRITRARecordViewItemBase>();
+			foreach (SOLRITRARecordViewItemBase item in ((SOLRITRARecordView)Find<SOLRITRAUserFieldsView>(form)).Items)
+				items[item.Name] = item;
+			return items;
+		}
+
+		[Fact]
+		public void EditForm_ShowsTheUserFieldsOfEachType_AndSavesAndReloadsTheirValues()
+		{
+			Define("TEXTO", SOLRITRAUserFieldType.String, "QTD", SOLRITRAUserFieldType.Integer, "PESO", SOLRITRAUserFieldType.Float,
+				"VALIDADE", SOLRITRAUserFieldType.Date, "OBS", SOLRITRAUserFieldType.Memo, "MOMENTO", SOLRITRAUserFieldType.DateTime);
+			ExemploProdutoAction action = new ExemploProdutoAction();
+			action.MustConsumeLicence = false;
+			List<Type> editors = new List<Type>();
+			string tab = null;
+			bool multiline = false;
+			ModalSteps.Run(() => action.Execute((object[])null), form =>
+			{
+				SOLRITRAUserFieldsView view = Find<SOLRITRAUserFieldsView>(form);
+				tab = view.Parent.Text;
+				((TabControl)view.Parent.Parent).SelectedTab = (TabPage)view.Parent;
+				Application.DoEvents();
+				foreach (Control control in view.Controls[0].Controls)
+					if (!(control is Label) && control.GetType().Namespace == "CyroTro.WinForms")
+						editors.Add(control.GetType());
+				multiline = Find<SOLRITRATextBox>(view).Multiline;
+				ModalSteps.Find<SOLRITRATextBox>(form, "textCodigo").Text = "P1";
+				ModalSteps.Find<SOLRITRATextBox>(form, "textNome").Text = "Parafuso";
+				Dictionary<string, SOLRITRARecordViewItemBase> items = Items(form);
+				items["TEXTO"].SetValue("abc");
+				items["QTD"].SetValue("7");
+				items["PESO"].SetValue(2.5.ToString());
+				items["VALIDADE"].SetValue(new DateTime(2027, 1, 2));
+				items["OBS"].SetValue("linha 1");
+				items["MOMENTO"].SetValue(new DateTime(2026, 3, 4, 10, 30, 0));
+				form.ValidateChildren();
+				ModalSteps.FindButton(form, "OK").PerformClick();
+			});
+
+			Assert.Equal("Campos Complementares", tab);
+			Assert.Equal(new[] { typeof(SOLRITRAMaskedTextBox), typeof(SOLRITRATextBox), typeof(SOLRITRATextBox), typeof(SOLRITRATextBox),
+				typeof(SOLRITRATextBox), typeof(SOLRITRADateTimePicker) }, editors.ToArray());
+			Assert.True(multiline);
+
+			Dictionary<string, object> values = new Dictionary<string, object>();
+			ModalSteps.Run(() => action.Execute(new object[] { "P1" }), form =>
+			{
+				foreach (KeyValuePair<string, SOLRITRARecordViewItemBase> item in Items(form))
+					values[item.Key] = item.Value.GetValue();
+				form.Close();
+			});
+			Assert.Equal("abc", values["TEXTO"]);
+			Assert.Equal(7, values["QTD"]);
+			Assert.Equal(2.5m, values["PESO"]);
+			Assert.Equal(new DateTime(2027, 1, 2), Convert.ToDateTime(values["VALIDADE"]));
+			Assert.Equal("linha 1", values["OBS"]);
+			Assert.Equal(new DateTime(2026, 3, 4, 10, 30, 0), values["MOMENTO"]);
+		}
+	}
+}
