@@ -136,7 +136,13 @@ namespace DevExpress.XtraGrid.Columns
         {
             if (_column.DataGridView == null)
                 return _column.Width;
-            return _column.GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true);
+            // Mono's GetPreferredWidth does not measure the cells, so the header and the cells'
+            // texts are measured here as well.
+            DataGridView grid = _column.DataGridView;
+            int width = TextRenderer.MeasureText(_column.HeaderText ?? "", grid.ColumnHeadersDefaultCellStyle.Font ?? grid.Font).Width + 24;
+            foreach (DataGridViewRow row in grid.Rows)
+                width = Math.Max(width, TextRenderer.MeasureText(Convert.ToString(row.Cells[_column.Index].FormattedValue), grid.Font).Width + 8);
+            return Math.Max(width, _column.GetPreferredWidth(DataGridViewAutoSizeColumnMode.AllCells, true));
         }
 
         public ColumnSortOrder SortOrder
