@@ -13,6 +13,7 @@ namespace CyroTro.Example
 		{
 			DataServerName = "ExemploProdutoServer";
 			FormName = "ExemploProdutoForm";
+			ShowDialogOnInsert = false;
 		}
 
 		public override void OnValidateRow(SOLRITRABindingSource bindingSource, ValidateRowEventArgs e)

@@ -121,8 +121,9 @@ namespace CyroTro.Server
 			AddColumn(table, "CATEGORIA", typeof(string), "Categoria", 30);
 			AddColumn(table, "PRECO", typeof(double), "Preço", 0);
 			AddColumn(table, "DATACADASTRO", typeof(DateTime), "Cadastro", 0);
-			table.Columns["CODPRODUTO"].AllowDBNull = false;
-			table.Columns["NOME"].AllowDBNull = false;
+			// Um produto novo (também o do grid editável) começa com código vazio.
+			table.Columns["CODPRODUTO"].DefaultValue = "";
+			DataProps.SetProps(table.Columns["NOME"], ColProps.Required, true);
 			table.PrimaryKey = new DataColumn[] { table.Columns["CODPRODUTO"] };
 			return table;
 		}

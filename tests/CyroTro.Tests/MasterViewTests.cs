@@ -1,0 +1,82 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Windows.Forms;
+using CyroTro.Client;
+using CyroTro.Example;
+using CyroTro.WinForms;
+using Xunit;
+
+namespace CyroTro.Tests
+{
+	/// <summary>
+	/// A vista mestre do exemplo: o agrupamento padrão da action e o layout guardado.
+	/// </summary>
+	public class MasterViewTests : IDisposable
+	{
+		private readonly string _alias = "MESTRE" + Guid.NewGuid().ToString("N").Substring(0, 8);
+		private readonly SOLRITRADataClient _client = new SOLRITRADataClient("ExemploProdutoServer");
+
+		public MasterViewTests()
+		{
+			TestDatabase.UseAlias(_alias);
+			SOLRITRASession.Context.CodUsuario = "mestre" + _alias;
+			Insert("P1", "Parafuso", "Ferragem");
+			Insert("P2", "Martelo", "Ferramenta");
+			Insert("P3", "Prego", "Ferragem");
+		}
+
+		public void Dispose()
+		{
+			SOLRITRASession.Context.CodColigada = 0;
+			File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata", _alias + ".db"));
+			foreach (string file in Directory.GetFiles(Directory.GetCurrentDirectory(), "MV-*" + _alias + "-*.xml"))
+				File.Delete(file);
+		}
+
+		private void Insert(string code, string name, string category)
+		{
+			DataSet dataSet = new DataSet();
+			_client.ReadSchema(dataSet, null);
+			DataRow row = dataSet.Tables[0].NewRow();
+			row["CODPRODUTO"] = code;
+			row["NOME"] = name;
+			row["CATEGORIA"] = category;
+			dataSet.Tables[0].Rows.Add(row);
+			_client.SaveRecord(dataSet, null);
+		}
+
+		/// <summary>
+		/// A vista aberta com todos os registros (o que o usuário pediria na pesquisa).
+		/// </summary>
+		private static SOLRITRAFormMasterView Show(SOLRITRAActionView action)
+		{
+			action.MustConsumeLicence = false;
+			action.UseFilter = false;
+			action.UserFilter = new object[] { "1 = 1" };
+			action.ShowView(null);
+			Application.DoEvents();
+			return (SOLRITRAFormMasterView)action.FormView;
+		}
+
+		[Fact]
+		public void MasterView_GroupsByTheActionsDefaultColumns_AndSavesTheLayout()
+		{
+			ExemploProdutoMasterViewAction action = new ExemploProdutoMasterViewAction();
+			SOLRITRAFormMasterView form = Show(action);
+			try
+			{
+				Assert.Equal(3, form.bindingSource.Count);
+				Assert.Equal("CATEGORIA", form.masterView.GroupedColumns[0].FieldName);
+				Assert.Equal(1, form.masterView.GroupedColumns.Count);
+				Assert.Equal(DevExpress.Data.ColumnSortOrder.Ascending, form.masterView.GroupedColumns[0].SortOrder);
+				Assert.Equal("Categoria", form.masterView.Columns["CATEGORIA"].Caption);
+			}
+			finally
+			{
+				form.Close();
+			}
+			Assert.Single(Directory.GetFiles(Directory.GetCurrentDirectory(), "MV-ExemploProdutoMasterViewAction-mestre" + _alias + "-*.xml"));
+		}
+	}
+}
