@@ -57,14 +57,15 @@ namespace CyroTro.Server
 		}
 
 		/// <summary>
-		/// Grava as linhas incluídas e alteradas (pela chave) e exclui as excluídas.
+		/// Grava as linhas incluídas e alteradas (pela chave; uma chave alterada sai antes) e
+		/// exclui as excluídas.
 		/// </summary>
 		public static void Save(SqliteConnection connection, DataTable table)
 		{
 			Ensure(connection, table);
 			foreach (DataRow row in table.Rows)
 			{
-				if (row.RowState == DataRowState.Deleted)
+				if (row.RowState == DataRowState.Deleted || row.RowState == DataRowState.Modified)
 				{
 					List<string> where = new List<string>();
 					List<object> keys = new List<object>();
@@ -77,7 +78,7 @@ namespace CyroTro.Server
 					SOLRITRAServerData.Execute(connection, "DELETE FROM " + table.TableName + " WHERE " +
 						string.Join(" AND ", where.ToArray()), keys.ToArray());
 				}
-				else if (row.RowState == DataRowState.Added || row.RowState == DataRowState.Modified)
+				if (row.RowState == DataRowState.Added || row.RowState == DataRowState.Modified)
 				{
 					List<string> names = new List<string>();
 					List<object> parameters = new List<object>();

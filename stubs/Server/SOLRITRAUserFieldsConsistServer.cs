@@ -138,7 +138,7 @@ namespace CyroTro.Server
 			AddColumn(table, "CODINTERNO", typeof(string), "Código Interno");
 			AddColumn(table, "DESCRICAO", typeof(string), "Descrição");
 			AddColumn(table, "PODEALTERAR", typeof(int), "Pode Alterar");
-			table.PrimaryKey = new DataColumn[] { table.Columns["CODCOLIGADA"], table.Columns["APLICACAO"], table.Columns["CODTABELA"], table.Columns["CODINTERNO"] };
+			table.PrimaryKey = new DataColumn[] { table.Columns["CODCOLIGADA"], table.Columns["APLICACAO"], table.Columns["CODTABELA"], table.Columns["CODCLIENTE"] };
 			return table;
 		}
 

@@ -119,5 +119,45 @@ namespace CyroTro.Tests
 			Assert.Equal("linha 1", values["OBS"]);
 			Assert.Equal(new DateTime(2026, 3, 4, 10, 30, 0), values["MOMENTO"]);
 		}
+
+		[Fact]
+		public void DynamicTable_GetsItemsInItsDialog_AndIsListedForTheUserFields()
+		{
+			SOLRITRAFormDynamicTable dialog = new SOLRITRAFormDynamicTable("GCONSIST", 1, "X", "");
+			ModalSteps.Run(() => dialog.ShowDialog(), form =>
+			{
+				ModalSteps.Find<SOLRITRATextBox>(form, "textBoxTableName").Text = "CORES";
+				ModalSteps.Find<SOLRITRATextBox>(form, "textBoxDescricao").Text = "Cores";
+				DataGridView grid = Find<DataGridView>(form);
+				// As linhas entram na tabela do grid (Mono não inclui pela linha nova do DataGridView).
+				DataTable items = ((DataSet)grid.DataSource).Tables[grid.DataMember];
+				foreach (string[] item in new[] { new[] { "AZ", "Azul" }, new[] { "VM", "Vermelho" } })
+				{
+					DataRow row = items.NewRow();
+					row["CODCLIENTE"] = item[0];
+					row["DESCRICAO"] = item[1];
+					items.Rows.Add(row);
+				}
+				ModalSteps.FindButton(form, "OK").PerformClick();
+			});
+			Assert.Equal("CORES", dialog.TableName);
+
+			SOLRITRAUserFields userFields = new SOLRITRAUserFields(SOLRITRASession.Context);
+			userFields.CodAplicacao = "X";
+			DataTable tables = userFields.GetLookupTableList();
+			Assert.Equal("CORES", tables.Rows[tables.Rows.Count - 1]["CODIGO"]);
+
+			string description = null;
+			int count = 0;
+			SOLRITRAFormDynamicTable reopened = new SOLRITRAFormDynamicTable("GCONSIST", 1, "X", "CORES");
+			ModalSteps.Run(() => reopened.ShowDialog(), form =>
+			{
+				description = ModalSteps.Find<SOLRITRATextBox>(form, "textBoxDescricao").Text;
+				count = Find<DataGridView>(form).Rows.Count;
+				form.Close();
+			});
+			Assert.Equal("Cores", description);
+			Assert.Equal(3, count);
+		}
 	}
 }
