@@ -59,11 +59,10 @@ namespace CyroTro.WinForms
 
 		protected override void DoExecute()
 		{
-			SOLRITRAFormGridView form = new SOLRITRAFormGridView();
-
-			form.Action = this;
-
-			form.ShowNormal();
+			// The base creates and shows the list (so FormView is set and its closing releases the
+			// licence).
+			base.DoExecute();
+			SOLRITRAFormGridView form = (SOLRITRAFormGridView)FormView;
 
 			form.toolBar.AllowInsert = false;
 			form.toolBar.AllowDelete = false;
