@@ -133,14 +133,14 @@ namespace CyroTro.WinForms
 				foreach (DataRow existing in table.Rows)
 					if (string.Compare(Convert.ToString(existing["NOMECOLUNA"]), field.FieldName, true) == 0)
 						row = existing;
-				if (row == null)
+				bool added = row == null;
+				if (added)
 				{
 					row = table.NewRow();
 					row["CODCOLIGADA"] = CodColigada;
 					row["APLICACAO"] = CodAplicacao;
 					row["TABDADOS"] = TableName;
 					row["NOMECOLUNA"] = field.FieldName;
-					table.Rows.Add(row);
 				}
 				row["DESCRICAO"] = field.Caption;
 				row["TIPO"] = table.Columns["TIPO"].DataType == typeof(string) ? (object)TypeCodes[(int)field.FieldType].ToString() : (int)field.FieldType;
@@ -154,6 +154,8 @@ namespace CyroTro.WinForms
 				}
 				if (table.Columns.Contains("VALORPADRAO"))
 					row["VALORPADRAO"] = field.DefaultValue == null || Convert.ToString(field.DefaultValue) == "" ? (object)DBNull.Value : Convert.ToString(field.DefaultValue);
+				if (added)
+					table.Rows.Add(row);
 			}
 			client.SaveRecord(dataSet, null);
 			foreach (SOLRITRAUserField field in this)
