@@ -10,4 +10,3 @@ namespace CyroTro.UI { }
 namespace CyroTro.UserInfo { }
 namespace CyroTro.Utils { }
 namespace CyroTro.WinForms.Controls { }
-namespace CyroTro.WinForms.Service { }

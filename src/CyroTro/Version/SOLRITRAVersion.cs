@@ -1,11 +1,16 @@
 namespace CyroTro.Version
 {
+	/// <summary>
+	/// Versão da biblioteca (a do assembly), a mesma para todo sistema.
+	/// </summary>
 	public static class SOLRITRAVersion
 	{
-		/// <summary>
-		/// A versão do produto (a da biblioteca), a mesma para todo sistema.
-		/// </summary>
 		public static string GetCurrentVersion(string codSistema)
+		{
+			return GetLibVersion();
+		}
+
+		public static string GetLibVersion()
 		{
 			return typeof(SOLRITRAVersion).Assembly.GetName().Version.ToString();
 		}
