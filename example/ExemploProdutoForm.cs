@@ -14,6 +14,11 @@ namespace CyroTro.Example
 		private SOLRITRATextBox textCategoria;
 		private SOLRITRATextBox textPreco;
 		private SOLRITRADateTimePicker dateCadastro;
+		private RMSCEPTextBox textCep;
+		private SOLRITRATextBox textUF;
+		private SOLRITRATextBox textCidade;
+		private SOLRITRATextBox textBairro;
+		private SOLRITRATextBox textLogradouro;
 
 		public ExemploProdutoForm()
 		{
@@ -43,6 +48,11 @@ namespace CyroTro.Example
 			this.textCategoria = new SOLRITRATextBox();
 			this.textPreco = new SOLRITRATextBox();
 			this.dateCadastro = new SOLRITRADateTimePicker();
+			this.textCep = new RMSCEPTextBox();
+			this.textUF = new SOLRITRATextBox();
+			this.textCidade = new SOLRITRATextBox();
+			this.textBairro = new SOLRITRATextBox();
+			this.textLogradouro = new SOLRITRATextBox();
 			this.pageMain.SuspendLayout();
 			this.SuspendLayout();
 			this.textCodigo.DataBindings.Add("Text", this.bindingSource, "CODPRODUTO");
@@ -70,6 +80,42 @@ namespace CyroTro.Example
 			this.dateCadastro.Name = "dateCadastro";
 			this.dateCadastro.Size = new System.Drawing.Size(200, 20);
 			this.dateCadastro.TabIndex = 4;
+			// O CEP preenche o endereço do fornecedor (UF, cidade, bairro e logradouro).
+			this.textCep.DataBindings.Add("Text", this.bindingSource, "CEP");
+			this.textCep.BindingSource = this.bindingSource;
+			this.textCep.FieldUF = "UF";
+			this.textCep.FieldLocalidade = "CIDADE";
+			this.textCep.FieldBairro = "BAIRRO";
+			this.textCep.FieldLogradouro = "LOGRADOURO";
+			this.textCep.Location = new System.Drawing.Point(232, 124);
+			this.textCep.Name = "textCep";
+			this.textCep.Size = new System.Drawing.Size(120, 20);
+			this.textCep.TabIndex = 5;
+			this.textUF.DataBindings.Add("Text", this.bindingSource, "UF");
+			this.textUF.Location = new System.Drawing.Point(368, 124);
+			this.textUF.Name = "textUF";
+			this.textUF.Size = new System.Drawing.Size(40, 20);
+			this.textUF.TabIndex = 6;
+			this.textCidade.DataBindings.Add("Text", this.bindingSource, "CIDADE");
+			this.textCidade.Location = new System.Drawing.Point(16, 172);
+			this.textCidade.Name = "textCidade";
+			this.textCidade.Size = new System.Drawing.Size(200, 20);
+			this.textCidade.TabIndex = 7;
+			this.textBairro.DataBindings.Add("Text", this.bindingSource, "BAIRRO");
+			this.textBairro.Location = new System.Drawing.Point(232, 172);
+			this.textBairro.Name = "textBairro";
+			this.textBairro.Size = new System.Drawing.Size(200, 20);
+			this.textBairro.TabIndex = 8;
+			this.textLogradouro.DataBindings.Add("Text", this.bindingSource, "LOGRADOURO");
+			this.textLogradouro.Location = new System.Drawing.Point(16, 220);
+			this.textLogradouro.Name = "textLogradouro";
+			this.textLogradouro.Size = new System.Drawing.Size(416, 20);
+			this.textLogradouro.TabIndex = 9;
+			this.pageMain.Controls.Add(this.textCep);
+			this.pageMain.Controls.Add(this.textUF);
+			this.pageMain.Controls.Add(this.textCidade);
+			this.pageMain.Controls.Add(this.textBairro);
+			this.pageMain.Controls.Add(this.textLogradouro);
 			this.pageMain.Controls.Add(this.textCodigo);
 			this.pageMain.Controls.Add(this.textNome);
 			this.pageMain.Controls.Add(this.textCategoria);

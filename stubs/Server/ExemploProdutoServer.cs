@@ -121,6 +121,11 @@ namespace CyroTro.Server
 			AddColumn(table, "CATEGORIA", typeof(string), "Categoria", 30);
 			AddColumn(table, "PRECO", typeof(double), "Preço", 0);
 			AddColumn(table, "DATACADASTRO", typeof(DateTime), "Cadastro", 0);
+			AddColumn(table, "CEP", typeof(string), "CEP do fornecedor", 9);
+			AddColumn(table, "UF", typeof(string), "UF", 2);
+			AddColumn(table, "CIDADE", typeof(string), "Cidade", 60);
+			AddColumn(table, "BAIRRO", typeof(string), "Bairro", 60);
+			AddColumn(table, "LOGRADOURO", typeof(string), "Logradouro", 100);
 			// Um produto novo (também o do grid editável) começa com código vazio.
 			table.Columns["CODPRODUTO"].DefaultValue = "";
 			DataProps.SetProps(table.Columns["NOME"], ColProps.Required, true);
