@@ -75,6 +75,9 @@ namespace CyroTro.WinForms
 		{
 			if (masterAction == null)
 				return;
+			// As ações de detalhe configuradas no banco juntam-se às da action.
+			if (SOLRITRAActionInfLoader.Server != null)
+				new SOLRITRAActionInfLoader(masterAction).Load();
 			foreach (SOLRITRADetailActionItem item in masterAction.DetailActions)
 			{
 				if (string.IsNullOrEmpty(item.ActionName) || _detailList.ContainsKey(item.ActionName))
