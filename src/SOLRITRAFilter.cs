@@ -136,11 +136,26 @@ namespace CyroTro.WinForms
 		}
 
 		/// <summary>
-		/// Relê os filtros guardados da tabela. Os filtros ainda não são guardados num servidor:
+		/// Relê os filtros guardados da tabela no servidor de filtros; sem servidor ou sem alias,
 		/// a lista é a desta sessão.
 		/// </summary>
 		public void LoadServerFilterList()
 		{
+			IRMSFilterServer server = Server;
+			if (server == null)
+				return;
+			_items.Clear();
+			foreach (DataRow row in server.GetFilterList(_codColigada, _codUsuario, _codAplicacao, _tableName).Rows)
+			{
+				SOLRITRAFilterItem item = new SOLRITRAFilterItem(_items);
+				item.Load(row);
+				_items.Add(item);
+			}
+		}
+
+		internal static IRMSFilterServer Server
+		{
+			get { return string.IsNullOrEmpty(SOLRITRASession.Context.Alias) ? null : SOLRITRABroker.CreateFilterServer("SOLRITRAFilterServer"); }
 		}
 
 		public SOLRITRAFilterItem CopyServerItem(SOLRITRAFilterItem item, string newName)
@@ -367,17 +382,38 @@ namespace CyroTro.WinForms
 		}
 
 		/// <summary>
-		/// Dá ao filtro um código. Os filtros ainda não são guardados num servidor: vivem enquanto
-		/// a lista vive.
+		/// Grava o filtro no servidor de filtros (na coligada dada); sem servidor, o filtro só
+		/// recebe um código e vive enquanto a lista vive.
 		/// </summary>
 		internal void Save(int codColigada, bool replaceExisting)
 		{
-			if (_id == 0)
-				_id = ++_lastId;
+			IRMSFilterServer server = SOLRITRAFilter.Server;
+			if (server == null)
+			{
+				if (_id == 0)
+					_id = ++_lastId;
+				return;
+			}
+			SOLRITRAFilter filter = _items.Filter;
+			_id = server.SaveFilter(codColigada == filter.CodColigada ? _id : 0, codColigada, filter.CodUsuario, filter.CodAplicacao,
+				filter.TableName, _name, (int)_filterAccessType, _showOnToolBar, _image, _expression.ToText(), replaceExisting);
 		}
 
 		internal void Delete()
 		{
+			IRMSFilterServer server = SOLRITRAFilter.Server;
+			if (server != null && _id != 0)
+				server.DeleteFilter(_id);
+		}
+
+		internal void Load(DataRow row)
+		{
+			_id = Convert.ToInt32(row["ID"]);
+			_name = Convert.ToString(row["NOME"]);
+			_filterAccessType = (SOLRITRAFilterAccessType)Convert.ToInt32(row["ACESSO"]);
+			_showOnToolBar = Convert.ToInt32(row["MOSTRABARRA"]) != 0;
+			_image = row["IMAGEM"] as byte[];
+			_expression.FromText(row["EXPRESSAO"] as string);
 		}
 	}
 }

@@ -336,6 +336,56 @@ namespace CyroTro.WinForms
 		}
 
 		/// <summary>
+		/// As condições em XML, como o servidor de filtros as guarda (os valores como texto).
+		/// </summary>
+		internal string ToText()
+		{
+			DataTable table = TextTable();
+			List<SOLRITRAFilterExpression> ordered = Ordered(null);
+			foreach (SOLRITRAFilterExpression item in ordered)
+				table.Rows.Add(ordered.IndexOf(item.Parent), (int)item.Type, (int)item.LogicOperator, (int)item.Operator, item.FieldName,
+					Convert.ToString(item.Value1, CultureInfo.InvariantCulture), Convert.ToString(item.Value2, CultureInfo.InvariantCulture));
+			System.IO.StringWriter writer = new System.IO.StringWriter();
+			table.WriteXml(writer);
+			return writer.ToString();
+		}
+
+		internal void FromText(string text)
+		{
+			Clear();
+			if (string.IsNullOrEmpty(text))
+				return;
+			DataTable table = TextTable();
+			table.ReadXml(new System.IO.StringReader(text));
+			List<SOLRITRAFilterExpression> added = new List<SOLRITRAFilterExpression>();
+			foreach (DataRow row in table.Rows)
+			{
+				int parent = (int)row["PARENT"];
+				SOLRITRAFilterExpression item = Add(parent < 0 ? null : added[parent]);
+				item.Type = (SOLRITRAExpressionType)(int)row["TYPE"];
+				item.LogicOperator = (SOLRITRALogicOperator)(int)row["LOGIC"];
+				item.Operator = (SOLRITRAExpressionOperator)(int)row["OPERATOR"];
+				item.FieldName = row["FIELD"] as string ?? "";
+				item.Value1 = row["VALUE1"] as string ?? "";
+				item.Value2 = row["VALUE2"] as string ?? "";
+				added.Add(item);
+			}
+		}
+
+		private static DataTable TextTable()
+		{
+			DataTable table = new DataTable("EXPRESSION");
+			table.Columns.Add("PARENT", typeof(int));
+			table.Columns.Add("TYPE", typeof(int));
+			table.Columns.Add("LOGIC", typeof(int));
+			table.Columns.Add("OPERATOR", typeof(int));
+			table.Columns.Add("FIELD", typeof(string));
+			table.Columns.Add("VALUE1", typeof(string));
+			table.Columns.Add("VALUE2", typeof(string));
+			return table;
+		}
+
+		/// <summary>
 		/// Toda condição tem campo e, quando o operador pede, valor; todo grupo tem condições.
 		/// </summary>
 		public bool IsFilterValid()
