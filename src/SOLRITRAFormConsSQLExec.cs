@@ -434,8 +434,8 @@ namespace CyroTro.WinForms
             {
                 contextMenuResult.Items.Add(new ToolStripSeparator());
 
-                for (int i = 0; i < gridResult.ContextMenuStrip.Items.Count; i++)
-                    contextMenuResult.Items.Add(gridResult.ContextMenuStrip.Items[i]);
+                while (gridResult.ContextMenuStrip.Items.Count > 0)
+                    contextMenuResult.Items.Add(gridResult.ContextMenuStrip.Items[0]);
             }
 
             gridResult.ContextMenuStrip = contextMenuResult;
@@ -489,7 +489,7 @@ namespace CyroTro.WinForms
             if (!TopLevel)
             {
                 checkShowSentence.Checked = SqlOptions.ShowConsSQL;
-                checkShowSentence.Visible = SqlOptions.ShowCheckParameters;
+                checkShowSentence.Visible = SqlOptions.ShowCheckConsSQL;
                 checkShowParameters.Visible = SqlOptions.ShowCheckParameters;
             }
 
@@ -666,6 +666,9 @@ namespace CyroTro.WinForms
                     Convert.ToString(ConsultaSQLRow["CODSENTENCA"]),
                     SOLRITRASession.Context.CodUsuario,
                     paramToExecute);
+                // ExecSQL(..., modal) returns this data set: it holds the last result.
+                _sqlDataSet.Tables.Clear();
+                _sqlDataSet.Tables.Add(_result);
 
                 //
                 // Verifica se é um resultado que pode ser exibido como imagem.
@@ -1011,6 +1014,9 @@ namespace CyroTro.WinForms
             }
 
             bindingSourceParams.DataSource = Parameters;
+            // Under Mono the grid maps its columns to the fields only when its DataSource is set.
+            gridParamsUsr.DataSource = null;
+            gridParamsUsr.DataSource = bindingSourceParams;
         }
 
         /// <summary>
@@ -1057,7 +1063,7 @@ namespace CyroTro.WinForms
             bool result = true;
             foreach (DataGridViewRow row in gridParamsUsr.Rows)
             {
-                if (string.IsNullOrEmpty(row.Cells["Valor"].Value.ToString()))
+                if (string.IsNullOrEmpty(Convert.ToString(row.Cells["Valor"].Value)))
                 {
                     result = false;
                     break;

@@ -1033,7 +1033,7 @@ namespace CyroTro.WinForms
 			// Line layout: 0 is the title, 1 stays null as a spacer, 2 is the header row, and rows
 			// start at 3. The array is therefore RowCount + 3 long.
 			report = new string[DataGridView.RowCount + 3];
-			report[0] = String.Format(Resources.SLibRelatorioSimplificado01, this._wiredForm.Text, System.DateTime.Now.ToString("dd/MM/yyyy hh:mm"));
+			report[0] = String.Format(Resources.SLibRelatorioSimplificado01, this._wiredForm.Text, System.DateTime.Now.ToString("dd/MM/yyyy HH:mm"));
 			
 			for (int i = 0; i < DataGridView.RowCount; i++)
 			{
