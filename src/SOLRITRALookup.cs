@@ -26,6 +26,11 @@ namespace CyroTro.WinForms
 		/// </summary>
 		public event EventHandler AfterLookup;
 
+		/// <summary>
+		/// Disparado antes de o lookup pesquisar.
+		/// </summary>
+		public event BeforeLookupEventHandler BeforeLookup;
+
 		private SOLRITRALinkedLabel _linkedLabel;
 		private PropertyLabel _label;
 		private bool _active = true;
@@ -36,6 +41,9 @@ namespace CyroTro.WinForms
 		private int _autoCompleteWaitTime = 1;
 		private int _autoCompleteMinWidth = 300;
 		private int _autoCompleteFilterMinChars = 3;
+		private bool _autoLoadView;
+		private bool _enableAutoFilter;
+		private bool _enableHyperLink;
 
 		public SOLRITRALookup()
 		{
@@ -190,6 +198,43 @@ namespace CyroTro.WinForms
 			set { _ownerData = value; }
 		}
 
+		/// <summary>
+		/// O diálogo de lookup já abre com a visão carregada.
+		/// </summary>
+		[DefaultValue(false)]
+		public bool AutoLoadView
+		{
+			get { return _autoLoadView; }
+			set { _autoLoadView = value; }
+		}
+
+		[DefaultValue(false)]
+		public bool EnableAutoFilter
+		{
+			get { return _enableAutoFilter; }
+			set { _enableAutoFilter = value; }
+		}
+
+		[DefaultValue(false)]
+		public bool EnableHyperLink
+		{
+			get { return _enableHyperLink; }
+			set { _enableHyperLink = value; }
+		}
+
+		/// <summary>
+		/// Largura da caixa de texto; o resto do controle fica livre.
+		/// </summary>
+		public int TextBoxWidth
+		{
+			get { return _textBox.Width; }
+			set
+			{
+				_textBox.Dock = DockStyle.Left;
+				_textBox.Width = value;
+			}
+		}
+
 		[DefaultValue(false)]
 		public bool ReadOnly
 		{
@@ -216,24 +261,36 @@ namespace CyroTro.WinForms
 
 		/// <summary>
 		/// Aplica a chave como resultado do lookup: grava-a no registro corrente e a mostra. DBNull
-		/// limpa o campo.
+		/// limpa o campo. Com vários valores, cada um vai para o campo chave da sua posição.
 		/// </summary>
-		public void SetLookupValues(object value)
+		public void SetLookupValues(params object[] values)
 		{
 			_result.Clear();
 			string[] keys = Split(_lookupKeyFields);
 			string[] fields = Split(KeyFields);
-			if (keys.Length > 0)
-				_result[keys[keys.Length - 1]] = value;
-			if (!string.IsNullOrEmpty(_lookupField))
-				_result[_lookupField] = value;
-			if (fields.Length > 0 && BindingSource != null && BindingSource.Row != null)
-				BindingSource.SetFieldValue(fields[fields.Length - 1], value);
+			int first = values.Length > 1 ? 0 : Math.Max(keys.Length, fields.Length) - 1;
+			for (int i = 0; i < values.Length; i++)
+			{
+				if (first + i < keys.Length)
+					_result[keys[first + i]] = values[i];
+				if (first + i < fields.Length && BindingSource != null && BindingSource.Row != null)
+					BindingSource.SetFieldValue(fields[first + i], values[i]);
+			}
+			if (!string.IsNullOrEmpty(_lookupField) && values.Length == 1)
+				_result[_lookupField] = values[0];
 			ShowText();
 			if (AfterLookup != null)
 				AfterLookup(this, EventArgs.Empty);
 		}
 		#endregion
+
+		/// <summary>
+		/// Limpa o resultado e os campos chave.
+		/// </summary>
+		public void Clear()
+		{
+			SetLookupValues(DBNull.Value);
+		}
 
 		#region Auxiliares
 		/// <summary>

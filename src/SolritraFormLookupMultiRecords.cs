@@ -18,19 +18,19 @@ namespace CyroTro.WinForms
 
         protected override System.Windows.Forms.DataGridView CreateDataGridView()
         {
-            return new SOLRITRADataGridViewOLD();
+            return new SOLRITRADataGridCheckList();
         }
 
         protected override void ConfigureDataGrid()
         {
             dataGrid.ReadOnly = true;
-            ((SOLRITRADataGridViewOLD)dataGrid).FormatFromMetaData = true;
+            ((SOLRITRADataGridView)dataGrid).FormatFromMetaData = true;
             dataGrid.AllowUserToAddRows = false;
             dataGrid.AllowUserToDeleteRows = false;
             // Row multi-select is off; multiple choice comes from the check column, which
             // RowsToImport reads.
             dataGrid.MultiSelect = false;
-            ((SOLRITRADataGridViewOLD)dataGrid).MultiSelectCheck = true;
+            ((SOLRITRADataGridCheckList)dataGrid).ShowCheckColumn = true;
             toolBar.AllowDelete = false;
 
             CustomizeGridView += this.SOLRITRAFormLookup_CustomizeGridView;
@@ -38,7 +38,7 @@ namespace CyroTro.WinForms
 
         protected override DataRow[] RowsToImport
         {
-            get { return ((SOLRITRADataGridViewOLD)dataGrid).CheckedRows; }
+            get { return ((SOLRITRADataGridCheckList)dataGrid).CheckedRows; }
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace CyroTro.WinForms
 
         void SOLRITRAFormLookup_CustomizeGridView(object sender, EventArgs e)
         {
-            ((SOLRITRADataGridViewOLD)dataGrid).CreateColumns();
+            ((SOLRITRADataGridView)dataGrid).CreateColumns();
         }
 
         #endregion

@@ -12,6 +12,7 @@ namespace CyroTro.SOLRITRAParts { }
 namespace CyroTro.UI { }
 namespace CyroTro.UserInfo { }
 namespace CyroTro.Utils { }
+namespace CyroTro.Utils.DsgLabelProperty { }
 namespace CyroTro.Version { }
 namespace CyroTro.WinForms.Controls { }
 namespace CyroTro.WinForms.Service { }

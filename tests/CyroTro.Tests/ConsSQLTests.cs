@@ -111,5 +111,26 @@ namespace CyroTro.Tests
 			});
 			Assert.Equal("1 Mochila", shown);
 		}
+
+		[Fact]
+		public void ThePickerControl_SelectsAQuery_AndRunsItWithItsParameter()
+		{
+			using (Form host = new Form())
+			{
+				SOLRITRALookupConsSQL picker = new SOLRITRALookupConsSQL();
+				host.Controls.Add(picker);
+				host.Show();
+				picker.SetLookupValues(1, "G", "CAROS");
+				Assert.Equal("CAROS", picker.CodSentenca);
+				DataTable parameters = picker.GetParametersTable();
+				Assert.Equal("MINIMO_N", parameters.Rows[0]["NOME"]);
+				parameters.Rows[0]["VALOR"] = "abc";
+				Assert.Contains("MINIMO_N", Assert.ThrowsAny<Exception>(() => picker.GetDataTable()).Message);
+				parameters.Rows[0]["VALOR"] = "50";
+				Assert.Equal("Mochila", picker.GetDataTable().Rows[0]["NOME"]);
+				picker.Clear();
+				Assert.Null(picker.GetParametersTable());
+			}
+		}
 	}
 }
