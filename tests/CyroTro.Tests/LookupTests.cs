@@ -10,7 +10,7 @@ namespace CyroTro.Tests
 {
 	/// <summary>
 	/// Lookups no servidor de dados das definições de campos: o código digitado é conferido e traz
-	/// a descrição, um código errado é recusado, o diálogo escolhe um registro.
+	/// a descrição, um código errado é recusado, o diálogo escolhe um ou vários registros.
 	/// </summary>
 	public class LookupTests : IDisposable
 	{
@@ -82,6 +82,36 @@ namespace CyroTro.Tests
 			});
 			Assert.Equal("GAMA", _table.Rows[0]["CAMPO"]);
 			Assert.Equal("Campo GAMA", _lookup.GetLookupResultData("DESCRICAO"));
+		}
+
+		[Fact]
+		public void TheMultiRecordDialog_ReturnsTheCheckedRows()
+		{
+			SOLRITRAActionView action = (SOLRITRAActionView)SOLRITRABroker.CreateAction("SOLRITRAActionGridView");
+			action.DataServerName = DataServer;
+			SOLRITRAFormLookupMultiRecords dialog = new SOLRITRAFormLookupMultiRecords();
+			dialog.Filter = new LookupFilter();
+			dialog.AutoLoadView = true;
+			DataSet chosen = new DataSet();
+			bool ok = false;
+			ModalSteps.Run(() => ok = dialog.Execute(action, chosen), form =>
+			{
+				try
+				{
+					DataGridView grid = Grid(form);
+					grid.Rows[0].Cells[0].Value = true;
+					grid.Rows[2].Cells[0].Value = true;
+					ModalSteps.Find<Button>(form, "buttonOk").PerformClick();
+				}
+				finally
+				{
+					if (form.Visible && form.DialogResult != DialogResult.OK)
+						form.Close();
+				}
+			});
+			Assert.True(ok);
+			Assert.Equal(2, chosen.Tables[0].Rows.Count);
+			Assert.Equal("GAMA", chosen.Tables[0].Rows[1]["NOMECOLUNA"]);
 		}
 	}
 }
