@@ -27,7 +27,7 @@ namespace CyroTro.WinForms
 		public event EventHandler AfterLookup;
 
 		/// <summary>
-		/// Disparado antes de o lookup pesquisar.
+		/// Disparado antes que um resultado de lookup seja aplicado.
 		/// </summary>
 		public event BeforeLookupEventHandler BeforeLookup;
 
@@ -265,6 +265,8 @@ namespace CyroTro.WinForms
 		/// </summary>
 		public void SetLookupValues(params object[] values)
 		{
+			if (BeforeLookup != null)
+				BeforeLookup(this, new BeforeLookupEventArgs(_ownerData));
 			_result.Clear();
 			string[] keys = Split(_lookupKeyFields);
 			string[] fields = Split(KeyFields);

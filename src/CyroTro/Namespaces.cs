@@ -11,4 +11,3 @@ namespace CyroTro.UserInfo { }
 namespace CyroTro.Utils { }
 namespace CyroTro.Utils.DsgLabelProperty { }
 namespace CyroTro.WinForms.Controls { }
-namespace CyroTro.WinForms.Service { }
