@@ -9,4 +9,5 @@ namespace CyroTro.Retaguarda { }
 namespace CyroTro.UI { }
 namespace CyroTro.UserInfo { }
 namespace CyroTro.Utils { }
+namespace CyroTro.Utils.DsgLabelProperty { }
 namespace CyroTro.WinForms.Controls { }
