@@ -129,11 +129,7 @@ namespace CyroTro.WinForms
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public SOLRITRABindingSource MainBindingSource
 		{
-			get
-			{
-				Binding binding = DataBindings["Value"];
-				return binding != null ? binding.DataSource as SOLRITRABindingSource : null;
-			}
+			get { return SOLRITRACheckBox.GetBindingSource(this, "Value"); }
 		}
 
 		[Category("GARMEREL Sistemas")]
@@ -184,6 +180,15 @@ namespace CyroTro.WinForms
 		/// <summary>
 		/// Coluna ligada à propriedade do controle; null sem ligação a uma tabela.
 		/// </summary>
+		/// <summary>
+		/// O binding source do binding da propriedade; null sem binding ou com outra fonte.
+		/// </summary>
+		internal static SOLRITRABindingSource GetBindingSource(Control control, string property)
+		{
+			Binding binding = control.DataBindings[property];
+			return binding != null ? binding.DataSource as SOLRITRABindingSource : null;
+		}
+
 		internal static DataColumn GetDataColumn(Control control, string property)
 		{
 			Binding binding = control.DataBindings[property];

@@ -138,11 +138,7 @@ namespace CyroTro.WinForms
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public SOLRITRABindingSource MainBindingSource
 		{
-			get
-			{
-				Binding binding = DataBindings["Value"];
-				return binding != null ? binding.DataSource as SOLRITRABindingSource : null;
-			}
+			get { return SOLRITRACheckBox.GetBindingSource(this, "Value"); }
 		}
 
 		[Category("GARMEREL Sistemas")]
