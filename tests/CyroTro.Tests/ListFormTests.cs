@@ -86,6 +86,18 @@ namespace CyroTro.Tests
 				Assert.Equal("CAMPO1", Current(view));
 				Click(view, "btnNext");
 				Assert.Equal("CAMPO2", Current(view));
+
+				// A barra de busca: o campo escolhido e o texto digitado levam à linha.
+				Click(view, "btnSearchBar");
+				view.toolBar.SearchField = "NOMECOLUNA";
+				((TextBox)Field(view.toolBar, "tbxSearch")).Text = "CAMPO3";
+				Assert.Equal("CAMPO3", Current(view));
+
+				// Linhas inativas em vermelho.
+				SOLRITRADataGridView grid = view.toolBar.DataGridView;
+				grid.Refresh();
+				Assert.Equal(Color.Red, grid.Rows[1].DefaultCellStyle.ForeColor);
+				Assert.NotEqual(Color.Red, grid.Rows[0].DefaultCellStyle.ForeColor);
 			}
 			finally
 			{
