@@ -20,7 +20,8 @@ namespace CyroTro.Tests
 		public ListFormTests()
 		{
 			TestDatabase.UseAlias("DADOSLISTA");
-			SOLRITRASession.Context.CodUsuario = "mestre";
+			// Um usuário novo: as preferências começam vazias.
+			SOLRITRASession.Context.CodUsuario = "lista" + Guid.NewGuid().ToString("N").Substring(0, 8);
 			TestDatabase.Run("CREATE TABLE IF NOT EXISTS GCAMPOSCOMPL (CODCOLIGADA INTEGER)");
 			TestDatabase.Run("DROP TABLE GCAMPOSCOMPL");
 		}
@@ -64,6 +65,14 @@ namespace CyroTro.Tests
 			return action.FormView;
 		}
 
+		private static object Find(CheckedListBox list, string text)
+		{
+			foreach (object item in list.Items)
+				if (item.ToString() == text)
+					return item;
+			return null;
+		}
+
 		private static string Current(SOLRITRAFormView view)
 		{
 			return (string)view.bindingSource.Row["NOMECOLUNA"];
@@ -98,10 +107,33 @@ namespace CyroTro.Tests
 				grid.Refresh();
 				Assert.Equal(Color.Red, grid.Rows[1].DefaultCellStyle.ForeColor);
 				Assert.NotEqual(Color.Red, grid.Rows[0].DefaultCellStyle.ForeColor);
+
+				// O seletor de colunas esconde a descrição.
+				ModalSteps.Run(() => Click(view, "btnConfigColumns"), f =>
+				{
+					CheckedListBox list = ModalSteps.Find<CheckedListBox>(f, "listCampos");
+					list.SetItemChecked(list.Items.IndexOf(Find(list, "Descrição")), false);
+					ModalSteps.Find<Button>(f, "buttonOK").PerformClick();
+				});
+				Assert.False(grid.Columns["DESCRICAO"].Visible);
 			}
 			finally
 			{
 				view.Close();
+			}
+
+			// O leiaute fica nas preferências do usuário e volta ao reabrir.
+			view = Open();
+			try
+			{
+				Assert.False(view.toolBar.DataGridView.Columns["DESCRICAO"].Visible);
+				Assert.True(view.toolBar.DataGridView.Columns["NOMECOLUNA"].Visible);
+			}
+			finally
+			{
+				view.Close();
+				foreach (string file in Directory.GetFiles(StorageAppData.Folder, "Prefs-" + SOLRITRASession.Context.CodUsuario + "-*"))
+					File.Delete(file);
 			}
 		}
 	}
