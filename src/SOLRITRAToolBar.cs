@@ -940,11 +940,19 @@ namespace CyroTro.WinForms
 		private void ExportToCsv()
 		{
 			bool allowExportRecords = false;
+			// Mono's column collection ignores the state filters (GetColumnCount/GetFirstColumn
+			// find no visible column), so the visible columns are taken here in display order.
+			System.Collections.Generic.List<DataGridViewColumn> visibleColumns = new System.Collections.Generic.List<DataGridViewColumn>();
+			if (_dataGridView != null)
+				foreach (DataGridViewColumn visibleColumn in _dataGridView.Columns)
+					if (visibleColumn.Visible)
+						visibleColumns.Add(visibleColumn);
+			visibleColumns.Sort(delegate(DataGridViewColumn a, DataGridViewColumn b) { return a.DisplayIndex.CompareTo(b.DisplayIndex); });
 
 			// The DataGridView needs more than one visible column, while the DevExpress view needs
 			// at least one.
 			if (_dataGridView != null)
-				allowExportRecords = DataGridView.Columns.GetColumnCount(DataGridViewElementStates.Visible) > 1;
+				allowExportRecords = visibleColumns.Count > 1;
 			else if (_devGridView != null)
 				allowExportRecords = DevGridView.VisibleColumns.Count > 0;
 
@@ -964,19 +972,12 @@ namespace CyroTro.WinForms
 				System.Collections.Generic.List<string> columnNameList = new System.Collections.Generic.List<string>();
 				if (_dataGridView != null)
 				{
-					DataGridViewColumn column = _dataGridView.Columns.GetFirstColumn(DataGridViewElementStates.Visible);
-					if (column != null)
+					foreach (DataGridViewColumn column in visibleColumns)
 					{
-						do
-						{
 							// Only data-bound columns are exported, in display order, by their
 							// data property names.
 							if (column.Visible && !String.IsNullOrEmpty(column.DataPropertyName))
 								columnNameList.Add(column.DataPropertyName);
-
-							column = _dataGridView.Columns.GetNextColumn(column, DataGridViewElementStates.Visible, DataGridViewElementStates.None);
-						}
-						while (column != null);
 					}
 				}
 				else if (_devGridView != null)

@@ -116,6 +116,23 @@ namespace CyroTro.Tests
 					ModalSteps.Find<Button>(f, "buttonOK").PerformClick();
 				});
 				Assert.False(grid.Columns["DESCRICAO"].Visible);
+
+				// Exportar para CSV, pelo menu do botão de exportação: as colunas visíveis.
+				string csv = Path.Combine(Path.GetTempPath(), "lista-" + Guid.NewGuid().ToString("N") + ".csv");
+				ToolBarButton export = (ToolBarButton)Field(view.toolBar, "btnExportCsv");
+				ModalSteps.Run(() => export.DropDownMenu.MenuItems[0].PerformClick(), f =>
+				{
+					foreach (Control control in f.Controls)
+						if (control is ComboBox && control.Text == "")
+							control.Text = csv;
+					ModalSteps.FindButton(f, "Save").PerformClick();
+				}, f => f.DialogResult = DialogResult.No);
+				string[] lines = File.ReadAllLines(csv);
+				File.Delete(csv);
+				Assert.Equal(4, lines.Length);
+				Assert.Contains("Nome do Campo", lines[0]);
+				Assert.DoesNotContain("Descrição", lines[0]);
+				Assert.Contains("CAMPO3", lines[3]);
 			}
 			finally
 			{
