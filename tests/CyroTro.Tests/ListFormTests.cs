@@ -13,7 +13,7 @@ namespace CyroTro.Tests
 	/// <summary>
 	/// A lista de definições de campos complementares pelos botões da barra de ferramentas.
 	/// </summary>
-	public class ListFormTests
+	public class ListFormTests : IDisposable
 	{
 		private const string Parameters = "PFUNC;CAMPO1;false;false;P;0;0;Campos da PFUNC";
 
@@ -24,6 +24,12 @@ namespace CyroTro.Tests
 			SOLRITRASession.Context.CodUsuario = "lista" + Guid.NewGuid().ToString("N").Substring(0, 8);
 			TestDatabase.Run("CREATE TABLE IF NOT EXISTS GCAMPOSCOMPL (CODCOLIGADA INTEGER)");
 			TestDatabase.Run("DROP TABLE GCAMPOSCOMPL");
+		}
+
+		public void Dispose()
+		{
+			foreach (string file in Directory.GetFiles(StorageAppData.Folder, "Prefs-" + SOLRITRASession.Context.CodUsuario + "-*"))
+				File.Delete(file);
 		}
 
 		private static void Seed(params string[] fields)
@@ -149,8 +155,6 @@ namespace CyroTro.Tests
 			finally
 			{
 				view.Close();
-				foreach (string file in Directory.GetFiles(StorageAppData.Folder, "Prefs-" + SOLRITRASession.Context.CodUsuario + "-*"))
-					File.Delete(file);
 			}
 		}
 	}
