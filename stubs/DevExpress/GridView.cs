@@ -499,6 +499,12 @@ namespace DevExpress.XtraGrid.Views.Grid
             {
                 _populating = false;
             }
+            // Mono's DataGridView makes no rows for columns added after it was bound to the data;
+            // a reset of the list makes them.
+            CurrencyManager manager = _grid.BindingContext != null && _grid.DataSource != null
+                ? _grid.BindingContext[_grid.DataSource, _grid.DataMember] as CurrencyManager : null;
+            if (manager != null && _grid.Rows.Count != manager.Count)
+                manager.Refresh();
         }
 
         /// <summary>Puts the grid's columns in <paramref name="order"/> (every column, first to last).</summary>
