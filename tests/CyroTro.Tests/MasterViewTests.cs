@@ -78,5 +78,59 @@ namespace CyroTro.Tests
 			}
 			Assert.Single(Directory.GetFiles(Directory.GetCurrentDirectory(), "MV-ExemploProdutoMasterViewAction-mestre" + _alias + "-*.xml"));
 		}
+	
+		private static DataGridView Grid(Control parent)
+		{
+			foreach (Control child in parent.Controls)
+			{
+				DataGridView grid = child as DataGridView ?? Grid(child);
+				if (grid != null)
+					return grid;
+			}
+			return null;
+		}
+
+		[Fact]
+		public void MasterViewEditable_ShowsTheProducts_RefusesARowWithoutName_AndSavesAValidEdit()
+		{
+			ExemploProdutoMasterViewEditableAction action = new ExemploProdutoMasterViewEditableAction();
+			SOLRITRAFormMasterViewEditable form = (SOLRITRAFormMasterViewEditable)Show(action);
+			try
+			{
+				DataGridView grid = Grid(form);
+				Assert.Equal(3, grid.Rows.Count);
+				int nome = -1;
+				foreach (DataGridViewColumn column in grid.Columns)
+					if (column.DataPropertyName == "NOME")
+						nome = column.Index;
+				int row = -1;
+				for (int i = 0; i < grid.Rows.Count; i++)
+					if ((string)grid.Rows[i].Cells[nome].Value == "Martelo")
+						row = i;
+				Assert.True(row >= 0);
+
+				grid.CurrentCell = grid.Rows[row].Cells[nome];
+				grid.Rows[row].Cells[nome].Value = "";
+				grid.CurrentCell = grid.Rows[(row + 1) % 3].Cells[nome];
+				Application.DoEvents();
+				Assert.Equal("Informe o nome do produto.", grid.Rows[row].ErrorText);
+				Assert.Equal(row, grid.CurrentCell.RowIndex);
+
+				grid.Rows[row].Cells[nome].Value = "Martelo de unha";
+				grid.CurrentCell = grid.Rows[(row + 1) % 3].Cells[nome];
+				Application.DoEvents();
+				Assert.Equal("", grid.Rows[row].ErrorText);
+				form.bindingSource.Save();
+				Assert.False(form.bindingSource.HasChanges());
+			}
+			finally
+			{
+				form.bindingSource.DataSet.RejectChanges();
+				form.Close();
+			}
+			DataSet view = new DataSet();
+			_client.ReadView(view, new object[] { "1 = 1" }, null);
+			Assert.Equal("Martelo de unha", view.Tables[0].Select("CODPRODUTO = 'P2'")[0]["NOME"]);
+		}
 	}
 }
