@@ -78,7 +78,7 @@ namespace CyroTro.Tests
 			}
 			Assert.Single(Directory.GetFiles(Directory.GetCurrentDirectory(), "MV-ExemploProdutoMasterViewAction-mestre" + _alias + "-*.xml"));
 		}
-	
+
 		private static DataGridView Grid(Control parent)
 		{
 			foreach (Control child in parent.Controls)
