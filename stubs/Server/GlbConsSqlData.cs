@@ -44,12 +44,7 @@ namespace CyroTro.Server
 		public object[] ReadLookupValues(ReadLookupValuesEventArgs args)
 		{
 			DataTable table = ReadView(args.Context, args.Filter, args.OwnerData).Tables[0];
-			if (table.Rows.Count == 0)
-				return null;
-			object[] values = new object[args.ResultFields.Length];
-			for (int i = 0; i < values.Length; i++)
-				values[i] = table.Rows[0][args.ResultFields[i]];
-			return values;
+			return SOLRITRAServerTable.FirstRowValues(table, args.ResultFields);
 		}
 
 		public Hashtable GetLookupOptions(SOLRITRAContext context, object ownerData)

@@ -57,6 +57,20 @@ namespace CyroTro.Server
 		}
 
 		/// <summary>
+		/// Os valores das colunas pedidas na primeira linha da tabela; null quando ela está vazia
+		/// (ReadLookupValues dos servidores de dados).
+		/// </summary>
+		public static object[] FirstRowValues(DataTable table, string[] resultFields)
+		{
+			if (table.Rows.Count == 0)
+				return null;
+			object[] values = new object[resultFields.Length];
+			for (int i = 0; i < values.Length; i++)
+				values[i] = table.Rows[0][resultFields[i]];
+			return values;
+		}
+
+		/// <summary>
 		/// Grava as linhas incluídas e alteradas (pela chave; uma chave alterada sai antes) e
 		/// exclui as excluídas.
 		/// </summary>

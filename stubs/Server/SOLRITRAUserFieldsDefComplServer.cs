@@ -58,12 +58,7 @@ namespace CyroTro.Server
 		{
 			DataSet dataSet = ReadView(args.Context, args.Filter, args.OwnerData);
 			DataTable table = dataSet.Tables[TableName];
-			if (table.Rows.Count == 0)
-				return null;
-			object[] values = new object[args.ResultFields.Length];
-			for (int i = 0; i < values.Length; i++)
-				values[i] = table.Rows[0][args.ResultFields[i]];
-			return values;
+			return SOLRITRAServerTable.FirstRowValues(table, args.ResultFields);
 		}
 
 		public Hashtable GetLookupOptions(SOLRITRAContext context, object ownerData)
