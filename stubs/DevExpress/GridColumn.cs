@@ -426,11 +426,15 @@ namespace DevExpress.XtraGrid.Columns
 
         internal int GroupCount { get; set; }
 
-        /// <summary>Replaces the sorting with <paramref name="sortInfos"/>, grouping by the first <paramref name="groupCount"/> of them.</summary>
+        /// <summary>
+        /// Appends <paramref name="sortInfos"/> to the sorting (a column already sorted or grouped is
+        /// skipped), then groups by the first <paramref name="groupCount"/> entries of the whole list.
+        /// </summary>
         public void AddRange(GridColumnSortInfo[] sortInfos, int groupCount)
         {
-            _items.Clear();
-            _items.AddRange(sortInfos);
+            foreach (GridColumnSortInfo info in sortInfos)
+                if (!_items.Exists(delegate(GridColumnSortInfo item) { return item.Column == info.Column; }))
+                    _items.Add(info);
             GroupCount = Math.Min(Math.Max(groupCount, 0), _items.Count);
             _view.SortChanged(true, true);
         }

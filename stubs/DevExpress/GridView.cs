@@ -787,6 +787,8 @@ namespace DevExpress.XtraGrid.Views.Grid
                 if (element.GetAttribute("Group") == "true" && groupCount == sort.Count - 1)
                     groupCount++;
             }
+            // The saved sorting replaces the current one.
+            _sortInfo.Items.Clear();
             _sortInfo.AddRange(sort.ToArray(), groupCount);
         }
 

@@ -1,10 +1,13 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Reflection;
 using System.Windows.Forms;
 using CyroTro.Client;
 using CyroTro.Example;
 using CyroTro.WinForms;
+using DevExpress.Utils.Menu;
+using DevExpress.XtraGrid.Views.Grid;
 using Xunit;
 
 namespace CyroTro.Tests
@@ -71,12 +74,65 @@ namespace CyroTro.Tests
 				Assert.Equal(1, form.masterView.GroupedColumns.Count);
 				Assert.Equal(DevExpress.Data.ColumnSortOrder.Ascending, form.masterView.GroupedColumns[0].SortOrder);
 				Assert.Equal("Categoria", form.masterView.Columns["CATEGORIA"].Caption);
+
+				// O usuário reagrupa pelo menu do cabeçalho: desagrupa a categoria e agrupa pelo nome.
+				ColumnMenu(form, "CATEGORIA", "Desagrupar");
+				ColumnMenu(form, "NOME", "Agrupar por esta coluna");
+				Assert.Equal("NOME", form.masterView.GroupedColumns[0].FieldName);
 			}
 			finally
 			{
 				form.Close();
 			}
 			Assert.Single(Directory.GetFiles(Directory.GetCurrentDirectory(), "MV-ExemploProdutoMasterViewAction-mestre" + _alias + "-*.xml"));
+
+			// Reaberta, a vista guarda o agrupamento do usuário: o padrão da action não o troca.
+			form = Show(new ExemploProdutoMasterViewAction());
+			try
+			{
+				Assert.Equal(1, form.masterView.GroupedColumns.Count);
+				Assert.Equal("NOME", form.masterView.GroupedColumns[0].FieldName);
+			}
+			finally
+			{
+				form.Close();
+			}
+		}
+
+		/// <summary>
+		/// Como o usuário: clique direito no cabeçalho da coluna e o item do menu. O menu é
+		/// escondido antes de aparecer e o item é clicado pelo seu próprio código.
+		/// </summary>
+		private static void ColumnMenu(SOLRITRAFormMasterView form, string fieldName, string caption)
+		{
+			DXMenuItem found = null;
+			GridMenuEventHandler handler = delegate(object sender, GridMenuEventArgs e)
+			{
+				foreach (DXMenuItem item in e.Menu.Items)
+				{
+					if (item.Caption == caption)
+						found = item;
+					item.Visible = false;
+				}
+			};
+			form.masterView.ShowGridMenu += handler;
+			try
+			{
+				DataGridView grid = Grid(form);
+				int column = -1;
+				foreach (DataGridViewColumn gridColumn in grid.Columns)
+					if (gridColumn.DataPropertyName == fieldName)
+						column = gridColumn.Index;
+				typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid,
+					new object[] { new DataGridViewCellMouseEventArgs(column, -1, 5, 5, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0)) });
+			}
+			finally
+			{
+				form.masterView.ShowGridMenu -= handler;
+			}
+			Assert.NotNull(found);
+			typeof(DXMenuItem).GetMethod("PerformClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(found, null);
+			Application.DoEvents();
 		}
 
 		private static DataGridView Grid(Control parent)
