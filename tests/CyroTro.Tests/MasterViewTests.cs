@@ -119,10 +119,7 @@ namespace CyroTro.Tests
 			try
 			{
 				DataGridView grid = Grid(form);
-				int column = -1;
-				foreach (DataGridViewColumn gridColumn in grid.Columns)
-					if (gridColumn.DataPropertyName == fieldName)
-						column = gridColumn.Index;
+				int column = ColumnIndex(grid, fieldName);
 				typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid,
 					new object[] { new DataGridViewCellMouseEventArgs(column, -1, 5, 5, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0)) });
 			}
@@ -133,6 +130,14 @@ namespace CyroTro.Tests
 			Assert.NotNull(found);
 			typeof(DXMenuItem).GetMethod("PerformClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(found, null);
 			Application.DoEvents();
+		}
+
+		private static int ColumnIndex(DataGridView grid, string fieldName)
+		{
+			foreach (DataGridViewColumn column in grid.Columns)
+				if (column.DataPropertyName == fieldName)
+					return column.Index;
+			return -1;
 		}
 
 		private static DataGridView Grid(Control parent)
@@ -187,6 +192,65 @@ namespace CyroTro.Tests
 			DataSet view = new DataSet();
 			_client.ReadView(view, new object[] { "1 = 1" }, null);
 			Assert.Equal("Martelo de unha", view.Tables[0].Select("CODPRODUTO = 'P2'")[0]["NOME"]);
+		}
+
+		[Fact]
+		public void MasterViewEditable_ANewRowIsRefusedWithTheRulesMessage_AndOnceFixedIsSavedOnClosing()
+		{
+			SOLRITRAFormMasterViewEditable form = (SOLRITRAFormMasterViewEditable)Show(new ExemploProdutoMasterViewEditableAction());
+			DataGridView grid = Grid(form);
+			try
+			{
+				// Como o usuário: o botão Novo da barra põe uma linha nova no grid.
+				ToolBar bar = (ToolBar)typeof(SOLRITRAToolBar).GetField("toolBar", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form.toolBar);
+				ToolBarButton insert = (ToolBarButton)typeof(SOLRITRAToolBar).GetField("btnInsert", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form.toolBar);
+				typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(bar, new object[] { new ToolBarButtonClickEventArgs(insert) });
+				Application.DoEvents();
+				Assert.Equal(4, grid.Rows.Count);
+				int row = -1;
+				for (int i = 0; i < grid.Rows.Count; i++)
+					if (((DataRowView)grid.Rows[i].DataBoundItem).Row.RowState == DataRowState.Added)
+						row = i;
+				int other = (row + 1) % grid.Rows.Count;
+
+				grid.CurrentCell = grid.Rows[row].Cells[ColumnIndex(grid, "CODPRODUTO")];
+				grid.Rows[row].Cells[ColumnIndex(grid, "CODPRODUTO")].Value = "P4";
+				grid.Rows[row].Cells[ColumnIndex(grid, "NOME")].Value = "Serrote";
+				grid.Rows[row].Cells[ColumnIndex(grid, "PRECO")].Value = -5.0;
+				grid.CurrentCell = grid.Rows[other].Cells[0];
+				Application.DoEvents();
+				Assert.Equal("O preço não pode ser negativo.", grid.Rows[row].ErrorText);
+				Assert.Equal(row, grid.CurrentCell.RowIndex);
+
+				grid.Rows[row].Cells[ColumnIndex(grid, "PRECO")].Value = 12.5;
+				grid.CurrentCell = grid.Rows[other].Cells[0];
+				Application.DoEvents();
+				Assert.Equal("", grid.Rows[row].ErrorText);
+
+				// Ao fechar com alterações pendentes o form pergunta se grava: Sim.
+				ModalSteps.Run(() => form.Close(), dialog => ModalSteps.FindButton(dialog, "Yes").PerformClick());
+			}
+			finally
+			{
+				if (!form.IsDisposed)
+				{
+					form.bindingSource.DataSet.RejectChanges();
+					form.Close();
+				}
+			}
+
+			form = (SOLRITRAFormMasterViewEditable)Show(new ExemploProdutoMasterViewEditableAction());
+			try
+			{
+				DataRow saved = form.bindingSource.Table.Rows.Find("P4");
+				Assert.Equal("Serrote", saved["NOME"]);
+				Assert.Equal(12.5, saved["PRECO"]);
+				Assert.Equal(4, Grid(form).Rows.Count);
+			}
+			finally
+			{
+				form.Close();
+			}
 		}
 	}
 }
