@@ -275,7 +275,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         private const int InvalidRowHandle = int.MinValue;
         private const int PreviewIndent = 8;
 
-        private readonly DataGridView _grid = new DataGridView();
+        private readonly DataGridView _grid = new ViewGrid();
         private readonly List<GridColumn> _columnList = new List<GridColumn>();
         private readonly GridColumnCollection _columns;
         private readonly GridColumnSortInfoCollection _sortInfo;
@@ -1039,6 +1039,24 @@ namespace DevExpress.XtraGrid.Views.Grid
         }
 
         #endregion
+
+        /// <summary>The grid of the view: a right click on a column header shows the column menu alone.</summary>
+        private class ViewGrid : DataGridView
+        {
+            private const int WM_CONTEXTMENU = 0x007B;
+
+            protected override void WndProc(ref Message m)
+            {
+                // The context menu of the form (passed up from the grid) is not shown over the column menu.
+                if (m.Msg == WM_CONTEXTMENU)
+                {
+                    Point point = PointToClient(Cursor.Position);
+                    if (HitTest(point.X, point.Y).Type == DataGridViewHitTestType.ColumnHeader)
+                        return;
+                }
+                base.WndProc(ref m);
+            }
+        }
 
         protected override void Dispose(bool disposing)
         {
