@@ -112,8 +112,9 @@ namespace CyroTro.Server
 		{
 			if (type == typeof(int) || type == typeof(short) || type == typeof(long) || type == typeof(bool))
 				return "INTEGER";
+			// FLOAT (REAL affinity): Mono.Data.Sqlite reads a column declared REAL as Single, and 0.1 came back 0.10000000149.
 			if (type == typeof(double) || type == typeof(decimal) || type == typeof(float))
-				return "REAL";
+				return "FLOAT";
 			return "TEXT";
 		}
 	}

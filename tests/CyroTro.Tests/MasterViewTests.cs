@@ -222,7 +222,7 @@ namespace CyroTro.Tests
 				Assert.Equal("O preço não pode ser negativo.", grid.Rows[row].ErrorText);
 				Assert.Equal(row, grid.CurrentCell.RowIndex);
 
-				grid.Rows[row].Cells[ColumnIndex(grid, "PRECO")].Value = 12.5;
+				grid.Rows[row].Cells[ColumnIndex(grid, "PRECO")].Value = 12.3;
 				grid.CurrentCell = grid.Rows[other].Cells[0];
 				Application.DoEvents();
 				Assert.Equal("", grid.Rows[row].ErrorText);
@@ -244,7 +244,7 @@ namespace CyroTro.Tests
 			{
 				DataRow saved = form.bindingSource.Table.Rows.Find("P4");
 				Assert.Equal("Serrote", saved["NOME"]);
-				Assert.Equal(12.5, saved["PRECO"]);
+				Assert.Equal(12.3, saved["PRECO"]);
 				Assert.Equal(4, Grid(form).Rows.Count);
 			}
 			finally
