@@ -12,6 +12,7 @@ namespace CyroTro.Example
 		private SOLRITRATextBox textCodigo;
 		private SOLRITRATextBox textNome;
 		private SOLRITRATextBox textCategoria;
+		private SOLRITRALookup lookupCategoria;
 		private SOLRITRATextBox textPreco;
 		private SOLRITRADateTimePicker dateCadastro;
 		private RMSCEPTextBox textCep;
@@ -46,6 +47,7 @@ namespace CyroTro.Example
 			this.textCodigo = new SOLRITRATextBox();
 			this.textNome = new SOLRITRATextBox();
 			this.textCategoria = new SOLRITRATextBox();
+			this.lookupCategoria = new SOLRITRALookup();
 			this.textPreco = new SOLRITRATextBox();
 			this.dateCadastro = new SOLRITRADateTimePicker();
 			this.textCep = new RMSCEPTextBox();
@@ -68,8 +70,21 @@ namespace CyroTro.Example
 			this.textCategoria.DataBindings.Add("Text", this.bindingSource, "CATEGORIA");
 			this.textCategoria.Location = new System.Drawing.Point(16, 76);
 			this.textCategoria.Name = "textCategoria";
-			this.textCategoria.Size = new System.Drawing.Size(200, 20);
+			this.textCategoria.Size = new System.Drawing.Size(60, 20);
 			this.textCategoria.TabIndex = 2;
+			// O código digitado da categoria é conferido nas categorias do exemplo e traz a
+			// descrição; o botão abre o diálogo e a descrição digitada, o autocompletar.
+			this.lookupCategoria.Action = "ExemploCategoriaAction";
+			this.lookupCategoria.BindingSource = this.bindingSource;
+			this.lookupCategoria.KeyFields = "CATEGORIA";
+			this.lookupCategoria.Label.Visible = false;
+			this.lookupCategoria.Location = new System.Drawing.Point(80, 76);
+			this.lookupCategoria.LookupField = "DESCRICAO";
+			this.lookupCategoria.LookupKeyFields = "CODCATEGORIA";
+			this.lookupCategoria.LookupResultFields = "CODCATEGORIA;DESCRICAO";
+			this.lookupCategoria.Name = "lookupCategoria";
+			this.lookupCategoria.Size = new System.Drawing.Size(136, 20);
+			this.lookupCategoria.TabIndex = 2;
 			this.textPreco.DataBindings.Add("Text", this.bindingSource, "PRECO");
 			this.textPreco.Location = new System.Drawing.Point(232, 76);
 			this.textPreco.Name = "textPreco";
@@ -119,6 +134,7 @@ namespace CyroTro.Example
 			this.pageMain.Controls.Add(this.textCodigo);
 			this.pageMain.Controls.Add(this.textNome);
 			this.pageMain.Controls.Add(this.textCategoria);
+			this.pageMain.Controls.Add(this.lookupCategoria);
 			this.pageMain.Controls.Add(this.textPreco);
 			this.pageMain.Controls.Add(this.dateCadastro);
 			resources.ApplyResources(this, "$this");

@@ -2,17 +2,26 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
+using System.Drawing;
 using System.Windows.Forms;
 
 namespace CyroTro.WinForms
 {
 	/// <summary>
 	/// Campo de lookup: mostra o campo de exibição do resultado (LookupField) e grava a chave
-	/// (LookupKeyFields do resultado) nos KeyFields do registro corrente do BindingSource.
+	/// (LookupKeyFields do resultado) nos KeyFields do registro corrente do BindingSource. A
+	/// leitura, a conferência da chave digitada no registro e o diálogo são os de um
+	/// SOLRITRALookupServer interno; o botão abre o diálogo e o texto digitado abre o
+	/// autocompletar.
 	/// </summary>
 	public class SOLRITRALookup : SOLRITRALookupBase
 	{
 		private TextBox _textBox;
+		private Button _button;
+		private SOLRITRALookupServer _server = new SOLRITRALookupServer();
+		private SOLRITRALookupAutoCompleteForm _autoComplete;
+		private bool _showingText;
+		private bool _settingValues;
 		private Dictionary<string, object> _result = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 		private string _action;
 		private string _lookupKeyFields;
@@ -51,9 +60,35 @@ namespace CyroTro.WinForms
 			_label = new PropertyLabel(_linkedLabel);
 			_textBox = new TextBox();
 			_textBox.Dock = DockStyle.Fill;
-			_textBox.ReadOnly = true;
+			_textBox.TextChanged += TextBoxTextChanged;
+			_textBox.KeyDown += TextBoxKeyDown;
+			_textBox.Leave += TextBoxLeave;
+			_button = new Button();
+			_button.Name = "buttonLookup";
+			_button.Text = "...";
+			_button.Dock = DockStyle.Right;
+			_button.Width = 24;
+			_button.Click += ButtonClick;
 			Controls.Add(_textBox);
+			Controls.Add(_button);
 			Height = _textBox.Height;
+			_server.LookupChanged += ServerLookupChanged;
+			_server.BeforeLookup += ServerBeforeLookup;
+			_server.AfterLookup += ServerAfterLookup;
+			// Lido o resultado, o texto muda antes que uma chave sem registro seja recusada.
+			_server.ValidateLookupResultData += ServerLookupChanged;
+			_server.EnableAutoFilter = false;
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				if (_autoComplete != null)
+					_autoComplete.Dispose();
+				_server.Dispose();
+			}
+			base.Dispose(disposing);
 		}
 
 		#region Propriedades
@@ -70,7 +105,11 @@ namespace CyroTro.WinForms
 		public bool Active
 		{
 			get { return _active; }
-			set { _active = value; }
+			set
+			{
+				_active = value;
+				_server.Active = value;
+			}
 		}
 
 		/// <summary>
@@ -80,7 +119,11 @@ namespace CyroTro.WinForms
 		public string DataServer
 		{
 			get { return _dataServer; }
-			set { _dataServer = value; }
+			set
+			{
+				_dataServer = value;
+				_server.DataServer = value;
+			}
 		}
 
 		/// <summary>
@@ -90,7 +133,11 @@ namespace CyroTro.WinForms
 		public DataTable DataTable
 		{
 			get { return _dataTable; }
-			set { _dataTable = value; }
+			set
+			{
+				_dataTable = value;
+				_server.DataTable = value;
+			}
 		}
 
 		/// <summary>
@@ -100,7 +147,11 @@ namespace CyroTro.WinForms
 		public object[] FilterEx
 		{
 			get { return _filterEx; }
-			set { _filterEx = value; }
+			set
+			{
+				_filterEx = value;
+				_server.FilterEx = value;
+			}
 		}
 
 		/// <summary>
@@ -153,7 +204,11 @@ namespace CyroTro.WinForms
 		public string Action
 		{
 			get { return _action; }
-			set { _action = value; }
+			set
+			{
+				_action = value;
+				_server.Action = value;
+			}
 		}
 
 		/// <summary>
@@ -163,7 +218,11 @@ namespace CyroTro.WinForms
 		public string LookupKeyFields
 		{
 			get { return _lookupKeyFields; }
-			set { _lookupKeyFields = value; }
+			set
+			{
+				_lookupKeyFields = value;
+				_server.LookupKeyFields = value;
+			}
 		}
 
 		/// <summary>
@@ -180,14 +239,24 @@ namespace CyroTro.WinForms
 		public string Filter
 		{
 			get { return _filter; }
-			set { _filter = value; }
+			set
+			{
+				_filter = value;
+#pragma warning disable 618
+				_server.Filter = value;
+#pragma warning restore 618
+			}
 		}
 
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public SOLRITRAStringList LookupKeyConst
 		{
 			get { return _lookupKeyConst; }
-			set { _lookupKeyConst = value; }
+			set
+			{
+				_lookupKeyConst = value;
+				_server.LookupKeyConst = value;
+			}
 		}
 
 		[Browsable(false)]
@@ -195,7 +264,11 @@ namespace CyroTro.WinForms
 		public object OwnerData
 		{
 			get { return _ownerData; }
-			set { _ownerData = value; }
+			set
+			{
+				_ownerData = value;
+				_server.OwnerData = value;
+			}
 		}
 
 		/// <summary>
@@ -205,14 +278,22 @@ namespace CyroTro.WinForms
 		public bool AutoLoadView
 		{
 			get { return _autoLoadView; }
-			set { _autoLoadView = value; }
+			set
+			{
+				_autoLoadView = value;
+				_server.AutoLoadView = value;
+			}
 		}
 
 		[DefaultValue(false)]
 		public bool EnableAutoFilter
 		{
 			get { return _enableAutoFilter; }
-			set { _enableAutoFilter = value; }
+			set
+			{
+				_enableAutoFilter = value;
+				_server.EnableAutoFilter = value;
+			}
 		}
 
 		[DefaultValue(false)]
@@ -250,7 +331,9 @@ namespace CyroTro.WinForms
 		/// </summary>
 		public object GetLookupResultData(string field)
 		{
-			object value;
+			object value = string.IsNullOrEmpty(field) ? null : _server.GetLookupResultData(field);
+			if (value != null)
+				return value;
 			if (!string.IsNullOrEmpty(field) && _result.TryGetValue(field, out value))
 				return value;
 			string keyField = GetKeyField(field);
@@ -268,15 +351,24 @@ namespace CyroTro.WinForms
 			if (BeforeLookup != null)
 				BeforeLookup(this, new BeforeLookupEventArgs(_ownerData));
 			_result.Clear();
-			string[] keys = Split(_lookupKeyFields);
-			string[] fields = Split(KeyFields);
-			int first = values.Length > 1 ? 0 : Math.Max(keys.Length, fields.Length) - 1;
-			for (int i = 0; i < values.Length; i++)
+			// A gravação da chave faz o lookup interno conferi-la; os eventos dele não se repetem aqui.
+			_settingValues = true;
+			try
 			{
-				if (first + i < keys.Length)
-					_result[keys[first + i]] = values[i];
-				if (first + i < fields.Length && BindingSource != null && BindingSource.Row != null)
-					BindingSource.SetFieldValue(fields[first + i], values[i]);
+				string[] keys = Split(_lookupKeyFields);
+				string[] fields = Split(KeyFields);
+				int first = values.Length > 1 ? 0 : Math.Max(keys.Length, fields.Length) - 1;
+				for (int i = 0; i < values.Length; i++)
+				{
+					if (first + i < keys.Length)
+						_result[keys[first + i]] = values[i];
+					if (first + i < fields.Length && BindingSource != null && BindingSource.Row != null)
+						BindingSource.SetFieldValue(fields[first + i], values[i]);
+				}
+			}
+			finally
+			{
+				_settingValues = false;
 			}
 			if (!string.IsNullOrEmpty(_lookupField) && values.Length == 1)
 				_result[_lookupField] = values[0];
@@ -315,15 +407,79 @@ namespace CyroTro.WinForms
 		protected override void OnBindingSourceChanged()
 		{
 			_result.Clear();
+			SyncServer();
 			ShowText();
 		}
 
+		protected override void OnSettingsChanged()
+		{
+			SyncServer();
+		}
+
+		/// <summary>
+		/// Passa ao lookup interno os campos e o BindingSource; ligado ao BindingSource, ele confere
+		/// a chave digitada no registro e lê o resultado.
+		/// </summary>
+		private void SyncServer()
+		{
+			if (_server.KeyFields != KeyFields)
+				_server.KeyFields = KeyFields;
+			if (!string.IsNullOrEmpty(LookupResultFields) && _server.LookupResultFields != LookupResultFields)
+				_server.LookupResultFields = LookupResultFields;
+			if (_server.BindingSource != BindingSource)
+				_server.BindingSource = BindingSource;
+		}
+
+		/// <summary>
+		/// O lookup interno pronto para pesquisar; null quando não há de onde ler. Um lookup ainda
+		/// sem origem (o da célula do grid editável) deixa o dono informá-la no BeforeLookup.
+		/// </summary>
+		private SOLRITRALookupServer StartLookup()
+		{
+			if (!HasSource() && BeforeLookup != null)
+				BeforeLookup(this, new BeforeLookupEventArgs(_ownerData));
+			SyncServer();
+			return _active && HasSource() ? _server : null;
+		}
+
+		private bool HasSource()
+		{
+			return !string.IsNullOrEmpty(_action) || !string.IsNullOrEmpty(_dataServer) || _dataTable != null;
+		}
+
+		private string SearchField()
+		{
+			if (!string.IsNullOrEmpty(_lookupSearchField))
+				return _lookupSearchField;
+			if (!string.IsNullOrEmpty(_lookupField))
+				return _lookupField;
+			string[] keys = Split(_lookupKeyFields);
+			return keys.Length > 0 ? keys[keys.Length - 1] : null;
+		}
+
+		/// <summary>
+		/// Mostra o campo exibido do resultado; uma chave sem registro no lookup mostra a marca de
+		/// valor inválido.
+		/// </summary>
 		private void ShowText()
 		{
 			object value = GetLookupResultData(_lookupField);
-			_textBox.Text = value == DBNull.Value ? "" : Convert.ToString(value);
+			string text = value == DBNull.Value ? "" : Convert.ToString(value);
+			string[] fields = Split(KeyFields);
+			if (text == "" && fields.Length > 0 && HasSource() && BindingSource != null && BindingSource.Row != null
+				&& BindingSource.Table.Columns.Contains(fields[fields.Length - 1])
+				&& !_server.IsNullOrDbNull(BindingSource.Row[fields[fields.Length - 1]]))
+				text = "(" + Properties.Resources.SLibSOLRITRALookupValorInvalido + ")";
+			_showingText = true;
+			try
+			{
+				_textBox.Text = text;
+			}
+			finally
+			{
+				_showingText = false;
+			}
 		}
-
 		/// <summary>
 		/// Campo do registro que corresponde ao campo do resultado (mesma posição em KeyFields).
 		/// </summary>
@@ -340,6 +496,102 @@ namespace CyroTro.WinForms
 		private static string[] Split(string fields)
 		{
 			return string.IsNullOrEmpty(fields) ? new string[0] : fields.Split(';');
+		}
+		#endregion
+
+		#region Diálogo e autocompletar
+		private void ButtonClick(object sender, EventArgs e)
+		{
+			HideAutoComplete();
+			SOLRITRALookupServer server = StartLookup();
+			if (server != null)
+				server.GetLookupView(SearchField());
+		}
+
+		/// <summary>
+		/// O texto digitado pelo usuário abre a lista do autocompletar, que pesquisa pelo campo de
+		/// pesquisa (ou o exibido) a partir do mínimo de caracteres.
+		/// </summary>
+		private void TextBoxTextChanged(object sender, EventArgs e)
+		{
+			if (_showingText || DesignMode)
+				return;
+			SOLRITRALookupServer server = StartLookup();
+			if (server == null)
+				return;
+			if (_autoComplete == null)
+				_autoComplete = new SOLRITRALookupAutoCompleteForm(this, server);
+			_autoComplete.Location = PointToScreen(new Point(0, Height));
+			_autoComplete.SetAutoComplete(SearchField(), _textBox.Text, AutoCompleteFilterMinChars, Split(LookupResultFields));
+			// A lista aparece sem tirar o foco da digitação.
+			Form form = FindForm();
+			if (form != null)
+				form.Activate();
+			_textBox.Focus();
+		}
+
+		private void TextBoxKeyDown(object sender, KeyEventArgs e)
+		{
+			if (_autoComplete == null || !_autoComplete.Visible)
+				return;
+			e.Handled = true;
+			switch (e.KeyCode)
+			{
+				case Keys.Down: _autoComplete.Next(); break;
+				case Keys.Up: _autoComplete.Prior(); break;
+				case Keys.PageDown: _autoComplete.NextPage(); break;
+				case Keys.PageUp: _autoComplete.PriorPage(); break;
+				case Keys.Enter:
+					if (_autoComplete.PerformSelect())
+						HideAutoComplete();
+					break;
+				case Keys.Escape:
+					HideAutoComplete();
+					ShowText();
+					break;
+				default: e.Handled = false; break;
+			}
+		}
+
+		/// <summary>
+		/// Ao sair, um texto digitado e não escolhido volta a ser o do resultado.
+		/// </summary>
+		private void TextBoxLeave(object sender, EventArgs e)
+		{
+			if (_autoComplete != null && _autoComplete.Visible)
+				BeginInvoke((MethodInvoker)delegate
+				{
+					if (!_autoComplete.ContainsFocus)
+					{
+						HideAutoComplete();
+						ShowText();
+					}
+				});
+			else
+				ShowText();
+		}
+
+		private void HideAutoComplete()
+		{
+			if (_autoComplete != null && _autoComplete.Visible)
+				_autoComplete.Hide();
+		}
+
+		private void ServerLookupChanged(object sender, EventArgs e)
+		{
+			ShowText();
+		}
+
+		private void ServerBeforeLookup(object sender, BeforeLookupEventArgs e)
+		{
+			if (!_settingValues && BeforeLookup != null)
+				BeforeLookup(this, e);
+		}
+
+		private void ServerAfterLookup(object sender, EventArgs e)
+		{
+			if (!_settingValues && AfterLookup != null)
+				AfterLookup(this, EventArgs.Empty);
 		}
 		#endregion
 	}

@@ -37,7 +37,11 @@ namespace CyroTro.WinForms
 		public string KeyFields
 		{
 			get { return _keyFields; }
-			set { _keyFields = value; }
+			set
+			{
+				_keyFields = value;
+				OnSettingsChanged();
+			}
 		}
 
 		/// <summary>
@@ -47,13 +51,24 @@ namespace CyroTro.WinForms
 		public string LookupResultFields
 		{
 			get { return _lookupResultFields; }
-			set { _lookupResultFields = value; }
+			set
+			{
+				_lookupResultFields = value;
+				OnSettingsChanged();
+			}
 		}
 
 		/// <summary>
 		/// Chamado quando o BindingSource é trocado ou muda de registro.
 		/// </summary>
 		protected virtual void OnBindingSourceChanged()
+		{
+		}
+
+		/// <summary>
+		/// Chamado quando KeyFields ou LookupResultFields mudam.
+		/// </summary>
+		protected virtual void OnSettingsChanged()
 		{
 		}
 

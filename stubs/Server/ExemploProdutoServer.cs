@@ -1,5 +1,5 @@
 // Stand-in for the application server: the data server of the README's example (example/), one
-// small table of products (EXPRODUTO) and the values of its user fields (EXPRODUTOCOMPL, one row a
+// small table of products (EXPRODUTO, whose CATEGORIA is a code of EXCATEGORIA) and the values of its user fields (EXPRODUTOCOMPL, one row a
 // product, one column a field defined for that table in GCAMPOSCOMPL, application "X").
 using System;
 using System.Collections;
@@ -124,6 +124,8 @@ namespace CyroTro.Server
 			// Um produto novo (também o do grid editável) começa com código vazio.
 			table.Columns["CODPRODUTO"].DefaultValue = "";
 			DataProps.SetProps(table.Columns["NOME"], ColProps.Required, true);
+			// A categoria é um lookup das categorias do exemplo (ExemploCategoriaServer).
+			DataProps.SetProps(table.Columns["CATEGORIA"], ColProps.Lookup, "CATEGORIA");
 			table.PrimaryKey = new DataColumn[] { table.Columns["CODPRODUTO"] };
 			return table;
 		}

@@ -1,0 +1,100 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using CyroTro.Client;
+using CyroTro.Example;
+using CyroTro.WinForms;
+using Xunit;
+
+namespace CyroTro.Tests
+{
+	/// <summary>
+	/// O lookup da categoria do produto do exemplo: no formulário de edição (código digitado,
+	/// autocompletar) e na célula do grid editável.
+	/// </summary>
+	public class LookupExampleTests : IDisposable
+	{
+		private readonly string _alias = "LKEX" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+		public LookupExampleTests()
+		{
+			TestDatabase.UseAlias(_alias);
+			SOLRITRASession.Context.CodUsuario = "mestre";
+			SOLRITRADataClient client = new SOLRITRADataClient("ExemploCategoriaServer");
+			DataSet dataSet = new DataSet();
+			client.ReadSchema(dataSet, null);
+			dataSet.Tables[0].Rows.Add("FER", "Ferragens");
+			dataSet.Tables[0].Rows.Add("FRM", "Ferramentas");
+			dataSet.Tables[0].Rows.Add("ELE", "Elétricos");
+			client.SaveRecord(dataSet, null);
+		}
+
+		public void Dispose()
+		{
+			SOLRITRASession.Context.CodColigada = 0;
+			File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata", _alias + ".db"));
+		}
+
+		/// <summary>
+		/// O texto da mensagem que a ação mostra (fechada em seguida).
+		/// </summary>
+		private static string Message(Action action)
+		{
+			string message = null;
+			Timer timer = new Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (Form box in Application.OpenForms)
+					if (box.Modal && box.GetType().Name == "MessageBoxForm")
+					{
+						timer.Stop();
+						message = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+						box.Close();
+						return;
+					}
+			};
+			timer.Start();
+			try
+			{
+				action();
+			}
+			finally
+			{
+				timer.Stop();
+				timer.Dispose();
+			}
+			return message;
+		}
+
+		[Fact]
+		public void EditForm_ATypedCategoryCode_BringsItsDescription_AndAWrongOneIsRefused()
+		{
+			ExemploProdutoAction action = new ExemploProdutoAction();
+			action.MustConsumeLicence = false;
+			string description = null, refused = null, after = null;
+			bool valid = true;
+			ModalSteps.Run(() => action.Execute((object[])null), form =>
+			{
+				SOLRITRATextBox code = ModalSteps.Find<SOLRITRATextBox>(form, "textCategoria");
+				SOLRITRALookup lookup = ModalSteps.Find<SOLRITRALookup>(form, "lookupCategoria");
+				code.Text = "FRM";
+				form.ValidateChildren();
+				description = lookup.Controls[0].Text;
+				refused = Message(() =>
+				{
+					code.Text = "XYZ";
+					valid = form.ValidateChildren();
+				});
+				after = lookup.Controls[0].Text + "|" + ((DataRowView)((SOLRITRAFormEdit)form).bindingSource.Current)["CATEGORIA"];
+				form.DialogResult = DialogResult.OK;
+			});
+			Assert.Equal("Ferramentas", description);
+			Assert.Equal("Valor inválido para o campo CATEGORIA.", refused);
+			Assert.False(valid);
+			Assert.Equal("(Valor inválido)|XYZ", after);
+		}
+	}
+}
