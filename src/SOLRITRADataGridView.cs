@@ -182,6 +182,9 @@ namespace CyroTro.WinForms {
                 DataSource = null;
                 DataMember = dataMember;
                 DataSource = dataSource;
+                // Bound to a DataSet, Mono maps the table's columns only when DataMember is set
+                // after DataSource.
+                DataMember = dataMember;
             }
             finally {
                 _rebinding = false;

@@ -521,8 +521,9 @@ namespace CyroTro.WinForms
 				return;
 			if (_autoComplete == null)
 				_autoComplete = new SOLRITRALookupAutoCompleteForm(this, server);
-			_autoComplete.Location = PointToScreen(new Point(0, Height));
 			_autoComplete.SetAutoComplete(SearchField(), _textBox.Text, AutoCompleteFilterMinChars, Split(LookupResultFields));
+			// Sob a caixa (a posição vale depois de a lista aparecer).
+			_autoComplete.Location = PointToScreen(new Point(0, Height));
 			// A lista aparece sem tirar o foco da digitação.
 			Form form = FindForm();
 			if (form != null)

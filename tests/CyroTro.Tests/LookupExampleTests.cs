@@ -96,5 +96,52 @@ namespace CyroTro.Tests
 			Assert.False(valid);
 			Assert.Equal("(Valor inválido)|XYZ", after);
 		}
+	
+		private static T Find<T>(Control parent) where T : Control
+		{
+			foreach (Control child in parent.Controls)
+			{
+				T found = child as T ?? Find<T>(child);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		[Fact]
+		public void EditForm_TypedLetters_OpenTheAutoCompleteList_FromTheMinimum()
+		{
+			ExemploProdutoAction action = new ExemploProdutoAction();
+			action.MustConsumeLicence = false;
+			string waiting = null;
+			int rows = 0;
+			object chosen = null;
+			ModalSteps.Run(() => action.Execute((object[])null), form =>
+			{
+				TextBox text = (TextBox)ModalSteps.Find<SOLRITRALookup>(form, "lookupCategoria").Controls[0];
+				text.Text = "Fe";
+				Form list = null;
+				foreach (Form open in Application.OpenForms)
+					if (open.GetType().Name == "SOLRITRALookupAutoCompleteForm")
+						list = open;
+				waiting = Find<Label>(list).Text;
+				text.Text = "Ferr";
+				DataGridView grid = Find<DataGridView>(list);
+				for (int i = 0; i < 40 && !grid.Visible; i++)
+				{
+					System.Threading.Thread.Sleep(100);
+					Application.DoEvents();
+				}
+				rows = grid.Rows.Count;
+				MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
+				keyDown.Invoke(text, new object[] { new KeyEventArgs(Keys.Down) });
+				keyDown.Invoke(text, new object[] { new KeyEventArgs(Keys.Enter) });
+				chosen = ((DataRowView)((SOLRITRAFormEdit)form).bindingSource.Current)["CATEGORIA"];
+				form.DialogResult = DialogResult.OK;
+			});
+			Assert.Equal("Digite mais 1 caractere(s) para iniciar a pesquisa.", waiting);
+			Assert.Equal(2, rows);
+			Assert.Equal("FRM", chosen);
+		}
 	}
 }
