@@ -75,6 +75,7 @@ namespace CyroTro.Example
 			// O código digitado da categoria é conferido nas categorias do exemplo e traz a
 			// descrição; o botão abre o diálogo e a descrição digitada, o autocompletar.
 			this.lookupCategoria.Action = "ExemploCategoriaAction";
+			this.lookupCategoria.AutoLoadView = true;
 			this.lookupCategoria.BindingSource = this.bindingSource;
 			this.lookupCategoria.KeyFields = "CATEGORIA";
 			this.lookupCategoria.Label.Visible = false;

@@ -4,7 +4,8 @@ using DevExpress.XtraGrid.Views.Base;
 namespace CyroTro.Example
 {
 	/// <summary>
-	/// Os produtos editados no próprio grid; um produto precisa de nome e de preço não negativo.
+	/// Os produtos editados no próprio grid; um produto precisa de nome e de preço não negativo, e
+	/// a categoria é escolhida num lookup na célula.
 	/// </summary>
 	[ActionInfo("Produtos (edição no grid)", "X", 0)]
 	public class ExemploProdutoMasterViewEditableAction : SOLRITRAActionMasterViewEditable
@@ -14,6 +15,19 @@ namespace CyroTro.Example
 			DataServerName = "ExemploProdutoServer";
 			FormName = "ExemploProdutoForm";
 			ShowDialogOnInsert = false;
+		}
+
+		/// <summary>
+		/// A célula da categoria (um lookup, ColProps.Lookup do servidor) pesquisa as categorias.
+		/// </summary>
+		public override void BeforeLookupOnGrid(object sender, BeforeLookupEventArgs e)
+		{
+			SOLRITRALookup lookup = (SOLRITRALookup)sender;
+			lookup.Action = "ExemploCategoriaAction";
+			lookup.AutoLoadView = true;
+			lookup.LookupKeyFields = "CODCATEGORIA";
+			lookup.LookupResultFields = "CODCATEGORIA;DESCRICAO";
+			lookup.LookupField = "DESCRICAO";
 		}
 
 		public override void OnValidateRow(SOLRITRABindingSource bindingSource, ValidateRowEventArgs e)

@@ -126,6 +126,9 @@ namespace CyroTro.WinForms
                         }
                         else
                             column.ColumnEdit = editor;
+                        // ConfigureGrid left every column read-only; the popup editor opens where it is.
+                        (col ?? column).OptionsColumn.ReadOnly = false;
+                        (col ?? column).OptionsColumn.AllowEdit = true;
 
                         // A read-only lookup column takes its read-only flag from DefaultReadOnly
                         // and is shown only when that flag is true.

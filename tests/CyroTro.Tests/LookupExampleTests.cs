@@ -6,6 +6,8 @@ using System.Windows.Forms;
 using CyroTro.Client;
 using CyroTro.Example;
 using CyroTro.WinForms;
+using CyroTro.WinForms.Service;
+using DevExpress.XtraEditors.Repository;
 using Xunit;
 
 namespace CyroTro.Tests
@@ -142,6 +144,52 @@ namespace CyroTro.Tests
 			Assert.Equal("Digite mais 1 caractere(s) para iniciar a pesquisa.", waiting);
 			Assert.Equal(2, rows);
 			Assert.Equal("FRM", chosen);
+		}
+	
+		[Fact]
+		public void EditableMasterView_TheCategoryCellsLookup_FillsTheCellWithTheChosenRow()
+		{
+			SOLRITRADataClient products = new SOLRITRADataClient("ExemploProdutoServer");
+			DataSet dataSet = new DataSet();
+			products.ReadSchema(dataSet, null);
+			DataRow product = dataSet.Tables[0].NewRow();
+			product["CODPRODUTO"] = "P1";
+			product["NOME"] = "Parafuso";
+			product["CATEGORIA"] = "FER";
+			dataSet.Tables[0].Rows.Add(product);
+			products.SaveRecord(dataSet, null);
+			ExemploProdutoMasterViewEditableAction action = new ExemploProdutoMasterViewEditableAction();
+			action.MustConsumeLicence = false;
+			action.UseFilter = false;
+			action.UserFilter = new object[] { "1 = 1" };
+			action.ShowView(null);
+			Application.DoEvents();
+			SOLRITRAFormMasterViewEditable form = (SOLRITRAFormMasterViewEditable)action.FormView;
+			try
+			{
+				DataGridView grid = Find<DataGridView>(form);
+				int categoria = -1;
+				foreach (DataGridViewColumn column in grid.Columns)
+					if (column.DataPropertyName == "CATEGORIA")
+						categoria = column.Index;
+				grid.CurrentCell = grid.Rows[0].Cells[categoria];
+				grid.BeginEdit(false);
+				Application.DoEvents();
+				SOLRITRALookup lookup = ((SOLRITRAPopupContainerControlLookup)((RepositoryItemPopupContainerEdit)
+					form.masterView.Columns["CATEGORIA"].ColumnEdit).PopupControl).LookupControl;
+				Assert.True(lookup.Parent.Parent is ToolStripDropDown && lookup.Parent.Parent.Visible);
+				ModalSteps.Run(() => ModalSteps.Find<Button>(lookup, "buttonLookup").PerformClick(), dialog =>
+				{
+					DataGridView rows = Find<DataGridView>(dialog);
+					rows.CurrentCell = rows.Rows[1].Cells[rows.Columns["CODCATEGORIA"].Index];
+					ModalSteps.Find<Button>(dialog, "buttonOk").PerformClick();
+				});
+				Assert.Equal("FRM", grid.Rows[0].Cells[categoria].Value);
+			}
+			finally
+			{
+				ModalDialogs.CloseNext(() => form.Close());
+			}
 		}
 	}
 }
