@@ -446,7 +446,7 @@ namespace CyroTro.WinForms
 			{
 				_settingValue--;
 			}
-			ResetCurrentItem();
+			RefreshControls(new string[] { field });
 		}
 
 		/// <summary>
@@ -455,6 +455,11 @@ namespace CyroTro.WinForms
 		public void RefreshControls(string[] fields)
 		{
 			ResetCurrentItem();
+			// Mono não relê os controles no ResetCurrentItem: cada ligação destes campos relê o valor.
+			foreach (Binding binding in CurrencyManager.Bindings)
+				foreach (string field in fields)
+					if (string.Compare(binding.BindingMemberInfo.BindingField, field, true) == 0)
+						binding.ReadValue();
 		}
 		#endregion
 

@@ -117,7 +117,7 @@ namespace CyroTro.Tests
 			action.MustConsumeLicence = false;
 			string waiting = null;
 			int rows = 0;
-			object chosen = null;
+			string chosen = null;
 			ModalSteps.Run(() => action.Execute((object[])null), form =>
 			{
 				TextBox text = (TextBox)ModalSteps.Find<SOLRITRALookup>(form, "lookupCategoria").Controls[0];
@@ -138,12 +138,13 @@ namespace CyroTro.Tests
 				MethodInfo keyDown = typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance);
 				keyDown.Invoke(text, new object[] { new KeyEventArgs(Keys.Down) });
 				keyDown.Invoke(text, new object[] { new KeyEventArgs(Keys.Enter) });
-				chosen = ((DataRowView)((SOLRITRAFormEdit)form).bindingSource.Current)["CATEGORIA"];
+				chosen = ((DataRowView)((SOLRITRAFormEdit)form).bindingSource.Current)["CATEGORIA"] + "|"
+					+ ModalSteps.Find<SOLRITRATextBox>(form, "textCategoria").Text;
 				form.DialogResult = DialogResult.OK;
 			});
 			Assert.Equal("Digite mais 1 caractere(s) para iniciar a pesquisa.", waiting);
 			Assert.Equal(2, rows);
-			Assert.Equal("FRM", chosen);
+			Assert.Equal("FRM|FRM", chosen);
 		}
 	
 		[Fact]
