@@ -407,7 +407,7 @@ namespace CyroTro.WinForms
 		protected override void OnBindingSourceChanged()
 		{
 			_result.Clear();
-			SyncServer();
+			StartLookup();
 			ShowText();
 		}
 

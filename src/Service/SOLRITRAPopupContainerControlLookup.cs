@@ -17,9 +17,10 @@ namespace CyroTro.WinForms.Service
 		public SOLRITRAPopupContainerControlLookup()
 		{
 			_lookupControl = new SOLRITRALookup();
+			// A altura do lookup, lida antes que o Dock o estique até a do painel.
+			Height = _lookupControl.Height;
 			_lookupControl.Dock = DockStyle.Fill;
 			Controls.Add(_lookupControl);
-			Height = _lookupControl.Height;
 		}
 
 		public SOLRITRALookup LookupControl

@@ -179,6 +179,7 @@ namespace CyroTro.Tests
 				SOLRITRALookup lookup = ((SOLRITRAPopupContainerControlLookup)((RepositoryItemPopupContainerEdit)
 					form.masterView.Columns["CATEGORIA"].ColumnEdit).PopupControl).LookupControl;
 				Assert.True(lookup.Parent.Parent is ToolStripDropDown && lookup.Parent.Parent.Visible);
+				Assert.Equal("Ferragens", lookup.Controls[0].Text);
 				ModalSteps.Run(() => ModalSteps.Find<Button>(lookup, "buttonLookup").PerformClick(), dialog =>
 				{
 					DataGridView rows = Find<DataGridView>(dialog);
