@@ -2311,9 +2311,9 @@ namespace CyroTro.WinForms
 				Infragistics.Win.UltraWinGrid.DocumentExport.UltraGridDocumentExporter ue = new Infragistics.Win.UltraWinGrid.DocumentExport.UltraGridDocumentExporter();
 
 				if (_dataGridView != null)
-					ue.Export(CreateTempUltraGrid(), saveDlg.FileName, (fileExt.ToUpper() == "PDF") ? GridExportFileFormat.PDF : GridExportFileFormat.XPS);
+					using (UltraGrid tempGrid = CreateTempUltraGrid()) ue.Export(tempGrid, saveDlg.FileName, (fileExt.ToUpper() == "PDF") ? GridExportFileFormat.PDF : GridExportFileFormat.XPS);
 				else if (_devGridView != null)
-					ue.Export(CreateTempDevToUltraGrid(), saveDlg.FileName, (fileExt.ToUpper() == "PDF") ? GridExportFileFormat.PDF : GridExportFileFormat.XPS);
+					using (UltraGrid tempGrid = CreateTempDevToUltraGrid()) ue.Export(tempGrid, saveDlg.FileName, (fileExt.ToUpper() == "PDF") ? GridExportFileFormat.PDF : GridExportFileFormat.XPS);
 
 				if (File.Exists(saveDlg.FileName))
 				{
@@ -2333,9 +2333,9 @@ namespace CyroTro.WinForms
 				Infragistics.Win.UltraWinGrid.ExcelExport.UltraGridExcelExporter ue = new Infragistics.Win.UltraWinGrid.ExcelExport.UltraGridExcelExporter();
 
 				if (_dataGridView != null)
-					ue.Export(CreateTempUltraGrid(), saveDlg.FileName);
+					using (UltraGrid tempGrid = CreateTempUltraGrid()) ue.Export(tempGrid, saveDlg.FileName);
 				else if (_devGridView != null)
-					ue.Export(CreateTempDevToUltraGrid(), saveDlg.FileName);
+					using (UltraGrid tempGrid = CreateTempDevToUltraGrid()) ue.Export(tempGrid, saveDlg.FileName);
 			}
 			// Checked even after a cancelled dialog, in which case the previously used file name
 			// is tested.

@@ -1,9 +1,13 @@
 using System;
 using System.Data;
 using System.IO;
+using System.IO.Packaging;
+using System.Text;
 using System.Windows.Forms;
 using CyroTro.Client;
 using CyroTro.WinForms;
+using NPOI.HSSF.UserModel;
+using NPOI.SS.UserModel;
 using Xunit;
 
 namespace CyroTro.Tests
@@ -110,6 +114,87 @@ namespace CyroTro.Tests
 				timer.Start();
 			});
 			Assert.Equal("1 Mochila", shown);
+		}
+
+		/// <summary>
+		/// Passo do diálogo "Salvar" do Mono: escreve o arquivo e salva. O diálogo recusa salvar
+		/// quando a pasta em que abriu não existe (a Área de Trabalho, numa máquina sem ela).
+		/// </summary>
+		internal static Action<Form> SaveAs(string file)
+		{
+			return f =>
+			{
+				Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop, Environment.SpecialFolderOption.DoNotVerify));
+				foreach (Control control in f.Controls)
+					if (control is ComboBox && control.Text == "")
+						control.Text = file;
+				ModalSteps.FindButton(f, "Save").PerformClick();
+			};
+		}
+
+		/// <summary>Lê de volta cada arquivo exportado: a planilha, o PDF e a página do XPS.</summary>
+		internal static string ReadExported(string file)
+		{
+			string text;
+			if (file.EndsWith(".xls"))
+			{
+				StringBuilder cells = new StringBuilder();
+				using (FileStream stream = File.OpenRead(file))
+				{
+					ISheet sheet = new HSSFWorkbook(stream).GetSheetAt(0);
+					for (int i = 0; i <= sheet.LastRowNum; i++)
+					{
+						foreach (ICell cell in sheet.GetRow(i).Cells)
+							cells.Append(cell.ToString()).Append(';');
+						cells.Append('\n');
+					}
+				}
+				text = cells.ToString();
+			}
+			else if (file.EndsWith(".xps"))
+				using (Package package = Package.Open(file, FileMode.Open, FileAccess.Read))
+				using (StreamReader page = new StreamReader(package.GetPart(new Uri("/Documents/1/Pages/1.fpage", UriKind.Relative)).GetStream()))
+					text = page.ReadToEnd();
+			else
+				text = Encoding.GetEncoding(1252).GetString(File.ReadAllBytes(file));
+			File.Delete(file);
+			return text;
+		}
+
+		[Fact]
+		public void TheQueryResult_IsExportedToCsvXlsPdfAndXps_WithItsRows()
+		{
+			string name = Path.Combine(Path.GetTempPath(), "conssql-" + Guid.NewGuid().ToString("N"));
+			Action<Form> no = f => f.DialogResult = DialogResult.No;
+			ModalSteps.Run(() => SOLRITRAFormConsSQLExec.ExecSQL(1, "G", "TODOS", true), form =>
+			{
+				SOLRITRAFormConsSQLExec exec = (SOLRITRAFormConsSQLExec)form;
+				Timer timer = new Timer();
+				timer.Interval = 50;
+				timer.Tick += delegate
+				{
+					if (exec.Result == null)
+						return;
+					timer.Stop();
+					// Exportar: CSV, XLS, PDF e XPS, na ordem do menu.
+					ToolBarButton export = (ToolBarButton)typeof(SOLRITRAFormConsSQLExec).GetField("btnExport",
+						System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(exec);
+					foreach (MenuItem item in export.DropDownMenu.MenuItems)
+						item.PerformClick();
+					form.Close();
+				};
+				timer.Start();
+			}, SaveAs(name + ".csv"), no, SaveAs(name + ".xls"), no, SaveAs(name + ".pdf"), no, SaveAs(name + ".xps"), no);
+
+			string[] csv = ReadExported(name + ".csv").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+			Assert.Equal(4, csv.Length);
+			Assert.Contains("Mochila", csv[3]);
+			string[] xls = ReadExported(name + ".xls").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
+			Assert.Equal(new[] { "CODIGO;NOME;", "1;Lápis;", "2;Caderno;", "3;Mochila;" }, xls);
+			string pdf = ReadExported(name + ".pdf");
+			Assert.StartsWith("%PDF", pdf);
+			Assert.Contains("(Lápis) Tj", pdf);
+			Assert.Contains("UnicodeString=\"Mochila\"", ReadExported(name + ".xps"));
 		}
 
 		[Fact]

@@ -126,19 +126,26 @@ namespace CyroTro.Tests
 				// Exportar para CSV, pelo menu do botão de exportação: as colunas visíveis.
 				string csv = Path.Combine(Path.GetTempPath(), "lista-" + Guid.NewGuid().ToString("N") + ".csv");
 				ToolBarButton export = (ToolBarButton)Field(view.toolBar, "btnExportCsv");
-				ModalSteps.Run(() => export.DropDownMenu.MenuItems[0].PerformClick(), f =>
-				{
-					foreach (Control control in f.Controls)
-						if (control is ComboBox && control.Text == "")
-							control.Text = csv;
-					ModalSteps.FindButton(f, "Save").PerformClick();
-				}, f => f.DialogResult = DialogResult.No);
+				ModalSteps.Run(() => export.DropDownMenu.MenuItems[0].PerformClick(), ConsSQLTests.SaveAs(csv), f => f.DialogResult = DialogResult.No);
 				string[] lines = File.ReadAllLines(csv);
 				File.Delete(csv);
 				Assert.Equal(4, lines.Length);
 				Assert.Contains("Nome do Campo", lines[0]);
 				Assert.DoesNotContain("Descrição", lines[0]);
 				Assert.Contains("CAMPO3", lines[3]);
+
+				// XLS, PDF e XPS: as colunas visíveis e as linhas; a lista continua à vista.
+				int controls = grid.Parent.Controls.Count;
+				foreach (string ext in new[] { ".xls", ".pdf", ".xps" })
+				{
+					string file = Path.ChangeExtension(csv, ext);
+					ModalSteps.Run(() => export.DropDownMenu.MenuItems[Array.IndexOf(new[] { "", ".xls", ".pdf", ".xps" }, ext)].PerformClick(),
+						ConsSQLTests.SaveAs(file), f => f.DialogResult = DialogResult.No);
+					string text = ConsSQLTests.ReadExported(file);
+					Assert.Contains("CAMPO3", text);
+					Assert.DoesNotContain("Campo CAMPO3", text);
+				}
+				Assert.Equal(controls, grid.Parent.Controls.Count);
 			}
 			finally
 			{
@@ -157,5 +164,6 @@ namespace CyroTro.Tests
 				view.Close();
 			}
 		}
+
 	}
 }
