@@ -403,7 +403,7 @@ namespace CyroTro.WinForms
             foreach (DataRow row in table.Rows)
             {
                 nomeAction = Convert.ToString(row["NOMEACTION"]);
-                actionView = (SOLRITRAActionView)SOLRITRABroker.CreateAction(nomeAction);
+                actionView = SOLRITRABroker.CreateAction(nomeAction) as SOLRITRAActionView;
                 if (actionView != null)
                 {
                     // Actions are sorted by caption for the menu. Two actions with the same

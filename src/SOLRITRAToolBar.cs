@@ -935,19 +935,26 @@ namespace CyroTro.WinForms
         #endregion
 		#region ExportToCsv()
 		/// <summary>
-		/// Method to export to a CSV file
+		/// The grid's visible columns in display order. Mono's column collection ignores the state
+		/// filters (GetColumnCount/GetFirstColumn/GetNextColumn find no visible column).
 		/// </summary>
-		private void ExportToCsv()
+		private System.Collections.Generic.List<DataGridViewColumn> GetVisibleColumns()
 		{
-			bool allowExportRecords = false;
-			// Mono's column collection ignores the state filters (GetColumnCount/GetFirstColumn
-			// find no visible column), so the visible columns are taken here in display order.
 			System.Collections.Generic.List<DataGridViewColumn> visibleColumns = new System.Collections.Generic.List<DataGridViewColumn>();
 			if (_dataGridView != null)
 				foreach (DataGridViewColumn visibleColumn in _dataGridView.Columns)
 					if (visibleColumn.Visible)
 						visibleColumns.Add(visibleColumn);
 			visibleColumns.Sort(delegate(DataGridViewColumn a, DataGridViewColumn b) { return a.DisplayIndex.CompareTo(b.DisplayIndex); });
+			return visibleColumns;
+		}
+		/// <summary>
+		/// Method to export to a CSV file
+		/// </summary>
+		private void ExportToCsv()
+		{
+			bool allowExportRecords = false;
+			System.Collections.Generic.List<DataGridViewColumn> visibleColumns = GetVisibleColumns();
 
 			// The DataGridView needs more than one visible column, while the DevExpress view needs
 			// at least one.
@@ -1003,9 +1010,10 @@ namespace CyroTro.WinForms
 		private void PrintDocument()
 		{
 			bool allowPrintDocument = false;
+			System.Collections.Generic.List<DataGridViewColumn> visibleColumns = GetVisibleColumns();
 			
-			DataGridViewColumn column = DataGridView.Columns.GetFirstColumn(DataGridViewElementStates.Visible);
-			for (int j = 0; j < DataGridView.DisplayedColumnCount(false); j++)
+			DataGridViewColumn column = visibleColumns.Count > 0 ? visibleColumns[0] : null;
+			for (int j = 0; j < visibleColumns.Count; j++)
 			{
 				// Printing is allowed only if at least one displayed column's NullValue is not a
 				// bitmap or a boolean text. Image and checkbox columns alone give nothing to
@@ -1017,7 +1025,7 @@ namespace CyroTro.WinForms
 					allowPrintDocument = true;
 				}
 				
-				column = DataGridView.Columns.GetNextColumn(column, DataGridViewElementStates.Visible, DataGridViewElementStates.None);
+				column = (j + 1 < visibleColumns.Count) ? visibleColumns[j + 1] : null;
 			}
 			
 			if (!allowPrintDocument)
@@ -1039,14 +1047,14 @@ namespace CyroTro.WinForms
 			for (int i = 0; i < DataGridView.RowCount; i++)
 			{
 				column = null;
-				for (int j = 0; j < DataGridView.DisplayedColumnCount(false); j++)
+				for (int j = 0; j < visibleColumns.Count; j++)
 				{
 					// The first pass takes the first visible column, and later passes step to the
 					// next visible one, in display order.
 					if (column == null)
-						column = DataGridView.Columns.GetFirstColumn(DataGridViewElementStates.Visible);
+						column = visibleColumns[0];
 					else
-						column = DataGridView.Columns.GetNextColumn(column, DataGridViewElementStates.Visible, DataGridViewElementStates.None);
+						column = visibleColumns[j];
 					
 					if (column != null)
 					{

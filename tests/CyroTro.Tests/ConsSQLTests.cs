@@ -1,7 +1,11 @@
 using System;
 using System.Data;
+using System.Drawing;
+using System.Drawing.Printing;
 using System.IO;
 using System.IO.Packaging;
+using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using CyroTro.Client;
@@ -161,12 +165,109 @@ namespace CyroTro.Tests
 			return text;
 		}
 
-		[Fact]
-		public void TheQueryResult_IsExportedToCsvXlsPdfAndXps_WithItsRows()
+		/// <summary>
+		/// Enquanto a ação roda, a visualização de impressão que ela abre recebe o passo e fecha;
+		/// o aviso do Mono de que não há impressora é fechado.
+		/// </summary>
+		internal static void Preview(Action action, Action<Form> step)
 		{
-			string name = Path.Combine(Path.GetTempPath(), "conssql-" + Guid.NewGuid().ToString("N"));
-			Action<Form> no = f => f.DialogResult = DialogResult.No;
-			ModalSteps.Run(() => SOLRITRAFormConsSQLExec.ExecSQL(1, "G", "TODOS", true), form =>
+			bool done = false;
+			Exception failure = null;
+			Timer timer = new Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				// Primeiro o aviso, que a visualização abre por cima de si; depois a visualização.
+				Form[] forms = Application.OpenForms.Cast<Form>().ToArray();
+				Form warning = forms.FirstOrDefault(form => form.GetType().Name == "MessageBoxForm");
+				Form preview = forms.FirstOrDefault(form => form is PrintPreviewDialog && form.Visible);
+				if (warning != null)
+					warning.Close();
+				else if (preview != null)
+				{
+					if (!done)
+						try
+						{
+							step(preview);
+						}
+						catch (Exception e)
+						{
+							failure = e;
+						}
+					done = true;
+					preview.Close();
+				}
+			};
+			timer.Start();
+			try
+			{
+				action();
+			}
+			finally
+			{
+				timer.Stop();
+				timer.Dispose();
+			}
+			Assert.True(done);
+			if (failure != null)
+				throw new InvalidOperationException("Falha na visualização da impressão.", failure);
+		}
+
+		/// <summary>
+		/// Desenha numa imagem a primeira página da visualização de impressão (sem impressora o
+		/// Mono não a mostra).
+		/// </summary>
+		internal static Bitmap PrintPage(Form preview)
+		{
+			PrintDocument document = ((PrintPreviewDialog)preview).Document;
+			Bitmap page = new Bitmap(850, 1100);
+			using (Graphics graphics = Graphics.FromImage(page))
+			{
+				graphics.Clear(Color.White);
+				Rectangle bounds = new Rectangle(0, 0, page.Width, page.Height);
+				Raise(document, "OnBeginPrint", new PrintEventArgs());
+				Raise(document, "OnPrintPage", new PrintPageEventArgs(graphics, Rectangle.Inflate(bounds, -50, -50), bounds, null));
+			}
+			return page;
+		}
+
+		private static void Raise(object owner, string method, EventArgs e)
+		{
+			owner.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(owner, new object[] { e });
+		}
+
+		/// <summary>As faixas de texto da página, de cima para baixo.</summary>
+		private static int TextLines(Bitmap page)
+		{
+			int lines = 0;
+			bool inLine = false;
+			for (int y = 0; y < page.Height; y++)
+			{
+				bool ink = false;
+				for (int x = 0; x < page.Width && !ink; x++)
+					ink = page.GetPixel(x, y).GetBrightness() < 0.5f;
+				if (ink && !inLine)
+					lines++;
+				inLine = ink;
+			}
+			return lines;
+		}
+
+		private static object Field(object owner, string name)
+		{
+			return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+		}
+
+		/// <summary>
+		/// Roda a consulta e, com o resultado na tela, o passo no formulário, que então fecha; uma
+		/// falha do passo é lançada pela ação (Run).
+		/// </summary>
+		private static void WithResult(string codSentenca, Action<SOLRITRAFormConsSQLExec> step, params Action<Form>[] dialogs)
+		{
+			Exception failure = null;
+			Action<Form>[] steps = new Action<Form>[dialogs.Length + 1];
+			dialogs.CopyTo(steps, 1);
+			steps[0] = form =>
 			{
 				SOLRITRAFormConsSQLExec exec = (SOLRITRAFormConsSQLExec)form;
 				Timer timer = new Timer();
@@ -176,14 +277,51 @@ namespace CyroTro.Tests
 					if (exec.Result == null)
 						return;
 					timer.Stop();
-					// Exportar: CSV, XLS, PDF e XPS, na ordem do menu.
-					ToolBarButton export = (ToolBarButton)typeof(SOLRITRAFormConsSQLExec).GetField("btnExport",
-						System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(exec);
-					foreach (MenuItem item in export.DropDownMenu.MenuItems)
-						item.PerformClick();
+					try
+					{
+						step(exec);
+					}
+					catch (Exception e)
+					{
+						failure = e;
+					}
 					form.Close();
 				};
 				timer.Start();
+			};
+			ModalSteps.Run(() => SOLRITRAFormConsSQLExec.ExecSQL(1, "G", codSentenca, true), steps);
+			if (failure != null)
+				throw new InvalidOperationException("Falha no formulário da consulta.", failure);
+		}
+
+		[Fact]
+		public void TheQueryResult_IsPrinted_WithItsRows()
+		{
+			int lines = 0;
+			WithResult("TODOS", exec =>
+			{
+				ToolBar bar = (ToolBar)Field(exec, "toolBar");
+				Preview(() => typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.Instance | BindingFlags.NonPublic)
+					.Invoke(bar, new object[] { new ToolBarButtonClickEventArgs((ToolBarButton)Field(exec, "btnImprimir")) }), f =>
+				{
+					using (Bitmap page = PrintPage(f))
+						lines = TextLines(page);
+				});
+			});
+			// O título, o cabeçalho e os três produtos.
+			Assert.Equal(5, lines);
+		}
+
+		[Fact]
+		public void TheQueryResult_IsExportedToCsvXlsPdfAndXps_WithItsRows()
+		{
+			string name = Path.Combine(Path.GetTempPath(), "conssql-" + Guid.NewGuid().ToString("N"));
+			Action<Form> no = f => f.DialogResult = DialogResult.No;
+			// Exportar: CSV, XLS, PDF e XPS, na ordem do menu.
+			WithResult("TODOS", exec =>
+			{
+				foreach (MenuItem item in ((ToolBarButton)Field(exec, "btnExport")).DropDownMenu.MenuItems)
+					item.PerformClick();
 			}, SaveAs(name + ".csv"), no, SaveAs(name + ".xls"), no, SaveAs(name + ".pdf"), no, SaveAs(name + ".xps"), no);
 
 			string[] csv = ReadExported(name + ".csv").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
@@ -195,6 +333,54 @@ namespace CyroTro.Tests
 			Assert.StartsWith("%PDF", pdf);
 			Assert.Contains("(Lápis) Tj", pdf);
 			Assert.Contains("UnicodeString=\"Mochila\"", ReadExported(name + ".xps"));
+		}
+
+		[Fact]
+		public void ALinkedAction_OpensTheRecordOfTheActiveRow_AndAnActionThatIsNotAViewIsLeftOut()
+		{
+			SOLRITRADataClient client = new SOLRITRADataClient("ExemploProdutoServer");
+			DataSet products = new DataSet();
+			client.ReadSchema(products, null);
+			foreach (string code in new[] { "P1", "P2" })
+			{
+				DataRow row = products.Tables[0].NewRow();
+				row["CODPRODUTO"] = code;
+				row["NOME"] = "Produto " + code;
+				products.Tables[0].Rows.Add(row);
+			}
+			client.SaveRecord(products, null);
+			Store("PRODUTOS", "Produtos do exemplo", "SELECT NOME, CODPRODUTO FROM EXPRODUTO ORDER BY CODPRODUTO");
+			TestDatabase.Run("INSERT INTO GCONSSQLACTIONS (CODCOLIGADA, APLICACAO, CODSENTENCA, NOMEACTION, PADRAO) VALUES " +
+				"(1, 'G', 'PRODUTOS', 'ExemploProdutoAction', 1), (1, 'G', 'PRODUTOS', 'SOLRITRAActionAppointmentProvider', 0)");
+			TestDatabase.Run("INSERT INTO GCONSSQLACTIONSKEY (CODCOLIGADA, APLICACAO, CODSENTENCA, NOMEACTION, ORDEM, COLUNA) VALUES " +
+				"(1, 'G', 'PRODUTOS', 'ExemploProdutoAction', 1, 'CODPRODUTO')");
+
+			string menu = "";
+			string opened = null;
+			WithResult("PRODUTOS", exec =>
+			{
+				ToolStripItem run = null;
+				foreach (ToolStripItem item in ((ContextMenuStrip)Field(exec, "contextMenuResult")).Items)
+				{
+					menu += item.Text + "|";
+					if (item.Tag is SOLRITRAActionView)
+						run = item;
+				}
+				// The test begins behind the licence gate (the licence server always refuses).
+				((SOLRITRAAction)run.Tag).MustConsumeLicence = false;
+				int index = 0;
+				foreach (Infragistics.Win.UltraWinGrid.UltraGridRow row in ((Infragistics.Win.UltraWinGrid.UltraGrid)Field(exec, "gridResult")).Rows)
+					if (index++ == 1)
+						row.Activate();
+				ModalSteps.Run(() => run.PerformClick(), f =>
+				{
+					opened = Convert.ToString(((SOLRITRAFormEdit)f).bindingSource.Row["NOME"]);
+					f.Close();
+				});
+			});
+			Assert.StartsWith("Produtos|", menu);
+			Assert.DoesNotContain("Agenda", menu);
+			Assert.Equal("Produto P2", opened);
 		}
 
 		[Fact]

@@ -165,5 +165,32 @@ namespace CyroTro.Tests
 			}
 		}
 
+		[Fact]
+		public void Print_ListsTheVisibleColumnsAndRows_InThePreview()
+		{
+			Seed("CAMPO1", "CAMPO2");
+			SOLRITRAFormView view = Open();
+			try
+			{
+				string[] report = null;
+				System.Collections.Generic.List<int> printed = new System.Collections.Generic.List<int>();
+				ConsSQLTests.Preview(() => Click(view, "btnPrintDocument"), f =>
+				{
+					report = (string[])Field(view.toolBar, "report");
+					((CyroTro.Report.SOLRITRAPrint)Field(view.toolBar, "solritraPrint")).PrintingLine += (sender, e) => printed.Add(e.CurrentLineIndex);
+					ConsSQLTests.PrintPage(f).Dispose();
+				});
+				// Cada coluna visível com a sua largura (o título cortado nela); a caixa de marcar fica fora.
+				Assert.Equal(5, report.Length);
+				Assert.StartsWith("Coligada Aplicaçã Tabela   Nome do ", report[2]);
+				Assert.Contains(" PFUNC    CAMPO1 ", report[3]);
+				Assert.Contains(" PFUNC    CAMPO2 ", report[4]);
+				Assert.Equal(new[] { 0, 1, 2, 3, 4 }, printed);
+			}
+			finally
+			{
+				view.Close();
+			}
+		}
 	}
 }
