@@ -461,10 +461,10 @@ namespace CyroTro.WinForms
             // repeated ORDEM for the same action makes SortedList.Add throw.
             SortedList<int, string> valuesOrder = new SortedList<int, string>();
 
-            // Key rows are matched to the action by its runtime type name, not by NOMEACTION as
-            // created, so the stored name must equal the class name.
+            // Key rows are matched to the action by its class name, short or full (the broker
+            // creates the action from either).
             foreach (DataRow row in ConsultaSQL.Tables["GConsSQLActionsKey"].Rows)
-                if (String.Compare(Convert.ToString(row["NOMEACTION"]), actionName) == 0)
+                if (String.Compare(Convert.ToString(row["NOMEACTION"]), actionName) == 0 || String.Compare(Convert.ToString(row["NOMEACTION"]), action.GetType().FullName) == 0)
                     valuesOrder.Add(Convert.ToInt32(row["ORDEM"]), Convert.ToString(row["COLUNA"]));
 
             //
@@ -1183,7 +1183,7 @@ namespace CyroTro.WinForms
             // The row or cell under the mouse is activated first so ExecuteAction reads the row
             // that was right-clicked. The menu is cancelled when the click is not on a row or
             // cell.
-            Point p = gridResult.Parent.PointToClient(Cursor.Position);
+            Point p = gridResult.PointToClient(Cursor.Position);
             UIElement clicked = gridResult.DisplayLayout.UIElement.ElementFromPoint(p);
             if (clicked == null)
             {

@@ -269,7 +269,9 @@ namespace CyroTro.WinForms
         private void treeViewSQL_DoubleClick(object sender, EventArgs e)
         {
             // Browse mode runs the chosen query and closes; return mode sets OK so Execute can
-            // read the selection.
+            // read the selection. Only a query node (the last level) is chosen, not a company.
+            if (treeViewSQL.SelectedNode == null || !treeViewSQL.IsLastLevel(treeViewSQL.SelectedNode))
+                return;
             if (!_executeReturn)
             {
                 System.Data.DataRow row = treeViewSQL.GetSelectedRow();

@@ -1746,7 +1746,7 @@ namespace CyroTro.WinForms
 		}
 		
 		[Category("GARMEREL Sistemas")]
-		[DefaultValue(true)]
+		[DefaultValue(false)]
 		public bool AllowSQLView
 		{
 			get { return _allowSQLView; }

@@ -351,9 +351,9 @@ namespace CyroTro.Tests
 			client.SaveRecord(products, null);
 			Store("PRODUTOS", "Produtos do exemplo", "SELECT NOME, CODPRODUTO FROM EXPRODUTO ORDER BY CODPRODUTO");
 			TestDatabase.Run("INSERT INTO GCONSSQLACTIONS (CODCOLIGADA, APLICACAO, CODSENTENCA, NOMEACTION, PADRAO) VALUES " +
-				"(1, 'G', 'PRODUTOS', 'ExemploProdutoAction', 1), (1, 'G', 'PRODUTOS', 'SOLRITRAActionAppointmentProvider', 0)");
+				"(1, 'G', 'PRODUTOS', 'CyroTro.Example.ExemploProdutoAction', 1), (1, 'G', 'PRODUTOS', 'SOLRITRAActionAppointmentProvider', 0)");
 			TestDatabase.Run("INSERT INTO GCONSSQLACTIONSKEY (CODCOLIGADA, APLICACAO, CODSENTENCA, NOMEACTION, ORDEM, COLUNA) VALUES " +
-				"(1, 'G', 'PRODUTOS', 'ExemploProdutoAction', 1, 'CODPRODUTO')");
+				"(1, 'G', 'PRODUTOS', 'CyroTro.Example.ExemploProdutoAction', 1, 'CODPRODUTO')");
 
 			string menu = "";
 			string opened = null;
@@ -381,6 +381,48 @@ namespace CyroTro.Tests
 			Assert.StartsWith("Produtos|", menu);
 			Assert.DoesNotContain("Agenda", menu);
 			Assert.Equal("Produto P2", opened);
+		}
+
+		[Fact]
+		public void TheBrowser_RunsAQueryOnDoubleClick_ButNotACompany()
+		{
+			string ran = "";
+			Timer closer = new Timer();
+			closer.Interval = 100;
+			closer.Tick += delegate
+			{
+				foreach (Form exec in Application.OpenForms.OfType<SOLRITRAFormConsSQLExec>().ToArray())
+				{
+					ran += ModalSteps.TextOf(exec);
+					exec.Close();
+				}
+			};
+			closer.Start();
+			using (SOLRITRAFormConsSQLView browser = new SOLRITRAFormConsSQLView())
+			{
+				browser.Show();
+				SOLRITRATreeView tree = Find<SOLRITRATreeView>(browser);
+				TreeNode company = tree.Nodes[0];
+				tree.SelectedNode = company;
+				Raise(tree, "OnDoubleClick", EventArgs.Empty);
+				Assert.Equal("", ran);
+				tree.SelectedNode = company.Nodes.Cast<TreeNode>().First(node => node.Text.StartsWith("TODOS"));
+				Raise(tree, "OnDoubleClick", EventArgs.Empty);
+			}
+			closer.Dispose();
+			Assert.Contains("Todos os produtos", ran);
+		}
+
+		[Fact]
+		public void TheToolBar_KeepsAnSQLButtonTurnedOnInTheDesigner()
+		{
+			using (SOLRITRAToolBar bar = new SOLRITRAToolBar())
+			{
+				System.ComponentModel.PropertyDescriptor allow = System.ComponentModel.TypeDescriptor.GetProperties(bar)["AllowSQLView"];
+				Assert.False(allow.ShouldSerializeValue(bar));
+				bar.AllowSQLView = true;
+				Assert.True(allow.ShouldSerializeValue(bar));
+			}
 		}
 
 		[Fact]
