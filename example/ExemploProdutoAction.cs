@@ -12,6 +12,8 @@ namespace CyroTro.Example
 		{
 			DataServerName = "ExemploProdutoServer";
 			FormName = "ExemploProdutoForm";
+			// O botão SQL da barra abre as consultas SQL com a linha atual como parâmetros.
+			AllowSQLView = true;
 		}
 	}
 }

@@ -384,6 +384,36 @@ namespace CyroTro.Tests
 		}
 
 		[Fact]
+		public void TheExamplesListToolBar_OpensTheBrowser_WithTheStoredQueries()
+		{
+			CyroTro.Example.ExemploProdutoAction action = new CyroTro.Example.ExemploProdutoAction();
+			// The test begins behind the licence gate (the licence server always refuses).
+			action.MustConsumeLicence = false;
+			action.UseFilter = false;
+			action.UserFilter = new object[] { "1 = 1" };
+			action.ShowView(null);
+			SOLRITRAFormView list = (SOLRITRAFormView)action.FormView;
+			string queries = "";
+			try
+			{
+				ToolBarButton sql = (ToolBarButton)Field(list.toolBar, "btnSQLView");
+				Assert.True(sql.Visible);
+				ModalSteps.Run(() => typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.Instance | BindingFlags.NonPublic)
+					.Invoke(Field(list.toolBar, "toolBar"), new object[] { new ToolBarButtonClickEventArgs(sql) }), browser =>
+				{
+					foreach (TreeNode query in Find<SOLRITRATreeView>(browser).Nodes[0].Nodes)
+						queries += query.Text + "|";
+					browser.Close();
+				});
+			}
+			finally
+			{
+				list.Close();
+			}
+			Assert.Equal("CAROS - Produtos caros|TODOS - Todos os produtos|", queries);
+		}
+
+		[Fact]
 		public void TheBrowser_RunsAQueryOnDoubleClick_ButNotACompany()
 		{
 			string ran = "";
