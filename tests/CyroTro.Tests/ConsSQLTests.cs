@@ -428,18 +428,25 @@ namespace CyroTro.Tests
 				}
 			};
 			closer.Start();
-			using (SOLRITRAFormConsSQLView browser = new SOLRITRAFormConsSQLView())
+			string company = null;
+			try
 			{
-				browser.Show();
-				SOLRITRATreeView tree = Find<SOLRITRATreeView>(browser);
-				TreeNode company = tree.Nodes[0];
-				tree.SelectedNode = company;
-				Raise(tree, "OnDoubleClick", EventArgs.Empty);
-				Assert.Equal("", ran);
-				tree.SelectedNode = company.Nodes.Cast<TreeNode>().First(node => node.Text.StartsWith("TODOS"));
-				Raise(tree, "OnDoubleClick", EventArgs.Empty);
+				using (SOLRITRAFormConsSQLView browser = new SOLRITRAFormConsSQLView())
+				{
+					browser.Show();
+					SOLRITRATreeView tree = Find<SOLRITRATreeView>(browser);
+					tree.SelectedNode = tree.Nodes[0];
+					Raise(tree, "OnDoubleClick", EventArgs.Empty);
+					company = ran;
+					tree.SelectedNode = tree.Nodes[0].Nodes.Cast<TreeNode>().First(node => node.Text.StartsWith("TODOS"));
+					Raise(tree, "OnDoubleClick", EventArgs.Empty);
+				}
 			}
-			closer.Dispose();
+			finally
+			{
+				closer.Dispose();
+			}
+			Assert.Equal("", company);
 			Assert.Contains("Todos os produtos", ran);
 		}
 
