@@ -126,19 +126,26 @@ namespace CyroTro.Tests
 				// Exportar para CSV, pelo menu do botão de exportação: as colunas visíveis.
 				string csv = Path.Combine(Path.GetTempPath(), "lista-" + Guid.NewGuid().ToString("N") + ".csv");
 				ToolBarButton export = (ToolBarButton)Field(view.toolBar, "btnExportCsv");
-				ModalSteps.Run(() => export.DropDownMenu.MenuItems[0].PerformClick(), f =>
-				{
-					foreach (Control control in f.Controls)
-						if (control is ComboBox && control.Text == "")
-							control.Text = csv;
-					ModalSteps.FindButton(f, "Save").PerformClick();
-				}, f => f.DialogResult = DialogResult.No);
+				ModalSteps.Run(() => export.DropDownMenu.MenuItems[0].PerformClick(), ConsSQLTests.SaveAs(csv), f => f.DialogResult = DialogResult.No);
 				string[] lines = File.ReadAllLines(csv);
 				File.Delete(csv);
 				Assert.Equal(4, lines.Length);
 				Assert.Contains("Nome do Campo", lines[0]);
 				Assert.DoesNotContain("Descrição", lines[0]);
 				Assert.Contains("CAMPO3", lines[3]);
+
+				// XLS, PDF e XPS: as colunas visíveis e as linhas; a lista continua à vista.
+				int controls = grid.Parent.Controls.Count;
+				foreach (string ext in new[] { ".xls", ".pdf", ".xps" })
+				{
+					string file = Path.ChangeExtension(csv, ext);
+					ModalSteps.Run(() => export.DropDownMenu.MenuItems[Array.IndexOf(new[] { "", ".xls", ".pdf", ".xps" }, ext)].PerformClick(),
+						ConsSQLTests.SaveAs(file), f => f.DialogResult = DialogResult.No);
+					string text = ConsSQLTests.ReadExported(file);
+					Assert.Contains("CAMPO3", text);
+					Assert.DoesNotContain("Campo CAMPO3", text);
+				}
+				Assert.Equal(controls, grid.Parent.Controls.Count);
 			}
 			finally
 			{
@@ -151,6 +158,34 @@ namespace CyroTro.Tests
 			{
 				Assert.False(view.toolBar.DataGridView.Columns["DESCRICAO"].Visible);
 				Assert.True(view.toolBar.DataGridView.Columns["NOMECOLUNA"].Visible);
+			}
+			finally
+			{
+				view.Close();
+			}
+		}
+
+		[Fact]
+		public void Print_ListsTheVisibleColumnsAndRows_InThePreview()
+		{
+			Seed("CAMPO1", "CAMPO2");
+			SOLRITRAFormView view = Open();
+			try
+			{
+				string[] report = null;
+				System.Collections.Generic.List<int> printed = new System.Collections.Generic.List<int>();
+				ConsSQLTests.Preview(() => Click(view, "btnPrintDocument"), f =>
+				{
+					report = (string[])Field(view.toolBar, "report");
+					((CyroTro.Report.SOLRITRAPrint)Field(view.toolBar, "solritraPrint")).PrintingLine += (sender, e) => printed.Add(e.CurrentLineIndex);
+					ConsSQLTests.PrintPage(f).Dispose();
+				});
+				// Cada coluna visível com a sua largura (o título cortado nela); a caixa de marcar fica fora.
+				Assert.Equal(5, report.Length);
+				Assert.StartsWith("Coligada Aplicaçã Tabela   Nome do ", report[2]);
+				Assert.Contains(" PFUNC    CAMPO1 ", report[3]);
+				Assert.Contains(" PFUNC    CAMPO2 ", report[4]);
+				Assert.Equal(new[] { 0, 1, 2, 3, 4 }, printed);
 			}
 			finally
 			{
