@@ -115,6 +115,7 @@ namespace CyroTro.Tests
 			SOLRITRALicence.GetLicence(1, "G", "mestre", "WinForms", ref code, ref message);
 			string file = Path.Combine(Path.GetTempPath(), "usolog-" + Guid.NewGuid().ToString("N") + ".inf");
 
+			Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop, Environment.SpecialFolderOption.DoNotVerify));
 			System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
 			timer.Interval = 100;
 			timer.Tick += delegate
@@ -126,7 +127,7 @@ namespace CyroTro.Tests
 						continue;
 					timer.Stop();
 					foreach (Control control in form.Controls)
-						if (control is ComboBox && control.Text == "TOTVSIS")
+						if (control is ComboBox && ((ComboBox)control).DropDownStyle != ComboBoxStyle.DropDownList)
 							control.Text = file;
 					save.PerformClick();
 					return;
