@@ -547,14 +547,14 @@ namespace CyroTro.WinForms
 				return false;
 			}
 			SOLRITRAExpressionOperator opr = GetSelectedOperator();
-			if ((opr != SOLRITRAExpressionOperator.IS_Between) && (opr != SOLRITRAExpressionOperator.IS_NotBetween))
+			if ((opr != SOLRITRAExpressionOperator.IS_Null) && (opr != SOLRITRAExpressionOperator.IS_NotNull))
 			{
 				if (String.IsNullOrEmpty(Convert.ToString(_control1.Value)))
 				{
 					MessageBox.Show(Resources.SLibCaptionFilterPreenchaValor);
 					return false;
 				}
-				if ((opr == SOLRITRAExpressionOperator.IS_Begin) && (String.IsNullOrEmpty(Convert.ToString(_control2.Value))))
+				if ((opr == SOLRITRAExpressionOperator.IS_Between || opr == SOLRITRAExpressionOperator.IS_NotBetween) && (String.IsNullOrEmpty(Convert.ToString(_control2.Value))))
 				{
 					MessageBox.Show(Resources.SLibCaptionFilterPreenchaValorFinal);
 					return false;
@@ -575,8 +575,8 @@ namespace CyroTro.WinForms
 			}
 
 			// Indexes 0 to 10 check both values against the column's data type, unless the value
-			// control is a lookup. Indexes 11 and up (In, NotIn, Null, NotNull) only require the
-			// first value to be non-empty.
+			// control is a lookup. Indexes 11 and 12 (In, NotIn) only require the first value to be
+			// non-empty; Null and NotNull take no value.
 			if (cbOper.SelectedIndex < 11)
 			{
 				if (!(this._control1 is SOLRITRAFilterLookupControl))
@@ -593,7 +593,7 @@ namespace CyroTro.WinForms
 					}
 				}
 			}
-			else
+			else if (cbOper.SelectedIndex < 13)
 			{
 				if (String.IsNullOrEmpty(Convert.ToString(_control1.Value)))
 				{
@@ -773,16 +773,16 @@ namespace CyroTro.WinForms
 
 			_control1 = SOLRITRAFilterControl.GetFilterControl(_filter, col, GetSelectedOperator(), true);
 			_control1.Caption = Resources.SLibCaptionValor;
-			// Index 6 or 7 (Between / NotBetween) hides the first value. The second value is shown
-			// only for index 10.
-			_control1.Visible = (cbOper.SelectedIndex != 6) && (cbOper.SelectedIndex != 7);
+			// Index 13 or 14 (Null / NotNull) hides the first value. The second value is shown
+			// only for index 6 and 7 (Between / NotBetween).
+			_control1.Visible = (cbOper.SelectedIndex != 13) && (cbOper.SelectedIndex != 14);
 			_control1.Control.Parent = edtVal1.Parent;
 			_control1.Control.Bounds = edtVal1.Bounds;
 			_control1.Value = null;
 
 			_control2 = SOLRITRAFilterControl.GetFilterControl(_filter, col, GetSelectedOperator(), true);
 			_control2.Caption = Resources.SLibCaptionValorFinal;
-			_control2.Visible = (cbOper.SelectedIndex == 10);
+			_control2.Visible = (cbOper.SelectedIndex == 6) || (cbOper.SelectedIndex == 7);
 			_control2.Control.Parent = edtVal2.Parent;
 			_control2.Control.Bounds = edtVal2.Bounds;
 			_control2.Value = null;
