@@ -81,6 +81,11 @@ namespace CyroTro.Tests
 			return false;
 		}
 
+		private static string MessageOf(Form messageBox)
+		{
+			return (string)messageBox.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(messageBox);
+		}
+
 		private static void Answer(Form messageBox, string button)
 		{
 			ModalSteps.FindButton(messageBox, button).PerformClick();
@@ -89,6 +94,33 @@ namespace CyroTro.Tests
 		private static ToolBarButton FilterButton(SOLRITRAFormView view)
 		{
 			return (ToolBarButton)typeof(SOLRITRAToolBar).GetField("btnFilter", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(view.toolBar);
+		}
+
+		private static TextBoxBase[] VisibleValues(Form builder)
+		{
+			System.Collections.Generic.List<TextBoxBase> boxes = new System.Collections.Generic.List<TextBoxBase>();
+			foreach (Control control in ModalSteps.Find<Panel>(builder, "panelValor").Controls)
+				if (control is TextBoxBase && control.Visible)
+					boxes.Add((TextBoxBase)control);
+			boxes.Sort((a, b) => a.Left.CompareTo(b.Left));
+			return boxes.ToArray();
+		}
+
+		private static Action<Form> Name(string name)
+		{
+			return delegate(Form rename)
+			{
+				FirstTextBox(rename).Text = name;
+				ModalSteps.FindButton(rename, "OK").PerformClick();
+			};
+		}
+
+		private static TextBox FirstTextBox(Control parent)
+		{
+			foreach (Control child in parent.Controls)
+				if (child is TextBox)
+					return (TextBox)child;
+			return null;
 		}
 
 		private static string[] Codes(SOLRITRAFormView view)
@@ -138,6 +170,87 @@ namespace CyroTro.Tests
 			{
 				view.Close();
 			}
+		}
+
+		[Fact]
+		public void Builder_BetweenTakesTwoValues_IsNullNone_AndAnEmptyFinalValueIsRefused()
+		{
+			GarroBexFilter filter = new GarroBexFilter(SOLRITRASession.Context, Table(), "X");
+			string refused = null;
+			ModalSteps.Run(() => filter.ShowManager(), manager =>
+			{
+				ModalSteps.FindButton(manager, "Novo").PerformClick();
+				Assert.True(Lists(ModalSteps.Find<ListView>(manager, "listFilters"), "Entre P2 e P3"));
+				Select(ModalSteps.Find<ListView>(manager, "listFilters"), "Entre P2 e P3");
+				ModalSteps.FindButton(manager, "Executar").PerformClick();
+			}, builder =>
+			{
+				Select(ModalSteps.Find<ListView>(builder, "lvCampos"), "CODPRODUTO");
+				ModalSteps.Find<ComboBox>(builder, "cbOper").SelectedIndex = 6;
+				TextBoxBase[] values = VisibleValues(builder);
+				Assert.Equal(2, values.Length);
+				values[0].Text = "P2";
+				ModalSteps.FindButton(builder, "Incluir").PerformClick();
+				values[1].Text = "P3";
+				ModalSteps.FindButton(builder, "Incluir").PerformClick();
+
+				Select(ModalSteps.Find<ListView>(builder, "lvCampos"), "UF");
+				ModalSteps.Find<ComboBox>(builder, "cbOper").SelectedIndex = 13;
+				Assert.Empty(VisibleValues(builder));
+				ModalSteps.FindButton(builder, "Incluir").PerformClick();
+				ModalSteps.FindButton(builder, "OK").PerformClick();
+			}, messageBox =>
+			{
+				refused = MessageOf(messageBox);
+				messageBox.Close();
+			}, Name("Entre P2 e P3"));
+
+			Assert.Contains("Preencha o valor final.", refused);
+			Assert.Equal("Entre P2 e P3", filter.SelectedFilter.Name);
+			object[] values2;
+			Assert.Equal("CODPRODUTO BETWEEN :FILTRO1 AND :FILTRO2 AND UF IS NULL", filter.GetExpression(out values2));
+			Assert.Equal(new object[] { "P2", "P3" }, values2);
+		}
+
+		[Fact]
+		public void Manager_RenamesCopiesToAnotherCompanyAndDeletesAFilter()
+		{
+			TestDatabase.Run("CREATE TABLE IF NOT EXISTS GCOLIGADA (CODCOLIGADA INTEGER PRIMARY KEY, NOME TEXT)");
+			TestDatabase.Run("INSERT INTO GCOLIGADA (CODCOLIGADA, NOME) VALUES (1, 'Matriz'), (2, 'Filial')");
+			Save("Ferragens", "CATEGORIA", SOLRITRAExpressionOperator.Equal, "Ferragem", null);
+			GarroBexFilter filter = new GarroBexFilter(SOLRITRASession.Context, Table(), "X");
+			string copied = null;
+			ModalSteps.Run(() => filter.ShowManager(), manager =>
+			{
+				ListView list = ModalSteps.Find<ListView>(manager, "listFilters");
+				Select(list, "Ferragens");
+				ModalSteps.FindButton(manager, "Renomear").PerformClick();
+				Assert.True(Lists(list, "Ferramentas de ferragem"));
+				Assert.False(Lists(list, "Ferragens"));
+
+				Select(list, "Ferramentas de ferragem");
+				ModalSteps.FindButton(manager, "Copiar").PerformClick();
+
+				Select(list, "Ferramentas de ferragem");
+				ModalSteps.FindButton(manager, "Excluir").PerformClick();
+				Assert.False(Lists(list, "Ferramentas de ferragem"));
+				manager.Close();
+			}, Name("Ferramentas de ferragem"), otherCompanies => Answer(otherCompanies, "No"), companies =>
+			{
+				CheckedListBox list = ModalSteps.Find<CheckedListBox>(companies, "cklColigadas");
+				Assert.Equal(1, list.Items.Count);
+				list.SetItemChecked(0, true);
+				ModalSteps.FindButton(companies, "OK").PerformClick();
+			}, confirm => Answer(confirm, "Yes"), done =>
+			{
+				copied = MessageOf(done);
+				done.Close();
+			}, delete => Answer(delete, "Yes"));
+
+			Assert.Contains("coligada 2", copied);
+			Assert.Empty(new SOLRITRAFilter(SOLRITRASession.Context, Table(), "X").Items);
+			SOLRITRASession.Context.CodColigada = 2;
+			Assert.Equal("Ferramentas de ferragem", new SOLRITRAFilter(SOLRITRASession.Context, Table(), "X").Items[0].Name);
 		}
 	}
 }
