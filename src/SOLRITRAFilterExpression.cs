@@ -195,38 +195,78 @@ namespace CyroTro.WinForms
 		{
 			if (Type == SOLRITRAExpressionType.Group)
 				return "(" + _list.GetSQL(this, values, parameters) + ")";
-			switch (Operator)
+			// Uma variável do calendário vale o primeiro e o último instante do seu período: "= $NoMes"
+			// é "entre o dia 1 e o fim do mês".
+			SOLRITRAExpressionOperator op = Operator;
+			object value1 = Value1;
+			object value2 = Value2;
+			DateTime first, last;
+			if (DateVariable(Value1, out first, out last))
+			{
+				value1 = op == SOLRITRAExpressionOperator.Greater || op == SOLRITRAExpressionOperator.LessEqual ? last : first;
+				if (op == SOLRITRAExpressionOperator.Equal || op == SOLRITRAExpressionOperator.NotEqual)
+				{
+					op = op == SOLRITRAExpressionOperator.Equal ? SOLRITRAExpressionOperator.Between : SOLRITRAExpressionOperator.NotBetween;
+					value2 = last;
+				}
+			}
+			if (DateVariable(Value2, out first, out last))
+				value2 = last;
+			switch (op)
 			{
 				case SOLRITRAExpressionOperator.Null:
 					return FieldName + " IS NULL";
 				case SOLRITRAExpressionOperator.NotNull:
 					return FieldName + " IS NOT NULL";
 				case SOLRITRAExpressionOperator.Between:
-					return string.Format("{0} BETWEEN {1} AND {2}", FieldName, Value(Value1, values, parameters), Value(Value2, values, parameters));
+					return string.Format("{0} BETWEEN {1} AND {2}", FieldName, Value(value1, values, parameters), Value(value2, values, parameters));
 				case SOLRITRAExpressionOperator.NotBetween:
-					return string.Format("NOT ({0} BETWEEN {1} AND {2})", FieldName, Value(Value1, values, parameters), Value(Value2, values, parameters));
+					return string.Format("NOT ({0} BETWEEN {1} AND {2})", FieldName, Value(value1, values, parameters), Value(value2, values, parameters));
 				case SOLRITRAExpressionOperator.Like:
-					return string.Format("{0} LIKE {1}", FieldName, Value("%" + Convert.ToString(Value1) + "%", values, parameters));
+					return string.Format("{0} LIKE {1}", FieldName, Value("%" + Convert.ToString(value1) + "%", values, parameters));
 				case SOLRITRAExpressionOperator.NotLike:
-					return string.Format("{0} NOT LIKE {1}", FieldName, Value("%" + Convert.ToString(Value1) + "%", values, parameters));
+					return string.Format("{0} NOT LIKE {1}", FieldName, Value("%" + Convert.ToString(value1) + "%", values, parameters));
 				case SOLRITRAExpressionOperator.Begin:
-					return string.Format("{0} LIKE {1}", FieldName, Value(Convert.ToString(Value1) + "%", values, parameters));
+					return string.Format("{0} LIKE {1}", FieldName, Value(Convert.ToString(value1) + "%", values, parameters));
 				case SOLRITRAExpressionOperator.InValuesValues:
 				case SOLRITRAExpressionOperator.InNotInValues:
 					List<string> items = new List<string>();
-					foreach (string item in Convert.ToString(Value1).Split(';'))
-						items.Add(Value(item, values, parameters));
+					// "a;b" ou a lista da escolha de itens, "'a', 'b'".
+					foreach (string item in Convert.ToString(value1).Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries))
+						items.Add(Value(item.Trim(' ', '\''), values, parameters));
 					return string.Format("{0} {1}IN ({2})", FieldName,
-						Operator == SOLRITRAExpressionOperator.InNotInValues ? "NOT " : "", string.Join(", ", items.ToArray()));
+						op == SOLRITRAExpressionOperator.InNotInValues ? "NOT " : "", string.Join(", ", items.ToArray()));
 				case SOLRITRAExpressionOperator.InSQLSQL:
-					return string.Format("{0} IN ({1})", FieldName, Value1);
+					return string.Format("{0} IN ({1})", FieldName, value1);
 				case SOLRITRAExpressionOperator.InNotInSQL:
-					return string.Format("{0} NOT IN ({1})", FieldName, Value1);
+					return string.Format("{0} NOT IN ({1})", FieldName, value1);
 				case SOLRITRAExpressionOperator.Not:
-					return string.Format("NOT ({0} = {1})", FieldName, Value(Value1, values, parameters));
+					return string.Format("NOT ({0} = {1})", FieldName, Value(value1, values, parameters));
 				default:
-					return string.Format("{0} {1} {2}", FieldName, OperatorText(), Value(Value1, values, parameters));
+					return string.Format("{0} {1} {2}", FieldName, OperatorText(), Value(value1, values, parameters));
 			}
+		}
+
+		/// <summary>
+		/// As variáveis do calendário ($Hoje - 1, $Hoje, $Hoje + 1, $NaSemana, $NoMes, $NoAno): o
+		/// primeiro e o último instante do dia ou do período.
+		/// </summary>
+		private static bool DateVariable(object value, out DateTime first, out DateTime last)
+		{
+			DateTime today = DateTime.Today;
+			DateTime end;
+			switch (Convert.ToString(value).Replace(" ", ""))
+			{
+				case "$Hoje-1": first = today.AddDays(-1); end = today; break;
+				case "$Hoje": first = today; end = today.AddDays(1); break;
+				case "$Hoje+1": first = today.AddDays(1); end = today.AddDays(2); break;
+				case "$NaSemana": first = today.AddDays(-(int)today.DayOfWeek); end = first.AddDays(7); break;
+				case "$NoMes": first = new DateTime(today.Year, today.Month, 1); end = first.AddMonths(1); break;
+				case "$NoAno": first = new DateTime(today.Year, 1, 1); end = first.AddYears(1); break;
+				default: first = last = DateTime.MinValue; return false;
+			}
+			last = end.AddTicks(-1);
+			return true;
 		}
 
 		private static string Value(object value, List<object> values, Dictionary<string, SOLRITRAFilterParam> parameters)
@@ -245,7 +285,8 @@ namespace CyroTro.WinForms
 		{
 			if (string.IsNullOrEmpty(value))
 				return allowEmpty;
-			if (value.StartsWith(":"))
+			DateTime first, last;
+			if (value.StartsWith(":") || (type == typeof(DateTime) && DateVariable(value, out first, out last)))
 				return true;
 			try
 			{

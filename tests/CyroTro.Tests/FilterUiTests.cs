@@ -123,6 +123,33 @@ namespace CyroTro.Tests
 			return null;
 		}
 
+		private static void ClickValueButton(Form builder, int index)
+		{
+			ModalSteps.Find<Button>(VisibleValueBoxes(builder)[index], "btnAction").PerformClick();
+		}
+
+		private static SOLRITRATextBoxButton[] VisibleValueBoxes(Form builder)
+		{
+			System.Collections.Generic.List<SOLRITRATextBoxButton> boxes = new System.Collections.Generic.List<SOLRITRATextBoxButton>();
+			foreach (Control control in ModalSteps.Find<Panel>(builder, "panelValor").Controls)
+				if (control is SOLRITRATextBoxButton && control.Visible)
+					boxes.Add((SOLRITRATextBoxButton)control);
+			return boxes.ToArray();
+		}
+
+		private string[] Apply(SOLRITRAFilterItem item)
+		{
+			object[] values;
+			string sql = item.Expression.GetSQLExpression(out values);
+			DataSet view = new DataSet();
+			_client.ReadView(view, SOLRITRAFilter.CreateFilter(sql, values), null);
+			string[] codes = new string[view.Tables[0].Rows.Count];
+			for (int i = 0; i < codes.Length; i++)
+				codes[i] = (string)view.Tables[0].Rows[i]["CODPRODUTO"];
+			Array.Sort(codes);
+			return codes;
+		}
+
 		private static string[] Codes(SOLRITRAFormView view)
 		{
 			string[] codes = new string[view.bindingSource.Count];
@@ -251,6 +278,85 @@ namespace CyroTro.Tests
 			Assert.Empty(new SOLRITRAFilter(SOLRITRASession.Context, Table(), "X").Items);
 			SOLRITRASession.Context.CodColigada = 2;
 			Assert.Equal("Ferramentas de ferragem", new SOLRITRAFilter(SOLRITRASession.Context, Table(), "X").Items[0].Name);
+		}
+		[Fact]
+		public void Builder_TheCalendarsTodayAndTheChosenItems_FilterTheRows()
+		{
+			DateTime today = DateTime.Today.AddHours(10);
+			TestDatabase.Run("UPDATE EXPRODUTO SET DATACADASTRO = @hoje WHERE CODPRODUTO IN ('P1', 'P2')", "@hoje", today);
+			TestDatabase.Run("UPDATE EXPRODUTO SET DATACADASTRO = @ontem WHERE CODPRODUTO = 'P3'", "@ontem", today.AddDays(-1));
+			GarroBexFilter filter = new GarroBexFilter(SOLRITRASession.Context, Table(), "X");
+			ModalSteps.Run(() => filter.ShowManager(), manager =>
+			{
+				ModalSteps.FindButton(manager, "Novo").PerformClick();
+				manager.Close();
+			}, builder =>
+			{
+				// A data: o botão do valor abre o calendário, que dá a variável "hoje".
+				Select(ModalSteps.Find<ListView>(builder, "lvCampos"), "DATACADASTRO");
+				ModalSteps.Find<ComboBox>(builder, "cbOper").SelectedIndex = 0;
+				ClickValueButton(builder, 0);
+				SOLRITRAFormFilterCalendar calendar = null;
+				foreach (Form form in Application.OpenForms)
+					if (form is SOLRITRAFormFilterCalendar)
+						calendar = (SOLRITRAFormFilterCalendar)form;
+				typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic)
+					.Invoke(ModalSteps.Find<Label>(calendar, "labelHoje"), new object[] { EventArgs.Empty });
+				ModalSteps.FindButton(builder, "Incluir").PerformClick();
+
+				// A categoria "em": o botão abre a escolha de itens.
+				Select(ModalSteps.Find<ListView>(builder, "lvCampos"), "CATEGORIA");
+				ModalSteps.Find<ComboBox>(builder, "cbOper").SelectedIndex = 11;
+				ClickValueButton(builder, 0);
+				ModalSteps.FindButton(builder, "Incluir").PerformClick();
+				ModalSteps.FindButton(builder, "OK").PerformClick();
+			}, items =>
+			{
+				Assert.Equal(0, ModalSteps.Find<ListBox>(items, "lstItems").Items.Count);
+				TextBoxBase value = ModalSteps.Find<TextBoxBase>(items, "cValorText");
+				value.Text = "Ferragem";
+				value.DataBindings[0].WriteValue();
+				ModalSteps.FindButton(items, "+").PerformClick();
+				ModalSteps.FindButton(items, "OK").PerformClick();
+			}, Name("Hoje"));
+
+			SOLRITRAFilterItem saved = new SOLRITRAFilter(SOLRITRASession.Context, Table(), "X").Items[0];
+			Assert.Equal("DATACADASTRO = $Hoje E CATEGORIA em 'Ferragem'", saved.Expression.GetDisplayExpression());
+			Assert.Equal(new[] { "P1" }, Apply(saved));
+		}
+
+		private class Filtros : SOLRITRAFilterAction
+		{
+			protected override void InitializeActionList(SOLRITRAFilterActionList list)
+			{
+				list.Add("ExemploProdutoAction", "ExemploProdutoServer");
+			}
+		}
+
+		[Fact]
+		public void FiltersScreen_ListsTheActions_AndOpensTheManagerOfTheChosenOne()
+		{
+			Save("Ferragens", "CATEGORIA", SOLRITRAExpressionOperator.Equal, "Ferragem", null);
+			Filtros action = new Filtros();
+			action.MustConsumeLicence = false;
+			action.ShowView(null);
+			SOLRITRAFormView view = action.FormView;
+			try
+			{
+				Assert.Equal(1, view.bindingSource.Count);
+				Assert.Equal("Produtos", view.bindingSource.Row["CAPTION"]);
+				ModalSteps.Run(() => view.bindingSource.Edit(), manager =>
+				{
+					Assert.True(Lists(ModalSteps.Find<ListView>(manager, "listFilters"), "Ferragens"));
+					// Só para cuidar dos filtros: não se executa daqui.
+					Assert.False(ModalSteps.Find<Button>(manager, "buttonExec").Visible);
+					manager.Close();
+				});
+			}
+			finally
+			{
+				view.Close();
+			}
 		}
 	}
 }
