@@ -595,7 +595,7 @@ namespace CyroTro.WinForms
 			}
 			else if (cbOper.SelectedIndex < 13)
 			{
-				if (String.IsNullOrEmpty(Convert.ToString(_control1.Value)))
+				if (String.IsNullOrEmpty(Convert.ToString(_control1.Value)) || Convert.ToString(_control1.Value) == Resources.SLibFilterInValuesTextParams)
 				{
 					MessageBox.Show(String.Format(Properties.Resources.SLibValidValorInvalidoParaCampo, lvCampos.SelectedItems[0].Text));
 					return false;

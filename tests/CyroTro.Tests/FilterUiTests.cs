@@ -286,6 +286,7 @@ namespace CyroTro.Tests
 			TestDatabase.Run("UPDATE EXPRODUTO SET DATACADASTRO = @hoje WHERE CODPRODUTO IN ('P1', 'P2')", "@hoje", today);
 			TestDatabase.Run("UPDATE EXPRODUTO SET DATACADASTRO = @ontem WHERE CODPRODUTO = 'P3'", "@ontem", today.AddDays(-1));
 			GarroBexFilter filter = new GarroBexFilter(SOLRITRASession.Context, Table(), "X");
+			string refused = null;
 			ModalSteps.Run(() => filter.ShowManager(), manager =>
 			{
 				ModalSteps.FindButton(manager, "Novo").PerformClick();
@@ -307,9 +308,15 @@ namespace CyroTro.Tests
 				// A categoria "em": o botão abre a escolha de itens.
 				Select(ModalSteps.Find<ListView>(builder, "lvCampos"), "CATEGORIA");
 				ModalSteps.Find<ComboBox>(builder, "cbOper").SelectedIndex = 11;
+				// Sem itens escolhidos, o valor (o texto de instrução) é recusado.
+				ModalSteps.FindButton(builder, "Incluir").PerformClick();
 				ClickValueButton(builder, 0);
 				ModalSteps.FindButton(builder, "Incluir").PerformClick();
 				ModalSteps.FindButton(builder, "OK").PerformClick();
+			}, messageBox =>
+			{
+				refused = MessageOf(messageBox);
+				messageBox.Close();
 			}, items =>
 			{
 				Assert.Equal(0, ModalSteps.Find<ListBox>(items, "lstItems").Items.Count);
@@ -320,6 +327,7 @@ namespace CyroTro.Tests
 				ModalSteps.FindButton(items, "OK").PerformClick();
 			}, Name("Hoje"));
 
+			Assert.Equal("Valor inválido para o campo CATEGORIA.", refused);
 			SOLRITRAFilterItem saved = new SOLRITRAFilter(SOLRITRASession.Context, Table(), "X").Items[0];
 			Assert.Equal("DATACADASTRO = $Hoje E CATEGORIA em 'Ferragem'", saved.Expression.GetDisplayExpression());
 			Assert.Equal(new[] { "P1" }, Apply(saved));
