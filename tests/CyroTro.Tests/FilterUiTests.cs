@@ -30,6 +30,9 @@ namespace CyroTro.Tests
 
 		public void Dispose()
 		{
+			if (SOLRITRASession.Context.CodUsuario != "mestre")
+				foreach (string file in Directory.GetFiles(StorageAppData.Folder, "Prefs-" + SOLRITRASession.Context.CodUsuario + "-*"))
+					File.Delete(file);
 			SOLRITRASession.Context.CodColigada = 0;
 			File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata", _alias + ".db"));
 		}
@@ -44,6 +47,23 @@ namespace CyroTro.Tests
 			row["CATEGORIA"] = category;
 			dataSet.Tables[0].Rows.Add(row);
 			_client.SaveRecord(dataSet, null);
+		}
+
+		/// <summary>
+		/// Um usuário novo: o filtro padrão (preferência do usuário) começa vazio.
+		/// </summary>
+		private static void NewUser()
+		{
+			SOLRITRASession.Context.CodUsuario = "filtro" + Guid.NewGuid().ToString("N").Substring(0, 8);
+		}
+
+		private static ExemploProdutoAction OpenList(params Action<Form>[] steps)
+		{
+			ExemploProdutoAction action = new ExemploProdutoAction();
+			// The test begins behind the licence gate (the licence server always refuses).
+			action.MustConsumeLicence = false;
+			ModalSteps.Run(() => { action.ShowView(null); Application.DoEvents(); }, steps);
+			return action;
 		}
 
 		private DataTable Table()
@@ -162,19 +182,16 @@ namespace CyroTro.Tests
 		[Fact]
 		public void ListForm_AppliesTheFilterChosenInTheManager_AndTheOneChosenInTheToolbarMenu()
 		{
+			NewUser();
 			Save("Ferragens", "CATEGORIA", SOLRITRAExpressionOperator.Equal, "Ferragem", null);
 			Save("Entre P2 e P3", "CODPRODUTO", SOLRITRAExpressionOperator.Between, "P2", "P3");
-			ExemploProdutoAction action = new ExemploProdutoAction();
-			// The test begins behind the licence gate (the licence server always refuses).
-			action.MustConsumeLicence = false;
 
 			// A lista abre com o gerenciador (a action usa filtro): o usuário escolhe e executa.
-			ModalSteps.Run(() => { action.ShowView(null); Application.DoEvents(); }, manager =>
+			SOLRITRAFormView view = OpenList(manager =>
 			{
 				Select(ModalSteps.Find<ListView>(manager, "listFilters"), "Ferragens");
 				ModalSteps.FindButton(manager, "Executar").PerformClick();
-			});
-			SOLRITRAFormView view = action.FormView;
+			}).FormView;
 			try
 			{
 				Assert.Equal(new[] { "P1", "P3" }, Codes(view));
@@ -192,6 +209,43 @@ namespace CyroTro.Tests
 
 				Assert.Equal(new[] { "P2", "P3" }, Codes(view));
 				Assert.Equal("[Filtro: Entre P2 e P3]", FilterButton(view).Text);
+			}
+			finally
+			{
+				view.Close();
+			}
+		}
+
+		[Fact]
+		public void ListForm_AFilterEditedInTheBuilderAndMadeDefault_IsAppliedWhenTheListOpensAgain()
+		{
+			NewUser();
+			Save("Ferragens", "CATEGORIA", SOLRITRAExpressionOperator.Equal, "Ferragem", null);
+			SOLRITRAFormView view = OpenList(manager =>
+			{
+				Select(ModalSteps.Find<ListView>(manager, "listFilters"), "Ferragens");
+				ModalSteps.Find<CheckBox>(manager, "checkBoxDefault").Checked = true;
+				ModalSteps.FindButton(manager, "Alterar").PerformClick();
+				Assert.Equal("CATEGORIA = Ferramenta", ModalSteps.Find<ListView>(manager, "listExp").Items[0].Text);
+				ModalSteps.FindButton(manager, "Executar").PerformClick();
+			}, builder =>
+			{
+				// A condição selecionada volta aos editores; o valor muda e a condição é alterada.
+				TextBoxBase[] values = VisibleValues(builder);
+				Assert.Equal("Ferragem", values[0].Text);
+				values[0].Text = "Ferramenta";
+				ModalSteps.FindButton(builder, "Alterar").PerformClick();
+				ModalSteps.FindButton(builder, "OK").PerformClick();
+			}).FormView;
+			Assert.Equal(new[] { "P2" }, Codes(view));
+			view.Close();
+
+			// Reaberta, a lista já vem com o filtro padrão, sem o gerenciador.
+			view = OpenList().FormView;
+			try
+			{
+				Assert.Equal(new[] { "P2" }, Codes(view));
+				Assert.Equal("[Filtro: Ferragens]", FilterButton(view).Text);
 			}
 			finally
 			{
