@@ -170,6 +170,14 @@ namespace CyroTro.Tests
 			return codes;
 		}
 
+		/// <summary>O menu do botão Filtro, aberto como pelo usuário (refeito a cada abertura).</summary>
+		private static ContextMenu PopupFilterMenu(SOLRITRAFormView view)
+		{
+			ContextMenu menu = (ContextMenu)FilterButton(view).DropDownMenu;
+			typeof(ContextMenu).GetMethod("OnPopup", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(menu, new object[] { EventArgs.Empty });
+			return menu;
+		}
+
 		private static string[] Codes(SOLRITRAFormView view)
 		{
 			string[] codes = new string[view.bindingSource.Count];
@@ -197,10 +205,8 @@ namespace CyroTro.Tests
 				Assert.Equal(new[] { "P1", "P3" }, Codes(view));
 				Assert.Equal("[Filtro: Ferragens]", FilterButton(view).Text);
 
-				// O menu do botão Filtro, aberto como pelo usuário, lista os filtros gravados.
-				ContextMenu menu = FilterButton(view).DropDownMenu as ContextMenu;
-				typeof(Menu).Assembly.GetType("System.Windows.Forms.ContextMenu").GetMethod("OnPopup", BindingFlags.Instance | BindingFlags.NonPublic)
-					.Invoke(menu, new object[] { EventArgs.Empty });
+				// O menu do botão Filtro lista os filtros gravados.
+				ContextMenu menu = PopupFilterMenu(view);
 				MenuItem between = null;
 				foreach (MenuItem item in menu.MenuItems)
 					if (item.Text == "Entre P2 e P3")
@@ -246,6 +252,43 @@ namespace CyroTro.Tests
 			{
 				Assert.Equal(new[] { "P2" }, Codes(view));
 				Assert.Equal("[Filtro: Ferragens]", FilterButton(view).Text);
+			}
+			finally
+			{
+				view.Close();
+			}
+		}
+
+		[Fact]
+		public void Manager_ContextMenu_SharesTheFilter_AndPutsItOnTheToolbar_WhoseButtonAppliesIt()
+		{
+			// Compartilhar pede a permissão de filtros globais: o supervisor "mestre" a tem.
+			Save("Ferragens", "CATEGORIA", SOLRITRAExpressionOperator.Equal, "Ferragem", null);
+			SOLRITRAFormView view = OpenList(manager =>
+			{
+				ListView list = ModalSteps.Find<ListView>(manager, "listFilters");
+				Select(list, "Ferragens");
+				ContextMenuStrip menu = list.ContextMenuStrip;
+				typeof(ToolStripDropDown).GetMethod("OnOpening", BindingFlags.Instance | BindingFlags.NonPublic)
+					.Invoke(menu, new object[] { new System.ComponentModel.CancelEventArgs() });
+				menu.Items["menuToolBar"].PerformClick();
+				menu.Items["menuGlobal"].PerformClick();
+				// No Linux os grupos são linhas de título: o filtro passa para baixo de "Globais".
+				Assert.Equal("Ferragens", list.Items[1].Text);
+				Assert.StartsWith("Globais", list.Items[0].Text);
+				ModalSteps.FindButton(manager, "Fechar").PerformClick();
+			}).FormView;
+			try
+			{
+				Assert.Empty(Codes(view));
+				PopupFilterMenu(view);
+				ToolBar shortcuts = view.toolBar.CustomToolBar;
+				Assert.True(view.toolBar.CustomToolBarVisible);
+				Assert.Equal("Ferragens", shortcuts.Buttons[0].Text);
+				typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.Instance | BindingFlags.NonPublic)
+					.Invoke(shortcuts, new object[] { new ToolBarButtonClickEventArgs(shortcuts.Buttons[0]) });
+				Assert.Equal(new[] { "P1", "P3" }, Codes(view));
+				Assert.True(shortcuts.Buttons[0].Pushed);
 			}
 			finally
 			{
