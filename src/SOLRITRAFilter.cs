@@ -376,9 +376,13 @@ namespace CyroTro.WinForms
 			get { return _expression; }
 		}
 
+		/// <summary>
+		/// Um nome que outro filtro da tabela já tem é recusado (SOLRITRAException): gravar não
+		/// apaga o outro.
+		/// </summary>
 		public void Save()
 		{
-			Save(_items.Filter.CodColigada, true);
+			Save(_items.Filter.CodColigada, false);
 		}
 
 		/// <summary>

@@ -342,12 +342,16 @@ namespace CyroTro.Tests
 			TestDatabase.Run("CREATE TABLE IF NOT EXISTS GCOLIGADA (CODCOLIGADA INTEGER PRIMARY KEY, NOME TEXT)");
 			TestDatabase.Run("INSERT INTO GCOLIGADA (CODCOLIGADA, NOME) VALUES (1, 'Matriz'), (2, 'Filial')");
 			Save("Ferragens", "CATEGORIA", SOLRITRAExpressionOperator.Equal, "Ferragem", null);
+			Save("Martelos", "NOME", SOLRITRAExpressionOperator.Equal, "Martelo", null);
 			GarroBexFilter filter = new GarroBexFilter(SOLRITRASession.Context, Table(), "X");
 			string copied = null;
 			ModalSteps.Run(() => filter.ShowManager(), manager =>
 			{
 				ListView list = ModalSteps.Find<ListView>(manager, "listFilters");
 				Select(list, "Ferragens");
+				// O nome de outro filtro é recusado, e o filtro fica com o seu.
+				Assert.Throws<SOLRITRAException>(() => ModalSteps.FindButton(manager, "Renomear").PerformClick());
+				Assert.True(Lists(list, "Ferragens"));
 				ModalSteps.FindButton(manager, "Renomear").PerformClick();
 				Assert.True(Lists(list, "Ferramentas de ferragem"));
 				Assert.False(Lists(list, "Ferragens"));
@@ -359,7 +363,7 @@ namespace CyroTro.Tests
 				ModalSteps.FindButton(manager, "Excluir").PerformClick();
 				Assert.False(Lists(list, "Ferramentas de ferragem"));
 				manager.Close();
-			}, Name("Ferramentas de ferragem"), otherCompanies => Answer(otherCompanies, "No"), companies =>
+			}, Name("Martelos"), Name("Ferramentas de ferragem"), otherCompanies => Answer(otherCompanies, "No"), companies =>
 			{
 				CheckedListBox list = ModalSteps.Find<CheckedListBox>(companies, "cklColigadas");
 				Assert.Equal(1, list.Items.Count);
@@ -372,7 +376,8 @@ namespace CyroTro.Tests
 			}, delete => Answer(delete, "Yes"));
 
 			Assert.Contains("coligada 2", copied);
-			Assert.Empty(new SOLRITRAFilter(SOLRITRASession.Context, Table(), "X").Items);
+			Assert.Equal("Martelos", new SOLRITRAFilter(SOLRITRASession.Context, Table(), "X").Items[0].Name);
+			Assert.Single(new SOLRITRAFilter(SOLRITRASession.Context, Table(), "X").Items);
 			SOLRITRASession.Context.CodColigada = 2;
 			Assert.Equal("Ferramentas de ferragem", new SOLRITRAFilter(SOLRITRASession.Context, Table(), "X").Items[0].Name);
 		}
