@@ -269,11 +269,15 @@ namespace CyroTro.WinForms
 			return true;
 		}
 
-		private static string Value(object value, List<object> values, Dictionary<string, SOLRITRAFilterParam> parameters)
+		private string Value(object value, List<object> values, Dictionary<string, SOLRITRAFilterParam> parameters)
 		{
 			string text = value as string;
 			if (text != null && text.StartsWith(":") && parameters.ContainsKey(text.Substring(1)))
 				value = parameters[text.Substring(1)].Value;
+			// Numa coluna de data o texto (digitado, ou relido do servidor de filtros) vai como data.
+			DateTime date;
+			if (value is string && _list.ColumnType(FieldName) == typeof(DateTime) && DateTime.TryParse((string)value, out date))
+				value = date;
 			values.Add(value);
 			return ":FILTRO" + values.Count;
 		}
@@ -385,10 +389,20 @@ namespace CyroTro.WinForms
 			List<SOLRITRAFilterExpression> ordered = Ordered(null);
 			foreach (SOLRITRAFilterExpression item in ordered)
 				table.Rows.Add(ordered.IndexOf(item.Parent), (int)item.Type, (int)item.LogicOperator, (int)item.Operator, item.FieldName,
-					Convert.ToString(item.Value1, CultureInfo.InvariantCulture), Convert.ToString(item.Value2, CultureInfo.InvariantCulture));
+					Text(item.Value1), Text(item.Value2));
 			System.IO.StringWriter writer = new System.IO.StringWriter();
 			table.WriteXml(writer);
 			return writer.ToString();
+		}
+
+		/// <summary>
+		/// Um valor como texto; uma data no formato ISO, que se lê igual em qualquer cultura.
+		/// </summary>
+		private static string Text(object value)
+		{
+			if (value is DateTime)
+				return ((DateTime)value).ToString("s", CultureInfo.InvariantCulture);
+			return Convert.ToString(value, CultureInfo.InvariantCulture);
 		}
 
 		internal void FromText(string text)
@@ -507,6 +521,16 @@ namespace CyroTro.WinForms
 				sql.Append(item.GetSQL(values, parameters));
 			}
 			return sql.ToString();
+		}
+
+		/// <summary>
+		/// O tipo da coluna na tabela do filtro; null quando não se sabe.
+		/// </summary>
+		internal Type ColumnType(string fieldName)
+		{
+			if (_filter == null || _filter.DataTable == null || !_filter.DataTable.Columns.Contains(fieldName))
+				return null;
+			return _filter.DataTable.Columns[fieldName].DataType;
 		}
 
 		internal List<SOLRITRAFilterExpression> Children(SOLRITRAFilterExpression parent)

@@ -435,6 +435,16 @@ namespace CyroTro.Tests
 			Assert.Equal(new[] { "P1" }, Apply(saved));
 		}
 
+		[Fact]
+		public void ADateConditionReadBackFromTheFilterServer_StillFindsItsRows()
+		{
+			DateTime today = DateTime.Today;
+			TestDatabase.Run("UPDATE EXPRODUTO SET DATACADASTRO = @hoje WHERE CODPRODUTO = 'P2'", "@hoje", today);
+			// A data escolhida no calendário do construtor é um DateTime.
+			Save("Hoje", "DATACADASTRO", SOLRITRAExpressionOperator.Equal, today, null);
+			Assert.Equal(new[] { "P2" }, Apply(new SOLRITRAFilter(SOLRITRASession.Context, Table(), "X").Items[0]));
+		}
+
 		private class Filtros : SOLRITRAFilterAction
 		{
 			protected override void InitializeActionList(SOLRITRAFilterActionList list)
