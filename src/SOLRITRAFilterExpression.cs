@@ -441,10 +441,14 @@ namespace CyroTro.WinForms
 		}
 
 		/// <summary>
-		/// Toda condição tem campo e, quando o operador pede, valor; todo grupo tem condições.
+		/// Toda condição tem campo e, quando o operador pede, valor; todo grupo tem condições; todo
+		/// parâmetro lido tem valor.
 		/// </summary>
 		public bool IsFilterValid()
 		{
+			foreach (SOLRITRAFilterParam param in _params)
+				if (string.IsNullOrEmpty(Convert.ToString(param.Value)))
+					return false;
 			foreach (SOLRITRAFilterExpression item in _items)
 			{
 				if (item.Type == SOLRITRAExpressionType.Group)

@@ -138,8 +138,11 @@ namespace CyroTro.Tests
 		private static TextBox FirstTextBox(Control parent)
 		{
 			foreach (Control child in parent.Controls)
-				if (child is TextBox)
-					return (TextBox)child;
+			{
+				TextBox box = child as TextBox ?? FirstTextBox(child);
+				if (box != null)
+					return box;
+			}
 			return null;
 		}
 
@@ -289,6 +292,37 @@ namespace CyroTro.Tests
 					.Invoke(shortcuts, new object[] { new ToolBarButtonClickEventArgs(shortcuts.Buttons[0]) });
 				Assert.Equal(new[] { "P1", "P3" }, Codes(view));
 				Assert.True(shortcuts.Buttons[0].Pushed);
+			}
+			finally
+			{
+				view.Close();
+			}
+		}
+
+		[Fact]
+		public void ListForm_AFilterWithAParameterChosenInTheMenu_AsksForIt_RefusesItEmpty_AndUsesIt()
+		{
+			NewUser();
+			TestDatabase.Run("UPDATE EXPRODUTO SET PRECO = CASE CODPRODUTO WHEN 'P1' THEN 5 WHEN 'P2' THEN 15 ELSE 25 END");
+			Save("Preço mínimo", "PRECO", SOLRITRAExpressionOperator.GreaterEqual, ":MINIMO", null);
+			SOLRITRAFormView view = OpenList(manager => ModalSteps.FindButton(manager, "Fechar").PerformClick()).FormView;
+			try
+			{
+				MenuItem item = null;
+				foreach (MenuItem menuItem in PopupFilterMenu(view).MenuItems)
+					if (menuItem.Text == "Preço mínimo")
+						item = menuItem;
+				ModalSteps.Run(() => Assert.Throws<SOLRITRAApplicationException>(() => item.PerformClick()),
+					parameters => ModalSteps.FindButton(parameters, "OK").PerformClick(),
+					error => error.Close());
+				Assert.Empty(Codes(view));
+
+				ModalSteps.Run(() => item.PerformClick(), parameters =>
+				{
+					FirstTextBox(parameters).Text = "10";
+					ModalSteps.FindButton(parameters, "OK").PerformClick();
+				});
+				Assert.Equal(new[] { "P2", "P3" }, Codes(view));
 			}
 			finally
 			{
