@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Reflection;
@@ -11,8 +12,10 @@ using Xunit;
 namespace CyroTro.Tests
 {
 	/// <summary>
-	/// Filtros pelas telas, como o usuário: a lista de produtos do exemplo com o gerenciador e o
-	/// menu do botão Filtro, o construtor de condições e o gerenciador (renomear, copiar, excluir).
+	/// Filtros pelas telas, como o usuário: a lista de produtos do exemplo com o gerenciador, o menu
+	/// e os atalhos do botão Filtro, o filtro padrão e os parâmetros; o gerenciador (compartilhar,
+	/// renomear, copiar para outra coligada, excluir); o construtor de condições com o calendário e
+	/// a escolha de itens; a tela "Filtros".
 	/// </summary>
 	public class FilterUiTests : IDisposable
 	{
@@ -118,7 +121,7 @@ namespace CyroTro.Tests
 
 		private static TextBoxBase[] VisibleValues(Form builder)
 		{
-			System.Collections.Generic.List<TextBoxBase> boxes = new System.Collections.Generic.List<TextBoxBase>();
+			List<TextBoxBase> boxes = new List<TextBoxBase>();
 			foreach (Control control in ModalSteps.Find<Panel>(builder, "panelValor").Controls)
 				if (control is TextBoxBase && control.Visible)
 					boxes.Add((TextBoxBase)control);
@@ -153,7 +156,7 @@ namespace CyroTro.Tests
 
 		private static SOLRITRATextBoxButton[] VisibleValueBoxes(Form builder)
 		{
-			System.Collections.Generic.List<SOLRITRATextBoxButton> boxes = new System.Collections.Generic.List<SOLRITRATextBoxButton>();
+			List<SOLRITRATextBoxButton> boxes = new List<SOLRITRATextBoxButton>();
 			foreach (Control control in ModalSteps.Find<Panel>(builder, "panelValor").Controls)
 				if (control is SOLRITRATextBoxButton && control.Visible)
 					boxes.Add((SOLRITRATextBoxButton)control);
@@ -263,6 +266,37 @@ namespace CyroTro.Tests
 		}
 
 		[Fact]
+		public void ListForm_AFilterWithAParameterChosenInTheMenu_AsksForIt_RefusesItEmpty_AndUsesIt()
+		{
+			NewUser();
+			TestDatabase.Run("UPDATE EXPRODUTO SET PRECO = CASE CODPRODUTO WHEN 'P1' THEN 5 WHEN 'P2' THEN 15 ELSE 25 END");
+			Save("Preço mínimo", "PRECO", SOLRITRAExpressionOperator.GreaterEqual, ":MINIMO", null);
+			SOLRITRAFormView view = OpenList(manager => ModalSteps.FindButton(manager, "Fechar").PerformClick()).FormView;
+			try
+			{
+				MenuItem item = null;
+				foreach (MenuItem menuItem in PopupFilterMenu(view).MenuItems)
+					if (menuItem.Text == "Preço mínimo")
+						item = menuItem;
+				ModalSteps.Run(() => Assert.Throws<SOLRITRAApplicationException>(() => item.PerformClick()),
+					parameters => ModalSteps.FindButton(parameters, "OK").PerformClick(),
+					error => error.Close());
+				Assert.Empty(Codes(view));
+
+				ModalSteps.Run(() => item.PerformClick(), parameters =>
+				{
+					FirstTextBox(parameters).Text = "10";
+					ModalSteps.FindButton(parameters, "OK").PerformClick();
+				});
+				Assert.Equal(new[] { "P2", "P3" }, Codes(view));
+			}
+			finally
+			{
+				view.Close();
+			}
+		}
+
+		[Fact]
 		public void Manager_ContextMenu_SharesTheFilter_AndPutsItOnTheToolbar_WhoseButtonAppliesIt()
 		{
 			// Compartilhar pede a permissão de filtros globais: o supervisor "mestre" a tem.
@@ -297,77 +331,6 @@ namespace CyroTro.Tests
 			{
 				view.Close();
 			}
-		}
-
-		[Fact]
-		public void ListForm_AFilterWithAParameterChosenInTheMenu_AsksForIt_RefusesItEmpty_AndUsesIt()
-		{
-			NewUser();
-			TestDatabase.Run("UPDATE EXPRODUTO SET PRECO = CASE CODPRODUTO WHEN 'P1' THEN 5 WHEN 'P2' THEN 15 ELSE 25 END");
-			Save("Preço mínimo", "PRECO", SOLRITRAExpressionOperator.GreaterEqual, ":MINIMO", null);
-			SOLRITRAFormView view = OpenList(manager => ModalSteps.FindButton(manager, "Fechar").PerformClick()).FormView;
-			try
-			{
-				MenuItem item = null;
-				foreach (MenuItem menuItem in PopupFilterMenu(view).MenuItems)
-					if (menuItem.Text == "Preço mínimo")
-						item = menuItem;
-				ModalSteps.Run(() => Assert.Throws<SOLRITRAApplicationException>(() => item.PerformClick()),
-					parameters => ModalSteps.FindButton(parameters, "OK").PerformClick(),
-					error => error.Close());
-				Assert.Empty(Codes(view));
-
-				ModalSteps.Run(() => item.PerformClick(), parameters =>
-				{
-					FirstTextBox(parameters).Text = "10";
-					ModalSteps.FindButton(parameters, "OK").PerformClick();
-				});
-				Assert.Equal(new[] { "P2", "P3" }, Codes(view));
-			}
-			finally
-			{
-				view.Close();
-			}
-		}
-
-		[Fact]
-		public void Builder_BetweenTakesTwoValues_IsNullNone_AndAnEmptyFinalValueIsRefused()
-		{
-			GarroBexFilter filter = new GarroBexFilter(SOLRITRASession.Context, Table(), "X");
-			string refused = null;
-			ModalSteps.Run(() => filter.ShowManager(), manager =>
-			{
-				ModalSteps.FindButton(manager, "Novo").PerformClick();
-				Assert.True(Lists(ModalSteps.Find<ListView>(manager, "listFilters"), "Entre P2 e P3"));
-				Select(ModalSteps.Find<ListView>(manager, "listFilters"), "Entre P2 e P3");
-				ModalSteps.FindButton(manager, "Executar").PerformClick();
-			}, builder =>
-			{
-				Select(ModalSteps.Find<ListView>(builder, "lvCampos"), "CODPRODUTO");
-				ModalSteps.Find<ComboBox>(builder, "cbOper").SelectedIndex = 6;
-				TextBoxBase[] values = VisibleValues(builder);
-				Assert.Equal(2, values.Length);
-				values[0].Text = "P2";
-				ModalSteps.FindButton(builder, "Incluir").PerformClick();
-				values[1].Text = "P3";
-				ModalSteps.FindButton(builder, "Incluir").PerformClick();
-
-				Select(ModalSteps.Find<ListView>(builder, "lvCampos"), "UF");
-				ModalSteps.Find<ComboBox>(builder, "cbOper").SelectedIndex = 13;
-				Assert.Empty(VisibleValues(builder));
-				ModalSteps.FindButton(builder, "Incluir").PerformClick();
-				ModalSteps.FindButton(builder, "OK").PerformClick();
-			}, messageBox =>
-			{
-				refused = MessageOf(messageBox);
-				messageBox.Close();
-			}, Name("Entre P2 e P3"));
-
-			Assert.Contains("Preencha o valor final.", refused);
-			Assert.Equal("Entre P2 e P3", filter.SelectedFilter.Name);
-			object[] values2;
-			Assert.Equal("CODPRODUTO BETWEEN :FILTRO1 AND :FILTRO2 AND UF IS NULL", filter.GetExpression(out values2));
-			Assert.Equal(new object[] { "P2", "P3" }, values2);
 		}
 
 		[Fact]
@@ -415,6 +378,46 @@ namespace CyroTro.Tests
 			SOLRITRASession.Context.CodColigada = 2;
 			Assert.Equal("Ferramentas de ferragem", new SOLRITRAFilter(SOLRITRASession.Context, Table(), "X").Items[0].Name);
 		}
+		[Fact]
+		public void Builder_BetweenTakesTwoValues_IsNullNone_AndAnEmptyFinalValueIsRefused()
+		{
+			GarroBexFilter filter = new GarroBexFilter(SOLRITRASession.Context, Table(), "X");
+			string refused = null;
+			ModalSteps.Run(() => filter.ShowManager(), manager =>
+			{
+				ModalSteps.FindButton(manager, "Novo").PerformClick();
+				Assert.True(Lists(ModalSteps.Find<ListView>(manager, "listFilters"), "Entre P2 e P3"));
+				Select(ModalSteps.Find<ListView>(manager, "listFilters"), "Entre P2 e P3");
+				ModalSteps.FindButton(manager, "Executar").PerformClick();
+			}, builder =>
+			{
+				Select(ModalSteps.Find<ListView>(builder, "lvCampos"), "CODPRODUTO");
+				ModalSteps.Find<ComboBox>(builder, "cbOper").SelectedIndex = 6;
+				TextBoxBase[] values = VisibleValues(builder);
+				Assert.Equal(2, values.Length);
+				values[0].Text = "P2";
+				ModalSteps.FindButton(builder, "Incluir").PerformClick();
+				values[1].Text = "P3";
+				ModalSteps.FindButton(builder, "Incluir").PerformClick();
+
+				Select(ModalSteps.Find<ListView>(builder, "lvCampos"), "UF");
+				ModalSteps.Find<ComboBox>(builder, "cbOper").SelectedIndex = 13;
+				Assert.Empty(VisibleValues(builder));
+				ModalSteps.FindButton(builder, "Incluir").PerformClick();
+				ModalSteps.FindButton(builder, "OK").PerformClick();
+			}, messageBox =>
+			{
+				refused = MessageOf(messageBox);
+				messageBox.Close();
+			}, Name("Entre P2 e P3"));
+
+			Assert.Contains("Preencha o valor final.", refused);
+			Assert.Equal("Entre P2 e P3", filter.SelectedFilter.Name);
+			object[] values2;
+			Assert.Equal("CODPRODUTO BETWEEN :FILTRO1 AND :FILTRO2 AND UF IS NULL", filter.GetExpression(out values2));
+			Assert.Equal(new object[] { "P2", "P3" }, values2);
+		}
+
 		[Fact]
 		public void Builder_TheCalendarsTodayAndTheChosenItems_FilterTheRows()
 		{
