@@ -195,45 +195,89 @@ namespace CyroTro.WinForms
 		{
 			if (Type == SOLRITRAExpressionType.Group)
 				return "(" + _list.GetSQL(this, values, parameters) + ")";
-			switch (Operator)
+			// Uma variável do calendário vale o primeiro e o último instante do seu período: "= $NoMes"
+			// é "entre o dia 1 e o fim do mês".
+			SOLRITRAExpressionOperator op = Operator;
+			object value1 = Value1;
+			object value2 = Value2;
+			DateTime first, last;
+			if (DateVariable(Value1, out first, out last))
+			{
+				value1 = op == SOLRITRAExpressionOperator.Greater || op == SOLRITRAExpressionOperator.LessEqual ? last : first;
+				if (op == SOLRITRAExpressionOperator.Equal || op == SOLRITRAExpressionOperator.NotEqual)
+				{
+					op = op == SOLRITRAExpressionOperator.Equal ? SOLRITRAExpressionOperator.Between : SOLRITRAExpressionOperator.NotBetween;
+					value2 = last;
+				}
+			}
+			if (DateVariable(Value2, out first, out last))
+				value2 = last;
+			switch (op)
 			{
 				case SOLRITRAExpressionOperator.Null:
 					return FieldName + " IS NULL";
 				case SOLRITRAExpressionOperator.NotNull:
 					return FieldName + " IS NOT NULL";
 				case SOLRITRAExpressionOperator.Between:
-					return string.Format("{0} BETWEEN {1} AND {2}", FieldName, Value(Value1, values, parameters), Value(Value2, values, parameters));
+					return string.Format("{0} BETWEEN {1} AND {2}", FieldName, Value(value1, values, parameters), Value(value2, values, parameters));
 				case SOLRITRAExpressionOperator.NotBetween:
-					return string.Format("NOT ({0} BETWEEN {1} AND {2})", FieldName, Value(Value1, values, parameters), Value(Value2, values, parameters));
+					return string.Format("NOT ({0} BETWEEN {1} AND {2})", FieldName, Value(value1, values, parameters), Value(value2, values, parameters));
 				case SOLRITRAExpressionOperator.Like:
-					return string.Format("{0} LIKE {1}", FieldName, Value("%" + Convert.ToString(Value1) + "%", values, parameters));
+					return string.Format("{0} LIKE {1}", FieldName, Value("%" + Convert.ToString(value1) + "%", values, parameters));
 				case SOLRITRAExpressionOperator.NotLike:
-					return string.Format("{0} NOT LIKE {1}", FieldName, Value("%" + Convert.ToString(Value1) + "%", values, parameters));
+					return string.Format("{0} NOT LIKE {1}", FieldName, Value("%" + Convert.ToString(value1) + "%", values, parameters));
 				case SOLRITRAExpressionOperator.Begin:
-					return string.Format("{0} LIKE {1}", FieldName, Value(Convert.ToString(Value1) + "%", values, parameters));
+					return string.Format("{0} LIKE {1}", FieldName, Value(Convert.ToString(value1) + "%", values, parameters));
 				case SOLRITRAExpressionOperator.InValuesValues:
 				case SOLRITRAExpressionOperator.InNotInValues:
 					List<string> items = new List<string>();
-					foreach (string item in Convert.ToString(Value1).Split(';'))
-						items.Add(Value(item, values, parameters));
+					// "a;b" ou a lista da escolha de itens, "'a', 'b'".
+					foreach (string item in Convert.ToString(value1).Split(new char[] { ';', ',' }, StringSplitOptions.RemoveEmptyEntries))
+						items.Add(Value(item.Trim(' ', '\''), values, parameters));
 					return string.Format("{0} {1}IN ({2})", FieldName,
-						Operator == SOLRITRAExpressionOperator.InNotInValues ? "NOT " : "", string.Join(", ", items.ToArray()));
+						op == SOLRITRAExpressionOperator.InNotInValues ? "NOT " : "", string.Join(", ", items.ToArray()));
 				case SOLRITRAExpressionOperator.InSQLSQL:
-					return string.Format("{0} IN ({1})", FieldName, Value1);
+					return string.Format("{0} IN ({1})", FieldName, value1);
 				case SOLRITRAExpressionOperator.InNotInSQL:
-					return string.Format("{0} NOT IN ({1})", FieldName, Value1);
+					return string.Format("{0} NOT IN ({1})", FieldName, value1);
 				case SOLRITRAExpressionOperator.Not:
-					return string.Format("NOT ({0} = {1})", FieldName, Value(Value1, values, parameters));
+					return string.Format("NOT ({0} = {1})", FieldName, Value(value1, values, parameters));
 				default:
-					return string.Format("{0} {1} {2}", FieldName, OperatorText(), Value(Value1, values, parameters));
+					return string.Format("{0} {1} {2}", FieldName, OperatorText(), Value(value1, values, parameters));
 			}
 		}
 
-		private static string Value(object value, List<object> values, Dictionary<string, SOLRITRAFilterParam> parameters)
+		/// <summary>
+		/// As variáveis do calendário ($Hoje - 1, $Hoje, $Hoje + 1, $NaSemana, $NoMes, $NoAno): o
+		/// primeiro e o último instante do dia ou do período.
+		/// </summary>
+		private static bool DateVariable(object value, out DateTime first, out DateTime last)
+		{
+			DateTime today = DateTime.Today;
+			DateTime end;
+			switch (Convert.ToString(value).Replace(" ", ""))
+			{
+				case "$Hoje-1": first = today.AddDays(-1); end = today; break;
+				case "$Hoje": first = today; end = today.AddDays(1); break;
+				case "$Hoje+1": first = today.AddDays(1); end = today.AddDays(2); break;
+				case "$NaSemana": first = today.AddDays(-(int)today.DayOfWeek); end = first.AddDays(7); break;
+				case "$NoMes": first = new DateTime(today.Year, today.Month, 1); end = first.AddMonths(1); break;
+				case "$NoAno": first = new DateTime(today.Year, 1, 1); end = first.AddYears(1); break;
+				default: first = last = DateTime.MinValue; return false;
+			}
+			last = end.AddTicks(-1);
+			return true;
+		}
+
+		private string Value(object value, List<object> values, Dictionary<string, SOLRITRAFilterParam> parameters)
 		{
 			string text = value as string;
 			if (text != null && text.StartsWith(":") && parameters.ContainsKey(text.Substring(1)))
 				value = parameters[text.Substring(1)].Value;
+			// Numa coluna de data o texto (digitado, ou relido do servidor de filtros) vai como data.
+			DateTime date;
+			if (value is string && _list.ColumnType(FieldName) == typeof(DateTime) && DateTime.TryParse((string)value, out date))
+				value = date;
 			values.Add(value);
 			return ":FILTRO" + values.Count;
 		}
@@ -245,7 +289,8 @@ namespace CyroTro.WinForms
 		{
 			if (string.IsNullOrEmpty(value))
 				return allowEmpty;
-			if (value.StartsWith(":"))
+			DateTime first, last;
+			if (value.StartsWith(":") || (type == typeof(DateTime) && DateVariable(value, out first, out last)))
 				return true;
 			try
 			{
@@ -344,10 +389,20 @@ namespace CyroTro.WinForms
 			List<SOLRITRAFilterExpression> ordered = Ordered(null);
 			foreach (SOLRITRAFilterExpression item in ordered)
 				table.Rows.Add(ordered.IndexOf(item.Parent), (int)item.Type, (int)item.LogicOperator, (int)item.Operator, item.FieldName,
-					Convert.ToString(item.Value1, CultureInfo.InvariantCulture), Convert.ToString(item.Value2, CultureInfo.InvariantCulture));
+					Text(item.Value1), Text(item.Value2));
 			System.IO.StringWriter writer = new System.IO.StringWriter();
 			table.WriteXml(writer);
 			return writer.ToString();
+		}
+
+		/// <summary>
+		/// Um valor como texto; uma data no formato ISO, que se lê igual em qualquer cultura.
+		/// </summary>
+		private static string Text(object value)
+		{
+			if (value is DateTime)
+				return ((DateTime)value).ToString("s", CultureInfo.InvariantCulture);
+			return Convert.ToString(value, CultureInfo.InvariantCulture);
 		}
 
 		internal void FromText(string text)
@@ -386,10 +441,14 @@ namespace CyroTro.WinForms
 		}
 
 		/// <summary>
-		/// Toda condição tem campo e, quando o operador pede, valor; todo grupo tem condições.
+		/// Toda condição tem campo e, quando o operador pede, valor; todo grupo tem condições; todo
+		/// parâmetro lido tem valor.
 		/// </summary>
 		public bool IsFilterValid()
 		{
+			foreach (SOLRITRAFilterParam param in _params)
+				if (string.IsNullOrEmpty(Convert.ToString(param.Value)))
+					return false;
 			foreach (SOLRITRAFilterExpression item in _items)
 			{
 				if (item.Type == SOLRITRAExpressionType.Group)
@@ -466,6 +525,16 @@ namespace CyroTro.WinForms
 				sql.Append(item.GetSQL(values, parameters));
 			}
 			return sql.ToString();
+		}
+
+		/// <summary>
+		/// O tipo da coluna na tabela do filtro; null quando não se sabe.
+		/// </summary>
+		internal Type ColumnType(string fieldName)
+		{
+			if (_filter == null || _filter.DataTable == null || !_filter.DataTable.Columns.Contains(fieldName))
+				return null;
+			return _filter.DataTable.Columns[fieldName].DataType;
 		}
 
 		internal List<SOLRITRAFilterExpression> Children(SOLRITRAFilterExpression parent)
