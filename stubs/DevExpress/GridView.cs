@@ -929,7 +929,10 @@ namespace DevExpress.XtraGrid.Views.Grid
             {
                 IList list = BoundList;
                 int edited = list != null ? list.IndexOf(_editedItem) : -1;
-                if (!ValidateEditedRow(edited) && edited >= 0)
+                // A row that is no longer in the list (the data was read again) is not validated.
+                if (edited < 0)
+                    _editedItem = null;
+                else if (!ValidateEditedRow(edited))
                 {
                     int column = _grid.CurrentCell.ColumnIndex;
                     _grid.BeginInvoke(new MethodInvoker(delegate

@@ -177,10 +177,13 @@ namespace CyroTro.Tests
 				Assert.Equal("Informe o nome do produto.", grid.Rows[row].ErrorText);
 				Assert.Equal(row, grid.CurrentCell.RowIndex);
 
-				grid.Rows[row].Cells[nome].Value = "Martelo de unha";
+				grid.Rows[row].Cells[nome].Value = "Martelo de bola";
 				grid.CurrentCell = grid.Rows[(row + 1) % 3].Cells[nome];
 				Application.DoEvents();
 				Assert.Equal("", grid.Rows[row].ErrorText);
+				// Gravado com a linha alterada ainda em foco: os dados lidos de novo não a validam.
+				grid.CurrentCell = grid.Rows[row].Cells[nome];
+				grid.Rows[row].Cells[nome].Value = "Martelo de unha";
 				form.bindingSource.Save();
 				Assert.False(form.bindingSource.HasChanges());
 			}
