@@ -182,6 +182,25 @@ namespace CyroTro.Tests
 		}
 
 		[Fact]
+		public void AnOpenedRecord_ShowsItsDescription_OrTheInvalidMarkForAnUnknownCode()
+		{
+			SOLRITRADataClient products = new SOLRITRADataClient("ExemploProdutoServer");
+			DataSet dataSet = new DataSet();
+			products.ReadSchema(dataSet, null);
+			dataSet.Tables[0].Rows.Add("P1", "Parafuso", "FER");
+			dataSet.Tables[0].Rows.Add("P2", "Prego", "ZZZ");
+			products.SaveRecord(dataSet, null);
+			string shown = "";
+			foreach (string product in new[] { "P1", "P2" })
+				ModalSteps.Run(() => Action().Execute(new object[] { product }), form =>
+				{
+					shown += ((LookupEditProdutoForm)form).lookupEditCategoria.LookupText + "|";
+					form.DialogResult = DialogResult.OK;
+				});
+			Assert.Equal("Ferragens|(Valor inválido)|", shown);
+		}
+
+		[Fact]
 		public void ARequiredKeyLeftEmpty_IsMarkedOnTheBox()
 		{
 			string refused = null;
