@@ -34,8 +34,10 @@ namespace CyroTro.Server
 			using (SqliteTransaction transaction = connection.BeginTransaction())
 			{
 				object existing = SOLRITRAServerData.Scalar(connection, "SELECT ID FROM GFILTRO WHERE CODCOLIGADA = @coligada " +
-					"AND APLICACAO = @aplicacao AND TABELA = @tabela AND UPPER(NOME) = UPPER(@nome) AND ID <> @id",
-					"@coligada", codColigada, "@aplicacao", aplicacao, "@tabela", tabela, "@nome", nome, "@id", id);
+					"AND APLICACAO = @aplicacao AND TABELA = @tabela AND UPPER(NOME) = UPPER(@nome) AND ID <> @id " +
+					"AND (UPPER(CODUSUARIO) = UPPER(@usuario) OR ACESSO = @global)",
+					"@coligada", codColigada, "@aplicacao", aplicacao, "@tabela", tabela, "@nome", nome, "@id", id,
+					"@usuario", codUsuario, "@global", 0);
 				if (existing != null)
 				{
 					if (!replaceExisting)

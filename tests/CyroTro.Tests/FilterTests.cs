@@ -137,6 +137,13 @@ namespace CyroTro.Tests
 			Assert.Equal("Entre", new SOLRITRAFilter(SOLRITRASession.Context, table, "P").Items[0].Name);
 			SOLRITRASession.Context.CodUsuario = "outro";
 			Assert.Empty(new SOLRITRAFilter(SOLRITRASession.Context, table, "P").Items);
+			// Outro usuário grava um filtro seu com o mesmo nome: o do primeiro fica.
+			SOLRITRAFilterItem other = new SOLRITRAFilterItem(new SOLRITRAFilter(SOLRITRASession.Context, table, "P").Items);
+			other.Name = "Entre";
+			Add(other, "TAMANHO", SOLRITRAExpressionOperator.Equal, "5", null);
+			other.Save();
+			SOLRITRASession.Context.CodUsuario = "mestre";
+			Assert.Equal(new[] { "BETA", "GAMA" }, Apply(new SOLRITRAFilter(SOLRITRASession.Context, table, "P").Items[0]));
 		}
 
 		[Fact]
