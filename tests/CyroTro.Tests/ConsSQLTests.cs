@@ -259,6 +259,16 @@ namespace CyroTro.Tests
 		}
 
 		/// <summary>
+		/// Se o formulário ainda está no Load ou numa execução: no Mono ambos passam mensagens
+		/// (DoEvents), e o passo, que fecha o formulário, não pode rodar no meio deles.
+		/// </summary>
+		private static bool Running()
+		{
+			return new System.Diagnostics.StackTrace().GetFrames().Any(frame => frame.GetMethod().DeclaringType == typeof(SOLRITRAFormConsSQLExec) &&
+				(frame.GetMethod().Name == "InternalExecSQL" || frame.GetMethod().Name == "SOLRITRAFormExecSQL_Load"));
+		}
+
+		/// <summary>
 		/// Roda a consulta e, com o resultado na tela, o passo no formulário, que então fecha; uma
 		/// falha do passo é lançada pela ação (Run).
 		/// </summary>
@@ -274,7 +284,7 @@ namespace CyroTro.Tests
 				timer.Interval = 50;
 				timer.Tick += delegate
 				{
-					if (exec.Result == null)
+					if (exec.Result == null || Running())
 						return;
 					timer.Stop();
 					try
@@ -481,6 +491,61 @@ namespace CyroTro.Tests
 				picker.Clear();
 				Assert.Null(picker.GetParametersTable());
 			}
+		}
+
+		/// <summary>A cor com que a grade do resultado pinta a célula da linha e da coluna.</summary>
+		private static Color Painted(Infragistics.Win.UltraWinGrid.UltraGrid grid, int row, string column)
+		{
+			DataGridView view = (DataGridView)typeof(Infragistics.Win.UltraWinGrid.UltraGrid).GetField("view", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(grid);
+			int index = view.Columns.Cast<DataGridViewColumn>().First(c => c.HeaderText == column || c.Name == column).Index;
+			Rectangle cell = view.GetCellDisplayRectangle(index, row, false);
+			using (Bitmap shot = new Bitmap(view.Width, view.Height))
+			{
+				view.DrawToBitmap(shot, new Rectangle(0, 0, view.Width, view.Height));
+				return shot.GetPixel(cell.Right - 3, cell.Top + 3);
+			}
+		}
+
+		[Fact]
+		public void AColourRule_PaintsTheCellsOfTheMatchingRowOnly()
+		{
+			// A regra (coluna escrita em minúsculas) vale só para a Mochila, de preço 80.
+			Store("PRECOS", "Preços", "SELECT CODIGO, NOME, PRECO FROM PRODUTO ORDER BY CODIGO");
+			TestDatabase.Run("INSERT INTO GCONSSQLCAMPOSCONFIG (CODCOLIGADA, APLICACAO, CODSENTENCA, COLUNA, OPERADOR, VALOR, CORFUNDO, CORFONTE) " +
+				"VALUES (1, 'G', 'PRECOS', 'preco', '>', '50', @fundo, @fonte)", "@fundo", Color.Red.ToArgb(), "@fonte", Color.White.ToArgb());
+			string colours = "";
+			WithResult("PRECOS", exec =>
+			{
+				Infragistics.Win.UltraWinGrid.UltraGrid grid = (Infragistics.Win.UltraWinGrid.UltraGrid)Field(exec, "gridResult");
+				for (int row = 0; row < 3; row++)
+					colours += Painted(grid, row, "PRECO").ToArgb() == Color.Red.ToArgb() ? "R" : "-";
+			});
+			Assert.Equal("--R", colours);
+		}
+
+		[Fact]
+		public void AResultWithAnImageColumn_ShowsThePicture_WithItsTooltip()
+		{
+			byte[] png;
+			using (Bitmap picture = new Bitmap(40, 30))
+			using (MemoryStream stream = new MemoryStream())
+			{
+				using (Graphics graphics = Graphics.FromImage(picture))
+					graphics.Clear(Color.Blue);
+				picture.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+				png = stream.ToArray();
+			}
+			TestDatabase.Run("CREATE TABLE FOTO (CODIGO INTEGER, LEGENDA TEXT, IMAGEM BLOB)");
+			TestDatabase.Run("INSERT INTO FOTO VALUES (1, 'Logotipo', @imagem)", "@imagem", png);
+			Store("FOTO", "Foto", "SELECT LEGENDA, IMAGEM FROM FOTO WHERE CODIGO = 1");
+			string shown = null;
+			WithResult("FOTO", exec =>
+			{
+				PictureBox box = (PictureBox)Field(exec, "pictureBoxImage");
+				shown = box.Image.Width + "x" + box.Image.Height + " " + ((ToolTip)Field(exec, "toolTip")).GetToolTip(box) + " " + (box.Width > 0 && box.Visible) + " " + ((Control)Field(exec, "gridResult")).Width;
+			});
+			// A imagem no lugar da grade, que fica sem largura.
+			Assert.Equal("40x30 Logotipo True 0", shown);
 		}
 	}
 }
