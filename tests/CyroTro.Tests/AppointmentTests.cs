@@ -141,7 +141,7 @@ namespace CyroTro.Tests
 			string message = null;
 			ModalSteps.Run(() => SendAction(list).Execute(new DataRow[0]), box =>
 			{
-				message = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+				message = ModalSteps.MessageOf(box);
 				box.Close();
 			});
 			Assert.Equal("A visão deve possuir ao menos uma coluna do tipo data para ser enviada para a agenda.", message);

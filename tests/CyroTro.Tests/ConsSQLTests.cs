@@ -48,17 +48,6 @@ namespace CyroTro.Tests
 				"@c", code, "@t", title, "@s", sql);
 		}
 
-		private static T Find<T>(Control parent) where T : Control
-		{
-			foreach (Control child in parent.Controls)
-			{
-				T found = child as T ?? Find<T>(child);
-				if (found != null)
-					return found;
-			}
-			return null;
-		}
-
 		[Fact]
 		public void AQueryWithAParameter_AsksForIt_RefusesAWrongType_AndReturnsTheMatchingRows()
 		{
@@ -111,7 +100,7 @@ namespace CyroTro.Tests
 					timer.Stop();
 					CheckBox showRecord = (CheckBox)ModalSteps.Find<Control>(form, "checkShowRecord");
 					showRecord.Checked = showRecord.Visible;
-					SOLRITRARecordView record = Find<SOLRITRARecordView>(form);
+					SOLRITRARecordView record = ModalSteps.Find<SOLRITRARecordView>(form);
 					shown = record.Items.Count + " " + exec.Result.Rows[0]["NOME"];
 					form.Close();
 				};
@@ -411,7 +400,7 @@ namespace CyroTro.Tests
 				ModalSteps.Run(() => typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.Instance | BindingFlags.NonPublic)
 					.Invoke(Field(list.toolBar, "toolBar"), new object[] { new ToolBarButtonClickEventArgs(sql) }), browser =>
 				{
-					foreach (TreeNode query in Find<SOLRITRATreeView>(browser).Nodes[0].Nodes)
+					foreach (TreeNode query in ModalSteps.Find<SOLRITRATreeView>(browser).Nodes[0].Nodes)
 						queries += query.Text + "|";
 					browser.Close();
 				});
@@ -444,7 +433,7 @@ namespace CyroTro.Tests
 				using (SOLRITRAFormConsSQLView browser = new SOLRITRAFormConsSQLView())
 				{
 					browser.Show();
-					SOLRITRATreeView tree = Find<SOLRITRATreeView>(browser);
+					SOLRITRATreeView tree = ModalSteps.Find<SOLRITRATreeView>(browser);
 					tree.SelectedNode = tree.Nodes[0];
 					Raise(tree, "OnDoubleClick", EventArgs.Empty);
 					company = ran;

@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using CyroTro.Client;
 using CyroTro.WinForms;
@@ -56,8 +55,7 @@ namespace CyroTro.Tests
 				string message = null;
 				ModalSteps.Run(form.ExecuteAction, box =>
 				{
-					// A caixa de mensagem do Mono desenha o texto, que fica num campo dela.
-					message = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+					message = ModalSteps.MessageOf(box);
 					box.Close();
 				});
 				Assert.Equal("Não foi localizada a action NaoExisteAction.", message);

@@ -104,11 +104,6 @@ namespace CyroTro.Tests
 			return false;
 		}
 
-		private static string MessageOf(Form messageBox)
-		{
-			return (string)messageBox.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(messageBox);
-		}
-
 		private static void Answer(Form messageBox, string button)
 		{
 			ModalSteps.FindButton(messageBox, button).PerformClick();
@@ -368,7 +363,7 @@ namespace CyroTro.Tests
 				ModalSteps.FindButton(companies, "OK").PerformClick();
 			}, confirm => Answer(confirm, "Yes"), done =>
 			{
-				copied = MessageOf(done);
+				copied = ModalSteps.MessageOf(done);
 				done.Close();
 			}, delete => Answer(delete, "Yes"));
 
@@ -407,7 +402,7 @@ namespace CyroTro.Tests
 				ModalSteps.FindButton(builder, "OK").PerformClick();
 			}, messageBox =>
 			{
-				refused = MessageOf(messageBox);
+				refused = ModalSteps.MessageOf(messageBox);
 				messageBox.Close();
 			}, Name("Entre P2 e P3"));
 
@@ -454,7 +449,7 @@ namespace CyroTro.Tests
 				ModalSteps.FindButton(builder, "OK").PerformClick();
 			}, messageBox =>
 			{
-				refused = MessageOf(messageBox);
+				refused = ModalSteps.MessageOf(messageBox);
 				messageBox.Close();
 			}, items =>
 			{

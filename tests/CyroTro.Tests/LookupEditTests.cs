@@ -86,49 +86,6 @@ namespace CyroTro.Tests
 			return action;
 		}
 
-		/// <summary>
-		/// O texto da caixa de mensagem que a ação mostra (fechada em seguida).
-		/// </summary>
-		private static string Message(Action action)
-		{
-			string message = null;
-			Timer timer = new Timer();
-			timer.Interval = 100;
-			timer.Tick += delegate
-			{
-				foreach (Form box in Application.OpenForms)
-					if (box.Modal && box.GetType().Name == "MessageBoxForm")
-					{
-						timer.Stop();
-						message = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
-						box.Close();
-						return;
-					}
-			};
-			timer.Start();
-			try
-			{
-				action();
-			}
-			finally
-			{
-				timer.Stop();
-				timer.Dispose();
-			}
-			return message;
-		}
-
-		private static DataGridView Grid(Control parent)
-		{
-			foreach (Control child in parent.Controls)
-			{
-				DataGridView grid = child as DataGridView ?? Grid(child);
-				if (grid != null)
-					return grid;
-			}
-			return null;
-		}
-
 		private static string Category(Form form)
 		{
 			return Convert.ToString(((DataRowView)((SOLRITRAFormEdit)form).bindingSource.Current)["CATEGORIA"]);
@@ -145,7 +102,7 @@ namespace CyroTro.Tests
 				edit.textCategoria.Text = "FRM";
 				form.ValidateChildren();
 				description = edit.lookupEditCategoria.LookupText + "|" + Category(form);
-				refused = Message(() =>
+				refused = ModalDialogs.Message(() =>
 				{
 					edit.textCategoria.Text = "XYZ";
 					valid = form.ValidateChildren();
@@ -168,12 +125,12 @@ namespace CyroTro.Tests
 				LookupEditProdutoForm edit = (LookupEditProdutoForm)form;
 				ModalSteps.Run(() => ModalSteps.Find<Button>(edit.lookupEditCategoria, "btnAction").PerformClick(), dialog =>
 				{
-					DataGridView rows = Grid(dialog);
+					DataGridView rows = ModalSteps.Find<DataGridView>(dialog);
 					rows.CurrentCell = rows.Rows[2].Cells[rows.Columns["CODCATEGORIA"].Index];
 					ModalSteps.Find<Button>(dialog, "buttonOk").PerformClick();
 				});
 				chosen = edit.lookupEditCategoria.LookupText + "|" + Category(form) + "|" + edit.textCategoria.Text;
-				link = Message(() => typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
+				link = ModalDialogs.Message(() => typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
 					.Invoke(edit.lookupEditCategoria.Controls[0], new object[] { new MouseEventArgs(MouseButtons.Left, 1, 2, 2, 0) }));
 				form.DialogResult = DialogResult.OK;
 			});

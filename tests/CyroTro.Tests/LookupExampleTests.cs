@@ -39,38 +39,6 @@ namespace CyroTro.Tests
 			File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata", _alias + ".db"));
 		}
 
-		/// <summary>
-		/// O texto da mensagem que a ação mostra (fechada em seguida).
-		/// </summary>
-		private static string Message(Action action)
-		{
-			string message = null;
-			Timer timer = new Timer();
-			timer.Interval = 100;
-			timer.Tick += delegate
-			{
-				foreach (Form box in Application.OpenForms)
-					if (box.Modal && box.GetType().Name == "MessageBoxForm")
-					{
-						timer.Stop();
-						message = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
-						box.Close();
-						return;
-					}
-			};
-			timer.Start();
-			try
-			{
-				action();
-			}
-			finally
-			{
-				timer.Stop();
-				timer.Dispose();
-			}
-			return message;
-		}
-
 		[Fact]
 		public void EditForm_ATypedCategoryCode_BringsItsDescription_AndAWrongOneIsRefused()
 		{
@@ -85,7 +53,7 @@ namespace CyroTro.Tests
 				code.Text = "FRM";
 				form.ValidateChildren();
 				description = lookup.Controls[0].Text;
-				refused = Message(() =>
+				refused = ModalDialogs.Message(() =>
 				{
 					code.Text = "XYZ";
 					valid = form.ValidateChildren();
@@ -97,17 +65,6 @@ namespace CyroTro.Tests
 			Assert.Equal("Valor inválido para o campo CATEGORIA.", refused);
 			Assert.False(valid);
 			Assert.Equal("(Valor inválido)|XYZ", after);
-		}
-	
-		private static T Find<T>(Control parent) where T : Control
-		{
-			foreach (Control child in parent.Controls)
-			{
-				T found = child as T ?? Find<T>(child);
-				if (found != null)
-					return found;
-			}
-			return null;
 		}
 
 		[Fact]
@@ -126,9 +83,9 @@ namespace CyroTro.Tests
 				foreach (Form open in Application.OpenForms)
 					if (open.GetType().Name == "SOLRITRALookupAutoCompleteForm")
 						list = open;
-				waiting = Find<Label>(list).Text;
+				waiting = ModalSteps.Find<Label>(list).Text;
 				text.Text = "Ferr";
-				DataGridView grid = Find<DataGridView>(list);
+				DataGridView grid = ModalSteps.Find<DataGridView>(list);
 				for (int i = 0; i < 40 && !grid.Visible; i++)
 				{
 					System.Threading.Thread.Sleep(100);
@@ -168,7 +125,7 @@ namespace CyroTro.Tests
 			SOLRITRAFormMasterViewEditable form = (SOLRITRAFormMasterViewEditable)action.FormView;
 			try
 			{
-				DataGridView grid = Find<DataGridView>(form);
+				DataGridView grid = ModalSteps.Find<DataGridView>(form);
 				int categoria = -1;
 				foreach (DataGridViewColumn column in grid.Columns)
 					if (column.DataPropertyName == "CATEGORIA")
@@ -182,7 +139,7 @@ namespace CyroTro.Tests
 				Assert.Equal("Ferragens", lookup.Controls[0].Text);
 				ModalSteps.Run(() => ModalSteps.Find<Button>(lookup, "buttonLookup").PerformClick(), dialog =>
 				{
-					DataGridView rows = Find<DataGridView>(dialog);
+					DataGridView rows = ModalSteps.Find<DataGridView>(dialog);
 					rows.CurrentCell = rows.Rows[1].Cells[rows.Columns["CODCATEGORIA"].Index];
 					ModalSteps.Find<Button>(dialog, "buttonOk").PerformClick();
 				});

@@ -48,17 +48,6 @@ namespace CyroTro.Tests
 			File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata", _alias + ".db"));
 		}
 
-		private static DataGridView Grid(Control parent)
-		{
-			foreach (Control child in parent.Controls)
-			{
-				DataGridView grid = child as DataGridView ?? Grid(child);
-				if (grid != null)
-					return grid;
-			}
-			return null;
-		}
-
 		[Fact]
 		public void ATypedCode_BringsItsDescription_AndAWrongCodeIsRefused()
 		{
@@ -75,7 +64,7 @@ namespace CyroTro.Tests
 		{
 			ModalSteps.Run(() => _lookup.GetLookupView("NOMECOLUNA"), form =>
 			{
-				DataGridView grid = Grid(form);
+				DataGridView grid = ModalSteps.Find<DataGridView>(form);
 				Assert.Equal(3, grid.Rows.Count);
 				grid.CurrentCell = grid.Rows[2].Cells[grid.Columns["NOMECOLUNA"].Index];
 				ModalSteps.Find<Button>(form, "buttonOk").PerformClick();
@@ -98,7 +87,7 @@ namespace CyroTro.Tests
 			{
 				try
 				{
-					DataGridView grid = Grid(form);
+					DataGridView grid = ModalSteps.Find<DataGridView>(form);
 					grid.Rows[0].Cells[0].Value = true;
 					grid.Rows[2].Cells[0].Value = true;
 					ModalSteps.Find<Button>(form, "buttonOk").PerformClick();

@@ -118,7 +118,7 @@ namespace CyroTro.Tests
 			form.masterView.ShowGridMenu += handler;
 			try
 			{
-				DataGridView grid = Grid(form);
+				DataGridView grid = ModalSteps.Find<DataGridView>(form);
 				int column = ColumnIndex(grid, fieldName);
 				typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid,
 					new object[] { new DataGridViewCellMouseEventArgs(column, -1, 5, 5, new MouseEventArgs(MouseButtons.Right, 1, 5, 5, 0)) });
@@ -140,17 +140,6 @@ namespace CyroTro.Tests
 			return -1;
 		}
 
-		private static DataGridView Grid(Control parent)
-		{
-			foreach (Control child in parent.Controls)
-			{
-				DataGridView grid = child as DataGridView ?? Grid(child);
-				if (grid != null)
-					return grid;
-			}
-			return null;
-		}
-
 		[Fact]
 		public void MasterViewEditable_ShowsTheProducts_RefusesARowWithoutName_AndSavesAValidEdit()
 		{
@@ -158,7 +147,7 @@ namespace CyroTro.Tests
 			SOLRITRAFormMasterViewEditable form = (SOLRITRAFormMasterViewEditable)Show(action);
 			try
 			{
-				DataGridView grid = Grid(form);
+				DataGridView grid = ModalSteps.Find<DataGridView>(form);
 				Assert.Equal(3, grid.Rows.Count);
 				int nome = -1;
 				foreach (DataGridViewColumn column in grid.Columns)
@@ -201,7 +190,7 @@ namespace CyroTro.Tests
 		public void MasterViewEditable_ANewRowIsRefusedWithTheRulesMessage_AndOnceFixedIsSavedOnClosing()
 		{
 			SOLRITRAFormMasterViewEditable form = (SOLRITRAFormMasterViewEditable)Show(new ExemploProdutoMasterViewEditableAction());
-			DataGridView grid = Grid(form);
+			DataGridView grid = ModalSteps.Find<DataGridView>(form);
 			try
 			{
 				// Como o usuário: o botão Novo da barra põe uma linha nova no grid.
@@ -248,7 +237,7 @@ namespace CyroTro.Tests
 				DataRow saved = form.bindingSource.Table.Rows.Find("P4");
 				Assert.Equal("Serrote", saved["NOME"]);
 				Assert.Equal(12.3, saved["PRECO"]);
-				Assert.Equal(4, Grid(form).Rows.Count);
+				Assert.Equal(4, ModalSteps.Find<DataGridView>(form).Rows.Count);
 			}
 			finally
 			{

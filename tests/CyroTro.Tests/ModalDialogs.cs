@@ -11,6 +11,17 @@ namespace CyroTro.Tests
 	{
 		public static string CloseNext(Action action)
 		{
+			return CloseNext(action, form => true, form => form.Text + "|" + TextOf(form));
+		}
+
+		/// <summary>O texto da caixa de mensagem que a ação mostra (fechada em seguida).</summary>
+		public static string Message(Action action)
+		{
+			return CloseNext(action, form => form.GetType().Name == "MessageBoxForm", ModalSteps.MessageOf);
+		}
+
+		private static string CloseNext(Action action, Predicate<Form> which, Func<Form, string> read)
+		{
 			string shown = null;
 			List<Form> before = new List<Form>();
 			foreach (Form form in Application.OpenForms)
@@ -20,10 +31,10 @@ namespace CyroTro.Tests
 			timer.Tick += delegate
 			{
 				foreach (Form form in Application.OpenForms)
-					if (!before.Contains(form) && form.Modal)
+					if (!before.Contains(form) && form.Modal && which(form))
 					{
 						timer.Stop();
-						shown = form.Text + "|" + TextOf(form);
+						shown = read(form);
 						form.Close();
 						return;
 					}

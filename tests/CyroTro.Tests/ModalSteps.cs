@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Collections.Generic;
 using System.Windows.Forms;
 
@@ -57,6 +58,24 @@ namespace CyroTro.Tests
 		{
 			Control[] found = parent.Controls.Find(name, true);
 			return found.Length > 0 ? found[0] as T : null;
+		}
+
+		/// <summary>O primeiro controle do tipo, em profundidade.</summary>
+		public static T Find<T>(Control parent) where T : Control
+		{
+			foreach (Control child in parent.Controls)
+			{
+				T found = child as T ?? Find<T>(child);
+				if (found != null)
+					return found;
+			}
+			return null;
+		}
+
+		/// <summary>A caixa de mensagem do Mono desenha o texto, que fica num campo dela.</summary>
+		public static string MessageOf(Form messageBox)
+		{
+			return (string)messageBox.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(messageBox);
 		}
 
 		public static string TextOf(Control control)

@@ -46,23 +46,10 @@ namespace CyroTro.Tests
 			userFields.SaveFields();
 		}
 
-		private static T Find<T>(Control parent) where T : Control
-		{
-			foreach (Control child in parent.Controls)
-			{
-				if (child is T)
-					return (T)child;
-				T found = Find<T>(child);
-				if (found != null)
-					return found;
-			}
-			return null;
-		}
-
 		private static Dictionary<string, SOLRITRARecordViewItemBase> Items(Form form)
 		{
 			Dictionary<string, SOLRITRARecordViewItemBase> items = new Dictionary<string, SOLRITRARecordViewItemBase>();
-			foreach (SOLRITRARecordViewItemBase item in ((SOLRITRARecordView)Find<SOLRITRAUserFieldsView>(form)).Items)
+			foreach (SOLRITRARecordViewItemBase item in ((SOLRITRARecordView)ModalSteps.Find<SOLRITRAUserFieldsView>(form)).Items)
 				items[item.Name] = item;
 			return items;
 		}
@@ -79,14 +66,14 @@ namespace CyroTro.Tests
 			bool multiline = false;
 			ModalSteps.Run(() => action.Execute((object[])null), form =>
 			{
-				SOLRITRAUserFieldsView view = Find<SOLRITRAUserFieldsView>(form);
+				SOLRITRAUserFieldsView view = ModalSteps.Find<SOLRITRAUserFieldsView>(form);
 				tab = view.Parent.Text;
 				((TabControl)view.Parent.Parent).SelectedTab = (TabPage)view.Parent;
 				Application.DoEvents();
 				foreach (Control control in view.Controls[0].Controls)
 					if (!(control is Label) && control.GetType().Namespace == "CyroTro.WinForms")
 						editors.Add(control.GetType());
-				multiline = Find<SOLRITRATextBox>(view).Multiline;
+				multiline = ModalSteps.Find<SOLRITRATextBox>(view).Multiline;
 				ModalSteps.Find<SOLRITRATextBox>(form, "textCodigo").Text = "P1";
 				ModalSteps.Find<SOLRITRATextBox>(form, "textNome").Text = "Parafuso";
 				Dictionary<string, SOLRITRARecordViewItemBase> items = Items(form);
@@ -128,7 +115,7 @@ namespace CyroTro.Tests
 			{
 				ModalSteps.Find<SOLRITRATextBox>(form, "textBoxTableName").Text = "CORES";
 				ModalSteps.Find<SOLRITRATextBox>(form, "textBoxDescricao").Text = "Cores";
-				DataGridView grid = Find<DataGridView>(form);
+				DataGridView grid = ModalSteps.Find<DataGridView>(form);
 				// As linhas entram na tabela do grid (Mono não inclui pela linha nova do DataGridView).
 				DataTable items = ((DataSet)grid.DataSource).Tables[grid.DataMember];
 				foreach (string[] item in new[] { new[] { "AZ", "Azul" }, new[] { "VM", "Vermelho" } })
@@ -153,7 +140,7 @@ namespace CyroTro.Tests
 			ModalSteps.Run(() => reopened.ShowDialog(), form =>
 			{
 				description = ModalSteps.Find<SOLRITRATextBox>(form, "textBoxDescricao").Text;
-				count = Find<DataGridView>(form).Rows.Count;
+				count = ModalSteps.Find<DataGridView>(form).Rows.Count;
 				form.Close();
 			});
 			Assert.Equal("Cores", description);
