@@ -29,9 +29,7 @@ namespace CyroTro.Server
 		{
 			DataSet dataSet = ReadSchema(context, ownerData);
 			List<object> parameters = new List<object>();
-			string where = null;
-			if (filter != null && filter.Length > 0 && !string.IsNullOrEmpty(filter[0] as string))
-				where = SOLRITRAServerFilter.Bind((string)filter[0], filter, parameters);
+			string where = SOLRITRAServerFilter.Where(filter, parameters);
 			using (SqliteConnection connection = SOLRITRAServerData.Open(context.Alias))
 				SOLRITRAServerTable.Fill(connection, dataSet.Tables[0], where, parameters.ToArray());
 			return dataSet;

@@ -30,8 +30,9 @@ namespace CyroTro.Server
 		{
 			StringBuilder sql = new StringBuilder(Select);
 			List<object> parameters = new List<object>();
-			if (filter != null && filter.Length > 0 && !string.IsNullOrEmpty(filter[0] as string))
-				sql.Append(" WHERE ").Append(SOLRITRAServerFilter.Bind((string)filter[0], filter, parameters));
+			string where = SOLRITRAServerFilter.Where(filter, parameters);
+			if (where != null)
+				sql.Append(" WHERE ").Append(where);
 			sql.Append(" ORDER BY GCONSSQL.CODCOLIGADA, GCONSSQL.CODSENTENCA");
 			return Read(sql.ToString(), parameters.ToArray());
 		}

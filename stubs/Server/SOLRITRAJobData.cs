@@ -22,11 +22,9 @@ namespace CyroTro.Server
 
 		public DataSet ReadView(SOLRITRAContext context, object[] filter, object ownerData)
 		{
-			string where = "";
 			List<object> parameters = new List<object>();
-			if (filter != null && filter.Length > 0 && !string.IsNullOrEmpty(filter[0] as string))
-				where = "WHERE " + SOLRITRAServerFilter.Bind((string)filter[0], filter, parameters);
-			return Fill(SOLRITRAJobServer.Read(context.Alias, where, parameters.ToArray()));
+			string where = SOLRITRAServerFilter.Where(filter, parameters);
+			return Fill(SOLRITRAJobServer.Read(context.Alias, where == null ? "" : "WHERE " + where, parameters.ToArray()));
 		}
 
 		public DataSet ReadLookupView(SOLRITRAContext context, object[] filter, object ownerData)

@@ -9,6 +9,17 @@ namespace CyroTro.Server
 	public static class SOLRITRAServerFilter
 	{
 		/// <summary>
+		/// A condição de um filtro do cliente ({ texto, valores... }) com os valores em parameters;
+		/// null sem filtro.
+		/// </summary>
+		public static string Where(object[] filter, List<object> parameters)
+		{
+			if (filter == null || filter.Length == 0 || string.IsNullOrEmpty(filter[0] as string))
+				return null;
+			return Bind((string)filter[0], filter, parameters);
+		}
+
+		/// <summary>
 		/// O texto com :NOME trocado por @f_NOME; parameters recebe os pares nome, valor.
 		/// </summary>
 		public static string Bind(string expression, object[] filter, List<object> parameters)

@@ -38,9 +38,7 @@ namespace CyroTro.Server
 			DataTable table = ownerData is string ? Items((string)ownerData) : Header();
 			dataSet.Tables.Add(table);
 			List<object> parameters = new List<object>();
-			string where = null;
-			if (filter != null && filter.Length > 0 && !string.IsNullOrEmpty(filter[0] as string))
-				where = SOLRITRAServerFilter.Bind((string)filter[0], filter, parameters);
+			string where = SOLRITRAServerFilter.Where(filter, parameters);
 			using (SqliteConnection connection = SOLRITRAServerData.Open(context.Alias))
 				SOLRITRAServerTable.Fill(connection, table, where, parameters.ToArray());
 			return dataSet;

@@ -42,8 +42,9 @@ namespace CyroTro.Server
 			DataSet dataSet = Schema();
 			StringBuilder sql = new StringBuilder("SELECT * FROM " + TableName);
 			List<object> parameters = new List<object>();
-			if (filter != null && filter.Length > 0 && !string.IsNullOrEmpty(filter[0] as string))
-				sql.Append(" WHERE ").Append(SOLRITRAServerFilter.Bind((string)filter[0], filter, parameters));
+			string where = SOLRITRAServerFilter.Where(filter, parameters);
+			if (where != null)
+				sql.Append(" WHERE ").Append(where);
 			sql.Append(" ORDER BY TABDADOS, NOMECOLUNA");
 			Fill(context, dataSet.Tables[TableName], sql.ToString(), parameters.ToArray());
 			return dataSet;
