@@ -109,7 +109,7 @@ namespace CyroTro.Server
 		{
 			DataSet dataSet = new DataSet("GlbConsSql");
 			using (SqliteConnection connection = SOLRITRAConsSQLExecServer.Open())
-				dataSet.Tables.Add(SOLRITRAConsSQLExecServer.Query(connection, "GConsSql", sql, parameters));
+				dataSet.Tables.Add(SOLRITRAServerData.Query(connection, "GConsSql", sql, parameters));
 			DataTable table = dataSet.Tables[0];
 			table.PrimaryKey = new[] { table.Columns["CODCOLIGADA"], table.Columns["APLICACAO"], table.Columns["CODSENTENCA"] };
 			DataProps.SetProps(table, TabProps.Caption, "Consultas SQL", TabProps.Label, "TITULO", TabProps.codigo, "GCONSSQL");

@@ -16,7 +16,7 @@ namespace CyroTro.Server
 			Hashtable alerts = new Hashtable();
 			using (SqliteConnection connection = Open())
 			{
-				DataTable definitions = Query(connection,
+				DataTable definitions = SOLRITRAServerData.Query(connection, "",
 					"SELECT A.CODALERTA, A.DESCRICAO, A.ACAO, A.SENTENCASQL, A.CHAVEPRIMARIA FROM GALERTA A " +
 					"WHERE EXISTS (SELECT 1 FROM GALERTAUSUARIO U WHERE U.CODALERTA = A.CODALERTA AND UPPER(U.CODUSUARIO) = UPPER(@user)) " +
 					"ORDER BY A.CODALERTA", "@user", userName);
@@ -28,7 +28,7 @@ namespace CyroTro.Server
 					DataTable rows;
 					try
 					{
-						rows = Query(connection, sql);
+						rows = SOLRITRAServerData.Query(connection, "", sql);
 					}
 					catch (SqliteException e)
 					{
@@ -62,12 +62,12 @@ namespace CyroTro.Server
 				foreach (string name in new string[] { "DESCRICAO", "ACAO", "SENTENCASQL", "CHAVEPRIMARIA" })
 					table.Columns.Add(name, typeof(string));
 				table.PrimaryKey = new DataColumn[] { table.Columns["CODALERTA"] };
-				Load(table, Query(connection, "SELECT CODALERTA, DESCRICAO, ACAO, SENTENCASQL, CHAVEPRIMARIA FROM GALERTA ORDER BY CODALERTA"));
+				SOLRITRAServerTable.Read(connection, table, "SELECT CODALERTA, DESCRICAO, ACAO, SENTENCASQL, CHAVEPRIMARIA FROM GALERTA ORDER BY CODALERTA");
 
 				DataTable users = alerts.Tables.Add("GALERTAUSUARIO");
 				users.Columns.Add("CODALERTA", typeof(int));
 				users.Columns.Add("CODUSUARIO", typeof(string));
-				Load(users, Query(connection, "SELECT CODALERTA, CODUSUARIO FROM GALERTAUSUARIO ORDER BY CODALERTA, CODUSUARIO"));
+				SOLRITRAServerTable.Read(connection, users, "SELECT CODALERTA, CODUSUARIO FROM GALERTAUSUARIO ORDER BY CODALERTA, CODUSUARIO");
 				alerts.Relations.Add("GALERTA_GALERTAUSUARIO", table.Columns["CODALERTA"], users.Columns["CODALERTA"]);
 			}
 			alerts.AcceptChanges();
@@ -109,30 +109,6 @@ namespace CyroTro.Server
 			SOLRITRAServerData.Execute(connection, "CREATE TABLE IF NOT EXISTS GALERTA (CODALERTA INTEGER PRIMARY KEY, DESCRICAO TEXT, ACAO TEXT, SENTENCASQL TEXT, CHAVEPRIMARIA TEXT)");
 			SOLRITRAServerData.Execute(connection, "CREATE TABLE IF NOT EXISTS GALERTAUSUARIO (CODALERTA INTEGER NOT NULL, CODUSUARIO TEXT NOT NULL, PRIMARY KEY (CODALERTA, CODUSUARIO))");
 			return connection;
-		}
-
-		private static DataTable Query(SqliteConnection connection, string sql, params object[] parameters)
-		{
-			DataTable table = new DataTable();
-			using (SqliteCommand command = new SqliteCommand(sql, connection))
-			{
-				for (int i = 0; i < parameters.Length; i += 2)
-					command.Parameters.AddWithValue((string)parameters[i], parameters[i + 1] ?? DBNull.Value);
-				using (SqliteDataReader reader = command.ExecuteReader())
-					table.Load(reader);
-			}
-			return table;
-		}
-
-		private static void Load(DataTable table, DataTable rows)
-		{
-			foreach (DataRow source in rows.Rows)
-			{
-				DataRow row = table.NewRow();
-				foreach (DataColumn column in table.Columns)
-					row[column] = source[column.ColumnName] == DBNull.Value ? DBNull.Value : Convert.ChangeType(source[column.ColumnName], column.DataType);
-				table.Rows.Add(row);
-			}
 		}
 	}
 }

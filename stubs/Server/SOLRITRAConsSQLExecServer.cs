@@ -21,10 +21,10 @@ namespace CyroTro.Server
 			object[] key = { "@coligada", codColigada, "@aplicacao", sistema, "@sentenca", codSentenca };
 			using (SqliteConnection connection = Open())
 			{
-				dataSet.Tables.Add(Query(connection, "GCONSSQL", "SELECT * FROM GCONSSQL" + KeyWhere, key));
-				dataSet.Tables.Add(Query(connection, "GConsSQLActions", "SELECT * FROM GCONSSQLACTIONS" + KeyWhere, key));
-				dataSet.Tables.Add(Query(connection, "GConsSQLActionsKey", "SELECT * FROM GCONSSQLACTIONSKEY" + KeyWhere + " ORDER BY ORDEM", key));
-				dataSet.Tables.Add(Query(connection, "GConsSQLCamposConfig", "SELECT * FROM GCONSSQLCAMPOSCONFIG" + KeyWhere + " ORDER BY ID", key));
+				dataSet.Tables.Add(SOLRITRAServerData.Query(connection, "GCONSSQL", "SELECT * FROM GCONSSQL" + KeyWhere, key));
+				dataSet.Tables.Add(SOLRITRAServerData.Query(connection, "GConsSQLActions", "SELECT * FROM GCONSSQLACTIONS" + KeyWhere, key));
+				dataSet.Tables.Add(SOLRITRAServerData.Query(connection, "GConsSQLActionsKey", "SELECT * FROM GCONSSQLACTIONSKEY" + KeyWhere + " ORDER BY ORDEM", key));
+				dataSet.Tables.Add(SOLRITRAServerData.Query(connection, "GConsSQLCamposConfig", "SELECT * FROM GCONSSQLCAMPOSCONFIG" + KeyWhere + " ORDER BY ID", key));
 			}
 			return dataSet;
 		}
@@ -77,7 +77,7 @@ namespace CyroTro.Server
 			List<object> bound = new List<object>();
 			string sql = SOLRITRAServerFilter.Bind(sentenca, values, bound);
 			using (SqliteConnection connection = Open())
-				return Query(connection, "Resultado", sql, bound.ToArray());
+				return SOLRITRAServerData.Query(connection, "Resultado", sql, bound.ToArray());
 		}
 
 		private static string Sentenca(int codColigada, string aplicacao, string codSentenca)
@@ -109,28 +109,5 @@ namespace CyroTro.Server
 			return connection;
 		}
 
-		internal static DataTable Query(SqliteConnection connection, string name, string sql, params object[] parameters)
-		{
-			DataTable table = new DataTable(name);
-			using (SqliteCommand command = new SqliteCommand(sql, connection))
-			{
-				for (int i = 0; i < parameters.Length; i += 2)
-					command.Parameters.AddWithValue((string)parameters[i], parameters[i + 1] ?? DBNull.Value);
-				using (SqliteDataReader reader = command.ExecuteReader())
-				{
-					// Rows are copied one by one: a reader's key information (joins, keys of
-					// the query's tables) is not a constraint of the result.
-					for (int i = 0; i < reader.FieldCount; i++)
-						table.Columns.Add(reader.GetName(i), reader.GetFieldType(i));
-					while (reader.Read())
-					{
-						object[] values = new object[reader.FieldCount];
-						reader.GetValues(values);
-						table.Rows.Add(values);
-					}
-				}
-			}
-			return table;
-		}
 	}
 }

@@ -14,14 +14,14 @@ namespace CyroTro.Server
 			using (SqliteConnection connection = Open())
 			{
 				SOLRITRAServerData.Execute(connection, "CREATE TABLE IF NOT EXISTS GCOLIGADA (CODCOLIGADA INTEGER PRIMARY KEY, NOME TEXT)");
-				return Query(connection, "SELECT CODCOLIGADA, NOME FROM GCOLIGADA ORDER BY CODCOLIGADA");
+				return SOLRITRAServerData.Query(connection, "GFILTRO", "SELECT CODCOLIGADA, NOME FROM GCOLIGADA ORDER BY CODCOLIGADA");
 			}
 		}
 
 		public DataTable GetFilterList(int codColigada, string codUsuario, string aplicacao, string tabela)
 		{
 			using (SqliteConnection connection = Open())
-				return Query(connection, "SELECT ID, NOME, ACESSO, MOSTRABARRA, IMAGEM, EXPRESSAO FROM GFILTRO " +
+				return SOLRITRAServerData.Query(connection, "GFILTRO", "SELECT ID, NOME, ACESSO, MOSTRABARRA, IMAGEM, EXPRESSAO FROM GFILTRO " +
 					"WHERE CODCOLIGADA = @coligada AND APLICACAO = @aplicacao AND TABELA = @tabela " +
 					"AND (UPPER(CODUSUARIO) = UPPER(@usuario) OR ACESSO = @global) ORDER BY NOME",
 					"@coligada", codColigada, "@aplicacao", aplicacao, "@tabela", tabela, "@usuario", codUsuario, "@global", 0);
@@ -76,19 +76,6 @@ namespace CyroTro.Server
 				"CODCOLIGADA INTEGER NOT NULL, CODUSUARIO TEXT, APLICACAO TEXT, TABELA TEXT NOT NULL, NOME TEXT NOT NULL, " +
 				"ACESSO INTEGER NOT NULL DEFAULT 1, MOSTRABARRA INTEGER NOT NULL DEFAULT 0, IMAGEM BLOB, EXPRESSAO TEXT)");
 			return connection;
-		}
-
-		private static DataTable Query(SqliteConnection connection, string sql, params object[] parameters)
-		{
-			DataTable table = new DataTable("GFILTRO");
-			using (SqliteCommand command = new SqliteCommand(sql, connection))
-			{
-				for (int i = 0; i < parameters.Length; i += 2)
-					command.Parameters.AddWithValue((string)parameters[i], parameters[i + 1] ?? DBNull.Value);
-				using (SqliteDataReader reader = command.ExecuteReader())
-					table.Load(reader);
-			}
-			return table;
 		}
 	}
 }

@@ -219,11 +219,9 @@ namespace CyroTro.Server
 			Remember(alias);
 			DataTable table = NewJobTable();
 			using (SqliteConnection connection = Open(alias))
-			using (SqliteCommand command = new SqliteCommand("SELECT IDJOB, NOME, CODUSUARIO, DATACRIACAO, IDEXECUCAO, DATAPROGRAMADA, STATUS, " +
-				"SERVIDOR, MENSAGEMSTATUS, CLASSEPROCESSO, CLASSEPARAMETROS, RECORRENCIA, PARAMETROS FROM GJOB " + where + " ORDER BY IDJOB DESC", connection))
+			using (SqliteCommand command = SOLRITRAServerData.Command(connection, "SELECT IDJOB, NOME, CODUSUARIO, DATACRIACAO, IDEXECUCAO, DATAPROGRAMADA, STATUS, " +
+				"SERVIDOR, MENSAGEMSTATUS, CLASSEPROCESSO, CLASSEPARAMETROS, RECORRENCIA, PARAMETROS FROM GJOB " + where + " ORDER BY IDJOB DESC", parameters))
 			{
-				for (int i = 0; i < parameters.Length; i += 2)
-					command.Parameters.AddWithValue((string)parameters[i], parameters[i + 1] ?? DBNull.Value);
 				using (SqliteDataReader reader = command.ExecuteReader())
 				{
 					while (reader.Read())

@@ -102,9 +102,32 @@ namespace CyroTro.Server
 		}
 
 		/// <summary>
+		/// As linhas da consulta numa tabela de nome name, com as colunas que a consulta dá.
+		/// </summary>
+		public static DataTable Query(SqliteConnection connection, string name, string sql, params object[] parameters)
+		{
+			DataTable table = new DataTable(name);
+			using (SqliteCommand command = Command(connection, sql, parameters))
+			using (SqliteDataReader reader = command.ExecuteReader())
+			{
+				// Rows are copied one by one: a reader's key information (joins, keys of
+				// the query's tables) is not a constraint of the result.
+				for (int i = 0; i < reader.FieldCount; i++)
+					table.Columns.Add(reader.GetName(i), reader.GetFieldType(i));
+				while (reader.Read())
+				{
+					object[] values = new object[reader.FieldCount];
+					reader.GetValues(values);
+					table.Rows.Add(values);
+				}
+			}
+			return table;
+		}
+
+		/// <summary>
 		/// Os parâmetros vêm em pares: nome, valor.
 		/// </summary>
-		private static SqliteCommand Command(SqliteConnection connection, string sql, object[] parameters)
+		public static SqliteCommand Command(SqliteConnection connection, string sql, object[] parameters)
 		{
 			SqliteCommand command = new SqliteCommand(sql, connection);
 			for (int i = 0; i < parameters.Length; i += 2)

@@ -36,11 +36,16 @@ namespace CyroTro.Server
 		public static void Fill(SqliteConnection connection, DataTable table, string where, params object[] parameters)
 		{
 			Ensure(connection, table);
-			string sql = "SELECT * FROM " + table.TableName + (string.IsNullOrEmpty(where) ? "" : " WHERE " + where);
-			using (SqliteCommand command = new SqliteCommand(sql, connection))
+			Read(connection, table, "SELECT * FROM " + table.TableName + (string.IsNullOrEmpty(where) ? "" : " WHERE " + where), parameters);
+		}
+
+		/// <summary>
+		/// As linhas da consulta na tabela, cada valor no tipo da sua coluna; a tabela fica sem alterações.
+		/// </summary>
+		public static void Read(SqliteConnection connection, DataTable table, string sql, params object[] parameters)
+		{
+			using (SqliteCommand command = SOLRITRAServerData.Command(connection, sql, parameters))
 			{
-				for (int i = 0; i < parameters.Length; i += 2)
-					command.Parameters.AddWithValue((string)parameters[i], parameters[i + 1] ?? DBNull.Value);
 				using (SqliteDataReader reader = command.ExecuteReader())
 					while (reader.Read())
 					{

@@ -162,25 +162,7 @@ namespace CyroTro.Server
 		private static void Fill(SOLRITRAContext context, DataTable table, string sql, object[] parameters)
 		{
 			using (SqliteConnection connection = Open(context))
-			using (SqliteCommand command = new SqliteCommand(sql, connection))
-			{
-				for (int i = 0; i < parameters.Length; i += 2)
-					command.Parameters.AddWithValue((string)parameters[i], parameters[i + 1] ?? DBNull.Value);
-				using (SqliteDataReader reader = command.ExecuteReader())
-				{
-					while (reader.Read())
-					{
-						DataRow row = table.NewRow();
-						foreach (DataColumn column in table.Columns)
-						{
-							object value = reader[column.ColumnName];
-							row[column] = value == DBNull.Value ? DBNull.Value : Convert.ChangeType(value, column.DataType);
-						}
-						table.Rows.Add(row);
-					}
-				}
-			}
-			table.AcceptChanges();
+				SOLRITRAServerTable.Read(connection, table, sql, parameters);
 		}
 
 		private static SqliteConnection Open(SOLRITRAContext context)
