@@ -49,19 +49,11 @@ namespace CyroTro.Server
 				Filter(sql, parameters, "LOGRADOURO LIKE @logradouro", "@logradouro", "%" + request.Logradouro.Trim() + "%");
 			sql.Append(" ORDER BY CEP, LOGRADOURO");
 
-			DataTable table = new DataTable("GCEP");
 			using (SqliteConnection connection = SOLRITRAServerData.Open(SOLRITRASession.Context.Alias))
 			{
 				SOLRITRAServerData.Execute(connection, "CREATE TABLE IF NOT EXISTS GCEP (CEP TEXT, UF TEXT, LOCALIDADE TEXT, BAIRRO TEXT, TIPOLOGRADOURO TEXT, LOGRADOURO TEXT, COMPLEMENTO TEXT, CODLOCALIDADE TEXT, CODMUNICIPIO TEXT, TIPOLOCALIDADE TEXT)");
-				using (SqliteCommand command = new SqliteCommand(sql.ToString(), connection))
-				{
-					for (int i = 0; i < parameters.Count; i += 2)
-						command.Parameters.AddWithValue((string)parameters[i], parameters[i + 1]);
-					using (SqliteDataReader reader = command.ExecuteReader())
-						table.Load(reader);
-				}
+				return SOLRITRAServerData.Query(connection, "GCEP", sql.ToString(), parameters.ToArray());
 			}
-			return table;
 		}
 
 		public CEPInfoResponse GetCEPFromRow(DataTable table, int rowIndex)
