@@ -68,17 +68,6 @@ namespace CyroTro.Tests
 			return names;
 		}
 
-		private static TextBox FirstTextBox(Control parent)
-		{
-			foreach (Control child in parent.Controls)
-			{
-				TextBox box = child as TextBox ?? FirstTextBox(child);
-				if (box != null)
-					return box;
-			}
-			return null;
-		}
-
 		[Fact]
 		public void EachOperator_GivesItsSql_WithTheValuesAsParameters()
 		{
@@ -158,7 +147,7 @@ namespace CyroTro.Tests
 
 			ModalSteps.Run(() => filter.SelectedFilter = item, form =>
 			{
-				FirstTextBox(form).Text = "10";
+				ModalSteps.Find<TextBox>(form).Text = "10";
 				ModalSteps.FindButton(form, "OK").PerformClick();
 			});
 			Assert.Same(item, filter.SelectedFilter);

@@ -128,20 +128,9 @@ namespace CyroTro.Tests
 		{
 			return delegate(Form rename)
 			{
-				FirstTextBox(rename).Text = name;
+				ModalSteps.Find<TextBox>(rename).Text = name;
 				ModalSteps.FindButton(rename, "OK").PerformClick();
 			};
-		}
-
-		private static TextBox FirstTextBox(Control parent)
-		{
-			foreach (Control child in parent.Controls)
-			{
-				TextBox box = child as TextBox ?? FirstTextBox(child);
-				if (box != null)
-					return box;
-			}
-			return null;
 		}
 
 		private static void ClickValueButton(Form builder, int index)
@@ -280,7 +269,7 @@ namespace CyroTro.Tests
 
 				ModalSteps.Run(() => item.PerformClick(), parameters =>
 				{
-					FirstTextBox(parameters).Text = "10";
+					ModalSteps.Find<TextBox>(parameters).Text = "10";
 					ModalSteps.FindButton(parameters, "OK").PerformClick();
 				});
 				Assert.Equal(new[] { "P2", "P3" }, Codes(view));

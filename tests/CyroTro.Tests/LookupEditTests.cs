@@ -63,13 +63,7 @@ namespace CyroTro.Tests
 		{
 			TestDatabase.UseAlias(_alias);
 			SOLRITRASession.Context.CodUsuario = "mestre";
-			SOLRITRADataClient client = new SOLRITRADataClient("ExemploCategoriaServer");
-			DataSet dataSet = new DataSet();
-			client.ReadSchema(dataSet, null);
-			dataSet.Tables[0].Rows.Add("FER", "Ferragens");
-			dataSet.Tables[0].Rows.Add("FRM", "Ferramentas");
-			dataSet.Tables[0].Rows.Add("ELE", "Elétricos");
-			client.SaveRecord(dataSet, null);
+			LookupExampleTests.SaveCategories();
 		}
 
 		public void Dispose()

@@ -24,6 +24,12 @@ namespace CyroTro.Tests
 		{
 			TestDatabase.UseAlias(_alias);
 			SOLRITRASession.Context.CodUsuario = "mestre";
+			SaveCategories();
+		}
+
+		/// <summary>As três categorias do exemplo que os testes de lookup usam.</summary>
+		internal static void SaveCategories()
+		{
 			SOLRITRADataClient client = new SOLRITRADataClient("ExemploCategoriaServer");
 			DataSet dataSet = new DataSet();
 			client.ReadSchema(dataSet, null);
