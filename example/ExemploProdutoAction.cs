@@ -14,6 +14,9 @@ namespace CyroTro.Example
 			FormName = "ExemploProdutoForm";
 			// O botão SQL da barra abre as consultas SQL com a linha atual como parâmetros.
 			AllowSQLView = true;
+			// O menu Processos: exportar os produtos marcados e importar um arquivo exportado.
+			ProcessActions.Add("ExemploProdutoExportAction");
+			ProcessActions.Add("SOLRITRAImpExpImportAction");
 		}
 	}
 }

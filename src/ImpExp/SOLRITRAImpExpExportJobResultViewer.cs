@@ -21,7 +21,8 @@ namespace CyroTro.WinForms.ImpExp
 
         protected override void OnInitialize()
         {
-            base.OnInitialize();            
+            Image = Properties.Resources.ImpExpObject;
+            Caption = "Objetos exportados";
         }
 
         protected override bool OnUpdateJob()

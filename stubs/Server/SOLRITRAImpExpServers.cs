@@ -1,10 +1,8 @@
 // Stand-in for the application server: import and export of objects. A provider server exports one
-// object to an item and imports an item into the alias's database, to the target companies chosen
-// in the import wizard; the export process collects the items of the selected rows, the import
-// process imports the items of the files read by the wizard.
+// object to an item and imports an item into the alias's database (the example's products:
+// ExemploProdutoImpExpProvider); the export process collects the items of the selected rows, the
+// import process imports the items of the files read by the wizard.
 using System;
-using System.Collections.Generic;
-using System.Data;
 using CyroTro.Client;
 using CyroTro.ImpExp;
 using CyroTro.Jobs;
@@ -32,77 +30,6 @@ namespace CyroTro.Server
 		/// Grava o item no banco; devolve a descrição do que importou (uma linha por destino).
 		/// </summary>
 		public abstract string[] Import(SOLRITRAContext context, SOLRITRAImpExpDataItem item);
-
-		/// <summary>
-		/// As coligadas de destino do item: a da sessão, todas as do alias (GCOLIGADA; sem
-		/// nenhuma, a do objeto exportado) ou as da lista.
-		/// </summary>
-		protected static List<int> TargetCompanies(SOLRITRAContext context, SOLRITRAImpExpDataItem item, int exported)
-		{
-			List<int> companies = new List<int>();
-			object target;
-			if (!item.ImportParams.TryGetValue(SOLRITRAImpExpUtils.Coligada, out target) || SOLRITRAImpExpUtils.Atual.Equals(target))
-				companies.Add(context.CodColigada);
-			else if (SOLRITRAImpExpUtils.Todos.Equals(target))
-			{
-				using (SqliteConnection connection = SOLRITRAServerData.Open(context.Alias))
-				{
-					SOLRITRAServerData.Execute(connection, "CREATE TABLE IF NOT EXISTS GCOLIGADA (CODCOLIGADA INTEGER PRIMARY KEY, NOME TEXT)");
-					using (SqliteCommand command = new SqliteCommand("SELECT CODCOLIGADA FROM GCOLIGADA ORDER BY CODCOLIGADA", connection))
-					using (SqliteDataReader reader = command.ExecuteReader())
-						while (reader.Read())
-							companies.Add(Convert.ToInt32(reader.GetValue(0)));
-				}
-				if (companies.Count == 0)
-					companies.Add(exported);
-			}
-			else
-				foreach (object code in (object[])target)
-					companies.Add(Convert.ToInt32(code));
-			return companies;
-		}
-	}
-
-	/// <summary>
-	/// Provider das definições de campos complementares (GCAMPOSCOMPL): o objeto é a linha da
-	/// definição; importada, ela é gravada (ou substituída) em cada coligada de destino.
-	/// </summary>
-	public class SOLRITRAUserFieldsDefComplImpExpProvider : SOLRITRAImpExpProviderServer
-	{
-		public override SOLRITRAImpExpDataItem Export(SOLRITRAContext context, object[] key)
-		{
-			DataSet record = new SOLRITRAUserFieldsDefComplServer().ReadRecord(context, key, null);
-			DataTable table = record.Tables[0];
-			if (table.Rows.Count == 0)
-				throw new SOLRITRAException(string.Format("O campo complementar {0} não existe.", string.Join(".", Array.ConvertAll(key, Convert.ToString))));
-			Dictionary<string, object> values = new Dictionary<string, object>();
-			foreach (DataColumn column in table.Columns)
-				values[column.ColumnName] = table.Rows[0][column] == DBNull.Value ? null : table.Rows[0][column];
-			return new SOLRITRAImpExpDataItem(GetType().Name, values);
-		}
-
-		public override string[] Import(SOLRITRAContext context, SOLRITRAImpExpDataItem item)
-		{
-			Dictionary<string, object> values = (Dictionary<string, object>)item.Data;
-			List<string> done = new List<string>();
-			SOLRITRAUserFieldsDefComplServer server = new SOLRITRAUserFieldsDefComplServer();
-			foreach (int company in TargetCompanies(context, item, Convert.ToInt32(values["CODCOLIGADA"])))
-			{
-				object[] key = { company, values["APLICACAO"], values["TABDADOS"], values["NOMECOLUNA"] };
-				DataSet record = server.ReadRecord(context, key, null);
-				DataTable table = record.Tables[0];
-				DataRow row = table.Rows.Count > 0 ? table.Rows[0] : table.NewRow();
-				foreach (KeyValuePair<string, object> value in values)
-					if (table.Columns.Contains(value.Key))
-						row[value.Key] = value.Value ?? DBNull.Value;
-				row["CODCOLIGADA"] = company;
-				if (row.RowState == DataRowState.Detached)
-					table.Rows.Add(row);
-				server.SaveRecord(context, ref record, null);
-				done.Add(string.Format("Coligada {0}: {1}.{2}", company, values["TABDADOS"], values["NOMECOLUNA"]));
-			}
-			return done.ToArray();
-		}
 	}
 
 	public class SOLRITRAImpExpExportProcServer : SOLRITRAProcessServer, IRMSImpExpExportProcServer
@@ -147,6 +74,8 @@ namespace CyroTro.Server
 				throw new SOLRITRAException(string.Format("O provider {0} não existe.", export.ProviderName));
 			if (parameters.PrimaryKeyList.Count == 0)
 				throw new SOLRITRAException("Nenhum registro foi selecionado para a exportação.");
+			// Cada execução (de novo, ou pela recorrência) exporta os objetos desde o começo.
+			export.ExportData = new SOLRITRAImpExpData();
 			int done = 0;
 			foreach (object[] key in parameters.PrimaryKeyList)
 			{
