@@ -14,6 +14,8 @@ namespace CyroTro.Example
 			FormName = "ExemploProdutoForm";
 			// O botão SQL da barra abre as consultas SQL com a linha atual como parâmetros.
 			AllowSQLView = true;
+			// Como detalhe (a árvore mestre/detalhe), lista os produtos do registro mestre sem pedir filtro.
+			UseFilterAsDetailAction = false;
 		}
 	}
 }

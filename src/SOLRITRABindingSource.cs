@@ -371,7 +371,9 @@ namespace CyroTro.WinForms
 		public bool HasChanges()
 		{
 			DataRowView view = DataRowView;
-			if (view != null && (view.IsNew || view.IsEdit))
+			// Uma edição aberta sem valor alterado (o CurrencyManager do Mono abre a do registro
+			// corrente a cada leitura) não tem a versão proposta.
+			if (view != null && (view.IsNew || view.Row.HasVersion(DataRowVersion.Proposed)))
 				return true;
 			if (DataSet != null)
 				return DataSet.HasChanges();

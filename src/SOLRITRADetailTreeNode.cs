@@ -132,6 +132,9 @@ namespace CyroTro.WinForms
                 Action.Execute(_formViewTabPage, options);
             else
                 Action.ShowViewAttached(Action.MasterForm, _formViewTabPage, GetMasterFilter());
+            // A licença recusada não cria a visão: o nó não segue para a edição.
+            if (_formView == null)
+                throw new SOLRITRAAbortException();
 
             if (this.FormEdit != null)
                 this.FormEdit.ShowEditAttached(Action.MasterForm, (SOLRITRAFormData)Action.FormView, _formEditTabPage);

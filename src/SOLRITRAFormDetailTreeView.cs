@@ -23,7 +23,6 @@ namespace CyroTro.WinForms
 
 			SplitContainer split = new SplitContainer();
 			split.Dock = DockStyle.Fill;
-			split.SplitterDistance = 220;
 			treeView.Dock = DockStyle.Fill;
 			treeView.HideSelection = false;
 			treeView.AfterSelect += new TreeViewEventHandler(treeView_AfterSelect);
@@ -31,6 +30,9 @@ namespace CyroTro.WinForms
 			split.Panel1.Controls.Add(treeView);
 			split.Panel2.Controls.Add(panelContents);
 			Controls.Add(split);
+			// Depois de ocupar o formulário: num SplitContainer ainda do tamanho padrão a distância
+			// seria reduzida e depois esticada com ele.
+			split.SplitterDistance = 220;
 			Load += new EventHandler(SOLRITRAFormDetailTreeView_Load);
 		}
 
@@ -62,6 +64,9 @@ namespace CyroTro.WinForms
 		/// </summary>
 		private void AddDetails(SOLRITRADetailTreeNodeAncestral node)
 		{
+			// As ações de detalhe configuradas no banco juntam-se às da action.
+			if (SOLRITRAActionInfLoader.Server != null)
+				new SOLRITRAActionInfLoader(node.Action).Load();
 			foreach (SOLRITRADetailActionManager.SOLRITRADetailActionItem item in node.Action.DetailActions)
 			{
 				if (String.IsNullOrEmpty(item.ActionName))
@@ -95,7 +100,17 @@ namespace CyroTro.WinForms
 			SOLRITRADetailTreeNodeAncestral node = e.Node as SOLRITRADetailTreeNodeAncestral;
 			if (node == null)
 				return;
-			node.InitializeAction();
+			try
+			{
+				node.InitializeAction();
+			}
+			catch (SOLRITRAAbortException)
+			{
+				// A action do nó não abriu (licença recusada): a árvore termina sem mensagem, depois
+				// do Load (fechada dentro dele, o Mono a deixa em Application.OpenForms).
+				BeginInvoke((MethodInvoker)Close);
+				return;
+			}
 			node.DisplayContents();
 		}
 	}

@@ -1,30 +1,16 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using CyroTro.Client;
+using CyroTro.Example;
 using CyroTro.WinForms;
 using Xunit;
 
 namespace CyroTro.Tests
 {
-	/// <summary>
-	/// Árvore das definições de campos complementares, agrupadas pela aplicação.
-	/// </summary>
-	public class TreeTestAction : SOLRITRAActionTreeView
-	{
-		public TreeTestAction()
-		{
-			MustConsumeLicence = false;
-			DataServerName = "SOLRITRAUserFieldsDefComplServer";
-			UseFilter = false;
-			NodeKeyColumns = "APLICACAO;NOMECOLUNA";
-			NodeTextFormats = new List<string> { "Aplicação {0};APLICACAO", "{0} - {1};NOMECOLUNA;DESCRICAO" };
-		}
-	}
-
 	/// <summary>
 	/// Mestre e detalhe da árvore mestre/detalhe: as definições, e as da mesma aplicação.
 	/// </summary>
@@ -36,6 +22,18 @@ namespace CyroTro.Tests
 			DataServerName = "SOLRITRAUserFieldsDefComplServer";
 			UseFilter = false;
 			DetailActions.Add("TreeDetailTestAction", "APLICACAO", "APLICACAO");
+		}
+	}
+
+	/// <summary>
+	/// As categorias do exemplo, atrás do portão da licença.
+	/// </summary>
+	public class ArvoreCategoriaAction : ExemploCategoriaAction
+	{
+		public ArvoreCategoriaAction()
+		{
+			MustConsumeLicence = false;
+			UseFilter = false;
 		}
 	}
 
@@ -84,14 +82,42 @@ namespace CyroTro.Tests
 			return string.Join(" ", nodes.Cast<TreeNode>().Select(n => n.Text + (n.Nodes.Count > 0 ? " [" + Texts(n.Nodes) + "]" : "")));
 		}
 
-		[Fact]
-		public void TheTreeView_GroupsTheRowsByTheNodeKeyColumns()
+		/// <summary>
+		/// Os produtos do exemplo e as suas categorias; a categoria FER tem dois produtos.
+		/// </summary>
+		private static void SaveProducts()
 		{
-			TreeTestAction action = new TreeTestAction();
+			LookupExampleTests.SaveCategories();
+			SOLRITRADataClient products = new SOLRITRADataClient("ExemploProdutoServer");
+			DataSet dataSet = new DataSet();
+			products.ReadSchema(dataSet, null);
+			dataSet.Tables[0].Rows.Add("P1", "Parafuso", "FER");
+			dataSet.Tables[0].Rows.Add("P2", "Martelo", "FRM");
+			dataSet.Tables[0].Rows.Add("P3", "Prego", "FER");
+			products.SaveRecord(dataSet, null);
+		}
+
+		[Fact]
+		public void TheProductTree_GroupsTheProductsByCategory_AndADoubleClickOpensTheRecord()
+		{
+			SaveProducts();
+			ExemploProdutoTreeAction action = (ExemploProdutoTreeAction)SOLRITRABroker.CreateAction("ExemploProdutoTreeAction");
+			action.MustConsumeLicence = false;
+			action.UseFilter = false;
 			action.ShowView(null);
 			Application.DoEvents();
 			SOLRITRATreeView tree = ((SOLRITRAFormTreeView)action.FormView).treeView;
-			Assert.Equal("Aplicação F [CAMPO2 - Campo CAMPO2] Aplicação P [CAMPO1 - Campo CAMPO1 CAMPO3 - Campo CAMPO3]", Texts(tree.Nodes));
+			Assert.Equal("Categoria FER [P1 - Parafuso P3 - Prego] Categoria FRM [P2 - Martelo]", Texts(tree.Nodes));
+
+			tree.SelectedNode = tree.Nodes[0].Nodes[1];
+			string opened = null;
+			ModalSteps.Run(() => typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tree, new object[] { EventArgs.Empty }),
+				form =>
+				{
+					opened = ((SOLRITRAFormEdit)form).bindingSource.Row["NOME"].ToString();
+					form.Close();
+				});
+			Assert.Equal("Prego", opened);
 		}
 
 		[Fact]
@@ -138,6 +164,62 @@ namespace CyroTro.Tests
 			Application.DoEvents();
 			Assert.Equal(3, detail.FormView.bindingSource.Count);
 			Assert.True(detail.FormView.Visible);
+		}
+
+		/// <summary>
+		/// A action de detalhe configurada no banco (GACTIONDETAIL) para as categorias é o filho da
+		/// raiz; o nó dos produtos lista os da categoria corrente e mostra o registro.
+		/// </summary>
+		[Fact]
+		public void TheDetailTree_ShowsTheDetailsConfiguredForTheAction_WithTheCurrentRecordsRows()
+		{
+			SaveProducts();
+			TestDatabase.Run("CREATE TABLE IF NOT EXISTS GACTIONDETAIL (IDACTION TEXT, IDDETAILACTION TEXT, DETAILTYPE TEXT, MASTERFIELDS TEXT, DETAILFIELDS TEXT, ENTRYPARAMETERS TEXT, GROUPINDEX INTEGER, GROUPNAME TEXT, NIVEL INTEGER, REQUIRED TEXT, AUTOLOAD TEXT, CODCOLIGADA INTEGER, CODSISTEMA TEXT, CODUSUARIO TEXT)");
+			TestDatabase.Run("INSERT INTO GACTIONDETAIL (IDACTION, IDDETAILACTION, DETAILTYPE, MASTERFIELDS, DETAILFIELDS, ENTRYPARAMETERS, GROUPINDEX, GROUPNAME, NIVEL, REQUIRED, AUTOLOAD) VALUES " +
+				"('ArvoreCategoriaAction', 'ExemploProdutoAction', 'I', 'CODCATEGORIA', 'CATEGORIA', '', 0, '', 1, 'F', 'T')");
+			new SOLRITRAActionDetailTreeView().Execute("ArvoreCategoriaAction");
+			Application.DoEvents();
+			TreeView tree = ModalSteps.Find<TreeView>(Application.OpenForms.OfType<SOLRITRAFormDetailTreeView>().Last());
+			SOLRITRADetailTreeNode root = (SOLRITRADetailTreeNode)tree.Nodes[0];
+			Assert.Equal("Categorias [Produtos]", Texts(tree.Nodes));
+			SOLRITRADetailTreeNode products = (SOLRITRADetailTreeNode)root.Nodes[0];
+			Func<string> shown = () => root.FormEdit.bindingSource.Row["CODCATEGORIA"] + ": " + products.FormView.bindingSource.Count + " " + products.FormEdit.bindingSource.Row["NOME"] + "|";
+			tree.SelectedNode = products;
+			string first = shown();
+			// Outra categoria escolhida na lista da raiz: o nó dos produtos mostra os dela.
+			tree.SelectedNode = root;
+			root.FormView.bindingSource.Position = 1;
+			tree.SelectedNode = products;
+			Assert.True(products.FormEdit.Visible);
+			Assert.Equal("FER: 2 Parafuso|FRM: 1 Martelo|", first + shown());
+		}
+
+		/// <summary>
+		/// Do início, a licença da action mestre é recusada: a árvore termina sem erro, como as
+		/// outras actions.
+		/// </summary>
+		[Fact]
+		public void TheDetailTree_EndsQuietly_WhenTheMasterActionsLicenceIsRefused()
+		{
+			string message = null;
+			SOLRITRALicence.TryTurnOnLicenceServer();
+			try
+			{
+				ModalSteps.Run(() => SOLRITRABroker.CreateAction("SOLRITRAActionDetailTreeView").Execute("ExemploCategoriaAction"),
+					licence => ModalSteps.Find<Button>(licence, "btnCanncel").PerformClick(),
+					cancelled =>
+					{
+						message = ModalSteps.TextOf(cancelled);
+						cancelled.Close();
+					});
+			}
+			finally
+			{
+				SOLRITRALicence.TryTurnOffLicenceServer();
+			}
+			Application.DoEvents();
+			Assert.Contains("cancelada", message);
+			Assert.Empty(Application.OpenForms.OfType<SOLRITRAFormDetailTreeView>());
 		}
 	}
 }
