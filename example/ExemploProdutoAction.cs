@@ -17,6 +17,8 @@ namespace CyroTro.Example
 			// O menu Processos: exportar os produtos marcados e importar um arquivo exportado.
 			ProcessActions.Add("ExemploProdutoExportAction");
 			ProcessActions.Add("SOLRITRAImpExpImportAction");
+			// Como detalhe (a árvore mestre/detalhe), lista os produtos do registro mestre sem pedir filtro.
+			UseFilterAsDetailAction = false;
 		}
 	}
 }
