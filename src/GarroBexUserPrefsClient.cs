@@ -82,7 +82,10 @@ namespace CyroTro.WinForms
 					// Marking the key handled keeps a second hooked control from sending another
 					// Tab for the same press.
 					e.Handled = true;
-					SendKeys.Send("{TAB}");
+					// Moves on as Tab does (SendKeys goes to the active window, and under Mono
+					// without a window manager there is none, so the focus stayed put).
+					Form form = ((Control)sender).FindForm();
+					form.SelectNextControl(form.ActiveControl, true, true, true, true);
 				}
 			}
 			catch

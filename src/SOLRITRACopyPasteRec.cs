@@ -31,7 +31,6 @@ namespace CyroTro.WinForms
             _bindingSource = form.bindingSource;
             ContextMenuStrip menu = form.toolBar.contextMenu;
             menu.Opening += new System.ComponentModel.CancelEventHandler(menu_Opening);
-            menu.ItemClicked += new ToolStripItemClickedEventHandler(menu_ItemClicked);
 
             menu.Items.Add("-");
             _menuCopy = CreateMenu(menu, Properties.Resources.SLibCaptionCopyPasteRecCopiar, Keys.C);
@@ -39,6 +38,10 @@ namespace CyroTro.WinForms
             _menuPaste = CreateMenu(menu, Properties.Resources.SLibCaptionCopyPasteRecColar, Keys.V);
             _menuPaste.Image = global::CyroTro.WinForms.Properties.RM_Lib_WinForms_Resources.PasteImage;
             _copiedValues = new ArrayList();
+            // The items' own Click: the toolbar's shortcuts run them with PerformClick, which under
+            // Mono does not raise the menu's ItemClicked.
+            _menuCopy.Click += new EventHandler(menu_ItemClicked);
+            _menuPaste.Click += new EventHandler(menu_ItemClicked);
         }
 
         private ToolStripMenuItem CreateMenu(ContextMenuStrip menu, string text, Keys key)
@@ -62,11 +65,11 @@ namespace CyroTro.WinForms
             _menuPaste.Enabled = ((_copiedValues.Count > 0) ? addState : false);
         }
 
-        private void menu_ItemClicked(object sender, ToolStripItemClickedEventArgs e)
+        private void menu_ItemClicked(object sender, EventArgs e)
         {
-            if (e.ClickedItem == _menuCopy)
+            if (sender == _menuCopy)
                 Copy();
-            else if (e.ClickedItem == _menuPaste)
+            else if (sender == _menuPaste)
                 Paste();
         }
 

@@ -111,6 +111,11 @@ namespace CyroTro.WinForms
 				control.Text = ((DateTime)Value).ToString(SOLRITRACulture.GetSysDateTimeFormat());
 			else
 				control.Text = Value == null || Value == DBNull.Value ? "" : Convert.ToString(Value);
+			// O valor vai logo ao registro: sob o Mono, uma mudança no registro mestre (um lookup
+			// que preenche seus campos) relê os editores antes de validados, e o valor só mostrado
+			// no editor se perdia (o .NET grava os editores antes de reler).
+			foreach (Binding binding in control.DataBindings)
+				binding.WriteValue();
 		}
 		#endregion
 	}

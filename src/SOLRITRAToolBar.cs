@@ -2156,11 +2156,12 @@ namespace CyroTro.WinForms
 		[System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1502:AvoidExcessiveComplexity")]
 		private void FormKeyDown(object sender, KeyEventArgs e)
 		{
-			// Only Control and Alt are merged into the key. A menu shortcut that includes Shift
-			// never matches here.
+			// The modifiers are merged into the key, so a menu shortcut with Shift (the record's
+			// Copy and Paste, Ctrl+Shift+C and Ctrl+Shift+V) matches too.
 			Keys keyData = e.KeyCode;
 			if (e.Control) keyData |= Keys.Control;
 			if (e.Alt) keyData |= Keys.Alt;
+			if (e.Shift) keyData |= Keys.Shift;
 			
 			if (Visible)
 			{

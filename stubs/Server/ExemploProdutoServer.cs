@@ -119,11 +119,16 @@ namespace CyroTro.Server
 			AddColumn(table, "CIDADE", typeof(string), "Cidade", 60);
 			AddColumn(table, "BAIRRO", typeof(string), "Bairro", 60);
 			AddColumn(table, "LOGRADOURO", typeof(string), "Logradouro", 100);
-			// Um produto novo (também o do grid editável) começa com código vazio.
+			// Um produto novo (também o do grid editável) começa com código e nome vazios; o nome é
+			// obrigatório: a coluna não aceita nulo, e o formulário recusa gravá-lo vazio.
 			table.Columns["CODPRODUTO"].DefaultValue = "";
-			DataProps.SetProps(table.Columns["NOME"], ColProps.Required, true);
+			table.Columns["NOME"].DefaultValue = "";
+			table.Columns["NOME"].AllowDBNull = false;
 			// A categoria é um lookup das categorias do exemplo (ExemploCategoriaServer).
 			DataProps.SetProps(table.Columns["CATEGORIA"], ColProps.Lookup, "CATEGORIA");
+			// Um produto copiado leva a categoria e o preço ao produto novo em que é colado.
+			foreach (string column in new[] { "CATEGORIA", "PRECO" })
+				DataProps.SetProps(table.Columns[column], ColProps.DefaultOnInsert, true, ColProps.Required, true);
 			table.PrimaryKey = new DataColumn[] { table.Columns["CODPRODUTO"] };
 			return table;
 		}

@@ -54,6 +54,15 @@ namespace CyroTro.Tests
 			return items;
 		}
 
+		/// <summary>Como o usuário: abre a aba dos campos complementares.</summary>
+		private static SOLRITRAUserFieldsView ShowUserFields(Form form)
+		{
+			SOLRITRAUserFieldsView view = ModalSteps.Find<SOLRITRAUserFieldsView>(form);
+			((TabControl)view.Parent.Parent).SelectedTab = (TabPage)view.Parent;
+			Application.DoEvents();
+			return view;
+		}
+
 		[Fact]
 		public void EditForm_ShowsTheUserFieldsOfEachType_AndSavesAndReloadsTheirValues()
 		{
@@ -66,10 +75,8 @@ namespace CyroTro.Tests
 			bool multiline = false;
 			ModalSteps.Run(() => action.Execute((object[])null), form =>
 			{
-				SOLRITRAUserFieldsView view = ModalSteps.Find<SOLRITRAUserFieldsView>(form);
+				SOLRITRAUserFieldsView view = ShowUserFields(form);
 				tab = view.Parent.Text;
-				((TabControl)view.Parent.Parent).SelectedTab = (TabPage)view.Parent;
-				Application.DoEvents();
 				foreach (Control control in view.Controls[0].Controls)
 					if (!(control is Label) && control.GetType().Namespace == "CyroTro.WinForms")
 						editors.Add(control.GetType());
@@ -105,6 +112,36 @@ namespace CyroTro.Tests
 			Assert.Equal(new DateTime(2027, 1, 2), Convert.ToDateTime(values["VALIDADE"]));
 			Assert.Equal("linha 1", values["OBS"]);
 			Assert.Equal(new DateTime(2026, 3, 4, 10, 30, 0), values["MOMENTO"]);
+		}
+
+		[Fact]
+		public void EditForm_SavesAUserFieldChangedOnAnExistingProduct_WithItsOtherChanges()
+		{
+			Define("QTD", SOLRITRAUserFieldType.Integer);
+			ExemploProdutoAction action = new ExemploProdutoAction();
+			action.MustConsumeLicence = false;
+			ModalSteps.Run(() => action.Execute((object[])null), form =>
+			{
+				ModalSteps.Find<SOLRITRATextBox>(form, "textCodigo").Text = "P1";
+				ModalSteps.Find<SOLRITRATextBox>(form, "textNome").Text = "Parafuso";
+				ShowUserFields(form);
+				Items(form)["QTD"].SetValue("12");
+				form.ValidateChildren();
+				ModalSteps.FindButton(form, "OK").PerformClick();
+			});
+			ModalSteps.Run(() => action.Execute(new object[] { "P1" }), form =>
+			{
+				ModalSteps.Find<SOLRITRATextBox>(form, "textNome").Text = "Parafuso sextavado";
+				ShowUserFields(form);
+				Items(form)["QTD"].SetValue("24");
+				form.ValidateChildren();
+				ModalSteps.FindButton(form, "OK").PerformClick();
+			});
+
+			DataSet saved = new DataSet();
+			new SOLRITRADataClient("ExemploProdutoServer").ReadRecord(saved, new object[] { "P1" }, null);
+			Assert.Equal("Parafuso sextavado", saved.Tables["EXPRODUTO"].Rows[0]["NOME"]);
+			Assert.Equal(24, saved.Tables["EXPRODUTOCOMPL"].Rows[0]["QTD"]);
 		}
 
 		[Fact]
