@@ -148,11 +148,13 @@ namespace CyroTro.WinForms
         /// </summary>
         protected abstract void ClearItems();
         /// <summary>
-        /// Keeps the group box in step when the tab selection is changed from elsewhere.
+        /// Keeps the group box in step when the tab selection is changed from elsewhere; before
+        /// Load there is no group box yet (under Mono the tab control's EndInit, which removes and
+        /// adds its pages again, already changes the selection).
         /// </summary>
         private void tabControl_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (_tabPageChanging == false)
+            if (_tabPageChanging == false && pnTabpage != null)
                 ActivePage = tabControl.SelectedTab;
         }
 

@@ -253,13 +253,14 @@ namespace CyroTro.WinForms
 
         private void BindingSourceBeforeSave(object sender, System.EventArgs e)
         {
-            // Normal mode may create the missing detail row on save; user-field mode already made
-            // it after the master insert.
+            // Normal mode may create the missing detail row on save and posts it here; user-field
+            // mode already made it after the master insert and posts it on the master's BeforePost,
+            // once the form has written its active editor.
             if (!_enableUserFieldInserting)
             {
                 PrepareBindingSource();
+                DoPost();
             }
-            DoPost();
         }
 
         private void BindingSourceAfterInsert(object sender, System.EventArgs e)
@@ -397,6 +398,12 @@ namespace CyroTro.WinForms
             {
                 if (BindingSource.Count > 0)
                 {
+                    // In user-field mode a master not yet added is checked first: refused by its
+                    // required fields, it left this row posted, and under Mono the child view no
+                    // longer showed it (the next save added a second row with the same key).
+                    SOLRITRABindingSource master = BindingSource.MasterBindingSource;
+                    if (_enableUserFieldInserting && (master != null) && (master.Row != null) && (master.Row.RowState == DataRowState.Detached) && (master.CustomCheckRequired != null))
+                        master.CustomCheckRequired(master, EventArgs.Empty);
                     DataRow saveRow = BindingSource.Row;
                     if ((BindingSource.Row != null) && (BindingSource.MasterBindingSource != null) && (BindingSource.MasterBindingSource.Row != null))
                     {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.IO;
@@ -13,7 +14,7 @@ namespace CyroTro.Tests
 {
 	/// <summary>
 	/// O formulário de edição do produto do exemplo: o nome obrigatório, copiar e colar um
-	/// produto, o Enter como Tab.
+	/// produto, o Enter como Tab, e as variantes de navegação lateral.
 	/// </summary>
 	public class EditFormTests : IDisposable
 	{
@@ -53,11 +54,12 @@ namespace CyroTro.Tests
 			client.SaveRecord(dataSet, null);
 		}
 
-		internal static DataRow ReadProduct(string code)
+		/// <summary>O produto e a linha dos seus campos complementares, como o servidor os lê.</summary>
+		internal static DataSet ReadProduct(string code)
 		{
 			DataSet dataSet = new DataSet();
 			new SOLRITRADataClient("ExemploProdutoServer").ReadRecord(dataSet, new object[] { code }, null);
-			return dataSet.Tables["EXPRODUTO"].Rows.Count > 0 ? dataSet.Tables["EXPRODUTO"].Rows[0] : null;
+			return dataSet;
 		}
 
 		private static TextBox Box(Form form, string name)
@@ -77,6 +79,7 @@ namespace CyroTro.Tests
 		[Fact]
 		public void OK_WithTheNameEmpty_IsRefusedAndMarksTheBox_ThenTheProductSaves()
 		{
+			UserFieldsTests.Define("QTD", SOLRITRAUserFieldType.Integer);
 			string refused = null;
 			bool marked = false;
 			ModalSteps.Run(() => Action().Execute((object[])null), form =>
@@ -93,13 +96,17 @@ namespace CyroTro.Tests
 				}
 				marked = Box(form, "textNome").BackColor != SystemColors.Window && Box(form, "textNome").Focused;
 				Box(form, "textNome").Text = "Parafuso";
-				ok.Focus();
+				UserFieldsTests.ShowUserFields(form);
+				UserFieldsTests.Items(form)["QTD"].SetValue("5");
+				form.ValidateChildren();
 				ok.PerformClick();
 			});
 
 			Assert.Equal("O campo Nome é obrigatório.", refused);
 			Assert.True(marked);
-			Assert.Equal("Parafuso", ReadProduct("P1")["NOME"]);
+			DataSet saved = ReadProduct("P1");
+			Assert.Equal("Parafuso", saved.Tables["EXPRODUTO"].Rows[0]["NOME"]);
+			Assert.Equal(5, saved.Tables["EXPRODUTOCOMPL"].Rows[0]["QTD"]);
 		}
 
 		[Fact(Skip = "Incluir num produto aberto pela chave falha (AddNew is set to false na aba dos campos complementares) até a correção da issue #22")]
@@ -121,7 +128,7 @@ namespace CyroTro.Tests
 			});
 
 			Assert.Equal(new[] { "", "", "FER", 5.5.ToString() }, pasted);
-			DataRow saved = ReadProduct("P2");
+			DataRow saved = ReadProduct("P2").Tables["EXPRODUTO"].Rows[0];
 			Assert.Equal("FER", saved["CATEGORIA"]);
 			Assert.Equal(5.5, saved["PRECO"]);
 		}
@@ -153,6 +160,60 @@ namespace CyroTro.Tests
 				File.Delete(prefs.FileName);
 			}
 			Assert.Equal("textCategoria", next);
+		}
+
+		/// <summary>
+		/// Os itens da lista lateral pelo texto, com o clique de cada um: os links da barra (o
+		/// ToolStrip do substituto do DevExpress) ou os do painel.
+		/// </summary>
+		private static Dictionary<string, Action> SideItems(Control parent)
+		{
+			Dictionary<string, Action> items = new Dictionary<string, Action>();
+			foreach (Control child in parent.Controls)
+			{
+				LinkLabel link = child as LinkLabel;
+				if (link != null)
+					items[link.Text] = () => typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(link, new object[] { EventArgs.Empty });
+				if (child is ToolStrip)
+					foreach (ToolStripItem item in ((ToolStrip)child).Items)
+						if (item is ToolStripLabel && ((ToolStripLabel)item).IsLink)
+							items[item.Text] = item.PerformClick;
+				foreach (KeyValuePair<string, Action> inner in SideItems(child))
+					items[inner.Key] = inner.Value;
+			}
+			return items;
+		}
+
+		[Theory]
+		[InlineData(typeof(ExemploProdutoNavBarAction))]
+		[InlineData(typeof(ExemploProdutoNavPanelAction))]
+		public void SideNavigation_ListsTheFormsPages_SwitchesBetweenThem_AndTheRecordSaves(Type actionType)
+		{
+			UserFieldsTests.Define("QTD", SOLRITRAUserFieldType.Integer);
+			SaveProduct("P1", "Parafuso", "FER", 5.5);
+			ExemploProdutoAction action = (ExemploProdutoAction)Activator.CreateInstance(actionType);
+			action.MustConsumeLicence = false;
+			string[] pages = null;
+			string shown = null;
+			ModalSteps.Run(() => action.Execute(new object[] { "P1" }), form =>
+			{
+				Dictionary<string, Action> items = SideItems(((SOLRITRAFormEditNav)form).panelLeft);
+				pages = new List<string>(items.Keys).ToArray();
+				Array.Sort(pages);
+				items["Campos Complementares"]();
+				shown = ModalSteps.Find<SOLRITRAUserFieldsView>(form).Parent.Text;
+				UserFieldsTests.Items(form)["QTD"].SetValue("7");
+				items["Principal"]();
+				Box(form, "textNome").Text = "Parafuso sextavado";
+				form.ValidateChildren();
+				ModalSteps.FindButton(form, "OK").PerformClick();
+			});
+
+			Assert.Equal(new[] { "Campos Complementares", "Principal" }, pages);
+			Assert.Equal("Campos Complementares", shown);
+			DataSet saved = ReadProduct("P1");
+			Assert.Equal("Parafuso sextavado", saved.Tables["EXPRODUTO"].Rows[0]["NOME"]);
+			Assert.Equal(7, saved.Tables["EXPRODUTOCOMPL"].Rows[0]["QTD"]);
 		}
 	}
 }

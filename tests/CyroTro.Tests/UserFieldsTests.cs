@@ -30,7 +30,7 @@ namespace CyroTro.Tests
 			File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "testdata", _alias + ".db"));
 		}
 
-		private static void Define(params object[] fields)
+		internal static void Define(params object[] fields)
 		{
 			SOLRITRAUserFields userFields = new SOLRITRAUserFields(SOLRITRASession.Context);
 			userFields.CodAplicacao = "X";
@@ -46,7 +46,7 @@ namespace CyroTro.Tests
 			userFields.SaveFields();
 		}
 
-		private static Dictionary<string, SOLRITRARecordViewItemBase> Items(Form form)
+		internal static Dictionary<string, SOLRITRARecordViewItemBase> Items(Form form)
 		{
 			Dictionary<string, SOLRITRARecordViewItemBase> items = new Dictionary<string, SOLRITRARecordViewItemBase>();
 			foreach (SOLRITRARecordViewItemBase item in ((SOLRITRARecordView)ModalSteps.Find<SOLRITRAUserFieldsView>(form)).Items)
@@ -55,7 +55,7 @@ namespace CyroTro.Tests
 		}
 
 		/// <summary>Como o usuário: abre a aba dos campos complementares.</summary>
-		private static SOLRITRAUserFieldsView ShowUserFields(Form form)
+		internal static SOLRITRAUserFieldsView ShowUserFields(Form form)
 		{
 			SOLRITRAUserFieldsView view = ModalSteps.Find<SOLRITRAUserFieldsView>(form);
 			((TabControl)view.Parent.Parent).SelectedTab = (TabPage)view.Parent;
@@ -138,8 +138,7 @@ namespace CyroTro.Tests
 				ModalSteps.FindButton(form, "OK").PerformClick();
 			});
 
-			DataSet saved = new DataSet();
-			new SOLRITRADataClient("ExemploProdutoServer").ReadRecord(saved, new object[] { "P1" }, null);
+			DataSet saved = EditFormTests.ReadProduct("P1");
 			Assert.Equal("Parafuso sextavado", saved.Tables["EXPRODUTO"].Rows[0]["NOME"]);
 			Assert.Equal(24, saved.Tables["EXPRODUTOCOMPL"].Rows[0]["QTD"]);
 		}
