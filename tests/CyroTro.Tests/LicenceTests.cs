@@ -79,6 +79,8 @@ namespace CyroTro.Tests
 			Assert.Contains("-20", status);
 			Assert.False(okEnabled);
 			Assert.NotNull(emergency);
+			// The closed dialog keeps no message box: the two finalized at exit crashed the program.
+			Assert.Empty(emergencyForm.OwnedForms);
 			Assert.Contains("cancelada", error);
 			Assert.Equal(-1, SOLRITRALicenceMigrationKey.CheckMigrationDays());
 		}
