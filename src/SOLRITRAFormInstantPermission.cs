@@ -52,7 +52,6 @@ namespace CyroTro.WinForms
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
             this.SuspendLayout();
             resources.ApplyResources(this.btnOK, "btnOK");
-            this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
             this.btnOK.Name = "btnOK";
             this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
             resources.ApplyResources(this.btnCancel, "btnCancel");
@@ -167,15 +166,13 @@ namespace CyroTro.WinForms
         }
 
         /// <summary>
-        /// Resetting DialogResult to None keeps the dialog open after a failed check, since btnOK
-        /// would otherwise close it with OK.
+        /// Only a granted check closes the dialog with OK; after a failed one it stays open. The
+        /// button carries no DialogResult: under Mono that closes the dialog before this runs.
         /// </summary>
         private void btnOK_Click(object sender, EventArgs e)
         {
             if (InstantPermission(cUser.Text, cPassword.Text, _securityId, _executeId, _validarSupervisor))
-                this.Close();
-            else
-                this.DialogResult = DialogResult.None;
+                this.DialogResult = DialogResult.OK;
         }
 
         private void btnCancel_Click(object sender, EventArgs e)

@@ -18,9 +18,9 @@ namespace CyroTro.Tests
 
 		/// <summary>
 		/// Preenche usuário e senha e clica OK; um erro, se vier (error não nulo), é fechado e o
-		/// diálogo cancelado.
+		/// diálogo cancelado, ou, com retry, a senha é digitada de novo no mesmo diálogo.
 		/// </summary>
-		private static bool Authorize(string user, string password, bool supervisor, out string userName, out string error)
+		private static bool Authorize(string user, string password, bool supervisor, out string userName, out string error, string retry = null)
 		{
 			bool granted = false;
 			string signed = null;
@@ -35,9 +35,14 @@ namespace CyroTro.Tests
 			};
 			Action<Form> closeError = form =>
 			{
-				shown = ModalSteps.TextOf(form);
+				shown = ModalSteps.MessageOf(form);
 				form.Close();
-				dialog.BeginInvoke((MethodInvoker)delegate { ModalSteps.Find<Button>(dialog, "btnCancel").PerformClick(); });
+				dialog.BeginInvoke((MethodInvoker)delegate
+				{
+					if (retry != null)
+						ModalSteps.Find<TextBox>(dialog, "cPassword").Text = retry;
+					ModalSteps.Find<Button>(dialog, retry != null ? "btnOK" : "btnCancel").PerformClick();
+				});
 			};
 			try
 			{
@@ -57,15 +62,15 @@ namespace CyroTro.Tests
 		}
 
 		[Fact]
-		public void AcceptsAUserWithTheRight_RefusesAWrongPassword_AndASupervisorOnlyWhenAsked()
+		public void AcceptsAUserWithTheRight_AWrongPasswordAgainInTheSameDialog_AndASupervisorOnlyWhenAsked()
 		{
 			string user, error;
 			Assert.True(Authorize("joao", "123", false, out user, out error));
 			Assert.Equal("joao", user);
 			Assert.Null(error);
 
-			Assert.False(Authorize("joao", "errada", false, out user, out error));
-			Assert.NotNull(error);
+			Assert.True(Authorize("joao", "errada", false, out user, out error, "123"));
+			Assert.Contains("Senha inválida.", error);
 
 			Assert.False(Authorize("mestre", "mestre", false, out user, out error));
 			Assert.NotNull(error);
