@@ -77,9 +77,9 @@ namespace CyroTro.Tests
 		}
 
 		/// <summary>Um filtro de uma condição, gravado no servidor de filtros.</summary>
-		private void Save(string name, string field, SOLRITRAExpressionOperator op, object value1, object value2)
+		private void Save(string name, string field, SOLRITRAExpressionOperator op, object value1, object value2, DataTable table = null)
 		{
-			SOLRITRAFilter filter = new SOLRITRAFilter(SOLRITRASession.Context, Table(), "X");
+			SOLRITRAFilter filter = new SOLRITRAFilter(SOLRITRASession.Context, table ?? Table(), "X");
 			SOLRITRAFilterItem item = new SOLRITRAFilterItem(filter.Items);
 			item.Name = name;
 			SOLRITRAFilterExpression expression = item.Expression.Add(null);
@@ -466,29 +466,29 @@ namespace CyroTro.Tests
 			Assert.Equal(new[] { "P2" }, Apply(new SOLRITRAFilter(SOLRITRASession.Context, Table(), "X").Items[0]));
 		}
 
-		private class Filtros : SOLRITRAFilterAction
-		{
-			protected override void InitializeActionList(SOLRITRAFilterActionList list)
-			{
-				list.Add("ExemploProdutoAction", "ExemploProdutoServer");
-			}
-		}
-
 		[Fact]
-		public void FiltersScreen_ListsTheActions_AndOpensTheManagerOfTheChosenOne()
+		public void FiltersScreen_ListsTheExampleLists_AndOpensTheManagerOfTheChosenOne()
 		{
 			Save("Ferragens", "CATEGORIA", SOLRITRAExpressionOperator.Equal, "Ferragem", null);
-			Filtros action = new Filtros();
+			DataSet categories = new DataSet();
+			new SOLRITRADataClient("ExemploCategoriaServer").ReadSchema(categories, null);
+			Save("Materiais", "DESCRICAO", SOLRITRAExpressionOperator.Equal, "Material", null, categories.Tables[0]);
+			SOLRITRAFilterAction action = (SOLRITRAFilterAction)SOLRITRABroker.CreateAction("ExemploFiltrosAction");
 			action.MustConsumeLicence = false;
 			action.ShowView(null);
 			SOLRITRAFormView view = action.FormView;
 			try
 			{
-				Assert.Equal(1, view.bindingSource.Count);
+				Assert.Equal(2, view.bindingSource.Count);
 				Assert.Equal("Produtos", view.bindingSource.Row["CAPTION"]);
+				view.bindingSource.Position = 1;
+				Assert.Equal("Categorias", view.bindingSource.Row["CAPTION"]);
 				ModalSteps.Run(() => view.bindingSource.Edit(), manager =>
 				{
-					Assert.True(Lists(ModalSteps.Find<ListView>(manager, "listFilters"), "Ferragens"));
+					// Os filtros da lista escolhida, não os da outra.
+					ListView filters = ModalSteps.Find<ListView>(manager, "listFilters");
+					Assert.True(Lists(filters, "Materiais"));
+					Assert.False(Lists(filters, "Ferragens"));
 					// Só para cuidar dos filtros: não se executa daqui.
 					Assert.False(ModalSteps.Find<Button>(manager, "buttonExec").Visible);
 					manager.Close();
