@@ -26,15 +26,17 @@ namespace CyroTro.WinForms
           return true;
       if (!onlyCheck)
       {
-        SOLRITRAFormEmergencyKey form = new SOLRITRAFormEmergencyKey();
-        if (form.ShowDialog() == DialogResult.OK)
+        using (SOLRITRAFormEmergencyKey form = new SOLRITRAFormEmergencyKey())
         {
-          // The key typed in is stored and accepted without being checked here.
-          server.SetEmergencyKey(form.GetKey());
-          return true;
+          if (form.ShowDialog() == DialogResult.OK)
+          {
+            // The key typed in is stored and accepted without being checked here.
+            server.SetEmergencyKey(form.GetKey());
+            return true;
+          }
+          else
+            return false;
         }
-        else
-          return false;
       }
       else
         return false;

@@ -144,11 +144,6 @@ namespace CyroTro.WinForms
 			// this detaches it. The static Idle events would otherwise keep the closed form alive.
 			Application.Idle -= new EventHandler(DoIdle);
 			SOLRITRAApplication.Idle -= new EventHandler(DoIdle);
-			// A closed modal form is not disposed, and under Mono the message boxes shown over it
-			// stay its owned forms: finalized at exit, they lay this form out with freed fonts.
-			if (Modal)
-				foreach (Form owned in OwnedForms)
-					RemoveOwnedForm(owned);
 		}
 
 		private void DoIdle(object sender, EventArgs e)

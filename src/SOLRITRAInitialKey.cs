@@ -30,20 +30,21 @@ namespace CyroTro.WinForms
                 && (res != -5)
                 && (res != -10))
                 {
-                    SOLRITRAFormInitialKey f = new SOLRITRAFormInitialKey();
-
-                    if (f.ShowDialog() == DialogResult.OK)
+                    using (SOLRITRAFormInitialKey f = new SOLRITRAFormInitialKey())
                     {
-                        // A non-negative day count from the dialog means the key was accepted, and
-                        // the company action then runs with argument 1.
-                        res = f.GetNDias();
-
-                        if (res >= 0)
+                        if (f.ShowDialog() == DialogResult.OK)
                         {
-                            SOLRITRAActionView action = (SOLRITRAActionView)SOLRITRABroker.CreateAction("GlbColigadaAction");
-                            action.Execute(new object[] { 1 });
-                        }
-                    } // if show deialog ok
+                            // A non-negative day count from the dialog means the key was accepted, and
+                            // the company action then runs with argument 1.
+                            res = f.GetNDias();
+
+                            if (res >= 0)
+                            {
+                                SOLRITRAActionView action = (SOLRITRAActionView)SOLRITRABroker.CreateAction("GlbColigadaAction");
+                                action.Execute(new object[] { 1 });
+                            }
+                        } // if show deialog ok
+                    }
                 }
             } // se valida
 
@@ -61,14 +62,16 @@ namespace CyroTro.WinForms
 
             IRMSSecurityUtilsServer server = SOLRITRABroker.CreateServer<IRMSSecurityUtilsServer>("SOLRITRASecurityUtilsServer");
 
-            SOLRITRAFormInitialKey f = new SOLRITRAFormInitialKey();
-            f.CheckOnly = true;
-            if (f.ShowDialog() == DialogResult.OK)
+            using (SOLRITRAFormInitialKey f = new SOLRITRAFormInitialKey())
             {
-                res = f.GetNDias();
+                f.CheckOnly = true;
+                if (f.ShowDialog() == DialogResult.OK)
+                {
+                    res = f.GetNDias();
 
-                cnpj = f.GetCGC();
-                startKey = f.GetPSW();
+                    cnpj = f.GetCGC();
+                    startKey = f.GetPSW();
+                }
             }
             return res;
         }

@@ -79,8 +79,8 @@ namespace CyroTro.Tests
 			Assert.Contains("-20", status);
 			Assert.False(okEnabled);
 			Assert.NotNull(emergency);
-			// The closed dialog keeps no message box: the two finalized at exit crashed the program.
-			Assert.Empty(emergencyForm.OwnedForms);
+			// The refused dialog is disposed: left to the finalizer, it crashed the program at exit.
+			Assert.True(emergencyForm.IsDisposed);
 			Assert.Contains("cancelada", error);
 			Assert.Equal(-1, SOLRITRALicenceMigrationKey.CheckMigrationDays());
 		}
@@ -107,6 +107,7 @@ namespace CyroTro.Tests
 				});
 			Assert.Equal(-4, answer);
 			Assert.True(days < 0);
+			Assert.True(keyForm.IsDisposed);
 		}
 
 		[Fact]
