@@ -191,6 +191,105 @@ namespace CyroTro.WinForms {
             }
         }
 
+        private DataRowView _newRow;
+        private bool _newRowEdited;
+        private bool _endingNewRow;
+
+        private bool BoundOnMono {
+            get { return Type.GetType("Mono.Runtime") != null && DataSource != null; }
+        }
+
+        /// <summary>
+        /// The focus coming to the placeholder row (made current while the grid had not the focus)
+        /// enters the new row.
+        /// </summary>
+        protected override void OnGotFocus(EventArgs e) {
+            base.OnGotFocus(e);
+            if (BoundOnMono && _newRow == null && CurrentCell != null && CurrentCell.RowIndex == NewRowIndex)
+                OnUserAddedRow(new DataGridViewRowEventArgs(Rows[NewRowIndex]));
+        }
+
+        /// <summary>
+        /// Entering the new row, Mono's grid takes its placeholder row away and adds the list's new
+        /// row, and the moves that follow bring it back for another, ending the first still empty;
+        /// it does so too when its list is reset or a row is dropped. There the list's new row is
+        /// only added when the user enters the placeholder: it comes in above it, and the current
+        /// cell goes to it.
+        /// </summary>
+        protected override void OnUserAddedRow(DataGridViewRowEventArgs e) {
+            if (!BoundOnMono) {
+                base.OnUserAddedRow(e);
+                return;
+            }
+            if (_endingNewRow || !ContainsFocus)
+                return;
+            CurrencyManager manager = (CurrencyManager)BindingContext[DataSource, DataMember];
+            manager.ListChanged -= NewRowCommitted;
+            manager.ListChanged += NewRowCommitted;
+            manager.AddNew();
+            _newRow = manager.Current as DataRowView;
+            _newRowEdited = false;
+        }
+
+        /// <summary>
+        /// Committed, the list's new row is announced as added once more, and Mono's grid shows it
+        /// twice.
+        /// </summary>
+        private void NewRowCommitted(object sender, ListChangedEventArgs e) {
+            if (e.ListChangedType == ListChangedType.ItemAdded && NewRowIndex > ((CurrencyManager)sender).Count)
+                Rows.RemoveAt(NewRowIndex - 1);
+        }
+
+        protected override void OnCellEndEdit(DataGridViewCellEventArgs e) {
+            base.OnCellEndEdit(e);
+            _newRowEdited = true;
+        }
+
+        private int _targetRow = -1;
+
+        protected override bool SetCurrentCellAddressCore(int columnIndex, int rowIndex, bool setAnchorCellAddress, bool validateCurrentCell, bool throughMouseClick) {
+            _targetRow = rowIndex;
+            return base.SetCurrentCellAddressCore(columnIndex, rowIndex, setAnchorCellAddress, validateCurrentCell, throughMouseClick);
+        }
+
+        /// <summary>
+        /// Moving off the new row added on Mono ends it, as .NET's grid does: left untouched it is
+        /// dropped, edited it is committed.
+        /// </summary>
+        protected override void OnRowLeave(DataGridViewCellEventArgs e) {
+            base.OnRowLeave(e);
+            if (_targetRow != e.RowIndex)
+                EndNewRow();
+        }
+
+        private void EndNewRow() {
+            if (_newRow == null || _endingNewRow)
+                return;
+            try {
+                _endingNewRow = true;
+                if (_newRow.IsNew && _newRowEdited)
+                    _newRow.EndEdit();
+                else if (_newRow.IsNew)
+                    _newRow.CancelEdit();
+                _newRow = null;
+            }
+            finally {
+                _endingNewRow = false;
+            }
+        }
+
+        /// <summary>
+        /// Leaving the grid commits its current row, as .NET's grid does (Mono's keeps it in edit).
+        /// </summary>
+        protected override void OnValidating(CancelEventArgs e) {
+            if (BoundOnMono) {
+                EndEdit();
+                EndNewRow();
+                ((CurrencyManager)BindingContext[DataSource, DataMember]).EndCurrentEdit();
+            }
+            base.OnValidating(e);
+        }
+
         protected override void OnHandleCreated(EventArgs e) {
             base.OnHandleCreated(e);
             if (_columnsPending) {

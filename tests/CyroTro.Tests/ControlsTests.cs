@@ -226,6 +226,31 @@ namespace CyroTro.Tests
         }
 
         [Fact]
+        public void Grid_AddsAListRowOnlyWhenTheUserEntersItsNewRow_AndDropsItLeftUntouched()
+        {
+            DataTable t = Clientes();
+            SOLRITRADataGridView grid = new SOLRITRADataGridView();
+            using (Form form = Host(new TextBox(), grid))
+            {
+                grid.DataSource = t;
+                form.Show();
+                CurrencyManager list = (CurrencyManager)grid.BindingContext[t];
+
+                // A lista refeita por código (a grade sem o foco) não ganha linha.
+                t.Clear();
+                t.Rows.Add(3, "Carla");
+                Assert.Equal(1, list.Count);
+
+                form.Activate();
+                grid.Focus();
+                grid.CurrentCell = grid[0, grid.NewRowIndex];
+                Assert.Equal(2, list.Count);
+                grid.CurrentCell = grid[0, 0];
+                Assert.Equal(1, list.Count);
+            }
+        }
+
+        [Fact]
         public void BindingSource_InsertsPostsAndSaves_AndKnowsWhenThereAreChanges()
         {
             DataTable t = Clientes();

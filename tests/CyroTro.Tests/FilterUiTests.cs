@@ -90,7 +90,7 @@ namespace CyroTro.Tests
 			item.Save();
 		}
 
-		private static void Select(ListView list, string text)
+		internal static void Select(ListView list, string text)
 		{
 			foreach (ListViewItem item in list.Items)
 				item.Selected = item.Text == text;
@@ -114,7 +114,7 @@ namespace CyroTro.Tests
 			return (ToolBarButton)typeof(SOLRITRAToolBar).GetField("btnFilter", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(view.toolBar);
 		}
 
-		private static TextBoxBase[] VisibleValues(Form builder)
+		internal static TextBoxBase[] VisibleValues(Form builder)
 		{
 			List<TextBoxBase> boxes = new List<TextBoxBase>();
 			foreach (Control control in ModalSteps.Find<Panel>(builder, "panelValor").Controls)
@@ -124,7 +124,7 @@ namespace CyroTro.Tests
 			return boxes.ToArray();
 		}
 
-		private static Action<Form> Name(string name)
+		internal static Action<Form> Name(string name)
 		{
 			return delegate(Form rename)
 			{

@@ -107,6 +107,107 @@ namespace CyroTro.Tests
 			Assert.Equal(new DateTime(2026, 3, 4, 10, 30, 0), values["MOMENTO"]);
 		}
 
+		/// <summary>Uma tabela dinâmica e os seus itens (código, descrição), como o diálogo os grava.</summary>
+		private static void SaveTable(string aplicacao, string code, params string[] items)
+		{
+			SOLRITRADataClient client = new SOLRITRADataClient("SOLRITRAUserFieldsConsistServer");
+			DataSet data = new DataSet();
+			client.ReadRecord(data, new object[] { 1, aplicacao, code }, "GCONSIST");
+			data.Tables["GDINAM"].Rows.Add(1, aplicacao, code, "Tabela " + code, "GCONSIST", 2);
+			for (int i = 0; i < items.Length; i += 2)
+				data.Tables[0].Rows.Add(1, aplicacao, code, items[i], items[i], items[i + 1], 1);
+			client.SaveRecord(data, "GCONSIST");
+		}
+
+		/// <summary>Como o usuário no grid: entra na célula e digita.</summary>
+		private static void Type(DataGridView grid, int column, int row, string text)
+		{
+			grid.CurrentCell = grid[column, row];
+			grid.BeginEdit(true);
+			grid.EditingControl.Text = text;
+		}
+
+		private static string[] Items(SOLRITRAFormView view)
+		{
+			List<string> items = new List<string>();
+			ModalSteps.Run(() => view.bindingSource.Edit(), dialog =>
+			{
+				DataGridView grid = ModalSteps.Find<DataGridView>(dialog);
+				foreach (DataRow row in ((DataSet)grid.DataSource).Tables[grid.DataMember].Rows)
+					items.Add(row["CODCLIENTE"] + " " + row["DESCRICAO"]);
+				dialog.Close();
+			});
+			items.Sort();
+			return items.ToArray();
+		}
+
+		[Fact]
+		public void DynamicTables_ListedWithAFilterMadeInTheManager_GetRowsAddedChangedAndDeletedInTheirGrid()
+		{
+			SaveTable("X", "CORES", "AZ", "Azul", "VM", "Vermelho");
+			SaveTable("X", "TAMANHOS", "P", "Pequeno");
+			SaveTable("Y", "OUTRA");
+			SOLRITRAActionView action = (SOLRITRAActionView)SOLRITRABroker.CreateAction("SOLRITRAUserFieldsConsistAction");
+			// The test begins behind the licence gate (the licence server always refuses).
+			action.MustConsumeLicence = false;
+			ModalSteps.Run(() => action.Execute(), manager =>
+			{
+				ModalSteps.FindButton(manager, "Novo").PerformClick();
+				ModalSteps.FindButton(manager, "Executar").PerformClick();
+			}, builder =>
+			{
+				FilterUiTests.Select(ModalSteps.Find<ListView>(builder, "lvCampos"), "APLICACAO");
+				ModalSteps.Find<ComboBox>(builder, "cbOper").SelectedIndex = 0;
+				FilterUiTests.VisibleValues(builder)[0].Text = "X";
+				ModalSteps.FindButton(builder, "Incluir").PerformClick();
+				ModalSteps.FindButton(builder, "OK").PerformClick();
+			}, FilterUiTests.Name("Aplicação X"));
+			SOLRITRAFormView view = action.FormView;
+			try
+			{
+				Assert.Equal(new[] { "CORES", "TAMANHOS" }, new[] { view.bindingSource.Table.Rows[0]["CODIGO"], view.bindingSource.Table.Rows[1]["CODIGO"] });
+				Assert.Equal(2, view.bindingSource.Count);
+
+				// No grid do diálogo: a linha nova deixada sem nada não entra, uma linha é excluída,
+				// uma descrição muda, uma linha nova sem código é recusada ao sair dela e entra com
+				// ele, e a última entra ao OK.
+				view.bindingSource.Position = 0;
+				Exception refused = null;
+				int rows = 0;
+				ModalSteps.Run(() => view.bindingSource.Edit(), dialog =>
+				{
+					DataGridView grid = ModalSteps.Find<DataGridView>(dialog);
+					grid.Focus();
+					grid.CurrentCell = grid[0, grid.NewRowIndex];
+					grid.CurrentCell = grid[0, 0];
+					ModalSteps.FindButton(dialog, "Excluir").PerformClick();
+					Type(grid, 1, 0, "Vinho");
+					Type(grid, 1, grid.NewRowIndex, "Amarelo");
+					int added = grid.CurrentCell.RowIndex;
+					refused = Record.Exception(() => grid.CurrentCell = grid[0, 0]);
+					Type(grid, 0, added, "AM");
+					grid.CurrentCell = grid[0, 0];
+					rows = grid.Rows.Count;
+					Type(grid, 0, grid.NewRowIndex, "BR");
+					Type(grid, 1, grid.CurrentCell.RowIndex, "Branco");
+					Button ok = ModalSteps.FindButton(dialog, "OK");
+					ok.Focus();
+					ok.PerformClick();
+				}, question => question.DialogResult = DialogResult.Yes);
+
+				Assert.IsType<NoNullAllowedException>(refused);
+				Assert.Equal(3, rows);
+				Assert.Equal("CORES", view.bindingSource.Row["CODIGO"]);
+				Assert.Equal(new[] { "AM Amarelo", "BR Branco", "VM Vinho" }, Items(view));
+				view.bindingSource.Position = 1;
+				Assert.Equal(new[] { "P Pequeno" }, Items(view));
+			}
+			finally
+			{
+				view.Close();
+			}
+		}
+
 		[Fact]
 		public void DynamicTable_GetsItemsInItsDialog_AndIsListedForTheUserFields()
 		{
@@ -116,7 +217,6 @@ namespace CyroTro.Tests
 				ModalSteps.Find<SOLRITRATextBox>(form, "textBoxTableName").Text = "CORES";
 				ModalSteps.Find<SOLRITRATextBox>(form, "textBoxDescricao").Text = "Cores";
 				DataGridView grid = ModalSteps.Find<DataGridView>(form);
-				// As linhas entram na tabela do grid (Mono não inclui pela linha nova do DataGridView).
 				DataTable items = ((DataSet)grid.DataSource).Tables[grid.DataMember];
 				foreach (string[] item in new[] { new[] { "AZ", "Azul" }, new[] { "VM", "Vermelho" } })
 				{
