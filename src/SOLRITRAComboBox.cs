@@ -251,6 +251,17 @@ namespace CyroTro.WinForms
 		#endregion
 
 		#region Assistentes
+		/// <summary>
+		/// Mono's list control reads its bindings before it takes its list, and then selects the
+		/// list's first item: the bound value is read again.
+		/// </summary>
+		protected override void OnBindingContextChanged(EventArgs e)
+		{
+			base.OnBindingContextChanged(e);
+			foreach (Binding bind in DataBindings)
+				bind.ReadValue();
+		}
+
 		void ListChanged(object sender, EventArgs e)
 		{
 			RefreshListBinding();

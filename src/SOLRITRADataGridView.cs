@@ -470,6 +470,17 @@ namespace CyroTro.WinForms {
                 if (String.IsNullOrEmpty(propName))
                     return;
 
+                // A pick list's cell shows the description of its value (Mono's combo cell shows
+                // the value itself).
+                DataGridViewComboBoxColumn combo = Columns[e.ColumnIndex] as DataGridViewComboBoxColumn;
+                if (combo != null && combo.DataSource is DataTable)
+                    foreach (DataRow item in ((DataTable)combo.DataSource).Rows)
+                        if (Object.Equals(item[combo.ValueMember], e.Value)) {
+                            e.Value = item[combo.DisplayMember];
+                            e.FormattingApplied = true;
+                            return;
+                        }
+
                 object val = MetadataProvider.Format(propName, e.DesiredType, e.Value);
                 // FormattingApplied is set only when the provider actually changed the value.
                 // Otherwise the grid's own format, such as the column's DefaultCellStyle.Format,

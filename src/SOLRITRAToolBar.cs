@@ -709,8 +709,11 @@ namespace CyroTro.WinForms
 					foreach (DataColumn col in NavigatorBindingSource.Table.Columns)
                         if (IsColumnVisible(col))
 						{
-                            // The column name is used when no caption is set.
-                            DisplayName = String.IsNullOrEmpty(col.Caption) ? col.ColumnName : col.Caption;
+                            // The column's metadata caption, as the grid's header; else its own
+                            // caption, else its name.
+                            DisplayName = Convert.ToString(DataProps.GetProps(col, ColProps.Caption));
+                            if (String.IsNullOrEmpty(DisplayName))
+                                DisplayName = String.IsNullOrEmpty(col.Caption) ? col.ColumnName : col.Caption;
 							cbxSearch.Items.Add(new FieldInfo(col.ColumnName, DisplayName));
 						}
 					// Sorting is turned on after the items are added, so index 0 is the

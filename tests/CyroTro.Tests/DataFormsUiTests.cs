@@ -96,12 +96,14 @@ namespace CyroTro.Tests
 		public void EditForm_ReadsTheDefinition_AndSavesAChange()
 		{
 			Seed("CAMPO1");
+			TestDatabase.Run("UPDATE GCAMPOSCOMPL SET TIPO = 'I'");
 			SOLRITRAUserFieldsForm form = new SOLRITRAUserFieldsForm();
 			form.Action = Action();
-			string read = null;
+			string read = null, tipo = null;
 			ModalSteps.Run(() => form.Show(null, new object[] { 1, "P", "PFUNC", "CAMPO1" }), f =>
 			{
 				read = ModalSteps.Find<TextBox>(f, "textDescricao").Text;
+				tipo = ModalSteps.Find<ComboBox>(f, "comboTipo").Text;
 				Type(f, "textDescricao", "Alterado");
 				Button ok = ModalSteps.Find<Button>(f, "btnOK");
 				ok.Focus();
@@ -109,7 +111,9 @@ namespace CyroTro.Tests
 			});
 
 			Assert.Equal("Campo CAMPO1", read);
+			Assert.Equal("Inteiro", tipo);
 			Assert.Equal("Alterado", ReadDefinition("CAMPO1")["DESCRICAO"]);
+			Assert.Equal("I", ReadDefinition("CAMPO1")["TIPO"]);
 		}
 
 		[Fact]

@@ -88,7 +88,7 @@ namespace CyroTro.Tests
 		public void ListForm_MovesSearchesHidesAColumnExportsAndPaintsInactiveRows()
 		{
 			Seed("CAMPO1", "CAMPO2", "CAMPO3");
-			TestDatabase.Run("UPDATE GCAMPOSCOMPL SET ATIVO = 0 WHERE NOMECOLUNA = 'CAMPO2'");
+			TestDatabase.Run("UPDATE GCAMPOSCOMPL SET ATIVO = 0, TIPO = 'D' WHERE NOMECOLUNA = 'CAMPO2'");
 			SOLRITRAFormView view = Open();
 			try
 			{
@@ -105,12 +105,14 @@ namespace CyroTro.Tests
 				// A barra de busca: o campo escolhido e o texto digitado levam à linha.
 				Click(view, "btnSearchBar");
 				view.toolBar.SearchField = "NOMECOLUNA";
+				Assert.Equal("Nome do Campo", ((ComboBox)Field(view.toolBar, "cbxSearch")).Text);
 				((TextBox)Field(view.toolBar, "tbxSearch")).Text = "CAMPO3";
 				Assert.Equal("CAMPO3", Current(view));
 
-				// Linhas inativas em vermelho.
+				// Linhas inativas em vermelho; a coluna de lista mostra os textos dos valores.
 				SOLRITRADataGridView grid = view.toolBar.DataGridView;
 				grid.Refresh();
+				Assert.Equal(new object[] { "Texto", "Data" }, new[] { grid.Rows[0].Cells["TIPO"].FormattedValue, grid.Rows[1].Cells["TIPO"].FormattedValue });
 				Assert.Equal(Color.Red, grid.Rows[1].DefaultCellStyle.ForeColor);
 				Assert.NotEqual(Color.Red, grid.Rows[0].DefaultCellStyle.ForeColor);
 
