@@ -57,6 +57,7 @@ namespace CyroTro.WinForms
 		private bool _userBinding = false;
 		private int _reading = 0;
 		private int _settingValue = 0;
+		private int _count = -1;
 
 		public SOLRITRABindingSource()
 		{
@@ -247,9 +248,23 @@ namespace CyroTro.WinForms
 			if (CustomInsert != null)
 				CustomInsert(this, EventArgs.Empty);
 			else
-				Position = IndexOf(AddNew());
+				AddNew();
 			if (AfterInsert != null)
 				AfterInsert(this, EventArgs.Empty);
+		}
+
+		/// <summary>
+		/// Inclui um registro e o torna o corrente: o AddNew do Mono deixa a posição onde estava e,
+		/// numa lista vazia, não avisa que o novo é o corrente.
+		/// </summary>
+		public override object AddNew()
+		{
+			object item = base.AddNew();
+			if (Position == IndexOf(item))
+				ResetBindings(false);
+			else
+				Position = IndexOf(item);
+			return item;
 		}
 
 		public void Edit()
@@ -464,6 +479,18 @@ namespace CyroTro.WinForms
 		#endregion
 
 		#region Notificações
+		/// <summary>
+		/// O DataView do Mono anuncia de novo, como incluído, o registro novo quando ele é
+		/// confirmado (a contagem não muda): os grids o mostrariam duas vezes.
+		/// </summary>
+		protected override void OnListChanged(ListChangedEventArgs e)
+		{
+			bool again = e.ListChangedType == ListChangedType.ItemAdded && Count == _count;
+			_count = Count;
+			if (!again)
+				base.OnListChanged(e);
+		}
+
 		protected override void OnCurrentChanged(EventArgs e)
 		{
 			base.OnCurrentChanged(e);

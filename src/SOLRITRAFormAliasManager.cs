@@ -49,6 +49,9 @@ namespace CyroTro.WinForms
                 AddNewAlias();
 
             dgAlias.AutoGenerateColumns = false;
+            // O grid foi ligado no InitializeComponent, antes dos dados: o Mono só liga as colunas
+            // aos campos quando o DataSource muda.
+            dgAlias.DataSource = null;
             dgAlias.DataSource = bindingSource;
 
             //Textos

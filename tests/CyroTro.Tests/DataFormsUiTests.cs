@@ -48,7 +48,7 @@ namespace CyroTro.Tests
 		/// <summary>
 		/// Como o usuário: entra no campo e escreve; o valor vai ao registro ao sair dele.
 		/// </summary>
-		private static void Type(Form form, string name, string text)
+		internal static void Type(Form form, string name, string text)
 		{
 			TextBox box = ModalSteps.Find<TextBox>(form, name);
 			box.Focus();

@@ -55,7 +55,7 @@ namespace CyroTro.Tests
 		}
 
 		/// <summary>Como o usuário: clica o botão da barra.</summary>
-		private static void Click(SOLRITRAFormView view, string button)
+		internal static void Click(SOLRITRAFormData view, string button)
 		{
 			ToolBar bar = (ToolBar)Field(view.toolBar, "toolBar");
 			typeof(ToolBar).GetMethod("OnButtonClick", BindingFlags.Instance | BindingFlags.NonPublic)
@@ -186,6 +186,38 @@ namespace CyroTro.Tests
 				Assert.Contains(" PFUNC    CAMPO1 ", report[3]);
 				Assert.Contains(" PFUNC    CAMPO2 ", report[4]);
 				Assert.Equal(new[] { 0, 1, 2, 3, 4 }, printed);
+			}
+			finally
+			{
+				view.Close();
+			}
+		}
+
+		/// <summary>
+		/// Três inclusões seguidas pela lista: cada definição gravada entra na lista, e a navegação
+		/// passa por todas.
+		/// </summary>
+		[Fact]
+		public void Insert_ThreeTimesFromTheList_ListsEachNewDefinition()
+		{
+			SOLRITRAFormView view = Open();
+			try
+			{
+				foreach (string field in new[] { "CAMPO1", "CAMPO2", "CAMPO3" })
+					ModalSteps.Run(() => Click(view, "btnInsert"), f =>
+					{
+						DataFormsUiTests.Type(f, "textNomeColuna", field);
+						DataFormsUiTests.Type(f, "textDescricao", "Campo " + field);
+						Button ok = ModalSteps.Find<Button>(f, "btnOK");
+						ok.Focus();
+						ok.PerformClick();
+					});
+				Assert.Equal(3, view.bindingSource.Count);
+				Assert.Equal("CAMPO3", Current(view));
+				Click(view, "btnPrior");
+				Assert.Equal("CAMPO2", Current(view));
+				Click(view, "btnFirst");
+				Assert.Equal("CAMPO1", Current(view));
 			}
 			finally
 			{

@@ -1,4 +1,6 @@
+using System;
 using System.Data;
+using System.Linq;
 using System.Windows.Forms;
 using CyroTro.Server;
 using CyroTro.WinForms;
@@ -28,22 +30,34 @@ namespace CyroTro.Tests
 			}
 		}
 
+		/// <summary>
+		/// Os aliases novos entram ao lado dos que já existiam, que o grid lista pelo nome e que
+		/// guardam os seus nomes.
+		/// </summary>
 		[Fact]
-		public void AliasManager_AddsTestsAndSavesAnAlias_ThatTheLoginThenLists()
+		public void AliasManager_AddsTestsAndSavesAliases_ThatTheLoginThenLists()
 		{
+			AddAlias("LOGIN");
 			DataSet data = server.LoadAliasData();
-			foreach (DataRow row in data.Tables["DbConfig"].Select("Alias = 'NOVOALIAS'"))
+			foreach (DataRow row in data.Tables["DbConfig"].Select("Alias LIKE 'NOVOALIAS*'"))
 				row.Delete();
 			server.SaveAliasData(data);
+			string[] added = { "NOVOALIAS", "NOVOALIAS2" };
+			string[] after = server.GetAlias().Concat(added).ToArray();
 
 			using (SOLRITRAFormAliasManager form = new SOLRITRAFormAliasManager())
 			{
 				form.LoginServer = server;
 				form.Show();
 				BindingNavigator navigator = (BindingNavigator)form.Controls.Find("dbNavigator", true)[0];
-				navigator.Items["bindingNavigatorAddNewItem"].PerformClick();
-				form.Controls.Find("cAlias", true)[0].Text = "NOVOALIAS";
-				form.ValidateChildren();
+				foreach (string alias in added)
+				{
+					navigator.Items["bindingNavigatorAddNewItem"].PerformClick();
+					form.Controls.Find("cAlias", true)[0].Text = alias;
+					form.ValidateChildren();
+				}
+				DataGridView grid = (DataGridView)form.Controls.Find("dgAlias", true)[0];
+				Assert.Equal(after, grid.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[0].Value)).ToArray());
 
 				string shown = ModalDialogs.CloseNext(() => ((Button)form.Controls.Find("btnTestar", true)[0]).PerformClick());
 				Assert.StartsWith("Teste de conexão", shown);
@@ -51,7 +65,7 @@ namespace CyroTro.Tests
 				((Button)form.Controls.Find("btnOK", true)[0]).PerformClick();
 				Assert.Equal(DialogResult.OK, form.DialogResult);
 			}
-			Assert.Contains("NOVOALIAS", server.GetAlias());
+			Assert.Equal(after, server.GetAlias());
 		}
 
 		private void AddAlias(string alias)

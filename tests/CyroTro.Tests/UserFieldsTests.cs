@@ -146,5 +146,40 @@ namespace CyroTro.Tests
 			Assert.Equal("Cores", description);
 			Assert.Equal(3, count);
 		}
+
+		/// <summary>
+		/// Incluir num produto aberto pela chave: um registro vazio, com a sua aba de campos
+		/// complementares, que grava um produto novo.
+		/// </summary>
+		[Fact]
+		public void Insert_OnAProductOpenedByKey_GivesAnEmptyRecord_SavedAsANewOne()
+		{
+			Define("TEXTO", SOLRITRAUserFieldType.String);
+			ExemploProdutoAction action = new ExemploProdutoAction();
+			action.MustConsumeLicence = false;
+			string[] codes = { "P1", "P2" };
+			string opened = null, inserted = null;
+			foreach (string code in codes)
+				ModalSteps.Run(() => action.Execute(code == "P1" ? null : new object[] { "P1" }), form =>
+				{
+					opened = ModalSteps.Find<SOLRITRATextBox>(form, "textCodigo").Text;
+					// Incluir no produto aberto (uma pergunta por alterações pendentes é fechada).
+					if (code == "P2")
+						ModalDialogs.CloseNext(() => ListFormTests.Click((SOLRITRAFormEdit)form, "btnInsert"));
+					inserted = ModalSteps.Find<SOLRITRATextBox>(form, "textCodigo").Text;
+					ModalSteps.Find<SOLRITRATextBox>(form, "textCodigo").Text = code;
+					ModalSteps.Find<SOLRITRATextBox>(form, "textNome").Text = "Produto " + code;
+					Items(form)["TEXTO"].SetValue("de " + code);
+					form.ValidateChildren();
+					ModalSteps.FindButton(form, "OK").PerformClick();
+				});
+
+			Assert.Equal("P1|", opened + "|" + inserted);
+			DataSet products = new DataSet();
+			new SOLRITRADataClient("ExemploProdutoServer").ReadView(products, new object[] { "1 = 1" }, null);
+			Assert.Equal(2, products.Tables[0].Rows.Count);
+			Assert.Equal("Produto P1", products.Tables[0].Select("CODPRODUTO = 'P1'")[0]["NOME"]);
+			Assert.Equal("Produto P2", products.Tables[0].Select("CODPRODUTO = 'P2'")[0]["NOME"]);
+		}
 	}
 }
