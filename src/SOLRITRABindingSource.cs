@@ -478,6 +478,19 @@ namespace CyroTro.WinForms
 		}
 		#endregion
 
+		/// <summary>
+		/// Os campos de um detalhe (DataMember de outro BindingSource) vêm da relação também sem
+		/// registro mestre: o Mono põe então uma lista sem os campos, e os grids ligados a ela
+		/// ficariam sem colunas.
+		/// </summary>
+		public override PropertyDescriptorCollection GetItemProperties(PropertyDescriptor[] listAccessors)
+		{
+			BindingSource master = DataSource as BindingSource;
+			if (listAccessors == null && master != null && !string.IsNullOrEmpty(DataMember) && !(List is ITypedList))
+				return master.GetItemProperties(new PropertyDescriptor[] { master.GetItemProperties(null)[DataMember] });
+			return base.GetItemProperties(listAccessors);
+		}
+
 		#region Notificações
 		/// <summary>
 		/// O DataView do Mono anuncia de novo, como incluído, o registro novo quando ele é

@@ -12,13 +12,15 @@ namespace CyroTro.WinForms
 	public class SOLRITRAFormAlertsEdit : SOLRITRAForm, IRMSFormAlertsEdit
 	{
 		private DataSet dataAlerts;
-		private BindingSource bindingSourceAlerts = new BindingSource();
-		private BindingSource bindingSourceUsers = new BindingSource();
+		private SOLRITRABindingSource bindingSourceAlerts = new SOLRITRABindingSource();
+		private SOLRITRABindingSource bindingSourceUsers = new SOLRITRABindingSource();
 		private SOLRITRADataGridView gridAlerts = new SOLRITRADataGridView();
 		private SOLRITRADataGridView gridUsers = new SOLRITRADataGridView();
 		private TextBox txtSQL = new TextBox();
 		private Button btnSave = new Button();
 		private Button btnClose = new Button();
+		private Button btnNewAlert = new Button();
+		private Button btnNewUser = new Button();
 
 		public SOLRITRAFormAlertsEdit()
 		{
@@ -32,8 +34,9 @@ namespace CyroTro.WinForms
 			AddColumn(gridAlerts, "DESCRICAO", "Descrição", 220);
 			AddColumn(gridAlerts, "ACAO", "Ação", 180);
 			AddColumn(gridAlerts, "CHAVEPRIMARIA", "Chave primária", 120);
-			gridAlerts.AllowUserToAddRows = true;
-			gridAlerts.DefaultValuesNeeded += new DataGridViewRowEventHandler(gridAlerts_DefaultValuesNeeded);
+			// A linha nova de um grid ligado não inclui no Mono (confirma a linha e inclui outra):
+			// os botões incluem.
+			gridAlerts.AllowUserToAddRows = false;
 
 			Label lblSQL = new Label();
 			lblSQL.Text = "Sentença SQL:";
@@ -51,7 +54,7 @@ namespace CyroTro.WinForms
 			gridUsers.Dock = DockStyle.Fill;
 			gridUsers.AutoGenerateColumns = false;
 			AddColumn(gridUsers, "CODUSUARIO", "Usuário", 150);
-			gridUsers.AllowUserToAddRows = true;
+			gridUsers.AllowUserToAddRows = false;
 			gridUsers.AllowUserToDeleteRows = true;
 
 			SplitContainer bottom = new SplitContainer();
@@ -75,8 +78,17 @@ namespace CyroTro.WinForms
 			btnClose.Click += delegate { Close(); };
 			btnSave.Text = "Salvar";
 			btnSave.Click += delegate { Save(); };
+			btnNewAlert.Text = "Incluir alerta";
+			btnNewAlert.AutoSize = true;
+			btnNewAlert.Click += delegate { bindingSourceAlerts.AddNew(); gridAlerts.Focus(); gridAlerts.CurrentCell = gridAlerts.CurrentRow.Cells["DESCRICAO"]; };
+			// Os usuários pertencem a um alerta já confirmado.
+			btnNewUser.Text = "Incluir usuário";
+			btnNewUser.AutoSize = true;
+			btnNewUser.Click += delegate { bindingSourceAlerts.EndEdit(); bindingSourceUsers.AddNew(); gridUsers.Focus(); };
 			buttons.Controls.Add(btnClose);
 			buttons.Controls.Add(btnSave);
+			buttons.Controls.Add(btnNewUser);
+			buttons.Controls.Add(btnNewAlert);
 
 			Controls.Add(split);
 			Controls.Add(buttons);
@@ -97,10 +109,13 @@ namespace CyroTro.WinForms
 		{
 			if (DesignMode) return;
 			dataAlerts = SOLRITRAAlertClient.ReadAlerts();
+			dataAlerts.Tables["GALERTA"].TableNewRow += new DataTableNewRowEventHandler(GALERTA_TableNewRow);
 			bindingSourceAlerts.DataSource = dataAlerts;
 			bindingSourceAlerts.DataMember = "GALERTA";
 			bindingSourceUsers.DataSource = bindingSourceAlerts;
 			bindingSourceUsers.DataMember = "GALERTA_GALERTAUSUARIO";
+			// O usuário incluído fica no alerta que se deixa.
+			bindingSourceAlerts.CurrentChanged += delegate { bindingSourceUsers.EndEdit(); };
 			gridAlerts.DataSource = bindingSourceAlerts;
 			gridUsers.DataSource = bindingSourceUsers;
 			txtSQL.DataBindings.Add("Text", bindingSourceAlerts, "SENTENCASQL", false, DataSourceUpdateMode.OnValidation, "");
@@ -109,22 +124,10 @@ namespace CyroTro.WinForms
 		/// <summary>
 		/// Um alerta novo recebe o código seguinte ao maior da lista.
 		/// </summary>
-		private void gridAlerts_DefaultValuesNeeded(object sender, DataGridViewRowEventArgs e)
+		private void GALERTA_TableNewRow(object sender, DataTableNewRowEventArgs e)
 		{
 			object max = dataAlerts.Tables["GALERTA"].Compute("MAX(CODALERTA)", "");
-			e.Row.Cells["CODALERTA"].Value = max == DBNull.Value ? 1 : Convert.ToInt32(max) + 1;
-		}
-
-		/// <summary>
-		/// A linha nova da grade que ainda não foi preenchida é descartada.
-		/// </summary>
-		private static void EndEdit(DataGridView grid, BindingSource bindingSource)
-		{
-			DataRowView current = bindingSource.Current as DataRowView;
-			if (current != null && current.IsNew && !grid.IsCurrentRowDirty)
-				bindingSource.CancelEdit();
-			else
-				bindingSource.EndEdit();
+			e.Row["CODALERTA"] = max == DBNull.Value ? 1 : Convert.ToInt32(max) + 1;
 		}
 
 		/// <summary>
@@ -133,8 +136,8 @@ namespace CyroTro.WinForms
 		public void Save()
 		{
 			Validate();
-			EndEdit(gridUsers, bindingSourceUsers);
-			EndEdit(gridAlerts, bindingSourceAlerts);
+			bindingSourceUsers.EndEdit();
+			bindingSourceAlerts.EndEdit();
 			SOLRITRAAlertClient.SaveAlerts(dataAlerts);
 			dataAlerts.AcceptChanges();
 		}

@@ -60,21 +60,43 @@ namespace CyroTro.Tests
 		}
 
 		/// <summary>
-		/// Alertas gravados pelo editor: o do usuário cuja sentença traz linhas aparece com elas;
-		/// o de outro usuário e o que não traz linhas, não.
+		/// Como o usuário: o botão inclui a linha, e o texto é digitado na célula ou na caixa.
+		/// </summary>
+		private static void AddRow(SOLRITRAFormAlertsEdit editor, string button, string grid, params string[] cells)
+		{
+			Field<Button>(editor, button).PerformClick();
+			DataGridView rows = Field<DataGridView>(editor, grid);
+			for (int i = 0; i < cells.Length; i += 2)
+			{
+				rows.CurrentCell = rows.CurrentRow.Cells[cells[i]];
+				rows.BeginEdit(true);
+				rows.EditingControl.Text = cells[i + 1];
+				rows.EndEdit();
+			}
+		}
+
+		private static void AddAlert(SOLRITRAFormAlertsEdit editor, string description, string sql, string user)
+		{
+			AddRow(editor, "btnNewAlert", "gridAlerts", "DESCRICAO", description, "ACAO", "AlertsTestRecordAction", "CHAVEPRIMARIA", "CODCLIENTE");
+			Field<TextBox>(editor, "txtSQL").Text = sql;
+			editor.ValidateChildren();
+			AddRow(editor, "btnNewUser", "gridUsers", "CODUSUARIO", user);
+		}
+
+		/// <summary>
+		/// Alertas incluídos e gravados no editor: o do usuário cuja sentença traz linhas aparece
+		/// com elas; o de outro usuário e o que não traz linhas, não.
 		/// </summary>
 		[Fact]
 		public void AlertsSavedInTheEditor_AreListedWithTheirRows_AndARowOpensItsRecord()
 		{
+			DataSet saved = SOLRITRAAlertClient.ReadAlerts();
+			saved.Clear();
+			SOLRITRAAlertClient.SaveAlerts(saved);
 			SOLRITRAFormAlertsEdit editor = OpenForm<SOLRITRAFormAlertsEdit>(new SOLRITRAActionAlertsEdit());
-			DataSet alerts = Field<DataSet>(editor, "dataAlerts");
-			alerts.Clear();
-			alerts.Tables["GALERTA"].Rows.Add(1, "Clientes em atraso", "AlertsTestRecordAction", "SELECT CODCLIENTE, NOME FROM CLIENTE WHERE ATRASO > 10 ORDER BY CODCLIENTE", "CODCLIENTE");
-			alerts.Tables["GALERTA"].Rows.Add(2, "Atraso de outro usuário", "AlertsTestRecordAction", "SELECT * FROM CLIENTE", "CODCLIENTE");
-			alerts.Tables["GALERTA"].Rows.Add(3, "Sem linhas", "AlertsTestRecordAction", "SELECT * FROM CLIENTE WHERE ATRASO > 100", "CODCLIENTE");
-			alerts.Tables["GALERTAUSUARIO"].Rows.Add(1, "mestre");
-			alerts.Tables["GALERTAUSUARIO"].Rows.Add(2, "outro");
-			alerts.Tables["GALERTAUSUARIO"].Rows.Add(3, "mestre");
+			AddAlert(editor, "Clientes em atraso", "SELECT CODCLIENTE, NOME FROM CLIENTE WHERE ATRASO > 10 ORDER BY CODCLIENTE", "mestre");
+			AddAlert(editor, "Atraso de outro usuário", "SELECT * FROM CLIENTE", "outro");
+			AddAlert(editor, "Sem linhas", "SELECT * FROM CLIENTE WHERE ATRASO > 100", "mestre");
 			editor.Save();
 			editor.Close();
 
