@@ -109,7 +109,7 @@ namespace CyroTro.Tests
 			Assert.Equal(5, saved.Tables["EXPRODUTOCOMPL"].Rows[0]["QTD"]);
 		}
 
-		[Fact(Skip = "Incluir num produto aberto pela chave falha (AddNew is set to false na aba dos campos complementares) até a correção da issue #22")]
+		[Fact]
 		public void ACopiedProduct_PastedOnANewOne_GivesItsCategoryAndPrice_AndTheNewOneSaves()
 		{
 			SaveProduct("P1", "Parafuso", "FER", 5.5);
