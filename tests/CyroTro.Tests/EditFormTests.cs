@@ -40,20 +40,6 @@ namespace CyroTro.Tests
 			return action;
 		}
 
-		internal static void SaveProduct(string code, string name, string category, double price)
-		{
-			SOLRITRADataClient client = new SOLRITRADataClient("ExemploProdutoServer");
-			DataSet dataSet = new DataSet();
-			client.ReadSchema(dataSet, null);
-			DataRow row = dataSet.Tables["EXPRODUTO"].NewRow();
-			row["CODPRODUTO"] = code;
-			row["NOME"] = name;
-			row["CATEGORIA"] = category;
-			row["PRECO"] = price;
-			dataSet.Tables["EXPRODUTO"].Rows.Add(row);
-			client.SaveRecord(dataSet, null);
-		}
-
 		/// <summary>O produto e a linha dos seus campos complementares, como o servidor os lê.</summary>
 		internal static DataSet ReadProduct(string code)
 		{
@@ -112,7 +98,7 @@ namespace CyroTro.Tests
 		[Fact]
 		public void ACopiedProduct_PastedOnANewOne_GivesItsCategoryAndPrice_AndTheNewOneSaves()
 		{
-			SaveProduct("P1", "Parafuso", "FER", 5.5);
+			TestDatabase.Save("ExemploProdutoServer", new object[] { "P1", "Parafuso", "FER", 5.5 });
 			string[] pasted = null;
 			ModalSteps.Run(() => Action().Execute(new object[] { "P1" }), form =>
 			{
@@ -136,7 +122,7 @@ namespace CyroTro.Tests
 		[Fact]
 		public void Enter_MovesToTheNextBox_WhenTheUserPrefersItAsTab()
 		{
-			SaveProduct("P1", "Parafuso", "FER", 5.5);
+			TestDatabase.Save("ExemploProdutoServer", new object[] { "P1", "Parafuso", "FER", 5.5 });
 			SOLRITRASession.Context.CodUsuario = "enter" + Guid.NewGuid().ToString("N").Substring(0, 8);
 			GarroBexUserPrefsClient prefs = new GarroBexUserPrefsClient(SOLRITRASession.Context.CodSistema);
 			prefs.EnterAsTab = true;
@@ -190,7 +176,7 @@ namespace CyroTro.Tests
 		public void SideNavigation_ListsTheFormsPages_SwitchesBetweenThem_AndTheRecordSaves(Type actionType)
 		{
 			UserFieldsTests.Define("QTD", SOLRITRAUserFieldType.Integer);
-			SaveProduct("P1", "Parafuso", "FER", 5.5);
+			TestDatabase.Save("ExemploProdutoServer", new object[] { "P1", "Parafuso", "FER", 5.5 });
 			ExemploProdutoAction action = (ExemploProdutoAction)Activator.CreateInstance(actionType);
 			action.MustConsumeLicence = false;
 			string[] pages = null;

@@ -37,12 +37,10 @@ namespace CyroTro.Tests
 			SOLRITRASession.Context.CodUsuario = "mestre";
 			Directory.CreateDirectory(_folder);
 			new SOLRITRAJobServer().StartServer();
-			DataSet products = new DataSet();
-			_client.ReadSchema(products, null);
-			products.Tables[0].Rows.Add("P1", "Parafuso", "Ferragem", 2.5, new DateTime(2026, 1, 2));
-			products.Tables[0].Rows.Add("P2", "Martelo", "Ferramenta", 30.0, new DateTime(2026, 1, 3));
-			products.Tables[0].Rows.Add("P3", "Prego", "Ferragem", 0.1, new DateTime(2026, 1, 4));
-			_client.SaveRecord(products, null);
+			TestDatabase.Save("ExemploProdutoServer",
+				new object[] { "P1", "Parafuso", "Ferragem", 2.5, new DateTime(2026, 1, 2) },
+				new object[] { "P2", "Martelo", "Ferramenta", 30.0, new DateTime(2026, 1, 3) },
+				new object[] { "P3", "Prego", "Ferragem", 0.1, new DateTime(2026, 1, 4) });
 		}
 
 		public void Dispose()

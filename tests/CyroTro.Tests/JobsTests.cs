@@ -27,11 +27,7 @@ namespace CyroTro.Tests
 			SOLRITRASession.Context.CodColigada = 1;
 			SOLRITRASession.Context.CodUsuario = "mestre";
 			new SOLRITRAJobServer().StartServer();
-			SOLRITRADataClient products = new SOLRITRADataClient("ExemploProdutoServer");
-			DataSet dataSet = new DataSet();
-			products.ReadSchema(dataSet, null);
-			dataSet.Tables[0].Rows.Add("P1", "Parafuso", "Ferragem", 2.5);
-			products.SaveRecord(dataSet, null);
+			TestDatabase.Save("ExemploProdutoServer", new object[] { "P1", "Parafuso", "Ferragem", 2.5 });
 		}
 
 		public void Dispose()

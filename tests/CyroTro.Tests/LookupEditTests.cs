@@ -135,12 +135,7 @@ namespace CyroTro.Tests
 		[Fact]
 		public void AnOpenedRecord_ShowsItsDescription_OrTheInvalidMarkForAnUnknownCode()
 		{
-			SOLRITRADataClient products = new SOLRITRADataClient("ExemploProdutoServer");
-			DataSet dataSet = new DataSet();
-			products.ReadSchema(dataSet, null);
-			dataSet.Tables[0].Rows.Add("P1", "Parafuso", "FER");
-			dataSet.Tables[0].Rows.Add("P2", "Prego", "ZZZ");
-			products.SaveRecord(dataSet, null);
+			TestDatabase.Save("ExemploProdutoServer", new object[] { "P1", "Parafuso", "FER" }, new object[] { "P2", "Prego", "ZZZ" });
 			string shown = "";
 			foreach (string product in new[] { "P1", "P2" })
 				ModalSteps.Run(() => Action().Execute(new object[] { product }), form =>

@@ -30,13 +30,7 @@ namespace CyroTro.Tests
 		/// <summary>As três categorias do exemplo que os testes de lookup usam.</summary>
 		internal static void SaveCategories()
 		{
-			SOLRITRADataClient client = new SOLRITRADataClient("ExemploCategoriaServer");
-			DataSet dataSet = new DataSet();
-			client.ReadSchema(dataSet, null);
-			dataSet.Tables[0].Rows.Add("FER", "Ferragens");
-			dataSet.Tables[0].Rows.Add("FRM", "Ferramentas");
-			dataSet.Tables[0].Rows.Add("ELE", "Elétricos");
-			client.SaveRecord(dataSet, null);
+			TestDatabase.Save("ExemploCategoriaServer", new object[] { "FER", "Ferragens" }, new object[] { "FRM", "Ferramentas" }, new object[] { "ELE", "Elétricos" });
 		}
 
 		public void Dispose()

@@ -1,6 +1,7 @@
 using System.Data;
 using CyroTro.Client;
 using CyroTro.Server;
+using CyroTro.WinForms;
 using Mono.Data.Sqlite;
 
 namespace CyroTro.Tests
@@ -26,6 +27,20 @@ namespace CyroTro.Tests
 			SOLRITRASession.Context.Alias = alias;
 			SOLRITRASession.Context.CodColigada = 1;
 			SOLRITRASession.Context.CodSistema = "G";
+		}
+
+		/// <summary>
+		/// Grava pelo servidor de dados as linhas dadas, com os valores na ordem das colunas do
+		/// esquema (as que faltam ficam com o padrão).
+		/// </summary>
+		public static void Save(string dataServer, params object[][] rows)
+		{
+			SOLRITRADataClient client = new SOLRITRADataClient(dataServer);
+			DataSet dataSet = new DataSet();
+			client.ReadSchema(dataSet, null);
+			foreach (object[] row in rows)
+				dataSet.Tables[0].Rows.Add(row);
+			client.SaveRecord(dataSet, null);
 		}
 
 		public static void Run(string sql, params object[] parameters)

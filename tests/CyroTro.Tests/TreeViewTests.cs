@@ -88,13 +88,7 @@ namespace CyroTro.Tests
 		private static void SaveProducts()
 		{
 			LookupExampleTests.SaveCategories();
-			SOLRITRADataClient products = new SOLRITRADataClient("ExemploProdutoServer");
-			DataSet dataSet = new DataSet();
-			products.ReadSchema(dataSet, null);
-			dataSet.Tables[0].Rows.Add("P1", "Parafuso", "FER");
-			dataSet.Tables[0].Rows.Add("P2", "Martelo", "FRM");
-			dataSet.Tables[0].Rows.Add("P3", "Prego", "FER");
-			products.SaveRecord(dataSet, null);
+			TestDatabase.Save("ExemploProdutoServer", new object[] { "P1", "Parafuso", "FER" }, new object[] { "P2", "Martelo", "FRM" }, new object[] { "P3", "Prego", "FER" });
 		}
 
 		[Fact]
