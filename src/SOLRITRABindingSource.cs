@@ -255,10 +255,16 @@ namespace CyroTro.WinForms
 
 		/// <summary>
 		/// Inclui um registro e o torna o corrente: o AddNew do Mono deixa a posição onde estava e,
-		/// numa lista vazia, não avisa que o novo é o corrente.
+		/// numa lista vazia, não avisa que o novo é o corrente. Antes, como o CurrencyManager do
+		/// .NET ao encerrar a edição, grava no registro corrente o que os controles ligados mostram:
+		/// o do Mono não o faz, e o digitado numa caixa se perdia num botão de barra, que não tira
+		/// o foco.
 		/// </summary>
 		public override object AddNew()
 		{
+			foreach (Binding binding in CurrencyManager.Bindings)
+				if (binding.IsBinding && binding.DataSourceUpdateMode != DataSourceUpdateMode.Never)
+					binding.WriteValue();
 			object item = base.AddNew();
 			if (Position == IndexOf(item))
 				ResetBindings(false);
@@ -496,12 +502,17 @@ namespace CyroTro.WinForms
 		#region Notificações
 		/// <summary>
 		/// O DataView do Mono anuncia de novo, como incluído, o registro novo quando ele é
-		/// confirmado (a contagem não muda): os grids o mostrariam duas vezes.
+		/// confirmado (a contagem não muda): os grids o mostrariam duas vezes. Numa lista refeita
+		/// mais curta (um detalhe cujo mestre mudou) o CurrencyManager do Mono deixa a posição além
+		/// do fim, e os grids falham ao ir a ela: avisado antes de que o último item saiu, ele a
+		/// traz para o último.
 		/// </summary>
 		protected override void OnListChanged(ListChangedEventArgs e)
 		{
 			bool again = e.ListChangedType == ListChangedType.ItemAdded && Count == _count;
 			_count = Count;
+			if (e.ListChangedType != ListChangedType.ItemDeleted && CurrencyManager != null && Count > 0 && Position >= Count)
+				base.OnListChanged(new ListChangedEventArgs(ListChangedType.ItemDeleted, Count - 1));
 			if (!again)
 				base.OnListChanged(e);
 		}

@@ -59,6 +59,14 @@ namespace CyroTro.Tests
 			return Application.OpenForms.OfType<T>().Last();
 		}
 
+		private static SOLRITRAFormAlertsEdit OpenEmptyEditor()
+		{
+			DataSet saved = SOLRITRAAlertClient.ReadAlerts();
+			saved.Clear();
+			SOLRITRAAlertClient.SaveAlerts(saved);
+			return OpenForm<SOLRITRAFormAlertsEdit>(new SOLRITRAActionAlertsEdit());
+		}
+
 		/// <summary>
 		/// Como o usuário: o botão inclui a linha, e o texto é digitado na célula ou na caixa.
 		/// </summary>
@@ -90,10 +98,7 @@ namespace CyroTro.Tests
 		[Fact]
 		public void AlertsSavedInTheEditor_AreListedWithTheirRows_AndARowOpensItsRecord()
 		{
-			DataSet saved = SOLRITRAAlertClient.ReadAlerts();
-			saved.Clear();
-			SOLRITRAAlertClient.SaveAlerts(saved);
-			SOLRITRAFormAlertsEdit editor = OpenForm<SOLRITRAFormAlertsEdit>(new SOLRITRAActionAlertsEdit());
+			SOLRITRAFormAlertsEdit editor = OpenEmptyEditor();
 			AddAlert(editor, "Clientes em atraso", "SELECT CODCLIENTE, NOME FROM CLIENTE WHERE ATRASO > 10 ORDER BY CODCLIENTE", "mestre");
 			AddAlert(editor, "Atraso de outro usuário", "SELECT * FROM CLIENTE", "outro");
 			AddAlert(editor, "Sem linhas", "SELECT * FROM CLIENTE WHERE ATRASO > 100", "mestre");
@@ -110,6 +115,30 @@ namespace CyroTro.Tests
 			Field<BindingSource>(view, "bindingSourceDetails").Position = 1;
 			typeof(Control).GetMethod("OnDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(gridDetails, new object[] { EventArgs.Empty });
 			Assert.Equal(new object[] { 3L }, AlertsTestRecordAction.OpenedKey);
+		}
+
+		/// <summary>
+		/// Ao voltar de um alerta com mais usuários, com o último selecionado, para um com menos:
+		/// a sentença e os usuários são os do alerta escolhido, e Salvar e Fechar funcionam.
+		/// </summary>
+		[Fact]
+		public void MovingToAnAlertWithFewerUsers_ShowsItsOwnSqlAndUsers()
+		{
+			SOLRITRAFormAlertsEdit editor = OpenEmptyEditor();
+			AddAlert(editor, "Um usuário", "SELECT 1", "mestre");
+			AddAlert(editor, "Dois usuários", "SELECT 2", "mestre");
+			AddRow(editor, "btnNewUser", "gridUsers", "CODUSUARIO", "outro");
+			DataGridView gridAlerts = Field<DataGridView>(editor, "gridAlerts");
+			DataGridView gridUsers = Field<DataGridView>(editor, "gridUsers");
+			gridUsers.CurrentCell = gridUsers.Rows[1].Cells[0];
+
+			gridAlerts.CurrentCell = gridAlerts.Rows[0].Cells["DESCRICAO"];
+			Assert.Equal("SELECT 1", Field<TextBox>(editor, "txtSQL").Text);
+			Assert.Equal(new[] { "mestre" }, gridUsers.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells[0].Value).ToArray());
+			editor.Save();
+			editor.Close();
+			Assert.True(editor.IsDisposed);
+			Assert.Equal(3, SOLRITRAAlertClient.ReadAlerts().Tables["GALERTAUSUARIO"].Rows.Count);
 		}
 
 		[Fact]

@@ -32,7 +32,7 @@ namespace CyroTro.Tests
 
 		/// <summary>
 		/// Os aliases novos entram ao lado dos que já existiam, que o grid lista pelo nome e que
-		/// guardam os seus nomes.
+		/// guardam os seus nomes, também o digitado sem sair da caixa antes do "Adicionar novo".
 		/// </summary>
 		[Fact]
 		public void AliasManager_AddsTestsAndSavesAliases_ThatTheLoginThenLists()
@@ -54,8 +54,8 @@ namespace CyroTro.Tests
 				{
 					navigator.Items["bindingNavigatorAddNewItem"].PerformClick();
 					form.Controls.Find("cAlias", true)[0].Text = alias;
-					form.ValidateChildren();
 				}
+				form.ValidateChildren();
 				DataGridView grid = (DataGridView)form.Controls.Find("dgAlias", true)[0];
 				Assert.Equal(after, grid.Rows.Cast<DataGridViewRow>().Select(r => Convert.ToString(r.Cells[0].Value)).ToArray());
 
