@@ -914,7 +914,8 @@ namespace CyroTro.WinForms {
         /// </summary>
         /// <returns></returns>
         public bool ConfigureColumns() {
-            return new SOLRITRAFormDataGridConfig(this).Execute();
+            using (SOLRITRAFormDataGridConfig form = new SOLRITRAFormDataGridConfig(this))
+                return form.Execute();
         }
 
         /// <summary>

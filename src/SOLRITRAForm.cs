@@ -101,6 +101,15 @@ namespace CyroTro.WinForms
 			}
 		}
 
+		protected override void OnLayout(LayoutEventArgs levent)
+		{
+			// Under Mono a message box or dialog shown over this form stays owned by it and is not
+			// disposed: finalized, it lets go of this form on the finalizer thread and lays it out
+			// there, at exit with fonts already freed (the program died, exit 255).
+			if (!InvokeRequired)
+				base.OnLayout(levent);
+		}
+
 		protected void SetDataBinding(Control control, object dataSource, string dataMember)
 		{
 			SetDataBinding(control, "Text", dataSource, dataMember);

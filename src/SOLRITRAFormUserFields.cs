@@ -487,12 +487,15 @@ namespace CyroTro.WinForms
                 else
                     form = new SOLRITRAFormDynamicTable("GCONSIST", internalFields.CodColigada, internalFields.CodAplicacao, "");
                 
-                if (form.ShowDialog() == DialogResult.OK)
+                using (form)
                 {
-                    // The list is reloaded only after a new table was created, so the new table
-                    // can be picked.
-                    if (form.IsNewTable)
-                        this.tableList = internalFields.GetLookupTableList();
+                    if (form.ShowDialog() == DialogResult.OK)
+                    {
+                        // The list is reloaded only after a new table was created, so the new table
+                        // can be picked.
+                        if (form.IsNewTable)
+                            this.tableList = internalFields.GetLookupTableList();
+                    }
                 }
             }
         }

@@ -134,8 +134,8 @@ namespace CyroTro.WinForms
         /// </summary>
         public static bool ConfigureColumns(GridView view)
         {
-            SOLRITRAFormDataGridConfig formDataGridConfig = new SOLRITRAFormDataGridConfig(view);
-            return formDataGridConfig.Execute();
+            using (SOLRITRAFormDataGridConfig formDataGridConfig = new SOLRITRAFormDataGridConfig(view))
+                return formDataGridConfig.Execute();
         }
     }
 }

@@ -81,41 +81,42 @@ namespace CyroTro.WinForms
 			string aplicacao = Convert.ToString(bindingSource.Row["APLICACAO"]);
 			short coligada = Convert.ToInt16(bindingSource.Row["CODCOLIGADA"]);
 
-			SOLRITRAFormDynamicTable formDynamic = new SOLRITRAFormDynamicTable(tableName, coligada, aplicacao, codTable);
-
-			// FINALIDADE is optional. When it is null or DBNull, NewTableFinalidade is left unset.
-			if (bindingSource.Row["FINALIDADE"] != null && bindingSource.Row["FINALIDADE"] != DBNull.Value)
-				formDynamic.NewTableFinalidade = Convert.ToInt16(bindingSource.Row["FINALIDADE"]);
-
-			if (formDynamic.ShowDialog() == DialogResult.OK)
+			using (SOLRITRAFormDynamicTable formDynamic = new SOLRITRAFormDynamicTable(tableName, coligada, aplicacao, codTable))
 			{
-				// Reload first so the search below sees the saved changes.
-				bindingSource.Read();
-				// This array is compared position by position with GetPKValues, so its order must
-				// match the table's key order.
-				object[] keyDoEditado = new object[]{formDynamic.Coligada, formDynamic.Aplicacao, formDynamic.TableName};
-				for (int i = 0; i < bindingSource.Count; i++)
+				// FINALIDADE is optional. When it is null or DBNull, NewTableFinalidade is left unset.
+				if (bindingSource.Row["FINALIDADE"] != null && bindingSource.Row["FINALIDADE"] != DBNull.Value)
+					formDynamic.NewTableFinalidade = Convert.ToInt16(bindingSource.Row["FINALIDADE"]);
+
+				if (formDynamic.ShowDialog() == DialogResult.OK)
 				{
-					object[] keyDoRegistroAtual = bindingSource.GetPKValues(bindingSource.Table.Rows[i]);
-					bool ok = true;
-					for (int j = keyDoEditado.Length - 1; j >=0 ; j--)
+					// Reload first so the search below sees the saved changes.
+					bindingSource.Read();
+					// This array is compared position by position with GetPKValues, so its order must
+					// match the table's key order.
+					object[] keyDoEditado = new object[]{formDynamic.Coligada, formDynamic.Aplicacao, formDynamic.TableName};
+					for (int i = 0; i < bindingSource.Count; i++)
 					{
-						// Values are compared as strings, case-sensitively, so a coligada matches
-						// whatever numeric type it is boxed as.
-						if (string.Compare(Convert.ToString(keyDoEditado[j]), Convert.ToString(keyDoRegistroAtual[j]), false) != 0)
+						object[] keyDoRegistroAtual = bindingSource.GetPKValues(bindingSource.Table.Rows[i]);
+						bool ok = true;
+						for (int j = keyDoEditado.Length - 1; j >=0 ; j--)
 						{
-							ok = false;
+							// Values are compared as strings, case-sensitively, so a coligada matches
+							// whatever numeric type it is boxed as.
+							if (string.Compare(Convert.ToString(keyDoEditado[j]), Convert.ToString(keyDoRegistroAtual[j]), false) != 0)
+							{
+								ok = false;
+								break;
+							}
+
+						}
+						// If no row matches, the position stays where Read left it.
+						if (ok)
+						{
+							bindingSource.Position = i;
 							break;
 						}
 
 					}
-					// If no row matches, the position stays where Read left it.
-					if (ok)
-					{
-						bindingSource.Position = i;
-						break;
-					}
-
 				}
 			}
 		}

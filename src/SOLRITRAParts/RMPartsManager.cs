@@ -80,33 +80,35 @@ namespace CyroTro.WinForms.SOLRITRAParts
 
         public void AddItem()
         {
-            SOLRITRAPartsFormNew frm = new SOLRITRAPartsFormNew();
-            if (frm.ShowDialog() == DialogResult.OK)
+            using (SOLRITRAPartsFormNew frm = new SOLRITRAPartsFormNew())
             {
-                SOLRITRAPartsDetail.GPartsUsrPartRow linha = _pInd.GPartsUsrPart.NewGPartsUsrPartRow();
+                if (frm.ShowDialog() == DialogResult.OK)
+                {
+                    SOLRITRAPartsDetail.GPartsUsrPartRow linha = _pInd.GPartsUsrPart.NewGPartsUsrPartRow();
 
-                linha.SetParentRow(_selectedTabPage.Guia);
+                    linha.SetParentRow(_selectedTabPage.Guia);
 
-                linha.TIPOPART = frm.SelectedIndicator;
-                linha.CODPART = GetNextPanelCod();
+                    linha.TIPOPART = frm.SelectedIndicator;
+                    linha.CODPART = GetNextPanelCod();
 
-                // A new panel goes to the last slot of column 0, which is the empty row at its
-                // bottom.
-                linha.X = GetLastX(0);
-                linha.Y = 0;
-                linha.HEIGHT = 0;
-                // 'R' marks a restored panel. A 'M' state is applied through Minimize when the
-                // panel is loaded.
-                linha.WINDOWSTATE = 'R';
+                    // A new panel goes to the last slot of column 0, which is the empty row at its
+                    // bottom.
+                    linha.X = GetLastX(0);
+                    linha.Y = 0;
+                    linha.HEIGHT = 0;
+                    // 'R' marks a restored panel. A 'M' state is applied through Minimize when the
+                    // panel is loaded.
+                    linha.WINDOWSTATE = 'R';
 
 
-                _pInd.GPartsUsrPart.Rows.Add(linha);
+                    _pInd.GPartsUsrPart.Rows.Add(linha);
                 
-                CreateUserControl(_selectedTabPage, linha, true);
-                _form.picNovoIndicador.Visible = false;
+                    CreateUserControl(_selectedTabPage, linha, true);
+                    _form.picNovoIndicador.Visible = false;
 
-                UpdateInterface();
-                Update();
+                    UpdateInterface();
+                    Update();
+                }
             }
         }
 

@@ -177,16 +177,18 @@ namespace CyroTro.WinForms.SOLRITRAParts
                 //Caso a aba não seja em fullscreen e seja 'Adicionar Nova Guia'..
                 if (!_fullScreen && (tabControl.TabPages.Count - 1) == tabControl.SelectedIndex)
                 {
-                    SOLRITRAPartsFormNewGuia _formNewGuia = new SOLRITRAPartsFormNewGuia();
-                    // When only the "add" tab exists there is no real tab to go back to, so
-                    // cancelling is not allowed.
-                    if (tabControl.TabPages.Count == 1)
-                        _formNewGuia.btnCancel.Enabled = false;
-                    
-                    if (_formNewGuia.ShowDialog() == DialogResult.OK)
-                        _layout.NewTabPage(_formNewGuia.NomeGuia);
-                    else
-                        _layout.FocusTabPage(true);
+                    using (SOLRITRAPartsFormNewGuia _formNewGuia = new SOLRITRAPartsFormNewGuia())
+                    {
+                        // When only the "add" tab exists there is no real tab to go back to, so
+                        // cancelling is not allowed.
+                        if (tabControl.TabPages.Count == 1)
+                            _formNewGuia.btnCancel.Enabled = false;
+                        
+                        if (_formNewGuia.ShowDialog() == DialogResult.OK)
+                            _layout.NewTabPage(_formNewGuia.NomeGuia);
+                        else
+                            _layout.FocusTabPage(true);
+                    }
                 }
                 else
                 {
@@ -209,10 +211,12 @@ namespace CyroTro.WinForms.SOLRITRAParts
 
         private void btnEditarGuia_Click(object sender, System.EventArgs e)
         {
-            SOLRITRAPartsFormNewGuia _formNewGuia = new SOLRITRAPartsFormNewGuia();
-            _formNewGuia.NomeGuia=_layout.GetTabPageName();
-            if (_formNewGuia.ShowDialog() == DialogResult.OK)
-                _layout.SetTabPageName(_formNewGuia.NomeGuia);
+            using (SOLRITRAPartsFormNewGuia _formNewGuia = new SOLRITRAPartsFormNewGuia())
+            {
+                _formNewGuia.NomeGuia=_layout.GetTabPageName();
+                if (_formNewGuia.ShowDialog() == DialogResult.OK)
+                    _layout.SetTabPageName(_formNewGuia.NomeGuia);
+            }
         }
 
         private void btnExport_Click(object sender, System.EventArgs e)

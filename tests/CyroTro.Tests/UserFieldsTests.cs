@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.IO;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using CyroTro.Client;
 using CyroTro.Example;
@@ -213,6 +216,56 @@ namespace CyroTro.Tests
 			{
 				view.Close();
 			}
+		}
+
+		/// <summary>
+		/// A caixa de mensagem mostrada sobre um diálogo fica como formulário dele, e o Mono não
+		/// descarta nenhum dos dois: deixados ao finalizador, desfazem o vínculo na thread dele e
+		/// diagramam ali o diálogo (na saída, com fontes já liberadas, o programa morria).
+		/// </summary>
+		[Fact]
+		public void TheListsDialogs_AndTheirMessageBoxes_AreNotLaidOutByTheFinalizer()
+		{
+			SaveTable("X", "CORES", "AZ", "Azul");
+			SOLRITRAActionView action = (SOLRITRAActionView)SOLRITRABroker.CreateAction("SOLRITRAUserFieldsConsistAction");
+			action.MustConsumeLicence = false;
+			List<Form> shown = new List<Form>();
+			ModalSteps.Run(() => action.Execute(), manager =>
+			{
+				ModalSteps.FindButton(manager, "Novo").PerformClick();
+				ModalSteps.FindButton(manager, "Executar").PerformClick();
+			}, builder =>
+			{
+				shown.Add(builder);
+				FilterUiTests.Select(ModalSteps.Find<ListView>(builder, "lvCampos"), "APLICACAO");
+				ModalSteps.Find<ComboBox>(builder, "cbOper").SelectedIndex = 0;
+				// Incluir sem valor: a caixa "Preencha o valor" sobre o construtor.
+				ModalSteps.FindButton(builder, "Incluir").PerformClick();
+				FilterUiTests.VisibleValues(builder)[0].Text = "X";
+				ModalSteps.FindButton(builder, "Incluir").PerformClick();
+				ModalSteps.FindButton(builder, "OK").PerformClick();
+			}, box => { shown.Add(box); box.Close(); }, FilterUiTests.Name("Aplicação X"));
+			SOLRITRAFormView view = action.FormView;
+			ModalSteps.Run(() => view.bindingSource.Edit(), dialog =>
+			{
+				shown.Add(dialog);
+				ModalSteps.FindButton(dialog, "Excluir").PerformClick();
+				ModalSteps.FindButton(dialog, "OK").PerformClick();
+			}, question => { shown.Add(question); question.DialogResult = DialogResult.Yes; });
+			view.Close();
+
+			List<Form> laidOut = new List<Form>();
+			foreach (Form form in shown)
+				form.Layout += delegate { laidOut.Add(form); };
+			// Como o finalizador do Mono: Finalize (Dispose(false)) numa outra thread.
+			Exception error = null;
+			Thread finalizer = new Thread(() => error = Record.Exception(() =>
+				shown.ForEach(form => typeof(Component).GetMethod("Finalize", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, null))));
+			finalizer.Start();
+			finalizer.Join();
+			Assert.Null(error);
+			Assert.Equal(4, shown.Count);
+			Assert.Empty(laidOut);
 		}
 
 		[Fact]
