@@ -172,7 +172,7 @@ namespace CyroTro.WinForms {
         /// then they are made once more.
         /// </summary>
         private void GenerateColumnsOnMono() {
-            if (Type.GetType("Mono.Runtime") == null || DataSource == null || _rebinding)
+            if (!BoundOnMono || _rebinding)
                 return;
             _columnsPending = !IsHandleCreated;
             object dataSource = DataSource;
