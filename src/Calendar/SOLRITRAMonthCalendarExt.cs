@@ -381,6 +381,18 @@ namespace CyroTro.WinForms.Calendar
             
         }
 
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            this.monthCalendarDrawInfo = null;
+            base.OnSizeChanged(e);
+        }
+
+        protected override void OnFontChanged(EventArgs e)
+        {
+            this.monthCalendarDrawInfo = null;
+            base.OnFontChanged(e);
+        }
+
         // Windows message flags needed        
         private static int WM_PAINT = 0x000F;
         
@@ -391,11 +403,13 @@ namespace CyroTro.WinForms.Calendar
         
           if(m.Msg == WM_PAINT)
           {
-            Graphics g = Graphics.FromHwnd(this.Handle);
+            using (Graphics g = Graphics.FromHwnd(this.Handle))
+            {
             PaintEventArgs e = new PaintEventArgs(g, new Rectangle(0, 0, this.Width, this.Height));
             
             // Highlight important events
             PaintHighlights(e);
+            }
           }
         }
         
@@ -417,8 +431,8 @@ namespace CyroTro.WinForms.Calendar
 
             if (ocorrencias.Count > 0)
             {
-            // Layout is measured again only when the first displayed date changes, since measuring
-            // costs many HitTest calls.
+            // Layout is measured again only when the first displayed date, size or font changes,
+            // since measuring costs many HitTest calls.
             if(this.monthCalendarDrawInfo == null || calendarRange.Start != this.monthCalendarDrawInfo.calendarRange.Start)
             {
               this.monthCalendarDrawInfo = new MonthCalendarDrawInfo(this);
