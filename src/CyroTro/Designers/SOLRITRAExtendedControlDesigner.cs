@@ -46,7 +46,7 @@ namespace CyroTro.Designers
           	int topOffset = this.GetTopOffSet();
 			
           	Padding margin = Control.Margin;
-			margin.Top += topOffset;
+			margin.Top -= topOffset;
 			
             String marginRight = "Margin.Right";
             String marginLeft = "Margin.Left";
