@@ -386,18 +386,23 @@ namespace CyroTro.WinForms
       mnuRemove.Enabled = SelectedFilter != null;
       FilterMenu.MenuItems.Add(mnuRemove);
 
-      if (Items.Count > 0)
+      if (Items.Count > 0 || (DropDownButton != null && DropDownButton.Parent.Parent is SOLRITRAToolBar))
       {
-        FilterMenu.MenuItems.Add(new MenuItemEx("-"));
+        if (Items.Count > 0)
+          FilterMenu.MenuItems.Add(new MenuItemEx("-"));
         // The SortedList orders the entries by name. A second filter with the same name is stored
-        // under the name plus "1"; a third copy would throw ArgumentException, because that key
-        // already exists.
+        // under the name plus "1"; further copies get the next free number.
         SortedList<string, SOLRITRAFilterItem> filterList = new SortedList<string, SOLRITRAFilterItem>();
         foreach (SOLRITRAFilterItem item in Items)
           if (!filterList.ContainsKey(item.Name))
             filterList.Add(item.Name, item);
           else
-            filterList.Add(item.Name + "1", item);
+          {
+            int n = 1;
+            while (filterList.ContainsKey(item.Name + n))
+              n++;
+            filterList.Add(item.Name + n, item);
+          }
 
         // The shortcut toolbar exists only when the drop-down button sits in a SOLRITRAToolBar.
         SOLRITRAToolBar toolBar = DropDownButton != null ? DropDownButton.Parent.Parent as SOLRITRAToolBar : null;
