@@ -383,9 +383,10 @@ namespace CyroTro.WinForms.Jobs {
 
         void BindJobProperties() {
             CyroTro.Jobs.SOLRITRAJobInfo job = new CyroTro.Jobs.SOLRITRAJobInfo();
-            // Always reads the first row of the Jobs table, so the dataset must hold at least one
-            // row before binding or this throws.
-            job.LoadFromRow( this.dataSet.Tables[0].Rows[0] );
+            // Reads the current record, falling back to the first row of the Jobs table, so the
+            // dataset must hold at least one row before binding or this throws.
+            System.Data.DataRowView current = this.bindingSource.Current as System.Data.DataRowView;
+            job.LoadFromRow( current != null ? current.Row : this.dataSet.Tables[0].Rows[0] );
 
             this.BindRecurrence( job );
             this.BindParams( job );
