@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 
 namespace CyroTro.WinForms
 {
@@ -73,10 +74,10 @@ namespace CyroTro.WinForms
             int i = 1;
             // Parameters are replaced in order of appearance, the nth ":" taking filter[n], so
             // expressions and values must line up in count and order.
-            while (dataFilter.Contains(":"))
+            int type;
+            while ((type = NextParameter(dataFilter)) >= 0)
             {
                 string varName = "";
-                int type = dataFilter.IndexOf(':');
                 int end = 0;
 
                 if (dataFilter.IndexOf(' ', type) >= 0)
@@ -94,15 +95,36 @@ namespace CyroTro.WinForms
                 // The parameter name runs from the colon to the first space or closing
                 // parenthesis, or to the end of the text.
                 varName = dataFilter.Substring(type, end - type);
-                // Strings are quoted with embedded quotes doubled; other values go in as their
-                // plain text.
-                string replacement = filter[i] is string ? string.Format("'{0}'", ((string)filter[i]).Replace("'", "''")) : Convert.ToString(filter[i]);
+                // Strings are quoted with embedded quotes doubled, dates go between '#' delimiters;
+                // other values go in as their invariant text.
+                string replacement = filter[i] is string ? string.Format("'{0}'", ((string)filter[i]).Replace("'", "''"))
+                    : filter[i] is DateTime ? string.Format(CultureInfo.InvariantCulture, "#{0:MM/dd/yyyy HH:mm:ss.fff}#", filter[i])
+                    : Convert.ToString(filter[i], CultureInfo.InvariantCulture);
                 // Replace swaps every occurrence of that name, so a name that is a prefix of a
                 // later one also alters the later name.
                 dataFilter = dataFilter.Replace(varName, replacement);
                 i++;
             }
             return dataFilter;
+        }
+
+        private static int NextParameter(string text)
+        {
+            char delimiter = '\0';
+            for (int i = 0; i < text.Length; i++)
+            {
+                char c = text[i];
+                if (delimiter != '\0')
+                {
+                    if (c == delimiter)
+                        delimiter = '\0';
+                }
+                else if (c == '\'' || c == '#' || c == '[')
+                    delimiter = c == '[' ? ']' : c;
+                else if (c == ':')
+                    return i;
+            }
+            return -1;
         }
     }
 }
