@@ -26,7 +26,7 @@ namespace CyroTro.WinForms
         public SOLRITRAJobID JobId { get => _jobId; set => _jobId = value; }
 
         private bool _allowSchedule = false;
-        [DefaultValue(true)]
+        [DefaultValue(false)]
         public bool AllowSchedule
         {
             // Scheduling is only reported as allowed on a three-tier setup, whatever was set.
