@@ -154,7 +154,9 @@ namespace CyroTro.WinForms
       string bindingProperty = "Text";
       if (control is ListBox || control is ComboBox)
         bindingProperty = "SelectedValue";
-      if (control is DateTimePicker || control is CheckBox || control is CheckedListBox)
+      if (control is CheckBox)
+        bindingProperty = "Checked";
+      if (control is DateTimePicker || control is SOLRITRACheckBox || control is SOLRITRACheckedListBox)
         bindingProperty = "Value";
       if (control.GetType().Name == "SOLRITRARadioGroup")
         bindingProperty = "Value";
