@@ -808,6 +808,7 @@ namespace CyroTro.WinForms {
             string sortCol = SortBy(dgvc, reseting);
             BindingSource bs = (BindingSource)DataSource;
             bs.Sort = sortCol;
+            ShowSortInformation();
 
             OnSorted(EventArgs.Empty);
         }
