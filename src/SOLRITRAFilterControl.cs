@@ -130,7 +130,8 @@ namespace CyroTro.WinForms
 
             // Expressions and Like patterns may hold characters an input mask would reject, so the
             // mask is cleared.
-            if (AllowExpression || Operator == SOLRITRAExpressionOperator.Like)
+            if (AllowExpression || Operator == SOLRITRAExpressionOperator.Like ||
+                Operator == SOLRITRAExpressionOperator.NotLike)
                 SetMask("");
             else
             {
