@@ -25,6 +25,8 @@ namespace CyroTro.WinForms
 		{
 			if (disposing)
 			{
+				Application.Idle -= new EventHandler(DoIdle);
+				SOLRITRAApplication.Idle -= new EventHandler(DoIdle);
 				if (components != null)
 				{
 					components.Dispose();
