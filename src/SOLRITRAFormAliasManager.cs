@@ -80,7 +80,7 @@ namespace CyroTro.WinForms
             {
                 //Usar Timer por causa de um problema com o RMOffice que causava o travamento da aplicação
                 //ao acessar um site e inicializar o Windows no modo offline
-                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+                System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer(this.components);
                 timer.Tick += SOLRITRAFormAliasManager_Idle;
                 timer.Interval = 150;
                 timer.Start();
@@ -178,16 +178,18 @@ namespace CyroTro.WinForms
 
         private void bindingNavigatorDeleteItem_Click(object sender, EventArgs e)
         {
-            if (MessageBox.Show(Properties.Resources.SLibTextMsgBoxRemoverAlias, Properties.Resources.SLibCaptionMsgBoxRemoverAlias, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+            if (bindingSource.Current != null && MessageBox.Show(Properties.Resources.SLibTextMsgBoxRemoverAlias, Properties.Resources.SLibCaptionMsgBoxRemoverAlias, MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
                 bindingSource.RemoveCurrent();
         }
         #endregion
 
         private void btnTestar_Click(object sender, EventArgs e)
         {
-            // This assumes there is a current row. The values are tested as they are in the row,
+            // Nothing is tested when there is no current row. The values are tested as they are in the row,
             // including edits that have not been saved.
             DataRowView rowView = (DataRowView)this.bindingSource.Current;
+            if (rowView == null)
+                return;
             DataRow row = rowView.Row as DataRow;
 
             Cursor = Cursors.WaitCursor;
