@@ -155,7 +155,7 @@ namespace CyroTro.WinForms
             // 
             // saveDlg
             // 
-            this.saveDlg.DefaultExt = "*.csv";
+            this.saveDlg.DefaultExt = "csv";
             resources.ApplyResources(this.saveDlg, "saveDlg");
             // 
             // SOLRITRAFormChronograph
