@@ -77,6 +77,8 @@ namespace CyroTro.WinForms
             SOLRITRAFormConsSQLView formCons = new SOLRITRAFormConsSQLView();
             formCons._executeReturn = true;
 			formCons.FiltroVisao = filtroVisao;
+            if (!filtroVisao)
+                formCons.bindingSource.Read();
 
             if (formCons.ShowDialog() == DialogResult.OK)
             {
@@ -248,8 +250,11 @@ namespace CyroTro.WinForms
                 }
                 else
                 {
-                    // After Close the code goes on and binds a null data set to the tree.
+                    // Closes the form, or closes it on load when it is still being built, and
+                    // binds no data.
                     this.Close();
+                    this.Load += delegate { this.Close(); };
+                    return;
                 }
             }
 
