@@ -438,6 +438,8 @@ namespace CyroTro.WinForms
             
 			foreach (DataRow rowTable in tableCopy.Tables[0].Rows)
 			{
+				if (rowTable.RowState == DataRowState.Deleted)
+					continue;
 				// Only code and description are copied; TableNewRow fills the keys, and CODINTERNO
 				// is set from CODCLIENTE at save.
 				DataRow dataRow = tableDataSet.Tables[0].NewRow();
