@@ -369,6 +369,7 @@ namespace CyroTro.WinForms {
                     EnableDetails = true;
                     ShowDialog();
                 }
+            } finally {
                 // Detaching the data source before Dispose keeps the disposed form from staying
                 // bound to the shared data set.
                 bindingSource.DataSource = null;
@@ -377,7 +378,6 @@ namespace CyroTro.WinForms {
                     toolBar.NavigatorBindingSource = null;
                 }
                 base.Dispose();
-            } finally {
                 Cursor.Current = Cursors.Default;
             }
         }
@@ -609,7 +609,7 @@ namespace CyroTro.WinForms {
                 // Without a list form action, or when no scroll-driven refresh ran, the record is
                 // read again by the key returned from the save, so server-side values show up in
                 // the form.
-                if (!autoSync && Action.FormView == null)
+                if (!autoSync || Action.FormView == null)
                     RefreshData(pkMaster);
             }
         }
