@@ -559,7 +559,7 @@ namespace CyroTro.WinForms
             {
                 if (checkBoxDefault.Checked)
                     this.DefaultFilter = this.SelectedFilter;
-                else
+                else if (this.DefaultFilter == this.SelectedFilter)
                     this.DefaultFilter = null;
             }
         }
