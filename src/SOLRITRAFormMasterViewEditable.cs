@@ -198,12 +198,20 @@ namespace CyroTro.WinForms
             {
                 DataRow rowIns = dstIns.Tables[this.bindingSource.Table.TableName].NewRow();
 
-                // Only rows in Added state are counted. After RejectChanges removes the added
+                // Only rows in Added state are considered. After RejectChanges removes the added
                 // rows, the placeholder values start again at -1.
                 DataView dv = new DataView(bindingSource.Table);
                 dv.RowStateFilter = DataViewRowState.Added;
 
-                AjustAutoInc(rowIns, dv.Count);
+                int usedPlaceholders = 0;
+                foreach (DataRowView drv in dv)
+                    foreach (DataColumn col in rowIns.Table.Columns)
+                        if (SOLRITRAConvert.ToBoolean(DataProps.GetProps(col, ColProps.IsAutoInc), false)
+                            && drv.Row.Table.Columns.Contains(col.ColumnName)
+                            && drv.Row[col.ColumnName] != DBNull.Value)
+                            usedPlaceholders = Math.Max(usedPlaceholders, -Convert.ToInt32(drv.Row[col.ColumnName]));
+
+                AjustAutoInc(rowIns, usedPlaceholders);
 
                 // The row is created on the bound table and only the values are copied in, because
                 // a DataRow can only be added to the table it was created from.
@@ -218,13 +226,13 @@ namespace CyroTro.WinForms
 
         /// <summary>
         /// Every auto-increment column gets a negative value that differs per pending added row.
-        /// For example, with 2 added rows already pending, the new row gets -3.
+        /// For example, with -2 the lowest placeholder a pending added row holds, the new row gets -3.
         /// </summary>
-        private void AjustAutoInc(DataRow row, int NumberAddedRows)
+        private void AjustAutoInc(DataRow row, int usedPlaceholders)
         {
             foreach (DataColumn col in row.Table.Columns)
                 if (SOLRITRAConvert.ToBoolean(DataProps.GetProps(col, ColProps.IsAutoInc), false))
-                    row[col] = -(NumberAddedRows + 1);
+                    row[col] = -(usedPlaceholders + 1);
         }
 
         /// <summary>
@@ -330,6 +338,8 @@ namespace CyroTro.WinForms
                 if (column.ColumnEdit is RepositoryItemCheckEdit)
                 {
                     column.ColumnEdit.Tag = column.FieldName;
+                    ((RepositoryItemCheckEdit)column.ColumnEdit).CheckedChanged -=
+                        masterView_CheckedChanged;
                     ((RepositoryItemCheckEdit)column.ColumnEdit).CheckedChanged +=
                         masterView_CheckedChanged;
                 }
