@@ -107,7 +107,7 @@ namespace CyroTro.WinForms {
                     while (tbcWizard.TabPages[_pageIndex].Controls.Count > 0) tbcWizard.TabPages[_pageIndex].Controls[0].Parent = pnlWizard;
                     UpdateButtons();
                     // This raises SelectedIndexChanged, which sets PageIndex again with the same
-                    // value. Unless a refresh is running, that second call does nothing.
+                    // value unless a refresh is running. That second call does nothing.
                     tbcWizard.SelectedIndex = _pageIndex;
                     SetPageFocus();
                     if (forward) PageEnter();
@@ -287,7 +287,7 @@ namespace CyroTro.WinForms {
 
         private void tbcWizard_SelectedIndexChanged(object sender, System.EventArgs e) {
             // Selection changes before the first page is entered (index -1) are ignored.
-            if (!DesignMode && PageIndex >= 0) PageIndex = tbcWizard.SelectedIndex;
+            if (!DesignMode && PageIndex >= 0 && !_refreshingTabControl) PageIndex = tbcWizard.SelectedIndex;
         }
 
         private void btnOptions_Click(object sender, System.EventArgs e) {
