@@ -427,16 +427,19 @@ namespace CyroTro.WinForms
             {
                 if (this.ReadOnly && InputType != MaskTextBoxInputType.Default && !String.IsNullOrEmpty(this.Text))
                 {
-                    System.Drawing.Graphics g = this.CreateGraphics();
-                    System.Drawing.Brush blackBrush = new System.Drawing.SolidBrush(this.ForeColor);
-                    System.Drawing.Brush whiteBrush = new System.Drawing.SolidBrush(this.BackColor);
+                    using (System.Drawing.Graphics g = this.CreateGraphics())
+                    using (System.Drawing.Brush blackBrush = new System.Drawing.SolidBrush(this.ForeColor))
+                    using (System.Drawing.Brush whiteBrush = new System.Drawing.SolidBrush(this.BackColor))
+                    using (StringFormat sf = new StringFormat(StringFormatFlags.NoWrap
+                                                                    | StringFormatFlags.NoClip))
+                    {
                     // A digitação com fundo preto fica com uma linha no final da string;
                     // Aumentando o tamanho do retangulo, para nao limitar o fundo branco
                     // e escrever o texto de novo sobre a string.
                     System.Drawing.RectangleF rect = new System.Drawing.RectangleF(-1f, 1f, this.Width + 9, (float)this.Height);
                     g.FillRectangle(whiteBrush, rect);
-                    g.DrawString(this.Text, this.Font, blackBrush, rect, new StringFormat(StringFormatFlags.NoWrap
-                                                                    | StringFormatFlags.NoClip)); 
+                    g.DrawString(this.Text, this.Font, blackBrush, rect, sf); 
+                    }
                 }
            }
         }
@@ -498,7 +501,7 @@ namespace CyroTro.WinForms
         protected override void OnMaskChanged(EventArgs e)
         {
             base.OnMaskChanged(e);
-            if (!IsSettingDataFormat)
+            if (!IsSettingDataFormat && _updatingMask == 0)
                 _dataFormat = null;
         }
 
@@ -531,6 +534,8 @@ namespace CyroTro.WinForms
             }
             set
             {
+                if (!IsSettingDataFormat && String.Compare(_mask, value) != 0)
+                    _dataFormat = null;
                 _mask = value;
                 updateMask();
             }
