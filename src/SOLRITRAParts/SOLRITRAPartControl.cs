@@ -284,7 +284,8 @@ namespace CyroTro.WinForms.SOLRITRAParts
                 this.Parent = this.Parent.Parent;
                 this.Parent.Controls.SetChildIndex(this, 0);
                 this.ResumeLayout();
-                if (this.Parent.Parent != null) this.Parent.Parent.ResumeLayout();
+                // The page stays suspended until MouseUp, so the slots keep the heights that the
+                // layout sets by hand while the part is dragged.
             }
         }
 
@@ -311,6 +312,7 @@ namespace CyroTro.WinForms.SOLRITRAParts
             {
                 Manager.MoveItem(this, interact);
             }
+            this.Parent.ResumeLayout(false);
             this.Parent = _currentParent;
             this.Dock = DockStyle.Top;
             // Mono does not lay the title and content out again when the docked part grows back.
