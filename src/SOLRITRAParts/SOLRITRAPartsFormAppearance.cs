@@ -52,6 +52,7 @@ namespace CyroTro.WinForms.SOLRITRAParts
 
             lbTitleFont.Text = _partCtrl.lbName.Text;
             lbTitleFont.Font = _partCtrl.lbName.Font;
+            lbTitleFont.ForeColor = _partCtrl._cfgAppear.FontColor;
         }
 
         private void ChangeColorPrincipal()
