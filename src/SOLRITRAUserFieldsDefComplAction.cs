@@ -94,9 +94,9 @@ namespace CyroTro.WinForms
         void DataGridView_RowPrePaint(object sender, DataGridViewRowPrePaintEventArgs e)
         {
             SOLRITRADataGridView dataGridView = (SOLRITRADataGridView)sender;
-            // A null ATIVO converts to false, so rows with no value are also painted red. Style is
+            // A null ATIVO is treated as false, so rows with no value are also painted red. Style is
             // only set, never reset, when a row is active.
-            if (!Convert.ToBoolean(dataGridView.Rows[e.RowIndex].Cells["ATIVO"].Value))
+            if ((dataGridView.Rows[e.RowIndex].Cells["ATIVO"].Value == DBNull.Value) || !Convert.ToBoolean(dataGridView.Rows[e.RowIndex].Cells["ATIVO"].Value))
                 dataGridView.Rows[e.RowIndex].DefaultCellStyle.ForeColor = Color.Red;
 
         }
