@@ -134,7 +134,7 @@ namespace CyroTro.WinForms
                         }
                         DataColumn col = BindingSource.Table.Columns[field.FieldName];
                         if (col != null)
-                            DataProps.SetProps(col, ColProps.ViewEditMask, field.Caption);
+                            DataProps.SetProps(col, ColProps.Caption, field.Caption);
                     }
                 }
             }
