@@ -26,12 +26,13 @@ namespace CyroTro.WinForms
 
           foreach (DataRow row in Table.Rows)
           {
-            // A DBNull IMAGE would fail this cast, since only a null reference is checked.
-            ImageData = (byte[])row["IMAGE"];
+            // A DBNull IMAGE yields a null reference here, and the row gets a blank image, since
+            // the list takes no null and INDEX must keep matching the row position.
+            ImageData = row["IMAGE"] as byte[];
             convertedImage = null;
             if (ImageData != null)
               convertedImage = ConvertToImage(ImageData);
-            ret.Images.Add(convertedImage);
+            ret.Images.Add(convertedImage ?? new Bitmap(ret.ImageSize.Width, ret.ImageSize.Height));
           }
 
           return ret;
