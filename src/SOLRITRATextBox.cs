@@ -370,9 +370,11 @@ namespace CyroTro.WinForms
             if(m.Msg == WM_PAINT && ReadOnly && InputType != TextBoxInputType.Default &&
                 !string.IsNullOrEmpty(Text))
             {
-                Graphics g = CreateGraphics();
-                Brush textBrush = new SolidBrush(ForeColor);
-                Brush backBrush = new SolidBrush(BackColor);
+                using (Graphics g = CreateGraphics())
+                using (Brush textBrush = new SolidBrush(ForeColor))
+                using (Brush backBrush = new SolidBrush(BackColor))
+                using (StringFormat format = new StringFormat(StringFormatFlags.NoWrap | StringFormatFlags.NoClip))
+                {
 
                 // The index is taken one character left of the glyph under x = 5 so a partly
                 // scrolled-out first character is still repainted; it is clamped to 0 because
@@ -393,7 +395,8 @@ namespace CyroTro.WinForms
                 g.FillRectangle(backBrush, r);
                 // NoWrap and NoClip keep the text on one line even though the rectangle is 9
                 // pixels wider than the control and starts at x = -1.
-                g.DrawString(lastCharaters, Font, textBrush, r, new StringFormat(StringFormatFlags.NoWrap | StringFormatFlags.NoClip));
+                g.DrawString(lastCharaters, Font, textBrush, r, format);
+                }
             }           
         }
 
