@@ -21,7 +21,7 @@ namespace CyroTro.WinForms
         {
             SaveFileDialog saveDialog = new SaveFileDialog();
             saveDialog.Title = Resources.SLibExportarPara + fileExt.ToUpper();
-            saveDialog.DefaultExt = "*." + fileExt;
+            saveDialog.DefaultExt = fileExt;
             saveDialog.Filter = String.Format(@"{0} (Documento {0}) (*.{1})|*.{1}|Todos os arquivos (*.*)|*.*", fileExt.ToUpper(), fileExt);
             saveDialog.FileName = "";
 
@@ -42,7 +42,7 @@ namespace CyroTro.WinForms
 
             SaveFileDialog saveDialog = new SaveFileDialog();
             saveDialog.Title = Resources.SLibExportarParaXLS;
-            saveDialog.DefaultExt = "*.xls";
+            saveDialog.DefaultExt = "xls";
             saveDialog.Filter = "XLS (Planilha do Excel) (*.xls)|*.xls|Todos os arquivos (*.*)|*.*";
             saveDialog.FileName = "";
 
@@ -62,7 +62,7 @@ namespace CyroTro.WinForms
         {
             SaveFileDialog saveDialog = new SaveFileDialog();
             saveDialog.Title = Resources.SLibExportarParaCSV;
-            saveDialog.DefaultExt = "*.csv";
+            saveDialog.DefaultExt = "csv";
             saveDialog.Filter = "CSV (Separado por vírgulas) (*.csv)|*.csv|Todos os arquivos (*.*)|*.*";
             saveDialog.FileName = "";
 

@@ -519,7 +519,7 @@ namespace CyroTro.WinForms {
             // 
             // saveDlg
             // 
-            this.saveDlg.DefaultExt = "*.csv";
+            this.saveDlg.DefaultExt = "csv";
             this.saveDlg.Filter = "CSV (Separado por vírgulas)(*.csv)|*.csv|Todos os arquivos(*.*)|*.*";
             this.saveDlg.Title = "Exportar para CSV";
             // 

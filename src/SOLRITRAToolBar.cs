@@ -612,7 +612,7 @@ namespace CyroTro.WinForms
 			// 
 			// saveDlg
 			// 
-			this.saveDlg.DefaultExt = "*.csv";
+			this.saveDlg.DefaultExt = "csv";
 			resources.ApplyResources(this.saveDlg, "saveDlg");
 			// 
 			// customToolBar
@@ -974,7 +974,7 @@ namespace CyroTro.WinForms
 
 			string ext = "CSV";
 			saveDlg.Title = Resources.SLibExportarPara + ext.ToUpper();
-			saveDlg.DefaultExt = "*." + ext;
+			saveDlg.DefaultExt = ext;
 			saveDlg.Filter = String.Format("{0} (Documento {0}) (*.{1})|*.{1}|Todos os arquivos (*.*)|*.*", ext.ToUpper(), ext);
 			saveDlg.FileName = "";
 			if (saveDlg.ShowDialog() == DialogResult.OK)
@@ -2315,7 +2315,7 @@ namespace CyroTro.WinForms
 		private void ExportToFile(string fileExt)
 		{
 			saveDlg.Title = Resources.SLibExportarPara + fileExt.ToUpper();
-			saveDlg.DefaultExt = "*." + fileExt;
+			saveDlg.DefaultExt = fileExt;
 			saveDlg.Filter = String.Format("{0} (Documento {0}) (*.{1})|*.{1}|Todos os arquivos (*.*)|*.*", fileExt.ToUpper(), fileExt);
 			saveDlg.FileName = "";
 			if (saveDlg.ShowDialog() == DialogResult.OK)
@@ -2337,7 +2337,7 @@ namespace CyroTro.WinForms
 		private void mnuExportToXLS_Click(object sender, EventArgs e)
 		{
 			saveDlg.Title = Resources.SLibExportarParaXLS;
-			saveDlg.DefaultExt = "*.xls";
+			saveDlg.DefaultExt = "xls";
 			saveDlg.Filter = "XLS (Planilha do Excel) (*.xls)|*.xls|Todos os arquivos (*.*)|*.*";
 			saveDlg.FileName = "";
 			if (saveDlg.ShowDialog() == DialogResult.OK)
