@@ -214,6 +214,10 @@ namespace CyroTro.Tests
                 form.Show();
 
                 Assert.Equal("Nome", grid.Columns["NOME"].HeaderText);
+                // Um clique no cabeçalho ordena pela coluna e a marca.
+                typeof(DataGridView).GetMethod("OnColumnHeaderMouseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid,
+                    new object[] { new DataGridViewCellMouseEventArgs(grid.Columns["NOME"].Index, -1, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0)) });
+                Assert.Equal("Nome (1)", grid.Columns["NOME"].HeaderText);
                 Assert.False(grid.Columns["VIP"].Visible);
                 Assert.IsType<DataGridViewComboBoxColumn>(grid.Columns["SITUACAO"]);
                 Assert.IsType<SOLRITRADataGridViewMaskedTextBoxColumn>(grid.Columns["CEP"]);

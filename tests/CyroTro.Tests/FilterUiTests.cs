@@ -310,6 +310,16 @@ namespace CyroTro.Tests
 					.Invoke(shortcuts, new object[] { new ToolBarButtonClickEventArgs(shortcuts.Buttons[0]) });
 				Assert.Equal(new[] { "P1", "P3" }, Codes(view));
 				Assert.True(shortcuts.Buttons[0].Pushed);
+
+				// Excluído o último filtro, o atalho sai da barra.
+				ModalSteps.Run(() => PopupFilterMenu(view).MenuItems[0].PerformClick(), manager =>
+				{
+					Select(ModalSteps.Find<ListView>(manager, "listFilters"), "Ferragens");
+					ModalSteps.FindButton(manager, "Excluir").PerformClick();
+					ModalSteps.FindButton(manager, "Fechar").PerformClick();
+				}, delete => Answer(delete, "Yes"));
+				PopupFilterMenu(view);
+				Assert.Equal(0, shortcuts.Buttons.Count);
 			}
 			finally
 			{

@@ -68,6 +68,22 @@ namespace CyroTro.Tests
 			Assert.Equal(after, server.GetAlias());
 		}
 
+		[Fact]
+		public void AliasManager_WithNoAliasLeft_NeitherDeletesNorTests()
+		{
+			AddAlias("LOGIN");
+			using (SOLRITRAFormAliasManager form = new SOLRITRAFormAliasManager())
+			{
+				form.LoginServer = server;
+				form.Show();
+				BindingNavigator navigator = (BindingNavigator)form.Controls.Find("dbNavigator", true)[0];
+				while (navigator.BindingSource.Count > 0)
+					navigator.BindingSource.RemoveCurrent();
+				Assert.Null(ModalDialogs.CloseNext(() => navigator.Items["bindingNavigatorDeleteItem"].PerformClick()));
+				((Button)form.Controls.Find("btnTestar", true)[0]).PerformClick();
+			}
+		}
+
 		private void AddAlias(string alias)
 		{
 			DataSet data = server.LoadAliasData();

@@ -60,6 +60,24 @@ namespace CyroTro.Tests
 		}
 
 		[Fact]
+		public void ALocalTableLookup_FindsACodeWithAColon_AndADate()
+		{
+			DataTable local = new DataTable("HORAS");
+			local.Columns.Add("NOMECOLUNA", typeof(string));
+			local.Columns.Add("DESCRICAO", typeof(string));
+			local.Columns.Add("DIA", typeof(DateTime));
+			local.Rows.Add("10:30", "Meio da manhã", new DateTime(2026, 12, 14));
+			local.Rows.Add("11:00", "Onze horas", new DateTime(2026, 12, 15));
+			_lookup.DataTable = local;
+			Assert.Null(ModalDialogs.CloseNext(() => _table.Rows[0]["CAMPO"] = "10:30"));
+			Assert.Equal("Meio da manhã", _lookup.GetLookupResultData("DESCRICAO"));
+
+			LookupFilter filter = new LookupFilter();
+			filter.KeyFilter = SOLRITRAFilter.CreateFilter("DIA = :DIA", new DateTime(2026, 12, 15));
+			Assert.Equal("11:00", Assert.Single(local.Select(filter.GetDataTableFilter()))["NOMECOLUNA"]);
+		}
+
+		[Fact]
 		public void ThePickDialog_SetsTheChosenRow()
 		{
 			ModalSteps.Run(() => _lookup.GetLookupView("NOMECOLUNA"), form =>
