@@ -16,7 +16,7 @@ namespace CyroTro.WinForms.ImpExp
 
         public SOLRITRAImpExpExportProcParam ExpPars
         {
-            get { return (SOLRITRAImpExpExportProcParam)(object)JobInfo.Parametros; }
+            get { return (SOLRITRAImpExpExportProcParam)JobInfo.Parametros; }
         }
 
         protected override void OnInitialize()
@@ -45,7 +45,7 @@ namespace CyroTro.WinForms.ImpExp
             var providerControlName = provider.GetUserControlName();
             // A new provider control is created for every item, and it is only used to read the
             // label and icon.
-            var providerControl = (SOLRITRAImpExpProviderControl)(object)SOLRITRABroker.CreateLocalObject(providerControlName);
+            var providerControl = (SOLRITRAImpExpProviderControl)SOLRITRABroker.CreateLocalObject(providerControlName);
             providerControl.Initialize(item);
             TreeNode nodeItem = new TreeNode(providerControl.GetIdentificator());
             // Each item adds its own icon, even when several items share a provider, so the list
