@@ -6,7 +6,7 @@ namespace CyroTro.WinForms.Jobs
     /// Grid screen action listing background jobs. Its detail form is supplied by CreateFormView.
     /// </summary>
     [HostClientEnabled(true)]
-    [ActionInfo(typeof(Properties.Resources), "SLibActionCaptionListaDeJobs", "G", 800000015)]
+    [ActionInfo(typeof(Properties.Resources), "SLibActionCaptionListaDeJobs", "G", ActionSecurityID.Job)]
     public class SOLRITRAActionJob : SOLRITRAActionGridView
     {
         public SOLRITRAActionJob() : base()

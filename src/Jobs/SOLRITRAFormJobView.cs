@@ -20,7 +20,7 @@ namespace CyroTro.WinForms.Jobs
 			toolBar.CustomToolBar.TextAlign = ToolBarTextAlign.Underneath;
 
 			// Security ids are set for each button; Restart gets none and keeps its default.
-			toolBar.CustomToolBarSecurityId = 800000015;
+			toolBar.CustomToolBarSecurityId = ActionSecurityID.Job;
 			toolBar.ConfigCustomButtonSecurity(btnStart, (int)SOLRITRASecurityFeaturesWinForms.IniciarServidorDeJobs);
 			toolBar.ConfigCustomButtonSecurity(btnStop, (int)SOLRITRASecurityFeaturesWinForms.IniterromperServidorDeJobs);
 			toolBar.ConfigCustomButtonSecurity(btnFinalize, (int)SOLRITRASecurityFeaturesWinForms.FinalizarServidorDeJobs);
