@@ -12,17 +12,17 @@ namespace CyroTro.WinForms
     {
         private SOLRITRAFormView formView;
         private GarroBexFilter filter;
-        private SOLRITRAActionView actionX;
+        private SOLRITRAActionView action;
 
         /// <summary>
         /// Wires a user filter into the form. Ctrl+F5 refreshes the filter. A change of selection
-        /// rebuilds actionX.UserFilter and then rereads the binding source. The Allow* limits are
+        /// rebuilds action.UserFilter and then rereads the binding source. The Allow* limits are
         /// set only when SecurityControl is not null; otherwise GarroBexFilter keeps its own values.
         /// </summary>
-        public Filter(SOLRITRAFormView formView, SOLRITRAActionView actionX)
+        public Filter(SOLRITRAFormView formView, SOLRITRAActionView action)
         {
-            string moduleId = actionX.Module;
-            this.actionX = actionX;
+            string moduleId = action.Module;
+            this.action = action;
 
             this.formView = formView;
             filter = new GarroBexFilter(SOLRITRASession.Context, formView.bindingSource.Table, moduleId, formView.Text);
@@ -30,7 +30,7 @@ namespace CyroTro.WinForms
             formView.KeyPreview = true;
             formView.KeyDown += new KeyEventHandler(formView_KeyDown);
 
-            SOLRITRASecurity security = actionX.SecurityControl;
+            SOLRITRASecurity security = action.SecurityControl;
 
             if (security != null)
             {
@@ -84,16 +84,16 @@ namespace CyroTro.WinForms
 
                 if (!string.IsNullOrEmpty(expression))
                 {
-                    actionX.UserFilter = new Object[values.Length + 1];
-                    actionX.UserFilter[0] = expression;
+                    action.UserFilter = new Object[values.Length + 1];
+                    action.UserFilter[0] = expression;
                     for (int i = 0; i < values.Length; i++)
-                        actionX.UserFilter[i + 1] = values[i];
+                        action.UserFilter[i + 1] = values[i];
                 }
                 else
-                    actionX.UserFilter = null;
+                    action.UserFilter = null;
             }
             else
-                actionX.UserFilter = null;
+                action.UserFilter = null;
 
         }
 

@@ -459,20 +459,20 @@ namespace CyroTro.WinForms
             //Inclusao do filtro na toolbar de aplicacao quando ShowOnToolBar for true
             if (!toolBar.CustomToolBar.Buttons.ContainsKey(kvp.Key))
             {
-              ToolBarButton btnExportAll = new ToolBarButton(kvp.Key);
-              btnExportAll.Name = kvp.Key;
-              btnExportAll.ToolTipText = kvp.Key;
-              btnExportAll.Tag = kvp.Value;
-              toolBar.CustomToolBar.Buttons.Add(btnExportAll);
+              ToolBarButton filterButton = new ToolBarButton(kvp.Key);
+              filterButton.Name = kvp.Key;
+              filterButton.ToolTipText = kvp.Key;
+              filterButton.Tag = kvp.Value;
+              toolBar.CustomToolBar.Buttons.Add(filterButton);
               if (img != null)
               {
                 // The image is stored in the toolbar ImageList under the filter name. This relies
                 // on CustomToolBar having an ImageList, which was set earlier when it had none.
-                btnExportAll.Parent.ImageList.Images.Add(kvp.Key, img);
-                btnExportAll.ImageKey = kvp.Key;
+                filterButton.Parent.ImageList.Images.Add(kvp.Key, img);
+                filterButton.ImageKey = kvp.Key;
               }
               else
-                btnExportAll.ImageIndex = DropDownButton.ImageIndex;
+                filterButton.ImageIndex = DropDownButton.ImageIndex;
             }
           }
         }

@@ -239,15 +239,14 @@ namespace CyroTro.WinForms.Calendar
           SelectionRange selRange = calendar.GetDisplayRange(false); // Will bring a Range including the date cells for the previous and the next month
           startDate = getFirstDay(selRange.Start);
           DateTime tmpDate = startDate;
-          // Months run left to right, then top to bottom, matching the native layout; iDay indexes
-          // columns, not days.
-          for(int iMonth=0; iMonth < calendar.CalendarDimensions.Height; iMonth++)
+          // Months run left to right, then top to bottom, matching the native layout.
+          for(int iRow=0; iRow < calendar.CalendarDimensions.Height; iRow++)
           {
-              for(int iDay = 0; iDay < calendar.CalendarDimensions.Width; iDay++)
+              for(int iColumn = 0; iColumn < calendar.CalendarDimensions.Width; iColumn++)
               {
                 endDate = tmpDate.AddMonths(1).AddDays(-1);
 
-                DateStartPoints.Add(new calendarData(startX[iDay], startY[iMonth],tmpDate,endDate));
+                DateStartPoints.Add(new calendarData(startX[iColumn], startY[iRow],tmpDate,endDate));
 
                 tmpDate = tmpDate.AddMonths(1);
               }
