@@ -44,8 +44,7 @@ namespace CyroTro.WinForms
                 lookupFilter[0] = lookupKeyFilter;
             }
 
-            object[] filter = null;
-            filter = SOLRITRAFilter.ConcatFilters(lookupFilter, KeyFilter);
+            object[] filter = SOLRITRAFilter.ConcatFilters(lookupFilter, KeyFilter);
             filter = SOLRITRAFilter.ConcatFilters(filter, FilterEx);
             // Relies on ConcatFilters giving back a non-null array with an expression at index
             // zero once a plain Filter is set.
@@ -74,27 +73,27 @@ namespace CyroTro.WinForms
             int i = 1;
             // Parameters are replaced in order of appearance, the nth ":" taking filter[n], so
             // expressions and values must line up in count and order.
-            int type;
-            while ((type = NextParameter(dataFilter)) >= 0)
+            int start;
+            while ((start = NextParameter(dataFilter)) >= 0)
             {
                 string varName = "";
                 int end = 0;
 
-                if (dataFilter.IndexOf(' ', type) >= 0)
-                    end = dataFilter.IndexOf(' ', type);
+                if (dataFilter.IndexOf(' ', start) >= 0)
+                    end = dataFilter.IndexOf(' ', start);
 
 
                 //Se for a última condição do filtro, DataFilter e DataView não preenchem o final do parâmetro
                 //com espaço ou com parênteses quando é a ultima condição do filtro.
                 //posicionando o "end" no final do filtro é possível obter seu valor.
-                if (dataFilter.IndexOf(')', type) != -1)
-                    if (end == 0 || dataFilter.IndexOf(')', type) < end)
-                        end = dataFilter.IndexOf(')', type);
+                if (dataFilter.IndexOf(')', start) != -1)
+                    if (end == 0 || dataFilter.IndexOf(')', start) < end)
+                        end = dataFilter.IndexOf(')', start);
                 if (end == 0)
                     end = dataFilter.Length;
                 // The parameter name runs from the colon to the first space or closing
                 // parenthesis, or to the end of the text.
-                varName = dataFilter.Substring(type, end - type);
+                varName = dataFilter.Substring(start, end - start);
                 // Strings are quoted with embedded quotes doubled, dates go between '#' delimiters;
                 // other values go in as their invariant text.
                 string replacement = filter[i] is string ? string.Format("'{0}'", ((string)filter[i]).Replace("'", "''"))
