@@ -256,15 +256,15 @@ namespace CyroTro.WinForms
         {
             // Text falls back to the enum name when no localized entry exists. The value is always
             // the enum name, so Yes returns "Yes". Only Cancel is marked as a cancel button.
-            string key = GetLocalizedString((button).ToString());
-            if (key == null)
+            string text = GetLocalizedString((button).ToString());
+            if (text == null)
             {
-                key = button.ToString();
+                text = button.ToString();
             }
             string value = button.ToString();
 
             MessageBoxExButton mButton = new MessageBoxExButton();
-            mButton.Text = key;
+            mButton.Text = text;
             mButton.Value = value;
             if (button == MessageBoxExButtons.Cancel)
             {

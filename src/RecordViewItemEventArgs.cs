@@ -231,7 +231,7 @@ namespace CyroTro.WinForms
 			{
 				// The field's own flag is forced to true when the view disallows editing, the
 				// source has no rows, or the master source disallows editing.
-				bool _readOnly = this.ReadOnly;
+				bool readOnly = this.ReadOnly;
 				if (View != null)
 				{
 					SOLRITRABindingSource bs = View.BindingSource;
@@ -239,12 +239,12 @@ namespace CyroTro.WinForms
 					{
 						SOLRITRABindingSource mbs = bs.MasterBindingSource;
 						if (!View.AllowEdit || bs.Count == 0)
-							_readOnly = true;
+							readOnly = true;
 						if (mbs != null && !mbs.AllowEdit)
-							_readOnly = true;
+							readOnly = true;
 					}
 				}
-				readOnlyProp.SetValue(control, _readOnly, null);
+				readOnlyProp.SetValue(control, readOnly, null);
 			}
 
 			if (View.ControlLabels.ContainsKey(control))
