@@ -154,18 +154,18 @@ namespace CyroTro.WinForms
                     // same table. A table with no primary key yields empty key arrays.
                     DataColumn[] primaryKey = rows[0].Table.PrimaryKey;
                     string[] primaryKeyNames = new string[primaryKey.Length];
-                    bool allColumnsInKey = true;
+                    bool allKeyColumnsInTable = true;
                     for (int i = 0; i < primaryKey.Length; i++)
                     {
                         if (!rows[0].Table.Columns.Contains(primaryKey[i].ColumnName))
                         {
-                            allColumnsInKey = false;
+                            allKeyColumnsInTable = false;
                             break;
                         }
                         primaryKeyNames[i] = primaryKey[i].ColumnName;
                     }
 
-                    if (allColumnsInKey)
+                    if (allKeyColumnsInTable)
                     {
                         // One array per row, values in key-column order; for two rows and a key of
                         // (A, B) the list holds two two-element arrays.

@@ -60,8 +60,8 @@ namespace CyroTro.WinForms
 
         public object[] ReadLookupValues(string[] resultFields, object[] filter, object ownerData, bool isValidating)
         {                        
-            ReadLookupValuesEventArgs _args = new ReadLookupValuesEventArgs(SOLRITRASession.Context, resultFields, filter, ownerData, isValidating);
-            return DataServer.ReadLookupValues(_args);
+            ReadLookupValuesEventArgs args = new ReadLookupValuesEventArgs(SOLRITRASession.Context, resultFields, filter, ownerData, isValidating);
+            return DataServer.ReadLookupValues(args);
         }
 
         public System.Collections.Hashtable GetLookupOptions(object ownerData)

@@ -225,12 +225,12 @@ namespace CyroTro.WinForms
             List<ChronographData> list = curData.GetChildreen();
 
             TreeNode newNode;
-            foreach (ChronographData foo in list)
+            foreach (ChronographData child in list)
             {
-                newNode = new TreeNode(foo.ID);
-                newNode.Tag = foo;
+                newNode = new TreeNode(child.ID);
+                newNode.Tag = child;
                 node.Nodes.Add(newNode);
-                ProcessTimers(foo, newNode);
+                ProcessTimers(child, newNode);
             }
         }
 
@@ -275,20 +275,20 @@ namespace CyroTro.WinForms
                 list = curData.GetChildreen();
 
             double perc;
-            foreach (ChronographData foo in list)
+            foreach (ChronographData data in list)
             {
                 i++;
-                item = new ListViewItem(foo.ID.ToString());
-                item.Tag = foo;
-                item.SubItems.Add(foo.Index.ToString());
-                item.SubItems.Add(foo.Level.ToString());
-                item.SubItems.Add(foo.TotalCalls().ToString());
-                item.SubItems.Add(foo.ElapsedMilliseconds().ToString());
-                item.SubItems.Add(foo.ElapsedSeconds().ToString());
-                item.SubItems.Add(foo.ElapsedMinutes().ToString("###0.0000"));
+                item = new ListViewItem(data.ID.ToString());
+                item.Tag = data;
+                item.SubItems.Add(data.Index.ToString());
+                item.SubItems.Add(data.Level.ToString());
+                item.SubItems.Add(data.TotalCalls().ToString());
+                item.SubItems.Add(data.ElapsedMilliseconds().ToString());
+                item.SubItems.Add(data.ElapsedSeconds().ToString());
+                item.SubItems.Add(data.ElapsedMinutes().ToString("###0.0000"));
                 // Example: a child with 250 ms under a 1000 ms parent shows 25.00. A zero total
                 // gives infinity or NaN rather than an exception, as this is double division.
-                perc = foo.ElapsedMilliseconds() * 100.0 / total;
+                perc = data.ElapsedMilliseconds() * 100.0 / total;
                 item.SubItems.Add(perc.ToString("##0.00"));
                 listView.Items.Add(item);
             }
