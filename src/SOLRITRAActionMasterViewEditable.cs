@@ -55,7 +55,7 @@ namespace CyroTro.WinForms
         {
             // ShowCustomEditors is copied into the form when it is created. Changing the property
             // later only affects forms created afterwards.
-            return (SOLRITRAFormView)new SOLRITRAFormMasterViewEditable() { ShowCustomEditors = _showCustomEditors };
+            return new SOLRITRAFormMasterViewEditable() { ShowCustomEditors = _showCustomEditors };
         }
 
         /// <summary>

@@ -73,7 +73,7 @@ namespace CyroTro.WinForms
 		{
 			get
 			{
-				return (DataColumn) GetDataColumn(this);
+				return GetDataColumn(this);
 			}
 		}
 
