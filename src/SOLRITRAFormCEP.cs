@@ -294,9 +294,7 @@ namespace CyroTro.WinForms
       else
       {
         DataSet dataSet = new DataSet();
-        CEPInfoRequest request;
-
-        request = new CEPInfoRequest();
+        CEPInfoRequest request = new CEPInfoRequest();
         request.UF = textBoxUF.Text;
         request.Localidade = textBoxLocalidade.Text;
         request.Bairro = textBoxBairro.Text;
