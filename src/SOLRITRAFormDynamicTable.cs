@@ -243,7 +243,7 @@ namespace CyroTro.WinForms
 
 			buttonOK.Enabled = true;
             CurrencyManager currencyManager = (CurrencyManager)BindingContext[tableDataSet, tableDataSet.Tables[0].TableName];
-            bool readOnly   = false;
+            bool editable   = false;
 			bool deleteRow  = false;
 
 			if (currencyManager.Count > 0)
@@ -253,16 +253,16 @@ namespace CyroTro.WinForms
                     DataRowView dataRowView = (DataRowView)currencyManager.Current;
                     if (dataRowView.Row.RowState != DataRowState.Detached)
                     {
-                        // The flag is named readOnly, yet a PODEALTERAR of "1" makes it true, and
-                        // the grid gets its inverse, so "1" leaves the row editable and deletable.
-                        readOnly = Convert.ToString(dataRowView["PODEALTERAR"]) == "1";
-                        deleteRow = readOnly;
+                        // A PODEALTERAR of "1" leaves the row editable and deletable; the grid's
+                        // ReadOnly gets the inverse.
+                        editable = Convert.ToString(dataRowView["PODEALTERAR"]) == "1";
+                        deleteRow = editable;
                     }
                     else
                     {
                         // A detached current row is the grid's pending new row; it cannot be
                         // deleted yet.
-                        readOnly = true;
+                        editable = true;
                         deleteRow = false;
                     }
                 }
@@ -270,12 +270,12 @@ namespace CyroTro.WinForms
                 else
                 {
                     // Tables without PODEALTERAR allow editing and deleting of every row.
-                    readOnly  = true;
+                    editable  = true;
                     deleteRow = true;
                 }
 
                 buttonDel.Enabled = deleteRow;
-                gridTable.ReadOnly = !readOnly;
+                gridTable.ReadOnly = !editable;
 			}
 			else
 			{

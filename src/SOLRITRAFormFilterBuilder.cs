@@ -943,10 +943,10 @@ namespace CyroTro.WinForms
 		{
 			if (e.Data.GetDataPresent(typeof(TreeNode)))
 			{
-				TreeNode targetNode;
+				TreeNode draggedNode;
 				Point pt = ((TreeView)sender).PointToClient(new Point(e.X, e.Y));
 				TreeNode n = ((TreeView)sender).GetNodeAt(pt);
-				targetNode = (TreeNode)e.Data.GetData(typeof(TreeNode));
+				draggedNode = (TreeNode)e.Data.GetData(typeof(TreeNode));
 				if (n != null && n.Tag != null && ((SOLRITRAFilterExpression)n.Tag).Type != SOLRITRAExpressionType.Group)
 					n = n.Parent;
 				if (n != null && n.Tag == null)
@@ -954,11 +954,11 @@ namespace CyroTro.WinForms
 				SOLRITRAFilterExpression exp = null;
 				if (n != null)
 					exp = (SOLRITRAFilterExpression)n.Tag;
-				if (((SOLRITRAFilterExpression)targetNode.Tag).Parent != exp)
+				if (((SOLRITRAFilterExpression)draggedNode.Tag).Parent != exp)
 				{
-					((SOLRITRAFilterExpression)targetNode.Tag).Parent = exp;
+					((SOLRITRAFilterExpression)draggedNode.Tag).Parent = exp;
 					// The tree is refreshed only if the Parent assignment took effect.
-					if (((SOLRITRAFilterExpression)targetNode.Tag).Parent == exp)
+					if (((SOLRITRAFilterExpression)draggedNode.Tag).Parent == exp)
 						RefreshScreen(null);
 				}
 			}
