@@ -75,10 +75,10 @@ namespace CyroTro.WinForms
 
                     if (listFilters.Groups.Count > 0)
                     {
-                        string dashUsr = new string('-', 35);
-                        stGrpGlobHdr = this.listFilters.Groups["groupGlobal"].Header + "  " + dashUsr;
-                        string dashGlob = new string('-', 37);
-                        stGrpUsrHdr = this.listFilters.Groups["groupUser"].Header + "  " + dashGlob;
+                        string dashGlob = new string('-', 35);
+                        stGrpGlobHdr = this.listFilters.Groups["groupGlobal"].Header + "  " + dashGlob;
+                        string dashUsr = new string('-', 37);
+                        stGrpUsrHdr = this.listFilters.Groups["groupUser"].Header + "  " + dashUsr;
                     }
 
                     // On Linux the ListView groups are dropped and replaced by two bold header
