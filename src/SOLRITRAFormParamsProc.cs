@@ -386,23 +386,23 @@ namespace CyroTro.WinForms
             if (DesignMode)
                 return;
 
-            int intInc;
+            int insertIndex;
             // Recurrence goes before the tab that is last at this point. Progress is then appended
             // after everything, so it is always the last page. The null checks stop a second load
             // from adding the pages again.
             if (Action.AllowSchedule && pageRecurrence == null)
             {
                 CreateRecurrencePage();
-                intInc = tbcWizard.TabPages.Count - 1;
-                tbcWizard.TabPages.Insert(intInc, pageRecurrence);
+                insertIndex = tbcWizard.TabPages.Count - 1;
+                tbcWizard.TabPages.Insert(insertIndex, pageRecurrence);
             }
 
             //Adiciona Página de Progresso - INÍCIO
             if (pageProgress == null)
             {
                 CreateProgressPage();
-                intInc = tbcWizard.TabPages.Count;
-                tbcWizard.TabPages.Insert(intInc, pageProgress);
+                insertIndex = tbcWizard.TabPages.Count;
+                tbcWizard.TabPages.Insert(insertIndex, pageProgress);
                 RefreshTabControl();
             }
             //Adiciona Página de Progresso - FIM

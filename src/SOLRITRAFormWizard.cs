@@ -136,11 +136,9 @@ namespace CyroTro.WinForms {
                 _showMaximized = value; 
                 if (!this.DesignMode) {                   
                     if (_showMaximized) {
-                        System.Drawing.Rectangle r;
-                        r = new System.Drawing.Rectangle();                 
                         // The size comes from the working area of the screen that holds this form,
                         // and the form is moved to the top-left corner.
-                        r = Screen.GetWorkingArea(this);
+                        System.Drawing.Rectangle r = Screen.GetWorkingArea(this);
                         this.Left = 0;
                         this.Top = 0;                    
                         this.Size = new System.Drawing.Size(r.Width, r.Height);
@@ -206,23 +204,23 @@ namespace CyroTro.WinForms {
         }
 
         protected virtual void Back(ref int pageIndex) {
-            bool j;
+            bool skipPage;
             do {
                 pageIndex = pageIndex - 1;
                 // The loop stops at page 0 whether or not that page is enabled. PageIndex then
                 // moves forward past any disabled pages.
-                j = (pageIndex > 0) && !(tbcWizard.TabPages[pageIndex].Enabled);
-            } while (j) ;
+                skipPage = (pageIndex > 0) && !(tbcWizard.TabPages[pageIndex].Enabled);
+            } while (skipPage) ;
             PageIndex = pageIndex;
         }
 
         protected virtual void Next(ref int pageIndex) {
-            bool j;
+            bool skipPage;
             do {
                 pageIndex = pageIndex + 1;
                 // The loop may stop at PageCount, and PageIndex treats that value as Finish.
-                j = (pageIndex < PageCount) && !(tbcWizard.TabPages[pageIndex].Enabled);
-            } while (j) ;
+                skipPage = (pageIndex < PageCount) && !(tbcWizard.TabPages[pageIndex].Enabled);
+            } while (skipPage) ;
             PageIndex = pageIndex;
         }
 
