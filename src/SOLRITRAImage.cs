@@ -80,9 +80,9 @@ namespace CyroTro.WinForms
     {
       get
       {
-        Binding radiosBinding = this.DataBindings["Image"];
-        if ((radiosBinding != null) && (radiosBinding.DataSource is SOLRITRABindingSource))
-          return (SOLRITRABindingSource)radiosBinding.DataSource;
+        Binding imageBinding = this.DataBindings["Image"];
+        if ((imageBinding != null) && (imageBinding.DataSource is SOLRITRABindingSource))
+          return (SOLRITRABindingSource)imageBinding.DataSource;
         else
           return null;
       }
