@@ -364,8 +364,7 @@ namespace CyroTro.WinForms {
     }
 
     protected virtual void DeleteRow(DataRow row) {
-      object userFilter = null;
-      userFilter = SOLRITRAOwnerData.Pack(null, Action.ViewOwnerData);
+      object userFilter = SOLRITRAOwnerData.Pack(null, Action.ViewOwnerData);
       userFilter = SOLRITRAOwnerData.Pack(userFilter, SOLRITRAUtils.GetNameAction(Action));
 
       DataSet deleteDataSet = new DataSet();
@@ -602,7 +601,7 @@ namespace CyroTro.WinForms {
 					if (string.Compare(stringPrefs, toolBar.SearchField, true) != 0) {
 						_currentSearchField = toolBar.SearchField;
 						prefsClient.SetViewSearchField(gridId, _currentSearchField);
-						((SOLRITRAStringIni)prefsClient).SaveLines();
+						prefsClient.SaveLines();
 					}
 				}
 			}
@@ -828,8 +827,7 @@ namespace CyroTro.WinForms {
 
     private void ReadRow(object[] filterPK, DataRow row) {
       if (dataClient != null) {
-        object userFilter = null;
-        userFilter = SOLRITRAOwnerData.Pack(null, Action.ViewOwnerData);
+        object userFilter = SOLRITRAOwnerData.Pack(null, Action.ViewOwnerData);
         userFilter = SOLRITRAOwnerData.Pack(userFilter, SOLRITRAUtils.GetNameAction(Action));
 
         DataSet dataSet = new DataSet();

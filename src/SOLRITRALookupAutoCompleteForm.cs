@@ -514,7 +514,7 @@ namespace CyroTro.WinForms
         private DataSet GetDataSet()
         {
             if (gridResult.Visible && gridResult.DataSource != null)
-                return (DataSet)((DataSet)gridResult.DataSource);
+                return (DataSet)gridResult.DataSource;
             else
                 return null;
         }
