@@ -1186,18 +1186,18 @@ namespace CyroTro.WinForms
 			// Slot 0 holds the filter string, and the values follow from slot 1, matching the
 			// parameter numbers. Example: with values {null, 5, 7} and fields {a, b, c}, the
 			// result is ["(b = :P1) AND (c = :P2)", 5, 7].
-			object[] objetcs = new object[valuesCount + 1];
+			object[] objects = new object[valuesCount + 1];
 			string strFilter = "";
 			int i = 1;
 			for (int j = 0; j < values.Length; j++)
 				if (!IsNullOrDbNull(values[j]))
 				{
-					objetcs[i++] = values[j];
+					objects[i++] = values[j];
 					string fieldPattern = "{0}({1} = :P{2})";
 					strFilter += string.Format(fieldPattern, (strFilter != "") ? " AND " : "", fields[j], (i - 1));
 				}
-			objetcs[0] = strFilter;
-			return objetcs;
+			objects[0] = strFilter;
+			return objects;
 		}
 		
 
@@ -1533,8 +1533,8 @@ namespace CyroTro.WinForms
 				{
 					// Only the last key is cleared, and write errors are ignored so that clearing
 					// never throws.
-					string keatFieldsName = keyFieldsArray[keyFieldsArray.Length - 1];
-					if (!IsNullOrDbNull(GetCurrentValue(keatFieldsName)))
+					string lastKeyField = keyFieldsArray[keyFieldsArray.Length - 1];
+					if (!IsNullOrDbNull(GetCurrentValue(lastKeyField)))
 						SetCurrentValueNull(keyFieldsArray[keyFieldsArray.Length - 1]);
 				}
 				catch { }

@@ -1503,27 +1503,27 @@ namespace CyroTro.WinForms
 		private bool BruteSearch(string searchField, string searchValue, bool fromStart)
         {
             bool bRetorno = false;
-            DataRow tb;
+            DataRow row;
 
             string origValue, stStripped;
 
             foreach(DataRowView rowView in NavigatorBindingSource.CurrencyManager.List){
-                tb = rowView.Row;
-                origValue = tb[searchField].ToString();
+                row = rowView.Row;
+                origValue = row[searchField].ToString();
 
                 // Formattable values are rendered with the column's Format property, or else with
                 // the DisplayFormat type's format. This lets the text match what the user sees.
-                if (tb[searchField] is IFormattable)
+                if (row[searchField] is IFormattable)
                 {
 
                     String format;
-                    format = (String)DataProps.GetProps(tb.Table, searchField, ColProps.Format);
+                    format = (String)DataProps.GetProps(row.Table, searchField, ColProps.Format);
 
                     if (String.IsNullOrEmpty(format))
                     {
                         Type DisplayFormat;
 
-                        DisplayFormat = DataProps.GetProps(tb.Table, searchField, ColProps.DisplayFormat) as Type;
+                        DisplayFormat = DataProps.GetProps(row.Table, searchField, ColProps.DisplayFormat) as Type;
 
                         if (DisplayFormat != null)
                         {
@@ -1533,7 +1533,7 @@ namespace CyroTro.WinForms
                         }
                     }
 
-                    origValue = (tb[searchField] as IFormattable).ToString(format, null);
+                    origValue = (row[searchField] as IFormattable).ToString(format, null);
                 }
                 
                 String newVal = searchValue;

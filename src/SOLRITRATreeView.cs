@@ -482,25 +482,25 @@ namespace CyroTro.WinForms
         /// <param name="node"></param>
         private void InsertHierarcNode(TreeNodeCollection nodeColection, SOLRITRATreeNode node)
         {
-            int fistIndex = 0;
+            int insertIndex = 0;
             // The position in the underlying table, not in the sorted view, decides the sibling
             // order.
-            int insertFeatherIndex = node.Row.Table.Rows.IndexOf(node.Row);
+            int nodeRowIndex = node.Row.Table.Rows.IndexOf(node.Row);
             int currentIndex = 0;
 
             foreach (SOLRITRATreeNode nodeCol in nodeColection)
             {
                 currentIndex = nodeCol.Row.Table.Rows.IndexOf(nodeCol.Row);
-                fistIndex = nodeCol.Index;
+                insertIndex = nodeCol.Index;
                 // Inserts before the first sibling whose row comes later in the table, otherwise
                 // appends at the end.
-                if (insertFeatherIndex < currentIndex)
+                if (nodeRowIndex < currentIndex)
                 {
                     break;
                 }
-                fistIndex++;
+                insertIndex++;
             }
-            nodeColection.Insert(fistIndex, node);
+            nodeColection.Insert(insertIndex, node);
         }
 
 		/// <summary>

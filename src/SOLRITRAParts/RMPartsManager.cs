@@ -9,7 +9,7 @@ namespace CyroTro.WinForms.SOLRITRAParts
 {
     class SOLRITRAPartsLayoutManager
     {
-        bool cr;
+        bool _initializing;
         private SOLRITRAPartsFormView _form = null;
         private SOLRITRAPartsDetail _pInd;
         private SOLRITRALayoutTabPage _selectedTabPage = null;
@@ -23,11 +23,11 @@ namespace CyroTro.WinForms.SOLRITRAParts
         {
             get
             {
-                return cr;
+                return _initializing;
             }
             set
             {
-                cr = value;
+                _initializing = value;
             }
         }
         
@@ -279,22 +279,22 @@ namespace CyroTro.WinForms.SOLRITRAParts
             {
 
                 string msg = string.Format("Erro ao carregar o RMPart \"{0}\" do tipo '{1}'.\n\n{2}", painel.CODPART, painel.TIPOPART, ex.Message);
-                bool removeBug = false;
+                bool removePanel = false;
 
                 // A new panel that fails is always discarded. A saved panel is discarded only when
                 // the user answers Yes.
                 if (isNew)
                 {
                     CyroTro.WinForms.SOLRITRAFormError.Show(ex, msg, "");
-                    removeBug = true;
+                    removePanel = true;
                 }
                 else
                 {
                     if (CyroTro.WinForms.SOLRITRAParts.SOLRITRAPartsFormError.Show(ex, msg, "") == DialogResult.Yes)
-                        removeBug = true;
+                        removePanel = true;
                 }
 
-                if (removeBug)
+                if (removePanel)
                 {
                     if (lParte != null)
                         lParte.Close();
@@ -555,7 +555,7 @@ namespace CyroTro.WinForms.SOLRITRAParts
         public void InicializeCols()
         {
             // Builds _numColunas real columns plus one spare column at the end.
-            for (int igual = 0; igual < _numColunas + 1; igual++)
+            for (int i = 0; i < _numColunas + 1; i++)
             {
                 CreateCol();
             }
@@ -732,13 +732,13 @@ namespace CyroTro.WinForms.SOLRITRAParts
             // without the spare column.
             for (int f = _colunas.Count - 2; f >= 1; f--)
             {
-                bool naooNulo = false;
+                bool naoNulo = false;
                 for (int i = 0; i < _colunas[f].Linhas.Count; i++)
                 {
                     if (_colunas[f].Linhas[i].Control != null)
-                        naooNulo = true;
+                        naoNulo = true;
                 }
-                if (!naooNulo)
+                if (!naoNulo)
                 {
                     RemoveCol(f);
                     NumColunas = _colunas.Count - 1;
