@@ -514,7 +514,7 @@ namespace CyroTro.WinForms
 			if (GetCurrent() != null && keyFields.Length > 0)
 			{
 				object[] filter = new object[keyFields.Length];
-				object keyValue; //[BUG 53504] - 470 - Erro ao pesquisar registro no lookup.
+				object keyValue;
 				for (int i = 0; i < keyFields.Length; i++)
 				{
 					keyValue = GetCurrentValue(keyFields[i]);
@@ -905,13 +905,13 @@ namespace CyroTro.WinForms
 					if (!IsDataAware())
 						ClearLookupFields();
 						
-					//[BUG 51184] - Se nao estiver em um binding source nao da o evento Format
+					//Se nao estiver em um binding source nao da o evento Format
 					throw new SOLRITRALookupException(string.Format(CyroTro.WinForms.Properties.Resources.SLibValidValorInvalidoParaCampo, caption));
 				}
 				else if ((!String.IsNullOrEmpty(Convert.ToString(value1))) && (result == null))
 				{
 					if (GetLookupView(fieldName, value1))
-						return; //[BUG 51184] - melhoria para marcar controle quando nao tiver valor buscado, abre a visao
+						return; //Quando nao tiver valor buscado, abre a visao
 
 					string caption;
 					caption = GetColumnCaption(Convert.ToString(dataFields[dataFields.Length - 1]));
@@ -919,7 +919,7 @@ namespace CyroTro.WinForms
 					if (!IsDataAware())
 						ClearLookupFields();
 						
-					//[BUG 51184] - Se nao estiver em um binding source nao da o evento Format
+					//Se nao estiver em um binding source nao da o evento Format
 					throw new SOLRITRALookupException(string.Format(CyroTro.WinForms.Properties.Resources.SLibValidValorInvalidoParaCampo, caption));
 				}
 			}
