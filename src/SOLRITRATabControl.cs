@@ -27,8 +27,6 @@ namespace CyroTro.WinForms
 
         public void EndInit()
         {
-            // Defect 41501 - Desempenho no loading da grid de 
-            // Disponibilidade de Frota
             // O BeginInit inicializa a TabControl temporariamente 
             // e com a inncialização da coleção EndInit ela é criada
             // novamente removendo os TabPages inclusos.
