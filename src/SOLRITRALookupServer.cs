@@ -184,7 +184,7 @@ namespace CyroTro.WinForms
 			{
 				// This compares array references, so it is always true; every set splits the value
 				// and raises LookupSettingsChanged.
-				if (((string[])_lookupResultFields) != value.Split(';'))
+				if (_lookupResultFields != value.Split(';'))
 				{
 					_lookupResultFields = value.Split(';');
 					DoSettingsChanged();
@@ -1251,8 +1251,8 @@ namespace CyroTro.WinForms
 
 			// Any filter supplied in the BeforeLookup handlers is concatenated after the automatic
 			// key filter.
-			if (Args.Filter != null && ((object[])Args.Filter).Length > 0)
-				objFilter = SOLRITRAFilter.ConcatFilters(objFilter, (object[])Args.Filter);
+			if (Args.Filter != null && Args.Filter.Length > 0)
+				objFilter = SOLRITRAFilter.ConcatFilters(objFilter, Args.Filter);
 
 			return objFilter;
 		}

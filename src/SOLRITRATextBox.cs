@@ -149,7 +149,7 @@ namespace CyroTro.WinForms
         {
             get
             {
-                return ControlUtils.GetTextWidth((IRMSControl)this);
+                return ControlUtils.GetTextWidth(this);
             }
         }
 

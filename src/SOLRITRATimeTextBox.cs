@@ -517,7 +517,7 @@ namespace CyroTro.WinForms {
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
         public int DefaultWidth {
             get {
-                return ControlUtils.GetTextWidth((IRMSControl)this);
+                return ControlUtils.GetTextWidth(this);
             }
         }
 
