@@ -899,8 +899,7 @@ namespace CyroTro.WinForms
 				// does not raise Format.
 				if (lookupResultData.Count == 0)
 				{
-					string caption;
-					caption = GetColumnCaption(Convert.ToString(dataFields[dataFields.Length - 1]));
+					string caption = GetColumnCaption(Convert.ToString(dataFields[dataFields.Length - 1]));
 					
 					if (!IsDataAware())
 						ClearLookupFields();
@@ -913,8 +912,7 @@ namespace CyroTro.WinForms
 					if (GetLookupView(fieldName, value1))
 						return; //Quando nao tiver valor buscado, abre a visao
 
-					string caption;
-					caption = GetColumnCaption(Convert.ToString(dataFields[dataFields.Length - 1]));
+					string caption = GetColumnCaption(Convert.ToString(dataFields[dataFields.Length - 1]));
 					
 					if (!IsDataAware())
 						ClearLookupFields();

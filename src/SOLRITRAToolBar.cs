@@ -1516,8 +1516,7 @@ namespace CyroTro.WinForms
                 if (row[searchField] is IFormattable)
                 {
 
-                    String format;
-                    format = (String)DataProps.GetProps(row.Table, searchField, ColProps.Format);
+                    String format = (String)DataProps.GetProps(row.Table, searchField, ColProps.Format);
 
                     if (String.IsNullOrEmpty(format))
                     {
