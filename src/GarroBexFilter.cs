@@ -386,18 +386,23 @@ namespace CyroTro.WinForms
       mnuRemove.Enabled = SelectedFilter != null;
       FilterMenu.MenuItems.Add(mnuRemove);
 
-      if (Items.Count > 0)
+      if (Items.Count > 0 || (DropDownButton != null && DropDownButton.Parent.Parent is SOLRITRAToolBar))
       {
-        FilterMenu.MenuItems.Add(new MenuItemEx("-"));
+        if (Items.Count > 0)
+          FilterMenu.MenuItems.Add(new MenuItemEx("-"));
         // The SortedList orders the entries by name. A second filter with the same name is stored
-        // under the name plus "1"; a third copy would throw ArgumentException, because that key
-        // already exists.
+        // under the name plus "1"; further copies get the next free number.
         SortedList<string, SOLRITRAFilterItem> filterList = new SortedList<string, SOLRITRAFilterItem>();
         foreach (SOLRITRAFilterItem item in Items)
           if (!filterList.ContainsKey(item.Name))
             filterList.Add(item.Name, item);
           else
-            filterList.Add(item.Name + "1", item);
+          {
+            int n = 1;
+            while (filterList.ContainsKey(item.Name + n))
+              n++;
+            filterList.Add(item.Name + n, item);
+          }
 
         // The shortcut toolbar exists only when the drop-down button sits in a SOLRITRAToolBar.
         SOLRITRAToolBar toolBar = DropDownButton != null ? DropDownButton.Parent.Parent as SOLRITRAToolBar : null;
@@ -454,20 +459,20 @@ namespace CyroTro.WinForms
             //Inclusao do filtro na toolbar de aplicacao quando ShowOnToolBar for true
             if (!toolBar.CustomToolBar.Buttons.ContainsKey(kvp.Key))
             {
-              ToolBarButton btnExportAll = new ToolBarButton(kvp.Key);
-              btnExportAll.Name = kvp.Key;
-              btnExportAll.ToolTipText = kvp.Key;
-              btnExportAll.Tag = kvp.Value;
-              toolBar.CustomToolBar.Buttons.Add(btnExportAll);
+              ToolBarButton filterButton = new ToolBarButton(kvp.Key);
+              filterButton.Name = kvp.Key;
+              filterButton.ToolTipText = kvp.Key;
+              filterButton.Tag = kvp.Value;
+              toolBar.CustomToolBar.Buttons.Add(filterButton);
               if (img != null)
               {
                 // The image is stored in the toolbar ImageList under the filter name. This relies
                 // on CustomToolBar having an ImageList, which was set earlier when it had none.
-                btnExportAll.Parent.ImageList.Images.Add(kvp.Key, img);
-                btnExportAll.ImageKey = kvp.Key;
+                filterButton.Parent.ImageList.Images.Add(kvp.Key, img);
+                filterButton.ImageKey = kvp.Key;
               }
               else
-                btnExportAll.ImageIndex = DropDownButton.ImageIndex;
+                filterButton.ImageIndex = DropDownButton.ImageIndex;
             }
           }
         }

@@ -184,7 +184,7 @@ namespace CyroTro.WinForms
 			{
 				// This compares array references, so it is always true; every set splits the value
 				// and raises LookupSettingsChanged.
-				if (((string[])_lookupResultFields) != value.Split(';'))
+				if (_lookupResultFields != value.Split(';'))
 				{
 					_lookupResultFields = value.Split(';');
 					DoSettingsChanged();
@@ -514,7 +514,7 @@ namespace CyroTro.WinForms
 			if (GetCurrent() != null && keyFields.Length > 0)
 			{
 				object[] filter = new object[keyFields.Length];
-				object keyValue; //[BUG 53504] - 470 - Erro ao pesquisar registro no lookup.
+				object keyValue;
 				for (int i = 0; i < keyFields.Length; i++)
 				{
 					keyValue = GetCurrentValue(keyFields[i]);
@@ -899,27 +899,25 @@ namespace CyroTro.WinForms
 				// does not raise Format.
 				if (lookupResultData.Count == 0)
 				{
-					string caption;
-					caption = GetColumnCaption(Convert.ToString(dataFields[dataFields.Length - 1]));
+					string caption = GetColumnCaption(Convert.ToString(dataFields[dataFields.Length - 1]));
 					
 					if (!IsDataAware())
 						ClearLookupFields();
 						
-					//[BUG 51184] - Se nao estiver em um binding source nao da o evento Format
+					//Se nao estiver em um binding source nao da o evento Format
 					throw new SOLRITRALookupException(string.Format(CyroTro.WinForms.Properties.Resources.SLibValidValorInvalidoParaCampo, caption));
 				}
 				else if ((!String.IsNullOrEmpty(Convert.ToString(value1))) && (result == null))
 				{
 					if (GetLookupView(fieldName, value1))
-						return; //[BUG 51184] - melhoria para marcar controle quando nao tiver valor buscado, abre a visao
+						return; //Quando nao tiver valor buscado, abre a visao
 
-					string caption;
-					caption = GetColumnCaption(Convert.ToString(dataFields[dataFields.Length - 1]));
+					string caption = GetColumnCaption(Convert.ToString(dataFields[dataFields.Length - 1]));
 					
 					if (!IsDataAware())
 						ClearLookupFields();
 						
-					//[BUG 51184] - Se nao estiver em um binding source nao da o evento Format
+					//Se nao estiver em um binding source nao da o evento Format
 					throw new SOLRITRALookupException(string.Format(CyroTro.WinForms.Properties.Resources.SLibValidValorInvalidoParaCampo, caption));
 				}
 			}
@@ -1186,18 +1184,18 @@ namespace CyroTro.WinForms
 			// Slot 0 holds the filter string, and the values follow from slot 1, matching the
 			// parameter numbers. Example: with values {null, 5, 7} and fields {a, b, c}, the
 			// result is ["(b = :P1) AND (c = :P2)", 5, 7].
-			object[] objetcs = new object[valuesCount + 1];
+			object[] objects = new object[valuesCount + 1];
 			string strFilter = "";
 			int i = 1;
 			for (int j = 0; j < values.Length; j++)
 				if (!IsNullOrDbNull(values[j]))
 				{
-					objetcs[i++] = values[j];
+					objects[i++] = values[j];
 					string fieldPattern = "{0}({1} = :P{2})";
 					strFilter += string.Format(fieldPattern, (strFilter != "") ? " AND " : "", fields[j], (i - 1));
 				}
-			objetcs[0] = strFilter;
-			return objetcs;
+			objects[0] = strFilter;
+			return objects;
 		}
 		
 
@@ -1251,8 +1249,8 @@ namespace CyroTro.WinForms
 
 			// Any filter supplied in the BeforeLookup handlers is concatenated after the automatic
 			// key filter.
-			if (Args.Filter != null && ((object[])Args.Filter).Length > 0)
-				objFilter = SOLRITRAFilter.ConcatFilters(objFilter, (object[])Args.Filter);
+			if (Args.Filter != null && Args.Filter.Length > 0)
+				objFilter = SOLRITRAFilter.ConcatFilters(objFilter, Args.Filter);
 
 			return objFilter;
 		}
@@ -1533,8 +1531,8 @@ namespace CyroTro.WinForms
 				{
 					// Only the last key is cleared, and write errors are ignored so that clearing
 					// never throws.
-					string keatFieldsName = keyFieldsArray[keyFieldsArray.Length - 1];
-					if (!IsNullOrDbNull(GetCurrentValue(keatFieldsName)))
+					string lastKeyField = keyFieldsArray[keyFieldsArray.Length - 1];
+					if (!IsNullOrDbNull(GetCurrentValue(lastKeyField)))
 						SetCurrentValueNull(keyFieldsArray[keyFieldsArray.Length - 1]);
 				}
 				catch { }

@@ -612,7 +612,7 @@ namespace CyroTro.WinForms
 			// 
 			// saveDlg
 			// 
-			this.saveDlg.DefaultExt = "*.csv";
+			this.saveDlg.DefaultExt = "csv";
 			resources.ApplyResources(this.saveDlg, "saveDlg");
 			// 
 			// customToolBar
@@ -974,7 +974,7 @@ namespace CyroTro.WinForms
 
 			string ext = "CSV";
 			saveDlg.Title = Resources.SLibExportarPara + ext.ToUpper();
-			saveDlg.DefaultExt = "*." + ext;
+			saveDlg.DefaultExt = ext;
 			saveDlg.Filter = String.Format("{0} (Documento {0}) (*.{1})|*.{1}|Todos os arquivos (*.*)|*.*", ext.ToUpper(), ext);
 			saveDlg.FileName = "";
 			if (saveDlg.ShowDialog() == DialogResult.OK)
@@ -1503,27 +1503,26 @@ namespace CyroTro.WinForms
 		private bool BruteSearch(string searchField, string searchValue, bool fromStart)
         {
             bool bRetorno = false;
-            DataRow tb;
+            DataRow row;
 
             string origValue, stStripped;
 
             foreach(DataRowView rowView in NavigatorBindingSource.CurrencyManager.List){
-                tb = rowView.Row;
-                origValue = tb[searchField].ToString();
+                row = rowView.Row;
+                origValue = row[searchField].ToString();
 
                 // Formattable values are rendered with the column's Format property, or else with
                 // the DisplayFormat type's format. This lets the text match what the user sees.
-                if (tb[searchField] is IFormattable)
+                if (row[searchField] is IFormattable)
                 {
 
-                    String format;
-                    format = (String)DataProps.GetProps(tb.Table, searchField, ColProps.Format);
+                    String format = (String)DataProps.GetProps(row.Table, searchField, ColProps.Format);
 
                     if (String.IsNullOrEmpty(format))
                     {
                         Type DisplayFormat;
 
-                        DisplayFormat = DataProps.GetProps(tb.Table, searchField, ColProps.DisplayFormat) as Type;
+                        DisplayFormat = DataProps.GetProps(row.Table, searchField, ColProps.DisplayFormat) as Type;
 
                         if (DisplayFormat != null)
                         {
@@ -1533,7 +1532,7 @@ namespace CyroTro.WinForms
                         }
                     }
 
-                    origValue = (tb[searchField] as IFormattable).ToString(format, null);
+                    origValue = (row[searchField] as IFormattable).ToString(format, null);
                 }
                 
                 String newVal = searchValue;
@@ -2315,7 +2314,7 @@ namespace CyroTro.WinForms
 		private void ExportToFile(string fileExt)
 		{
 			saveDlg.Title = Resources.SLibExportarPara + fileExt.ToUpper();
-			saveDlg.DefaultExt = "*." + fileExt;
+			saveDlg.DefaultExt = fileExt;
 			saveDlg.Filter = String.Format("{0} (Documento {0}) (*.{1})|*.{1}|Todos os arquivos (*.*)|*.*", fileExt.ToUpper(), fileExt);
 			saveDlg.FileName = "";
 			if (saveDlg.ShowDialog() == DialogResult.OK)
@@ -2337,7 +2336,7 @@ namespace CyroTro.WinForms
 		private void mnuExportToXLS_Click(object sender, EventArgs e)
 		{
 			saveDlg.Title = Resources.SLibExportarParaXLS;
-			saveDlg.DefaultExt = "*.xls";
+			saveDlg.DefaultExt = "xls";
 			saveDlg.Filter = "XLS (Planilha do Excel) (*.xls)|*.xls|Todos os arquivos (*.*)|*.*";
 			saveDlg.FileName = "";
 			if (saveDlg.ShowDialog() == DialogResult.OK)

@@ -239,15 +239,14 @@ namespace CyroTro.WinForms.Calendar
           SelectionRange selRange = calendar.GetDisplayRange(false); // Will bring a Range including the date cells for the previous and the next month
           startDate = getFirstDay(selRange.Start);
           DateTime tmpDate = startDate;
-          // Months run left to right, then top to bottom, matching the native layout; iDay indexes
-          // columns, not days.
-          for(int iMonth=0; iMonth < calendar.CalendarDimensions.Height; iMonth++)
+          // Months run left to right, then top to bottom, matching the native layout.
+          for(int iRow=0; iRow < calendar.CalendarDimensions.Height; iRow++)
           {
-              for(int iDay = 0; iDay < calendar.CalendarDimensions.Width; iDay++)
+              for(int iColumn = 0; iColumn < calendar.CalendarDimensions.Width; iColumn++)
               {
                 endDate = tmpDate.AddMonths(1).AddDays(-1);
 
-                DateStartPoints.Add(new calendarData(startX[iDay], startY[iMonth],tmpDate,endDate));
+                DateStartPoints.Add(new calendarData(startX[iColumn], startY[iRow],tmpDate,endDate));
 
                 tmpDate = tmpDate.AddMonths(1);
               }
@@ -381,6 +380,18 @@ namespace CyroTro.WinForms.Calendar
             
         }
 
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            this.monthCalendarDrawInfo = null;
+            base.OnSizeChanged(e);
+        }
+
+        protected override void OnFontChanged(EventArgs e)
+        {
+            this.monthCalendarDrawInfo = null;
+            base.OnFontChanged(e);
+        }
+
         // Windows message flags needed        
         private static int WM_PAINT = 0x000F;
         
@@ -391,11 +402,13 @@ namespace CyroTro.WinForms.Calendar
         
           if(m.Msg == WM_PAINT)
           {
-            Graphics g = Graphics.FromHwnd(this.Handle);
+            using (Graphics g = Graphics.FromHwnd(this.Handle))
+            {
             PaintEventArgs e = new PaintEventArgs(g, new Rectangle(0, 0, this.Width, this.Height));
             
             // Highlight important events
             PaintHighlights(e);
+            }
           }
         }
         
@@ -417,8 +430,8 @@ namespace CyroTro.WinForms.Calendar
 
             if (ocorrencias.Count > 0)
             {
-            // Layout is measured again only when the first displayed date changes, since measuring
-            // costs many HitTest calls.
+            // Layout is measured again only when the first displayed date, size or font changes,
+            // since measuring costs many HitTest calls.
             if(this.monthCalendarDrawInfo == null || calendarRange.Start != this.monthCalendarDrawInfo.calendarRange.Start)
             {
               this.monthCalendarDrawInfo = new MonthCalendarDrawInfo(this);
