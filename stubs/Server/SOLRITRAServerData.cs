@@ -70,8 +70,9 @@ namespace CyroTro.Server
 			SqliteConnection connection = new SqliteConnection("Data Source=" + Path.Combine(DataFolder, alias + ".db"));
 			connection.Open();
 			Execute(connection, "CREATE TABLE IF NOT EXISTS GUSUARIO (CODUSUARIO TEXT PRIMARY KEY, SENHA TEXT, SUPERVISOR INTEGER NOT NULL DEFAULT 0)");
+			// Dois clientes que abrem juntos um alias novo o acham vazio; a segunda inclusão é ignorada.
 			if (Convert.ToInt32(Scalar(connection, "SELECT COUNT(*) FROM GUSUARIO")) == 0)
-				Execute(connection, "INSERT INTO GUSUARIO (CODUSUARIO, SENHA, SUPERVISOR) VALUES (@user, @password, 1)",
+				Execute(connection, "INSERT OR IGNORE INTO GUSUARIO (CODUSUARIO, SENHA, SUPERVISOR) VALUES (@user, @password, 1)",
 					"@user", ConfigurationManager.AppSettings["FirstUser"],
 					"@password", ConfigurationManager.AppSettings["FirstUserPassword"]);
 			return connection;
