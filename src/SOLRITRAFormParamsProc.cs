@@ -747,12 +747,13 @@ namespace CyroTro.WinForms
                 
                 lblStepNMsg3.Visible = txtStep0ProcDescFinish.Visible;
 
+                // Setting this text fires TextChanged, which writes the trimmed text back into
+                // txtStep0ProcDesc. A cleared description clears the hidden box too, since Finish
+                // reads it.
+                txtStep0ProcDescFinish.Text = txtStep0ProcDesc.Text.Trim();
+
                 if (txtStep0ProcDescFinish.Visible)
                 {
-                    // Setting this text fires TextChanged, which writes the trimmed text back into
-                    // txtStep0ProcDesc.
-                    txtStep0ProcDescFinish.Text = txtStep0ProcDesc.Text.Trim();
-
                     // Background images are swapped only outside remote sessions.
                     if (!isRemote)
                         pnlStepN.BackgroundImage = CyroTro.WinForms.Properties.Resources.corporerm_fundo_tela_detalhe;

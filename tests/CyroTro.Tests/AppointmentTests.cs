@@ -94,22 +94,31 @@ namespace CyroTro.Tests
 			AgendaJobListAction list = new AgendaJobListAction();
 			list.ShowView(null);
 			Application.DoEvents();
-			string result = null;
+			string result = null, processName = null;
 			ModalSteps.Run(() => { try { SendAction(list).Execute(new DataRow[0]); } catch (CyroTro.SOLRITRAAbortException) { } }, wizard =>
 			{
+				// A descrição vista na última página e depois apagada não vai para o nome do processo.
+				ModalSteps.Find<TextBox>(wizard, "txtStep0ProcDesc").Text = "lote";
 				ComboBox dateColumn = null;
 				for (int page = 0; page < 3 && (dateColumn = ModalSteps.Find<ComboBox>(wizard, "cDataCompromisso")) == null; page++)
 					ModalSteps.FindButton(wizard, "Avançar").PerformClick();
 				dateColumn.SelectedValue = "DataCriacao";
 				for (int page = 0; page < 3 && ModalSteps.FindButton(wizard, "Executar") == null; page++)
 					ModalSteps.FindButton(wizard, "Avançar").PerformClick();
+				for (int page = 0; page < 3 && ModalSteps.Find<TextBox>(wizard, "txtStep0ProcDesc") == null; page++)
+					ModalSteps.FindButton(wizard, "< Voltar").PerformClick();
+				ModalSteps.Find<TextBox>(wizard, "txtStep0ProcDesc").Text = "";
+				for (int page = 0; page < 3 && ModalSteps.FindButton(wizard, "Executar") == null; page++)
+					ModalSteps.FindButton(wizard, "Avançar").PerformClick();
 				ModalSteps.FindButton(wizard, "Executar").PerformClick();
+				processName = ((SOLRITRAFormParamsProc)wizard).Parameters.ProcessName;
 				Button close = null;
 				Assert.True(WaitFor(() => (close = ModalSteps.FindButton(wizard, "Fechar")) != null && close.Visible && ModalSteps.FindButton(wizard, "Executar novamente").Visible, 10000));
 				result = ModalSteps.TextOf(wizard);
 				close.PerformClick();
 			});
 			Assert.Contains("1 compromisso(s) enviado(s) para a agenda.", result);
+			Assert.Equal(SendAction(list).Caption, processName);
 
 			DataTable appointments = SOLRITRAAppointmentClient.GetAppointments(DateTime.Today, DateTime.Today);
 			Assert.Equal(1, appointments.Rows.Count);
