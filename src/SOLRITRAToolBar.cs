@@ -1680,7 +1680,7 @@ namespace CyroTro.WinForms
 			btnDetail.Visible      = GetV(VMode.Full) && ((CountVisibleItems(btnDetail.DropDownMenu.MenuItems) > 0) && _enableDetail);
 			btnFilter.Visible      = GetV(VMode.Full) && (AllowFilter && (CountVisibleItems(btnFilter.DropDownMenu.MenuItems) > 0) && _enableFilter);
 			// Mashups appear only for single-record navigation.
-			btnMashups.Visible     = GetV(VMode.Full) && (btnMashups.DropDownMenu.MenuItems.Count > 0) && !NavigatorBindingSource.MultiRecords;
+			btnMashups.Visible     = GetV(VMode.Full) && (btnMashups.DropDownMenu.MenuItems.Count > 0) && ((NavigatorBindingSource == null) || !NavigatorBindingSource.MultiRecords);
 		}
 		#endregion UpdateToolBar()
 		
