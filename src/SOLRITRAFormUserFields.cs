@@ -331,7 +331,9 @@ namespace CyroTro.WinForms
 		/// </summary>
 		private void UpdateControls()
 		{
-			if (this.bindingSource.Count > 0)
+			// Under Mono PositionChanged also comes while the list is being bound and no row is
+			// current yet.
+			if (this.bindingSource.Position >= 0)
 			{
 				SOLRITRAUserField field = (SOLRITRAUserField)this.bindingSource.Current;
 				this.textBoxNome.ReadOnly = !field.IsNew;
@@ -411,7 +413,7 @@ namespace CyroTro.WinForms
 						field.LookupTableAplicacao = Convert.ToString(dataRow["APLICACAO"]);
 						// Keeps the company and application of the chosen table with the field, so
 						// the table can be found again later.
-						field.LookupTableColigada = dataRow["CODCOLIGADA"] != null ? Convert.ToInt32(dataRow["CODCOLIGADA"]) : 0;
+						field.LookupTableColigada = dataRow["CODCOLIGADA"] != DBNull.Value ? Convert.ToInt32(dataRow["CODCOLIGADA"]) : 0;
                     }
                 }
                 else
@@ -492,9 +494,9 @@ namespace CyroTro.WinForms
                     if (form.ShowDialog() == DialogResult.OK)
                     {
                         // The list is reloaded only after a new table was created, so the new table
-                        // can be picked.
-                        if (form.IsNewTable)
-                            this.tableList = internalFields.GetLookupTableList();
+                        // can be picked. OK stores the new name, so IsNewTable is false by then.
+                        if (form.TableName != field.LookupTable)
+                            this.comboTabela.DataSource = this.tableList = internalFields.GetLookupTableList();
                     }
                 }
             }

@@ -334,6 +334,23 @@ namespace CyroTro.Tests
 			});
 			Assert.Equal("Cores", description);
 			Assert.Equal(3, count);
+
+			// Criada pelo botão do editor dos campos, a tabela nova entra na lista dele.
+			Define("COR", SOLRITRAUserFieldType.Memo);
+			List<string> listed = new List<string>();
+			ModalSteps.Run(() => SOLRITRAFormUserFields.EditUserFields(SOLRITRASession.Context.CodColigada, "X", "EXPRODUTOCOMPL"), form =>
+			{
+				ModalSteps.Find<Button>(form, "buttonEditTable").PerformClick();
+				foreach (DataRowView table in ModalSteps.Find<ComboBox>(form, "comboTabela").Items)
+					listed.Add(Convert.ToString(table["CODIGO"]));
+				ModalSteps.Find<Button>(form, "buttonCancel").PerformClick();
+			}, form =>
+			{
+				ModalSteps.Find<SOLRITRATextBox>(form, "textBoxTableName").Text = "TAMANHOS";
+				ModalSteps.Find<SOLRITRATextBox>(form, "textBoxDescricao").Text = "Tamanhos";
+				ModalSteps.FindButton(form, "OK").PerformClick();
+			});
+			Assert.Equal(new[] { "", "CORES", "TAMANHOS" }, listed);
 		}
 
 		/// <summary>
