@@ -23,8 +23,8 @@ namespace CyroTro.WinForms
         /// </summary>
         string mask = "";
         /// <summary>
-        /// Starts as the null character, not the '_' named in the DefaultValue attribute, until
-        /// PromptChar is assigned.
+        /// Starts as '_', the value named in the DefaultValue attribute, so the designer does not
+        /// serialize an unchanged prompt character.
         /// </summary>
         char promptChar = '_';
         Type validatingType;
