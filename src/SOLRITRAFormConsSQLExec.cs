@@ -166,8 +166,8 @@ namespace CyroTro.WinForms
         public static DataSet ExecSQL(int coligada, string sistema, string codSentenca,
                                                       DataRow rowParams, bool modal)
         {
-            // A modal call returns after the form closes. A non-modal call returns at once, before
-            // Load has run.
+            // A modal call returns after the form closes. A non-modal call returns once Show has run
+            // Load, with the data set that each later execution fills.
             SOLRITRAFormConsSQLExec form = new SOLRITRAFormConsSQLExec(coligada, sistema, codSentenca, rowParams);
             if (modal)
                 form.ShowDialog();
